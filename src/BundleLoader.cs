@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no fields or methods, so instances carry no state.
+/// </summary>
+public class BundleLoader
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//	Just a component
+[AddComponentMenu("")]
+public class DialogDrawer : MonoBehaviour
+{
+}

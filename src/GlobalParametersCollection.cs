@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class GlobalParametersCollection : MonoBehaviour 
+{
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,65 @@
+using System;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Single shared text input prompt; each Prompt replaces any pending callback.
+/// </summary>
+public class PromptInputWindow : GameWindow<PromptInputWindow>
+{
+    public String caption
+    {
+        get
+        {
+            return this.captionText.text;
+        }
+        set
+        {
+            this.captionText.text = value;
+        }
+    }
+
+    public String message
+    {
+        get
+        {
+            return this.messageText.text;
+        }
+        set
+        {
+            this.messageText.text = value;
+        }
+    }
+
+    public void OnAccept()
+    {
+        // The callback is cleared after running so it fires once for each prompt.
+        if (this.currentAcceptDelegate != null)
+        {
+            this.currentAcceptDelegate(this.message);
+            this.currentAcceptDelegate = null;
+        }
+        base.Close();
+    }
+
+    public static void Prompt(String message, PromptInputWindow.AcceptInputDelegate accept = null, String caption = null)
+    {
+        // A null caption keeps the caption from the previous prompt.
+        if (caption != null)
+        {
+            Singleton<PromptInputWindow>.instance.caption = caption;
+        }
+        Singleton<PromptInputWindow>.instance.currentAcceptDelegate = accept;
+        Singleton<PromptInputWindow>.instance.message = message;
+        Singleton<PromptInputWindow>.instance.Open();
+    }
+
+    public TextMeshProUGUI captionText;
+
+    public InputField messageText;
+
+    private PromptInputWindow.AcceptInputDelegate currentAcceptDelegate;
+
+    public delegate void AcceptInputDelegate(String text);
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Logs scroll changes only.
+/// </summary>
+public class RecipeScrollController : MonoBehaviour
+{
+    public void OnValueChanged()
+    {
+        Debug.Log("Value changed");
+    }
+}

@@ -1,0 +1,40 @@
+using StateMachine;
+using UnityEngine;
+
+namespace StateMachine.Condition.Lilobus
+{
+    [System.Serializable]
+    [Info(category="Game.Lilobus", description="Player click on box in lilobus")]
+    public class IsBoxContextShowed : StateCondition
+    {
+        [Tooltip("Box to test."), BoxFilter]
+        [RequiredField(DefaultReference.Required, true, true)]
+        public ReferenceParameter boxArtikul;
+        [Tooltip("Is context showed"), RequiredField(DefaultReference.Required, true, true)]
+        public BoolParameter is_showed;
+
+        #region Condition implementation
+
+        public override bool Validate()
+        {
+            // Returns false with a warning when the box reference does not resolve to a box asset.
+            var b = Reference.GetAsset<BoxArtikulInfo>(boxArtikul.Value);
+            if (b == null)
+            {
+                Debug.LogWarning("You check box context, but no box provided as argument on " + stateMachine.behaviour.name + " (" + stateMachine.behaviour.currentState.name + ")");
+                return false;
+            }
+
+            // context not created
+            if (!LilobusDecorContext.HasInstance)
+            {
+                return !is_showed;
+            }
+
+            // If the open context belongs to another box, this box counts as hidden.
+            return LilobusDecorContext.instance.liloBox.boxArtikul.InstanceUID == b.InstanceUID ? is_showed.Value : !is_showed;
+        }
+        #endregion
+    }
+
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+
+namespace UniLinq
+{
+    internal class OrderedSequence<TElement, TKey> : OrderedEnumerable<TElement>
+    {
+        OrderedEnumerable <TElement> parent;
+        Func<TElement, TKey> selector;
+        IComparer<TKey> comparer;
+        SortDirection direction;
+        
+        internal OrderedSequence (IEnumerable<TElement> source, Func<TElement,TKey> key_selector, IComparer<TKey> comparer, SortDirection direction) : base(source)
+        {
+            this.selector = key_selector;
+            // A null comparer falls back to the default comparer for TKey.
+            this.comparer = comparer ?? Comparer<TKey>.Default;
+            this.direction = direction;
+        }
+        
+        internal OrderedSequence (OrderedEnumerable<TElement> parent, IEnumerable<TElement> source, Func<TElement,TKey> keySelector, IComparer<TKey> comparer, SortDirection direction)
+            : this (source, keySelector, comparer, direction)
+        {
+            this.parent = parent;
+        }
+        
+        public override IEnumerator<TElement> GetEnumerator ()
+        {
+            return base.GetEnumerator ();
+        }
+
+        /// <summary>
+        /// Builds the comparer chain from the last key back to the first. Each level wraps the
+        /// context built so far as its child, and the root's context is returned, so the first key
+        /// is compared first and later keys only break ties.
+        /// </summary>
+        public override SortContext<TElement> CreateContext (SortContext<TElement> current)
+        {
+            SortContext<TElement> current_context = new SortSequenceContext<TElement, TKey> (selector, comparer, direction, current);
+            if (this.parent != null)
+                return this.parent.CreateContext (current_context);
+            return current_context;
+        }
+
+        protected override IEnumerable<TElement> Sort (IEnumerable<TElement> source)
+        {
+            return QuickSort<TElement>.Sort (source, CreateContext(null));
+        }
+    }
+}
