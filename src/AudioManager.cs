@@ -1,4 +1,3 @@
-using Assets.Scripts.ProductionLine;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Reign;
 using StateMachine;
-using RuntimeInspector;
 
 /// <summary>
 /// Moves the character with a NavMeshAgent and reports the chosen target through parameters of the

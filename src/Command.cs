@@ -1,5 +1,4 @@
 using System.Text;
-using RSG;
 using UnityEngine;
 
 public class CommandInfo

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using System.Linq;
-using Reign;
 
 [AddComponentMenu("Game/Interactive")]
 [RequireComponent(typeof(UIAttachment))]

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 
-using DumbJson;
 
 [DoNotRequirePrefab]
 public class QuestManager : Singleton<QuestManager>

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using DumbJson;
 
 [AddComponentMenu("")]
 [RequireComponent(typeof(StatefulObject))]

@@ -6,12 +6,9 @@ using Object = UnityEngine.Object;
 using MiniJSON;
 using System.IO;
 using System.Linq;
-using Authorization;
 using System.Diagnostics;
-using UnityEngine.SceneManagement;
 using Ionic.Zlib;
 using Debug = UnityEngine.Debug;
-using PTHomeMiniGame;
 
 namespace AssetBundles
 {

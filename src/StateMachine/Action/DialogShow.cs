@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using StateMachine;
 using StateMachine.Condition;
-using StateMachine.Parameter;
 using UnityEngine;
 
 namespace StateMachine.Action {

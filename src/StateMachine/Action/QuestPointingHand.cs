@@ -1,5 +1,4 @@
 using UnityEngine;
-using BrateVan;
 
 namespace StateMachine.Action
 {

@@ -1,20 +1,13 @@
 using UnityEngine;
 using System;
 
-using StateMachine.Serialization;
 using StateMachine.Action;
-using StateMachine.Action.UI;
 
 using GameObject = UnityEngine.GameObject;
 using Resources = UnityEngine.Resources;
 using File = System.IO.File;
-using Veltelin;
-using StateMachine.Mirror;
 using UnityEngine.UI;
-using VolumetricLights;
-using ProBuilder2.Common;
 using Path = System.IO.Path;
-using Veltelin.Graphics;
 
 namespace StateMachine.Condition
 {

@@ -1,6 +1,5 @@
 using System;
 using StateMachine;
-using StateMachine.Parameter;
 using StateMachine.Condition;
 using UnityEngine;
 

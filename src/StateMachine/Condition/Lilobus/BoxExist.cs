@@ -1,5 +1,4 @@
 using System.Linq;
-using Veltelin.Graphics;
 using StateMachine;
 using UnityEngine;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using StateMachine.Action;
 using StateMachine.Action.Audio;
-using StateMachine.Serialization;
 
 using GameObject = UnityEngine.GameObject;
 using Color = UnityEngine.Color;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using StateMachine;
 using StateMachine.Action;
-using Veltelin.Models;
 
 
 namespace StateMachine.Stateful.Action

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using LevelLoader;
-using BrateVan;
 
 namespace StateMachine.Stateful.Action
 {

@@ -1,11 +1,9 @@
 using UnityEngine;
 
-using StateMachine.TimeWarp;
 
 using GameObject = UnityEngine.GameObject;
 using Resources = UnityEngine.Resources;
 using File = System.IO.File;
-using Veltelin;
 using System;
 
 namespace StateMachine.Stateful.Action.Animator

@@ -7,13 +7,8 @@ using GameObject = UnityEngine.GameObject;
 using Color = UnityEngine.Color;
 using Resources = UnityEngine.Resources;
 using File = System.IO.File;
-using Veltelin;
-using StateMachine.Mirror;
 using UnityEngine.UI;
-using VolumetricLights;
-using ProBuilder2.Common;
 using Path = System.IO.Path;
-using Veltelin.Models;
 
 namespace StateMachine.Stateful.Action.Content
 {

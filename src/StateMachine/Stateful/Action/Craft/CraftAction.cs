@@ -2,7 +2,6 @@ using UnityEngine;
 
 using StateMachine.Action;
 using StateMachine.Action.Audio;
-using StateMachine.Action.Craft;
 
 namespace StateMachine.Stateful.Action.Craft
 {

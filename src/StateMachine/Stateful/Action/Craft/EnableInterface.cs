@@ -3,7 +3,6 @@ using UnityEngine;
 using StateMachine.Stateful.Action.Craft;
 using StateMachine.Action;
 using StateMachine.Action.Audio;
-using StateMachine.Action.Craft;
 
 namespace StateMachine.Stateful.Action.Craft
 {

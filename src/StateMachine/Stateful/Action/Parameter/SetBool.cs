@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using StateMachine.Action.Audio;
-using StateMachine.Action.Reference;
 using StateMachine.Action;
 
 namespace StateMachine.Stateful.Action.Parameter

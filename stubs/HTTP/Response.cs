@@ -1,0 +1,13 @@
+// UnityHTTP replacement over HttpClient.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace HTTP
+{
+	public partial class Response
+	{
+		public int status;
+		public string Text { get; }
+	}
+}

@@ -1,0 +1,19 @@
+// Stand-in for TextMesh Pro.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+namespace TMPro
+{
+	public partial class TextMeshProUGUI : MaskableGraphic
+	{
+		public float fontSize { get; set; }
+		public bool parseCtrlCharacters { get; set; }
+		public string text { get; set; }
+	}
+}

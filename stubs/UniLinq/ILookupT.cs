@@ -1,0 +1,13 @@
+// Stand-in for UniLinq (missing parts).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UniLinq
+{
+	public partial interface ILookup<TKey, TElement> : IEnumerable<IGrouping<TKey, TElement>>
+	{
+		int Count { get; }
+		bool Contains(TKey key);
+	}
+}

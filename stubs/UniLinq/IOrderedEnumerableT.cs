@@ -1,0 +1,12 @@
+// Stand-in for UniLinq (missing parts).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UniLinq
+{
+	public partial interface IOrderedEnumerable<TElement> : IEnumerable<TElement>
+	{
+		UniLinq.IOrderedEnumerable<TElement> CreateOrderedEnumerable<TKey>(Func<TElement, TKey> keySelector, IComparer<TKey> comparer, bool descending);
+	}
+}

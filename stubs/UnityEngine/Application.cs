@@ -1,0 +1,39 @@
+// Stand-in for the Unity engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+	public static partial class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		public static string absoluteURL { get; }
+		public static string dataPath { get; }
+		public static bool isConsolePlatform { get; }
+		public static bool isEditor { get; }
+		public static bool isMobilePlatform { get; }
+		public static bool isPlaying { get; }
+		public static bool isWebPlayer { get; }
+		public static int levelCount { get; }
+		public static int loadedLevel { get; }
+		public static string loadedLevelName { get; }
+		public static string persistentDataPath { get; }
+		public static string streamingAssetsPath { get; }
+		public static SystemLanguage systemLanguage { get; }
+		public static int targetFrameRate { get; set; }
+		public static string temporaryCachePath { get; }
+		public static string version { get; }
+		public static event Application.LogCallback logMessageReceived;
+		public static void LoadLevel(int index) { throw new NotImplementedException(); }
+		public static void LoadLevel(string name) { throw new NotImplementedException(); }
+		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { throw new NotImplementedException(); }
+		public static AsyncOperation LoadLevelAsync(int index) { throw new NotImplementedException(); }
+		public static AsyncOperation LoadLevelAsync(string levelName) { throw new NotImplementedException(); }
+		public static void OpenURL(string url) { throw new NotImplementedException(); }
+		public static void Quit() { throw new NotImplementedException(); }
+	}
+}

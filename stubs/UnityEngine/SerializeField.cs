@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+	public partial class SerializeField : Attribute
+	{
+		public SerializeField() { throw new NotImplementedException(); }
+	}
+}

@@ -1,0 +1,16 @@
+// Stand-in for the Unity engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using Object = UnityEngine.Object;
+
+namespace UnityEngine.UI
+{
+	public static partial class LayoutRebuilder
+	{
+		public static void MarkLayoutForRebuild(RectTransform rect) { throw new NotImplementedException(); }
+	}
+}

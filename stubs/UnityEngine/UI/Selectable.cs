@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using Object = UnityEngine.Object;
+
+namespace UnityEngine.UI
+{
+	public partial class Selectable : UIBehaviour
+	{
+		public Image image { get; set; }
+		public bool interactable { get; set; }
+	}
+}
