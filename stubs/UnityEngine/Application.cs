@@ -18,9 +18,6 @@ namespace UnityEngine
 		public static bool isMobilePlatform { get; }
 		public static bool isPlaying { get; }
 		public static bool isWebPlayer { get; }
-		public static int levelCount { get; }
-		public static int loadedLevel { get; }
-		public static string loadedLevelName { get; }
 		public static string persistentDataPath { get; }
 		public static string streamingAssetsPath { get; }
 		public static SystemLanguage systemLanguage { get; }
@@ -28,11 +25,6 @@ namespace UnityEngine
 		public static string temporaryCachePath { get; }
 		public static string version { get; }
 		public static event Application.LogCallback logMessageReceived;
-		public static void LoadLevel(int index) { throw new NotImplementedException(); }
-		public static void LoadLevel(string name) { throw new NotImplementedException(); }
-		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { throw new NotImplementedException(); }
-		public static AsyncOperation LoadLevelAsync(int index) { throw new NotImplementedException(); }
-		public static AsyncOperation LoadLevelAsync(string levelName) { throw new NotImplementedException(); }
 		public static void OpenURL(string url) { throw new NotImplementedException(); }
 		public static void Quit() { throw new NotImplementedException(); }
 	}
