@@ -1,15 +1,11 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: the AddComponentMenu attribute (editor menu path).
+
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class AddComponentMenu : Attribute
 	{
-		public AddComponentMenu(string menuName) { throw new NotImplementedException(); }
+		public AddComponentMenu(string menuName) { }
 	}
 }

@@ -1,31 +1,58 @@
-// Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
+// Stand-in for the Unity engine: the application's paths, platform facts, log event, OpenURL and Quit.
+using System.IO;
 
 namespace UnityEngine
 {
 	public static partial class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-		public static string absoluteURL { get; }
-		public static string dataPath { get; }
-		public static bool isConsolePlatform { get; }
-		public static bool isEditor { get; }
-		public static bool isMobilePlatform { get; }
-		public static bool isPlaying { get; }
-		public static bool isWebPlayer { get; }
-		public static string persistentDataPath { get; }
-		public static string streamingAssetsPath { get; }
-		public static SystemLanguage systemLanguage { get; }
+		public static string absoluteURL { get; set; } = "";
+		public static string dataPath { get; private set; }
+		public static bool isConsolePlatform { get; set; }
+		public static bool isEditor { get { return false; } }
+		public static bool isMobilePlatform { get; set; } = true;
+		public static bool isPlaying { get { return true; } }
+		public static bool isWebPlayer { get; set; }
+		public static string persistentDataPath { get; private set; }
+		public static string streamingAssetsPath { get; private set; }
+		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 		public static int targetFrameRate { get; set; }
-		public static string temporaryCachePath { get; }
-		public static string version { get; }
+		public static string temporaryCachePath { get; private set; }
+		public static string version { get; set; } = "1.0";
 		public static event Application.LogCallback logMessageReceived;
-		public static void OpenURL(string url) { throw new NotImplementedException(); }
-		public static void Quit() { throw new NotImplementedException(); }
+
+		// What the game asked of the platform, for tests to see.
+		public static string lastOpenedURL { get; private set; }
+		public static bool quitRequested { get; private set; }
+
+		// Sets the data folder (streamingAssetsPath is its StreamingAssets) and the writable folder that
+		// holds persistentDataPath and temporaryCachePath.
+		public static void SetPaths(string dataFolder, string writableFolder)
+		{
+			dataPath = dataFolder;
+			streamingAssetsPath = Path.Combine(dataFolder, "StreamingAssets");
+			persistentDataPath = Directory.CreateDirectory(Path.Combine(writableFolder, "persistent")).FullName;
+			temporaryCachePath = Directory.CreateDirectory(Path.Combine(writableFolder, "cache")).FullName;
+			PlayerPrefs.Unload();
+		}
+
+		internal static void RaiseLog(string condition, string stackTrace, LogType type)
+		{
+			var h = logMessageReceived;
+			if (h != null)
+				h(condition, stackTrace, type);
+		}
+
+		public static void OpenURL(string url)
+		{
+			Debug.Log("Application.OpenURL: " + url);
+			lastOpenedURL = url;
+		}
+
+		public static void Quit()
+		{
+			Debug.Log("Application.Quit");
+			quitRequested = true;
+		}
 	}
 }

@@ -1,21 +1,23 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: the log, written to the console and passed to Application.logMessageReceived.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public static partial class Debug
 	{
-		public static void Log(object message) { throw new NotImplementedException(); }
-		public static void Log(object message, Object context) { throw new NotImplementedException(); }
-		public static void LogError(object message) { throw new NotImplementedException(); }
-		public static void LogError(object message, Object context) { throw new NotImplementedException(); }
-		public static void LogException(Exception exception) { throw new NotImplementedException(); }
-		public static void LogWarning(object message) { throw new NotImplementedException(); }
-		public static void LogWarning(object message, Object context) { throw new NotImplementedException(); }
+		static void Write(object message, string stackTrace, LogType type)
+		{
+			var text = message == null ? "Null" : message.ToString();
+			(type == LogType.Log ? Console.Out : Console.Error).WriteLine(type == LogType.Log ? text : type + ": " + text + (stackTrace == "" ? "" : "\n" + stackTrace));
+			Application.RaiseLog(text, stackTrace, type);
+		}
+
+		public static void Log(object message) { Write(message, "", LogType.Log); }
+		public static void Log(object message, Object context) { Log(message); }
+		public static void LogError(object message) { Write(message, "", LogType.Error); }
+		public static void LogError(object message, Object context) { LogError(message); }
+		public static void LogException(Exception exception) { Write(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception); }
+		public static void LogWarning(object message) { Write(message, "", LogType.Warning); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
 	}
 }

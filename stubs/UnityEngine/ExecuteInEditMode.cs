@@ -1,15 +1,11 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: the ExecuteInEditMode attribute (editor only).
+
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class ExecuteInEditMode : Attribute
 	{
-		public ExecuteInEditMode() { throw new NotImplementedException(); }
+		public ExecuteInEditMode() { }
 	}
 }

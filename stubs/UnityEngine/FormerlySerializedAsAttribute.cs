@@ -1,16 +1,11 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: the FormerlySerializedAs attribute (an old field name).
+
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine.Serialization
 {
 	public partial class FormerlySerializedAsAttribute : Attribute
 	{
-		public FormerlySerializedAsAttribute(string oldName) { throw new NotImplementedException(); }
+		public FormerlySerializedAsAttribute(string oldName) { }
 	}
 }

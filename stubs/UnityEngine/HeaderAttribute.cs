@@ -1,16 +1,12 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: the Header inspector attribute.
+
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
 	public partial class HeaderAttribute : PropertyAttribute
 	{
-		public HeaderAttribute(string header) { throw new NotImplementedException(); }
+		public HeaderAttribute(string header) { }
 	}
 }

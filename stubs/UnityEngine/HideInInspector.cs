@@ -1,15 +1,11 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: the HideInInspector attribute.
+
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class HideInInspector : Attribute
 	{
-		public HideInInspector() { throw new NotImplementedException(); }
+		public HideInInspector() { }
 	}
 }

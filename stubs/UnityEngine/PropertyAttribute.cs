@@ -1,10 +1,6 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: the base of inspector attributes.
+
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {

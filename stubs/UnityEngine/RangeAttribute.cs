@@ -1,15 +1,11 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: the Range inspector attribute.
+
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class RangeAttribute : PropertyAttribute
 	{
-		public RangeAttribute(float min, float max) { throw new NotImplementedException(); }
+		public RangeAttribute(float min, float max) { }
 	}
 }

@@ -1,16 +1,13 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: the RequireComponent attribute: AddComponent adds the named component first.
+
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
 	public partial class RequireComponent : Attribute
 	{
-		public RequireComponent(Type requiredComponent) { throw new NotImplementedException(); }
+		internal readonly Type m_Type0;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
 }

@@ -1,15 +1,11 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: the SerializeField attribute: a non-public field that is serialized.
+
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class SerializeField : Attribute
 	{
-		public SerializeField() { throw new NotImplementedException(); }
+		public SerializeField() { }
 	}
 }

@@ -1,15 +1,7 @@
-// Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-
+// Stand-in for the Unity engine: a coroutine's wait for the end of the frame.
 namespace UnityEngine
 {
 	public partial class WaitForEndOfFrame : YieldInstruction
 	{
-		public WaitForEndOfFrame() { throw new NotImplementedException(); }
 	}
 }

@@ -1,15 +1,9 @@
-// Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-
+// Stand-in for the Unity engine: a coroutine's wait for a span of game time.
 namespace UnityEngine
 {
 	public partial class WaitForSeconds : YieldInstruction
 	{
-		public WaitForSeconds(float seconds) { throw new NotImplementedException(); }
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 }
