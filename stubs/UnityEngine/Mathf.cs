@@ -1,35 +1,32 @@
 // Stand-in for the Unity engine.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public static partial class Mathf
 	{
-		public const float Deg2Rad = 0;
-		public const float PI = 0;
-		public const float Rad2Deg = 0;
-		public static float Abs(float f) { throw new NotImplementedException(); }
-		public static int Abs(int value) { throw new NotImplementedException(); }
-		public static float Atan2(float y, float x) { throw new NotImplementedException(); }
-		public static float Ceil(float f) { throw new NotImplementedException(); }
-		public static int CeilToInt(float f) { throw new NotImplementedException(); }
-		public static int Clamp(int value, int min, int max) { throw new NotImplementedException(); }
-		public static float Clamp01(float value) { throw new NotImplementedException(); }
-		public static float Cos(float f) { throw new NotImplementedException(); }
-		public static int FloorToInt(float f) { throw new NotImplementedException(); }
-		public static float Lerp(float a, float b, float t) { throw new NotImplementedException(); }
-		public static float Max(float a, float b) { throw new NotImplementedException(); }
-		public static int Max(int a, int b) { throw new NotImplementedException(); }
-		public static float Min(float a, float b) { throw new NotImplementedException(); }
-		public static int Min(int a, int b) { throw new NotImplementedException(); }
-		public static float Round(float f) { throw new NotImplementedException(); }
-		public static int RoundToInt(float f) { throw new NotImplementedException(); }
-		public static float Sin(float f) { throw new NotImplementedException(); }
-		public static float Sqrt(float f) { throw new NotImplementedException(); }
+		public const float Deg2Rad = (float)(Math.PI / 180.0);
+		public const float PI = (float)Math.PI;
+		public const float Rad2Deg = (float)(180.0 / Math.PI);
+		public static float Abs(float f) { return Math.Abs(f); }
+		public static int Abs(int value) { return Math.Abs(value); }
+		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
+		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
+		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
+		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
+		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
+		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
+		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+		public static float Max(float a, float b) { return a > b ? a : b; }
+		public static int Max(int a, int b) { return a > b ? a : b; }
+		public static float Min(float a, float b) { return a < b ? a : b; }
+		public static int Min(int a, int b) { return a < b ? a : b; }
+		public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length); }
+		public static float Round(float f) { return (float)Math.Round(f); }
+		public static int RoundToInt(float f) { return (int)Math.Round(f); }
+		public static float Sin(float f) { return (float)Math.Sin(f); }
+		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 	}
 }

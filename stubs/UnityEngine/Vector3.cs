@@ -1,34 +1,49 @@
 // Stand-in for the Unity engine.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
+using System.Globalization;
 
 namespace UnityEngine
 {
 	public partial struct Vector3
 	{
-		public Vector3(float x, float y, float z) : this() { throw new NotImplementedException(); }
+		public Vector3(float x, float y, float z) : this() { this.x = x; this.y = y; this.z = z; }
 		public float x;
 		public float y;
 		public float z;
-		public static Vector3 forward { get; }
-		public float magnitude { get; }
-		public static Vector3 one { get; }
-		public static Vector3 right { get; }
-		public float sqrMagnitude { get; }
-		public static Vector3 up { get; }
-		public static Vector3 zero { get; }
-		public float this[int index] { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { throw new NotImplementedException(); }
-		public static Vector3 Scale(Vector3 a, Vector3 b) { throw new NotImplementedException(); }
-		public static Vector3 operator +(Vector3 a, Vector3 b) { throw new NotImplementedException(); }
-		public static bool operator ==(Vector3 lhs, Vector3 rhs) { throw new NotImplementedException(); }
-		public static bool operator !=(Vector3 lhs, Vector3 rhs) { throw new NotImplementedException(); }
-		public static Vector3 operator *(Vector3 a, float d) { throw new NotImplementedException(); }
-		public static Vector3 operator -(Vector3 a, Vector3 b) { throw new NotImplementedException(); }
-		public static Vector3 operator -(Vector3 a) { throw new NotImplementedException(); }
+		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
+		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
+		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
+		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
+		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
+		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+		public Vector3 normalized { get { float m = magnitude; return m > 1E-05f ? this * (1f / m) : zero; } }
+		public float this[int index]
+		{
+			get { switch (index) { case 0: return x; case 1: return y; case 2: return z; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
+			set { switch (index) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; default: throw new IndexOutOfRangeException("Invalid Vector3 index!"); } }
+		}
+		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
+		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
+		{
+			Vector3 d = target - current;
+			float m = d.magnitude;
+			return m <= maxDistanceDelta || m == 0f ? target : current + d * (maxDistanceDelta / m);
+		}
+		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+		public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
+		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
+		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
+		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
+		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
+		public static bool operator ==(Vector3 lhs, Vector3 rhs) { return (lhs - rhs).sqrMagnitude < 9.99999944E-11f; }
+		public static bool operator !=(Vector3 lhs, Vector3 rhs) { return !(lhs == rhs); }
+		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+		public static Vector3 operator *(float d, Vector3 a) { return a * d; }
+		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
+		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
+		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 }
