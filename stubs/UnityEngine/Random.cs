@@ -1,16 +1,12 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public static partial class Random
 	{
-		public static float Range(float min, float max) { throw new NotImplementedException(); }
-		public static int Range(int min, int max) { throw new NotImplementedException(); }
+		static System.Random random = new System.Random();
+		public static int seed { set { random = new System.Random(value); } }
+		public static float Range(float min, float max) { return min + (max - min) * (float)random.NextDouble(); }
+		public static int Range(int min, int max) { return min < max ? random.Next(min, max) : min; }
 	}
 }

@@ -1,15 +1,12 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial struct Ray
 	{
-		public Vector3 GetPoint(float distance) { throw new NotImplementedException(); }
+		public Ray(Vector3 origin, Vector3 direction) : this() { this.origin = origin; this.direction = direction.normalized; }
+		public Vector3 origin { get; set; }
+		public Vector3 direction { get; set; }
+		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 }

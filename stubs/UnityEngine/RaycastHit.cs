@@ -1,15 +1,11 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial struct RaycastHit
 	{
 		public Vector3 point { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get; set; }
 	}
 }

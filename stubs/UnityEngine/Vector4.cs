@@ -1,14 +1,12 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial struct Vector4
 	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
 	}
 }
