@@ -25,7 +25,7 @@ namespace UnityEngine
 					var own = new List<FieldInfo>();
 					foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (f.IsInitOnly || f.IsNotSerialized || !IsSerializable(f.FieldType))
+						if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || !IsSerializable(f.FieldType))
 							continue;
 						if (f.IsPublic || f.IsDefined(typeof(SerializeField), false) || (t.Namespace ?? "").StartsWith("UnityEngine"))
 							own.Add(f);
@@ -52,9 +52,11 @@ namespace UnityEngine
 			if (t.IsGenericType)
 				return t.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(t.GetGenericArguments()[0]);
 			if (t.IsValueType)
-				return t.IsSerializable || (t.Namespace ?? "").StartsWith("UnityEngine");
-			return t.IsSerializable && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(object);
+				return Marked(t) || (t.Namespace ?? "").StartsWith("UnityEngine");
+			return Marked(t) && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t != typeof(object);
 		}
+
+		static bool Marked(Type t) { return (t.Attributes & TypeAttributes.Serializable) != 0; }
 
 		internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)
 		{
