@@ -31,15 +31,15 @@ namespace UnityEngine
 				if (b.m_OnEnabled && !b.m_Started)
 				{
 					b.m_Started = true;
-					Send(b, "Start", null);
+					Send(b, "Start");
 				}
 			foreach (var b in list)
 				if (b.m_OnEnabled && b.m_Started)
-					Send(b, "Update", null);
+					Send(b, "Update");
 			RunCoroutines();
 			foreach (var b in LiveBehaviours())
 				if (b.m_OnEnabled && b.m_Started)
-					Send(b, "LateUpdate", null);
+					Send(b, "LateUpdate");
 			DestroyPending();
 			inEndOfFrame = true;
 			RunCoroutines();
@@ -95,18 +95,18 @@ namespace UnityEngine
 			if (live && !b.m_Awoken)
 			{
 				b.m_Awoken = true;
-				Send(b, "Awake", null);
+				Send(b, "Awake");
 			}
 			live = Live(b.gameObject) && !b.m_Destroyed;
 			if (live && b.enabled && !b.m_OnEnabled)
 			{
 				b.m_OnEnabled = true;
-				Send(b, "OnEnable", null);
+				Send(b, "OnEnable");
 			}
 			else if (!(live && b.enabled) && b.m_OnEnabled)
 			{
 				b.m_OnEnabled = false;
-				Send(b, "OnDisable", null);
+				Send(b, "OnDisable");
 			}
 			if (!live)
 				StopCoroutines(b);
@@ -127,17 +127,28 @@ namespace UnityEngine
 			});
 		}
 
-		// Sends a message by name: calls the method with no parameter or with the value; a method
-		// returning IEnumerator runs as a coroutine. Exceptions are logged, as the engine does.
+		// Sends a life-cycle message: calls the method of that name with no parameter, if there is one.
+		internal static bool Send(object target, string name)
+		{
+			return Call(target, Methods(target.GetType(), name).FirstOrDefault(m => m.GetParameters().Length == 0), null);
+		}
+
+		// SendMessage: the method of that name taking the value, or taking nothing.
 		internal static bool Send(object target, string name, object value)
 		{
-			var m = Methods(target.GetType(), name).FirstOrDefault(x => x.GetParameters().Length == (value == null ? 0 : 1))
-				?? Methods(target.GetType(), name).FirstOrDefault();
+			var all = Methods(target.GetType(), name);
+			var m = all.FirstOrDefault(x => x.GetParameters().Length == (value == null ? 0 : 1)) ?? all.FirstOrDefault();
+			return Call(target, m, m != null && m.GetParameters().Length == 1 ? new[] { value } : null);
+		}
+
+		// A method returning IEnumerator runs as a coroutine; exceptions are logged, as the engine does.
+		static bool Call(object target, MethodInfo m, object[] args)
+		{
 			if (m == null)
 				return false;
 			try
 			{
-				var r = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { value });
+				var r = m.Invoke(target, args);
 				var mb = target as MonoBehaviour;
 				if (r is IEnumerator && (object)mb != null)
 					mb.StartCoroutine((IEnumerator)r);
@@ -175,11 +186,11 @@ namespace UnityEngine
 					if (b.m_OnEnabled)
 					{
 						b.m_OnEnabled = false;
-						Send(b, "OnDisable", null);
+						Send(b, "OnDisable");
 					}
 				foreach (var x in all)
 					if (x.m_Awoken)
-						Send(x, "OnDestroy", null);
+						Send(x, "OnDestroy");
 				foreach (var x in all)
 				{
 					StopCoroutines(x);
@@ -195,10 +206,10 @@ namespace UnityEngine
 				if ((object)b != null && b.m_OnEnabled)
 				{
 					b.m_OnEnabled = false;
-					Send(b, "OnDisable", null);
+					Send(b, "OnDisable");
 				}
 				if (c.m_Awoken)
-					Send(c, "OnDestroy", null);
+					Send(c, "OnDestroy");
 				StopCoroutines(c);
 				c.m_Destroyed = true;
 				c.gameObject.components.Remove(c);
@@ -207,8 +218,8 @@ namespace UnityEngine
 			{
 				if (obj is ScriptableObject)
 				{
-					Send(obj, "OnDisable", null);
-					Send(obj, "OnDestroy", null);
+					Send(obj, "OnDisable");
+					Send(obj, "OnDestroy");
 				}
 				obj.m_Destroyed = true;
 			}

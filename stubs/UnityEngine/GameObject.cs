@@ -94,11 +94,11 @@ namespace UnityEngine
 		{
 			if (name.Contains("/"))
 			{
-				var path = name.TrimStart('/');
+				var path = name.TrimStart('/') + "/";
 				var i = path.IndexOf('/');
 				foreach (var r in Engine.roots)
 				{
-					var t = r.name == path.Substring(0, i) ? r.transform.Find(path.Substring(i + 1)) : null;
+					var t = r.name == path.Substring(0, i) ? r.transform.Find(path.Substring(i + 1).TrimEnd('/')) : null;
 					if ((object)t != null && t.gameObject.activeInHierarchy)
 						return t.gameObject;
 				}

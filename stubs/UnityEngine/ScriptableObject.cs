@@ -17,8 +17,8 @@ namespace UnityEngine
 		// Awake and OnEnable, sent when the object is made, copied or loaded (the asset loader calls it).
 		internal void Awaken()
 		{
-			Engine.Send(this, "Awake", null);
-			Engine.Send(this, "OnEnable", null);
+			Engine.Send(this, "Awake");
+			Engine.Send(this, "OnEnable");
 		}
 	}
 }

@@ -46,6 +46,8 @@ namespace UnityEngine
 		public Transform Find(string name)
 		{
 			var t = this;
+			if (name == "")
+				return t;
 			foreach (var part in name.Split('/'))
 			{
 				t = t.children.Find(c => c.name == part);
@@ -78,6 +80,8 @@ namespace UnityEngine
 
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
+			if (parent == m_Parent)
+				return;
 			var pos = position;
 			var rot = rotation;
 			var scale = lossyScale;
