@@ -1,5 +1,4 @@
 using System.Linq;
-using ConnectRequests.Storage;
 using UnityEngine.Purchasing;
 using UnityEngine;
 using System;
@@ -278,7 +277,7 @@ public class BankManager : IStoreListener
         foreach (var item in buy_params.bonus.items)
         {
             // Each granted item is tagged with the product id as its source.
-            Inventory.instance.AddItem<InventoryChanges.BuyTraffic>(item).WithSpecificSource(buy_params.info.productID);
+            Inventory.instance.AddItem<BuyTraffic>(item).WithSpecificSource(buy_params.info.productID);
         }
     }
 
@@ -289,7 +288,7 @@ public class BankManager : IStoreListener
     /// </summary>
     void SendBuyRequest(Product prod) {
         var request = new SROBuy(new BuyInfo(prod));
-        ConnectRequests.Storage.Storage.DoRequest(request, OnPurchaseAccepted);
+        Storage.DoRequest(request, OnPurchaseAccepted);
     }
     #endregion Private Methods
 }

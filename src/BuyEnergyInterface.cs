@@ -67,8 +67,8 @@ public class BuyEnergyInterface : GameWindow<BuyEnergyInterface> {
 	static void OnInviteBonus(StorageRequest request) {
 		if ( request.success ) {
 			foreach ( var item in (request as SRGetInviteBonus).bonus ) {
-				// Items are added with saveState false.
-				Singleton<Inventory>.instance.AddItem<InviteTraffic>(item, saveState: false);
+				// Items are added with notify false.
+				Singleton<Inventory>.instance.AddItem<InviteTraffic>(item, notify: false);
 			}
 		}
 	}

@@ -5,5 +5,7 @@ public enum CharacterType
 {
     MainCharacter = 0,
     Owner = 1,
-    Custom = 2
+    Custom = 2,
+    Hero = MainCharacter,
+    Enemy = Owner
 }

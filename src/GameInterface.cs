@@ -324,12 +324,12 @@ public class GameInterface : Singleton<GameInterface>
 	}
 
 	public void ClickLilobus() {
-		// Inside the lilobus location this exits it. On the map it loads the first lilobus scene.
+		// Inside the lilobus location this exits it. Online it loads the first lilobus scene.
 		// Otherwise it shows a message.
 		if (Model.Get<LocationInfo>(Storage.locationUID).type == LocationType.LILOBUS)
 		{
 			LilobusInterface.instance.Hide();
-		} else if (Storage.state == UserInterfaceState.map)
+		} else if (Storage.state == StorageState.OK)
 		{
 			Preloader.ChangeLevel( Storage.lilobusScenes[0] );
 		} else {

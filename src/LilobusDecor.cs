@@ -39,7 +39,7 @@ public class LilobusDecor
         get
         {
             if (this.state == LilobusDecorState.CRAFTING)
-                return TrueTime.realtimeSinceStartup + (this.end_time - Storage.timeNow);
+                return TrueTime.realtimeSinceStartup + (float)(this.end_time - Storage.timeNow);
             return 0;
         }
     }

@@ -9,4 +9,5 @@ public enum LogLevel
     Warn,
     Error,
     Nothing,
+    Release = Warn,
 }

@@ -4,5 +4,6 @@
 public enum MapWindowMode
 {
 	GRIND   = 0,
-	TRAVEL  = 1
+	TRAVEL  = 1,
+	NORMAL  = GRIND
 }

@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using System.Text;
 using System.Linq;
 using AssetBundles;
+using Constants;
 using Ionic.Zlib;
 
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum HandOrientation { TopRight, BottomRight, BottomLeft };
 
 /// <summary>
 /// Привязка спрайта указателя к объекту

@@ -26,7 +26,9 @@ public enum ReferenceLabel
     Location,
     Scene,
     ScenePreferences,
-    UIAttachment
+    UIAttachment,
+    Bonus,
+    Parameter
 }
 
 public interface IReference

@@ -5,6 +5,10 @@ using System;
 using UnityEngine;
 
 public class StOptions : Dictionary<string, string> {
+	public new StOptions Add(string key, string value) {
+		base.Add(key, value);
+		return this;
+	}
 }
 
 public class StatisticsInfo {

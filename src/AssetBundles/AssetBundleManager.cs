@@ -891,6 +891,34 @@ namespace AssetBundles
 			}
 		}
 
+		// loads all bundles of a location; loadNext prepares the next location of locations_order in the background
+		public static IEnumerator LoadLocationBundles(string OriginalName, bool loadNext)
+		{
+			var operations = AllBundlesForLocation(OriginalName).Select(b => LoadBundleAsync(b)).ToList();
+			foreach (var operation in operations) {
+				yield return Scheduler.instance.StartCoroutine(operation);
+			}
+			if (!loadNext || HasErrors)
+				yield break;
+			var order = LoadFromModel<LocationLoadingOrder>(Constants.Bundles.LocationsOrder);
+			if (order == null)
+				yield break;
+			var locations = order.orderedLocationUIDs.Select(uid => Model.Get<LocationInfo>(uid)).ToList();
+			var index = locations.FindIndex(l => l != null && l.OriginalName == OriginalName);
+			if (index >= 0 && index + 1 < locations.Count && locations[index + 1] != null) {
+				Scheduler.instance.StartCoroutine(LoadBundlesInBackgroundLater(AllBundlesForLocation(locations[index + 1].OriginalName).ToList()));
+			}
+		}
+
+		// the model database by uid
+		public static class AssetFactory
+		{
+			public static Dictionary<string, ReferenceInfo> database
+			{
+				get { return LoadAllFromModel<ReferenceInfo>().ToDictionary(info => info.InstanceUID); }
+			}
+		}
+
 		// load next location's bundles in the background
 		private static IEnumerator LoadBundlesInBackgroundLater(IEnumerable<string> bundles) 
 		{
