@@ -18,6 +18,6 @@ public static class Easing
 		}
 		// Quadratic (3) to Quintic (6) are the powers 2 to 5.
 		int power = (int)type - 1;
-		return t < 0.5f ? 0.5f * Mathf.Pow(2 * t, power) : 1 - 0.5f * Mathf.Pow(2 * (1 - t), power);
+		return t < 0.5f ? 0.5f * (float)System.Math.Pow(2 * t, power) : 1 - 0.5f * (float)System.Math.Pow(2 * (1 - t), power);
 	}
 }
