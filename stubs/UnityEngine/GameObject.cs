@@ -189,11 +189,12 @@ namespace UnityEngine
 		// Calls the named method on every behaviour of an active object, by reflection.
 		internal void SendMessage(string methodName, object value, bool requireReceiver)
 		{
+			if (!activeInHierarchy)
+				return;
 			var any = false;
-			if (activeInHierarchy)
-				foreach (var c in components.ToArray())
-					if (c is MonoBehaviour)
-						any |= Engine.Send(c, methodName, value);
+			foreach (var c in components.ToArray())
+				if (c is MonoBehaviour)
+					any |= Engine.Send(c, methodName, value);
 			if (!any && requireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
