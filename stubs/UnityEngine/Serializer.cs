@@ -58,14 +58,15 @@ namespace UnityEngine
 
 		static bool Marked(Type t) { return (t.Attributes & TypeAttributes.Serializable) != 0; }
 
-		internal static void CopyFields(object from, object to, Dictionary<Object, Object> map)
+		internal static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth = 0)
 		{
 			foreach (var f in Fields(from.GetType()))
-				f.SetValue(to, Copy(f.GetValue(from), map));
+				f.SetValue(to, Copy(f.GetValue(from), map, depth));
 		}
 
 		// A deep copy of a serialized value; engine objects found in map are replaced by their copies.
-		internal static object Copy(object v, Dictionary<Object, Object> map)
+		// Like Unity's, it goes no deeper than 7 nested class instances.
+		internal static object Copy(object v, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null || v is string || v.GetType().IsValueType)
 				return v;
@@ -77,7 +78,7 @@ namespace UnityEngine
 			{
 				var r = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
 				for (int i = 0; i < a.Length; i++)
-					r.SetValue(Copy(a.GetValue(i), map), i);
+					r.SetValue(Copy(a.GetValue(i), map, depth), i);
 				return r;
 			}
 			var l = v as IList;
@@ -85,11 +86,13 @@ namespace UnityEngine
 			{
 				var r = (IList)Activator.CreateInstance(v.GetType());
 				foreach (var e in l)
-					r.Add(Copy(e, map));
+					r.Add(Copy(e, map, depth));
 				return r;
 			}
+			if (depth == 7)
+				return null;
 			var n = New(v.GetType());
-			CopyFields(v, n, map);
+			CopyFields(v, n, map, depth + 1);
 			return n;
 		}
 
