@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the base of every engine object, Instantiate and Destroy.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -27,6 +28,17 @@ namespace UnityEngine
 		{
 			var go = target as GameObject ?? ((Component)target).gameObject;
 			go.transform.root.gameObject.m_DontDestroyOnLoad = true;
+		}
+
+		// The first active object of the scene of that type (a game object or a component).
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			foreach (var g in GameObject.Scene())
+				if (g.activeInHierarchy)
+					foreach (var o in g.components.Prepend<Object>(g))
+						if (o is T)
+							return (T)o;
+			return null;
 		}
 
 		public int GetInstanceID() { return m_InstanceID; }
