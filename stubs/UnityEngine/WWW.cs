@@ -12,6 +12,7 @@ namespace UnityEngine
 	{
 		public WWW(string url) { throw new NotImplementedException(); }
 		public WWW(string url, WWWForm form) { throw new NotImplementedException(); }
+		public WWW(string url, byte[] postData) { throw new NotImplementedException(); }
 		public AssetBundle assetBundle { get; }
 		public byte[] bytes { get; }
 		public string error { get; }

@@ -137,7 +137,7 @@ namespace GameServer
 			switch (code)
 			{
 				case SYNC_TIME: w.W(now).W8(0).W(Const("CLIENT_APP_VERSION")).W(""); break;
-				case LOAD_STATE: w.W(now).W((uint)p.Blob.Length).W(p.Blob); break;
+				case LOAD_STATE: w.W((uint)p.Blob.Length).W(p.Blob); break;
 				case SAVE_STATE: { int len = (int)r.U32(); p.Blob = r.d.Skip(r.i).Take(len).ToArray(); break; }
 				case NEW_GAME: p.Blob = new byte[0]; p.Grind.Clear(); break;
 				case DEVICE_TOKEN: p.Token = r.S(); break;
