@@ -1,16 +1,11 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: the bundle cache (bundles are read from their files, nothing is cached).
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public static partial class Caching
 	{
 		public static int expirationDelay { get; set; }
-		public static bool ready { get; }
+		public static bool ready { get { return true; } }
 	}
 }

@@ -1,16 +1,15 @@
 // Stand-in for the Unity engine.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
+using System.Net;
 
 namespace UnityEngine
 {
 	public partial class WWWForm
 	{
-		public WWWForm() { throw new NotImplementedException(); }
-		public void AddField(string fieldName, string value) { throw new NotImplementedException(); }
+		private readonly List<string> fields = new List<string>();
+		public WWWForm() { }
+		public void AddField(string fieldName, string value) { fields.Add(WWW.EscapeURL(fieldName) + "=" + WWW.EscapeURL(value)); }
+		internal byte[] data { get { return System.Text.Encoding.UTF8.GetBytes(string.Join("&", fields)); } }
 	}
 }

@@ -1,20 +1,21 @@
 // Stand-in for the Unity engine.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Object = UnityEngine.Object;
 
 namespace UnityEngine.UI
 {
-	public partial class Button : Selectable
+	public partial class Button : Selectable, IPointerClickHandler
 	{
-		public Button.ButtonClickedEvent onClick { get; set; }
-
+		public Button.ButtonClickedEvent onClick = new ButtonClickedEvent();
+		[Serializable]
 		public class ButtonClickedEvent : UnityEngine.Events.UnityEvent
 		{
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (IsActive() && interactable)
+				onClick.Invoke();
 		}
 	}
 }

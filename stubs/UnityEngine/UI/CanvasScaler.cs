@@ -1,17 +1,12 @@
 // Stand-in for the Unity engine.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Object = UnityEngine.Object;
 
 namespace UnityEngine.UI
 {
 	public partial class CanvasScaler : UIBehaviour
 	{
-		public float matchWidthOrHeight { get; set; }
-		public Vector2 referenceResolution { get; set; }
+		public float matchWidthOrHeight;
+		public Vector2 referenceResolution = new Vector2(800, 600);
 	}
 }

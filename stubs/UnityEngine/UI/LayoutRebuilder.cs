@@ -1,16 +1,11 @@
 // Stand-in for the Unity engine.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using Object = UnityEngine.Object;
 
 namespace UnityEngine.UI
 {
 	public static partial class LayoutRebuilder
 	{
-		public static void MarkLayoutForRebuild(RectTransform rect) { throw new NotImplementedException(); }
+		// Layout is only computed for drawing, and nothing is drawn.
+		public static void MarkLayoutForRebuild(RectTransform rect) { }
 	}
 }

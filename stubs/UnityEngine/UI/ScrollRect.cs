@@ -1,17 +1,12 @@
 // Stand-in for the Unity engine.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Object = UnityEngine.Object;
 
 namespace UnityEngine.UI
 {
 	public partial class ScrollRect : UIBehaviour
 	{
-		public RectTransform content { get; set; }
-		public Vector2 velocity { get; set; }
+		public RectTransform content;
+		public Vector2 velocity;
 	}
 }

@@ -1,17 +1,15 @@
 // Stand-in for the Unity engine.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Object = UnityEngine.Object;
 
 namespace UnityEngine.UI
 {
-	public partial class Selectable : UIBehaviour
+	public partial class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
 	{
-		public Image image { get; set; }
-		public bool interactable { get; set; }
+		public Image image;
+		public bool interactable = true;
+		// A press is taken here, so it does not reach a handler further up.
+		public virtual void OnPointerDown(PointerEventData eventData) { }
+		public virtual void OnPointerUp(PointerEventData eventData) { }
 	}
 }

@@ -1,16 +1,10 @@
 // Stand-in for the Unity engine.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using Object = UnityEngine.Object;
 
 namespace UnityEngine.UI
 {
 	public partial class Text : MaskableGraphic
 	{
-		public virtual string text { get; set; }
+		public string text = "";
 	}
 }
