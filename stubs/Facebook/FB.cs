@@ -1,26 +1,154 @@
-// Stand-in for the Facebook SDK (sign-in service).
+// Stand-in for the Facebook SDK (sign-in service): local users only, nothing leaves the machine.
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 namespace Facebook.Unity
 {
+	// Users who signed in here and the requests sent to them are kept in facebook.json under
+	// persistentDataPath. A request dialog with no recipients given sends to every other user known here.
 	public partial class FB : ScriptableObject
 	{
+		// The one local user a login signs in; with none named a login answers cancelled. The host
+		// or a test sets it (the client config has no such key).
+		public static string localUserId;
+
 		public static string AppId { get; }
-		public static bool IsInitialized { get; }
-		public static bool IsLoggedIn { get; }
-		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null) { throw new NotImplementedException(); }
-		public static void AppRequest(string message, OGActionType actionType, string objectId, IEnumerable<string> to, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null) { throw new NotImplementedException(); }
-		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null) { throw new NotImplementedException(); }
-		public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback) { throw new NotImplementedException(); }
-		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null) { throw new NotImplementedException(); }
-		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null) { throw new NotImplementedException(); }
-		public static void LogOut() { throw new NotImplementedException(); }
+		public static bool IsInitialized { get; private set; }
+		public static bool IsLoggedIn { get { return AccessToken.CurrentAccessToken != null; } }
+
+		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
+		{
+			var path = query.TrimStart('/');
+			var store = Load();
+			var requests = (JArray)store["requests"];
+			JObject answer;
+			if (!IsLoggedIn)
+				answer = Error("not logged in");
+			else if (method == HttpMethod.GET && path == "me")
+				answer = new JObject { ["id"] = Me };
+			else if (method == HttpMethod.GET && path == "me/apprequests")
+				answer = new JObject { ["data"] = new JArray(requests.Where(r => (string)r["to"]["id"] == Me)) };
+			else if (method == HttpMethod.DELETE && requests.Any(r => (string)r["id"] == path && (string)r["to"]["id"] == Me))
+			{
+				requests.First(r => (string)r["id"] == path).Remove();
+				Save(store);
+				answer = new JObject { ["success"] = true };
+			}
+			else
+				answer = Error("unsupported: " + method + " " + query);
+			Answer(callback, answer);
+		}
+
+		public static void AppRequest(string message, OGActionType actionType, string objectId, IEnumerable<string> to, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
+		{
+			AppRequest(message, to, null, null, null, data, title, callback);
+		}
+
+		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null, IEnumerable<string> excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
+		{
+			if (!IsLoggedIn)
+			{
+				Answer(callback, Error("not logged in"));
+				return;
+			}
+			var store = Load();
+			if (to == null)
+			{
+				to = store["users"].Values<string>().Where(u => u != Me).Except(excludeIds ?? new string[0]).Take(maxRecipients ?? int.MaxValue);
+			}
+			var recipients = to.ToList();
+			if (recipients.Count == 0)
+			{
+				Answer(callback, new JObject { ["cancelled"] = true });
+				return;
+			}
+			var id = (string)(store["last_request"] = (long)store["last_request"] + 1);
+			var requests = (JArray)store["requests"];
+			foreach (var recipient in recipients)
+			{
+				var request = new JObject { ["id"] = id + "_" + recipient, ["from"] = new JObject { ["id"] = Me }, ["to"] = new JObject { ["id"] = recipient }, ["message"] = message, ["created_time"] = DateTime.UtcNow.ToString("o") };
+				if (!string.IsNullOrEmpty(data))
+					request["data"] = data;
+				requests.Add(request);
+			}
+			Save(store);
+			Answer(callback, new JObject { ["request"] = id, ["to"] = new JArray(recipients) });
+		}
+
+		public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
+		{
+			Answer(callback, Error("unsupported: app links"));
+		}
+
+		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+		{
+			IsInitialized = true;
+			if (onInitComplete != null)
+				onInitComplete();
+		}
+
+		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+		{
+			if (string.IsNullOrEmpty(localUserId))
+			{
+				Answer(callback, new JObject { ["cancelled"] = true });
+				return;
+			}
+			AccessToken.CurrentAccessToken = new AccessToken(localUserId);
+			var store = Load();
+			var users = (JArray)store["users"];
+			if (!users.Values<string>().Contains(localUserId))
+			{
+				users.Add(localUserId);
+				Save(store);
+			}
+			Answer(callback, new JObject { ["user_id"] = localUserId, ["permissions"] = new JArray(permissions ?? new string[0]) });
+		}
+
+		public static void LogOut()
+		{
+			AccessToken.CurrentAccessToken = null;
+		}
+
+		static string Me
+		{
+			get { return AccessToken.CurrentAccessToken.UserId; }
+		}
+
+		static JObject Error(string message)
+		{
+			return new JObject { ["error"] = new JObject { ["message"] = message } };
+		}
+
+		static void Answer<T>(FacebookDelegate<T> callback, JObject answer) where T : IResult
+		{
+			if (callback != null)
+				callback((T)(IResult)new Result(answer));
+		}
+
+		static string StorePath
+		{
+			get { return Path.Combine(Application.persistentDataPath, "facebook.json"); }
+		}
+
+		static JObject Load()
+		{
+			if (!File.Exists(StorePath))
+				return new JObject { ["users"] = new JArray(), ["requests"] = new JArray(), ["last_request"] = 0L };
+			using (var reader = new JsonTextReader(new StringReader(File.ReadAllText(StorePath))) { DateParseHandling = DateParseHandling.None })
+			{
+				return JObject.Load(reader);
+			}
+		}
+
+		static void Save(JObject store)
+		{
+			File.WriteAllText(StorePath, store.ToString());
+		}
 	}
 }

@@ -1,13 +1,4 @@
-// Stand-in for the Facebook SDK (sign-in service).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using Object = UnityEngine.Object;
-
+// Stand-in for the Facebook SDK (sign-in service): local users only, nothing leaves the machine.
 namespace Facebook.Unity
 {
 	public partial interface IFacebook

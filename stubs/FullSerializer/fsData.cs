@@ -1,12 +1,22 @@
 // Stand-in for FullSerializer, handing JSON to Newtonsoft.Json.
-using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 
 namespace FullSerializer
 {
 	public partial class fsData
 	{
-		public Dictionary<string, fsData> AsDictionary { get; }
+		internal JToken token;
+
+		internal fsData(JToken token)
+		{
+			this.token = token;
+		}
+
+		public Dictionary<string, fsData> AsDictionary
+		{
+			get { return ((JObject)token).Properties().ToDictionary(p => p.Name, p => new fsData(p.Value)); }
+		}
 	}
 }

@@ -1,12 +1,18 @@
 // Stand-in for FullSerializer, handing JSON to Newtonsoft.Json.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace FullSerializer
 {
 	public static partial class fsJsonParser
 	{
-		public static fsData Parse(string input) { throw new NotImplementedException(); }
+		public static fsData Parse(string input)
+		{
+			using (var reader = new JsonTextReader(new StringReader(input)) { DateParseHandling = DateParseHandling.None })
+			{
+				return new fsData(JToken.ReadFrom(reader));
+			}
+		}
 	}
 }

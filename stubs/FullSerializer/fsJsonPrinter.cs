@@ -1,12 +1,13 @@
 // Stand-in for FullSerializer, handing JSON to Newtonsoft.Json.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace FullSerializer
 {
 	public static partial class fsJsonPrinter
 	{
-		public static string PrettyJson(fsData data) { throw new NotImplementedException(); }
+		public static string PrettyJson(fsData data)
+		{
+			return data.token.ToString(Formatting.Indented);
+		}
 	}
 }

@@ -1,12 +1,16 @@
 // Stand-in for FullSerializer, handing JSON to Newtonsoft.Json.
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace FullSerializer
 {
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
 	public partial class fsPropertyAttribute : Attribute
 	{
-		public fsPropertyAttribute(string name) { throw new NotImplementedException(); }
+		public string Name;
+
+		public fsPropertyAttribute(string name)
+		{
+			Name = name;
+		}
 	}
 }

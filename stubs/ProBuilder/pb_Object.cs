@@ -1,13 +1,16 @@
-// Stand-in for ProBuilder.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for ProBuilder's pb_Object: keeps its vertices and rebuilds a missing mesh from them.
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
+[RequireComponent(typeof(MeshFilter))]
 public partial class pb_Object : MonoBehaviour
 {
-	public void Verify() { throw new NotImplementedException(); }
+	[SerializeField]
+	Vector3[] _vertices;
+
+	public void Verify()
+	{
+		var filter = GetComponent<MeshFilter>();
+		if (filter.mesh == null)
+			filter.mesh = new Mesh { vertices = _vertices };
+	}
 }

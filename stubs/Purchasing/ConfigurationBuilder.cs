@@ -1,12 +1,5 @@
-// Stand-in for Unity IAP 1.x (billing).
-using System;
-using System.Collections;
+// Stand-in for Unity IAP 1.x (billing): knows the products it was given, answers every purchase unpaid.
 using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 namespace UnityEngine.Purchasing
 {
@@ -16,8 +9,28 @@ namespace UnityEngine.Purchasing
 
 	public partial class ConfigurationBuilder
 	{
-		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs) { throw new NotImplementedException(); }
-		public T Configure<T>() { throw new NotImplementedException(); }
-		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest) { throw new NotImplementedException(); }
+		internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
+		readonly StandardPurchasingModule module;
+
+		ConfigurationBuilder(StandardPurchasingModule module)
+		{
+			this.module = module;
+		}
+
+		public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
+		{
+			products.Add(new ProductDefinition(id, storeIDs.ForStore(module.storeName) ?? id, type));
+			return this;
+		}
+
+		public T Configure<T>()
+		{
+			return (T)(object)module;
+		}
+
+		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+		{
+			return new ConfigurationBuilder((StandardPurchasingModule)first);
+		}
 	}
 }

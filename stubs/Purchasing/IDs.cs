@@ -1,18 +1,33 @@
-// Stand-in for Unity IAP 1.x (billing).
-using System;
+// Stand-in for Unity IAP 1.x (billing): knows the products it was given, answers every purchase unpaid.
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 namespace UnityEngine.Purchasing
 {
-	public partial class IDs
+	public partial class IDs : IEnumerable<KeyValuePair<string, string>>
 	{
-		public IDs() { throw new NotImplementedException(); }
-		public void Add(string id, params string[] stores) { throw new NotImplementedException(); }
+		readonly Dictionary<string, string> storeIds = new Dictionary<string, string>();
+
+		public void Add(string id, params string[] stores)
+		{
+			foreach (var store in stores)
+				storeIds[store] = id;
+		}
+
+		internal string ForStore(string store)
+		{
+			string id;
+			return storeIds.TryGetValue(store, out id) ? id : null;
+		}
+
+		public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
+		{
+			return storeIds.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
 	}
 }

@@ -1,13 +1,4 @@
-// Stand-in for Unity IAP 1.x (billing).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using Object = UnityEngine.Object;
-
+// Stand-in for Unity IAP 1.x (billing): knows the products it was given, answers every purchase unpaid.
 namespace UnityEngine.Purchasing
 {
 	public partial interface IStoreController

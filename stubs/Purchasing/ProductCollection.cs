@@ -1,17 +1,20 @@
-// Stand-in for Unity IAP 1.x (billing).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using Object = UnityEngine.Object;
+// Stand-in for Unity IAP 1.x (billing): knows the products it was given, answers every purchase unpaid.
+using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
 	public partial class ProductCollection
 	{
+		internal ProductCollection(Product[] all)
+		{
+			this.all = all;
+		}
+
 		public Product[] all { get; }
+
+		internal Product WithID(string id)
+		{
+			return all.FirstOrDefault(p => p.definition.id == id);
+		}
 	}
 }

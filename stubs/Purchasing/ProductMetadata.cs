@@ -1,17 +1,17 @@
-// Stand-in for Unity IAP 1.x (billing).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using Object = UnityEngine.Object;
-
+// Stand-in for Unity IAP 1.x (billing): knows the products it was given, answers every purchase unpaid.
 namespace UnityEngine.Purchasing
 {
 	public partial class ProductMetadata
 	{
+		internal ProductMetadata(string priceString, string title, string description, string currencyCode, decimal price)
+		{
+			localizedPriceString = priceString;
+			localizedTitle = title;
+			localizedDescription = description;
+			isoCurrencyCode = currencyCode;
+			localizedPrice = price;
+		}
+
 		public string isoCurrencyCode { get; }
 		public string localizedDescription { get; }
 		public decimal localizedPrice { get; }

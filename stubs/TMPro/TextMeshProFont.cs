@@ -1,12 +1,5 @@
-// Stand-in for TextMesh Pro.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for TextMesh Pro's font asset (only its type is used).
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
-using Object = UnityEngine.Object;
 
 namespace TMPro
 {

@@ -1,8 +1,4 @@
-// Stand-in for UnionAssets FLE.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for UnionAssets FLE's event object (only its type is used).
 namespace UnionAssets.FLE
 {
 	public partial class CEvent

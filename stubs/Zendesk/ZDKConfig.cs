@@ -1,27 +1,82 @@
-// Stand-in for the Zendesk SDK.
-using System;
+// Stand-in for the Zendesk support SDK: keeps the tickets made here in memory and answers from them.
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace ZendeskSDK
 {
 	public partial class ZDKConfig
 	{
-		public static void AuthenticateAnonymousIdentity(string name, string email, string externalId) { throw new NotImplementedException(); }
-		public static void CallbackResponse(string results) { throw new NotImplementedException(); }
-		public static void Initialize(GameObject gameObject) { throw new NotImplementedException(); }
-		public static void OnApplicationPause(bool pauseStatus) { throw new NotImplementedException(); }
-		public static void SetContactConfiguration(ZendeskSDK.ZDKConfig.ContactConfig config) { throw new NotImplementedException(); }
-		public static void SetCoppaEnabled(bool enable) { throw new NotImplementedException(); }
-		public static void SetCustomFields(Hashtable customFields) { throw new NotImplementedException(); }
-		public static void SetUserLocale(string locale) { throw new NotImplementedException(); }
+		internal static GameObject callbackObject;
+		internal static string name, email, externalId, locale;
+		internal static bool coppaEnabled, paused;
+		internal static ContactConfig contactConfig = new ContactConfig();
+		internal static Hashtable customFields = new Hashtable();
+
+		public static void AuthenticateAnonymousIdentity(string name, string email, string externalId)
+		{
+			ZDKConfig.name = name;
+			ZDKConfig.email = email;
+			ZDKConfig.externalId = externalId;
+		}
+
+		// Answers of the native plugin arrive here; the stand-in has none and only logs them.
+		public static void CallbackResponse(string results)
+		{
+			ZDKLogger.Log("callback: " + results);
+		}
+
+		public static void Initialize(GameObject gameObject)
+		{
+			callbackObject = gameObject;
+		}
+
+		public static void OnApplicationPause(bool pauseStatus)
+		{
+			paused = pauseStatus;
+		}
+
+		public static void SetContactConfiguration(ContactConfig config)
+		{
+			contactConfig = config;
+		}
+
+		public static void SetCoppaEnabled(bool enable)
+		{
+			coppaEnabled = enable;
+		}
+
+		public static void SetCustomFields(Hashtable customFields)
+		{
+			ZDKConfig.customFields = customFields;
+		}
+
+		public static void SetUserLocale(string locale)
+		{
+			ZDKConfig.locale = locale;
+		}
+
 		public partial class ContactConfig
 		{
-			public ContactConfig() { throw new NotImplementedException(); }
-			public ZendeskSDK.ZDKConfig.ContactConfig WithAdditionalInfo(string info) { throw new NotImplementedException(); }
-			public ZendeskSDK.ZDKConfig.ContactConfig WithRequestSubject(string subject) { throw new NotImplementedException(); }
-			public ZendeskSDK.ZDKConfig.ContactConfig WithTags(string[] tags) { throw new NotImplementedException(); }
+			internal string additionalInfo, requestSubject;
+			internal string[] tags = new string[0];
+
+			public ContactConfig WithAdditionalInfo(string info)
+			{
+				additionalInfo = info;
+				return this;
+			}
+
+			public ContactConfig WithRequestSubject(string subject)
+			{
+				requestSubject = subject;
+				return this;
+			}
+
+			public ContactConfig WithTags(string[] tags)
+			{
+				this.tags = tags;
+				return this;
+			}
 		}
 	}
 }

@@ -1,8 +1,4 @@
-// Stand-in for the Zendesk SDK.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Zendesk support SDK: keeps the tickets made here in memory and answers from them.
 namespace ZendeskSDK
 {
 	public partial class ZDKError

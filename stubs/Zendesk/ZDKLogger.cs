@@ -1,12 +1,19 @@
-// Stand-in for the Zendesk SDK.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Zendesk support SDK: keeps the tickets made here in memory and answers from them.
 namespace ZendeskSDK
 {
 	public partial class ZDKLogger
 	{
-		public static void Enable(bool enabled) { throw new NotImplementedException(); }
+		static bool enabled;
+
+		public static void Enable(bool enabled)
+		{
+			ZDKLogger.enabled = enabled;
+		}
+
+		internal static void Log(string message)
+		{
+			if (enabled)
+				UnityEngine.Debug.Log("[Zendesk] " + message);
+		}
 	}
 }

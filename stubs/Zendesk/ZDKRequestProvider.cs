@@ -1,12 +1,16 @@
-// Stand-in for the Zendesk SDK.
+// Stand-in for the Zendesk support SDK: keeps the tickets made here in memory and answers from them.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace ZendeskSDK
 {
 	public partial class ZDKRequestProvider
 	{
-		public static void GetAllRequests(Action<ArrayList, ZendeskSDK.ZDKError> callback) { throw new NotImplementedException(); }
+		internal static readonly ArrayList requests = new ArrayList();
+
+		public static void GetAllRequests(Action<ArrayList, ZDKError> callback)
+		{
+			callback(new ArrayList(requests), null);
+		}
 	}
 }
