@@ -1,0 +1,121 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static BackendWorld;
+
+[Collection("Engine")]
+public class BackendTests
+{
+	[Fact]
+	public void CommittedValueAndItemSurviveANewBackend()
+	{
+		Start();
+		var first = NewBackend();
+		Ready();
+		Assert.True(Storage.IsFirstRun);
+		Assert.Equal(StartCrystals, Count(global::Model.MONEY_UID));
+		Storage.Begin();
+		Storage.Begin();
+		Storage.SetInt("k", 7);
+		Storage.SetString("s", "x");
+		Storage.AddItem(Wood, 4);
+		Storage.Commit();
+		for (int i = 0; i < 5; i++) Engine.Step(0.1f);
+		Assert.False(Storage.isIdle);
+		Storage.Commit();
+		Until(() => Storage.isIdle);
+		Object.Destroy(first.gameObject);
+		NewBackend();
+		Ready();
+		Assert.False(Storage.IsFirstRun);
+		Assert.Equal(7, Storage.GetInt("k"));
+		Assert.Equal("x", Storage.GetString("s"));
+		Assert.Null(Storage.GetString("missing", null));
+		Assert.Equal(4, Count(Wood));
+		Assert.Equal(StartCrystals, Count(global::Model.MONEY_UID));
+	}
+
+	[Fact]
+	public void SessionTakesABTestsAndServerTime()
+	{
+		Start();
+		Directory.CreateDirectory(StateDir);
+		File.WriteAllText(Path.Combine(StateDir, "abtests.json"),
+			"[{\"id\":7,\"effects\":[{\"type\":1,\"params\":[\"ENERGY_PRICE\",\"\",\"\",\"\"],\"values\":[\"11\",\"12\",\"13\",\"14\"]}]}]");
+		NewBackend();
+		Ready();
+		var test = Storage.userABTests.Single();
+		Assert.Equal(7u, test.ab_test_id);
+		Assert.Equal(10 + (int)test.group, global::Model.SC_ENERGY_PRICE);
+		Assert.InRange(Storage.timeNow - (System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds, -5, 5);
+	}
+
+	[Fact]
+	public void OtherServerVersionIsWrongVersionAndNoServerIsDisconnect()
+	{
+		Start("1.0.0");
+		NewBackend();
+		Until(() => Storage.isDisconnected);
+		Assert.Equal(StorageState.WRONG_VERSION, Storage.state);
+
+		Start(server: false);
+		NewBackend();
+		Until(() => Storage.isDisconnected);
+		Assert.Equal(StorageState.DISCONNECT, Storage.state);
+	}
+
+	[Fact]
+	public void RequestsGoInOrderAndOfflineTheyAreSimulated()
+	{
+		var server = Start();
+		NewBackend();
+		Ready();
+		Storage.DoRequest(new SRODebugSave("", "slot1"));
+		var list = (SROGetSaveList)Do(new SROGetSaveList());
+		Assert.True(list.success);
+		Assert.Equal(new[] { "slot1" }, list.saves);
+
+		server.Stop();
+		var offline = Do(new SROGetSaveList());
+		Assert.True(offline.success);
+		Assert.Equal(StorageState.OFFLINE, Storage.state);
+		Assert.False(Storage.isDisconnected);
+	}
+
+	[Fact]
+	public void CraftGivesTheRecipeResultAfterItsTimeAndSpeedUpCostsCrystals()
+	{
+		Start();
+		NewBackend();
+		Ready();
+		var progress = Storage.CraftStart("engine", Recipe);
+		Assert.Equal(Recipe, progress.recipe.InstanceUID);
+		Assert.Empty(Storage.CraftStop("engine", Recipe));
+		Engine.Step(CraftSeconds + 1);
+		Assert.Equal(Plank, Storage.CraftStop("engine", Recipe).Single().gameItemUID);
+		Assert.Equal(1, Count(Plank));
+
+		Storage.CraftStart("engine", Recipe);
+		Storage.CraftSpeedUp("engine", Recipe, 1000f);
+		Assert.Equal(StartCrystals - global::Model.SpeedUpPrice(1000f), Count(global::Model.MONEY_UID));
+		Assert.Single(Storage.CraftStop("engine", Recipe));
+		Assert.Equal(2, Count(Plank));
+	}
+
+	[Fact]
+	public void GiveBonusReturnsAndKeepsTheBonusItems()
+	{
+		Start();
+		NewBackend();
+		Ready();
+		var bonus = Storage.GiveBonus("logic", "state1", WoodBonus);
+		Assert.Equal(3, bonus.items.Single(i => i.gameItemUID == Wood).count);
+		Assert.Equal(10, bonus.items.Single(i => i.gameItemUID == global::Model.EXP_UID).count);
+		Assert.Equal(3, Count(Wood));
+		var levelUp = Storage.LevelUp(PlankBonus);
+		Assert.NotNull(levelUp.scenes);
+		Assert.NotNull(levelUp.decors);
+		Assert.Equal(1, Count(Plank));
+	}
+}
