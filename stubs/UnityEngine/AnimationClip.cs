@@ -1,16 +1,12 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class AnimationClip : Object
 	{
-		public AnimationEvent[] events { get; set; }
-		public float length { get; }
+		public AnimationClip() { }
+		public AnimationClip(string name, float length = 0f) { this.name = name; this.length = length; }
+		public AnimationEvent[] events = new AnimationEvent[0];
+		public float length;
 	}
 }

@@ -1,15 +1,11 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class AnimationEvent
 	{
-		public string functionName { get; set; }
+		public string functionName;
+		public string stringParameter;
+		public float time;
 	}
 }

@@ -1,15 +1,10 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class AnimationState
 	{
-		public AnimationClip clip { get; }
+		internal AnimationState(AnimationClip clip) { this.clip = clip; }
+		public AnimationClip clip { get; private set; }
 	}
 }

@@ -1,25 +1,23 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
+	// Keeps its parameters and the state last asked for; plays nothing.
 	public partial class Animator : Behaviour
 	{
-		public bool applyRootMotion { get; set; }
-		public bool logWarnings { get; set; }
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public bool GetBool(string name) { throw new NotImplementedException(); }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { throw new NotImplementedException(); }
-		public int GetInteger(string name) { throw new NotImplementedException(); }
-		public void Play(int stateNameHash) { throw new NotImplementedException(); }
-		public void Rebind() { throw new NotImplementedException(); }
-		public void SetBool(string name, bool value) { throw new NotImplementedException(); }
-		public void SetInteger(string name, int value) { throw new NotImplementedException(); }
-		public void Update(float deltaTime) { throw new NotImplementedException(); }
+		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		int state;
+		public bool applyRootMotion;
+		public bool logWarnings = true;
+		public RuntimeAnimatorController runtimeAnimatorController;
+		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state); }
+		public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
+		public void Play(int stateNameHash) { state = stateNameHash; }
+		public void Rebind() { parameters.Clear(); state = 0; }
+		public void SetBool(string name, bool value) { parameters[name] = value; }
+		public void SetInteger(string name, int value) { parameters[name] = value; }
+		public void Update(float deltaTime) { }
 	}
 }

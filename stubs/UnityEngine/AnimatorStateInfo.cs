@@ -1,15 +1,10 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial struct AnimatorStateInfo
 	{
-		public int fullPathHash { get; }
+		internal AnimatorStateInfo(int hash) : this() { fullPathHash = hash; }
+		public int fullPathHash { get; private set; }
 	}
 }

@@ -1,15 +1,12 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
+	// A blank clip: a name and a length, no samples.
 	public partial class AudioClip : Object
 	{
-		public float length { get; }
+		public AudioClip() { }
+		public AudioClip(string name, float length = 0f) { this.name = name; this.length = length; }
+		public float length;
 	}
 }

@@ -1,23 +1,29 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
+	// Sounds nothing; a clip counts as playing for its length in game time (a looped one until Stop).
 	public partial class AudioSource : Behaviour
 	{
-		public AudioClip clip { get; set; }
-		public bool loop { get; set; }
-		public float maxDistance { get; set; }
-		public bool playOnAwake { get; set; }
-		public AudioRolloffMode rolloffMode { get; set; }
-		public float volume { get; set; }
-		public void Play() { throw new NotImplementedException(); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { throw new NotImplementedException(); }
-		public void Stop() { throw new NotImplementedException(); }
+		public AudioClip clip;
+		public bool loop;
+		public float maxDistance = 500f;
+		public bool playOnAwake = true;
+		public AudioRolloffMode rolloffMode;
+		public float volume = 1f;
+		float playingUntil = float.NegativeInfinity;
+		bool played;
+		public bool isPlaying { get { return Time.time < playingUntil || played && loop; } }
+		public void Play()
+		{
+			played = clip != null;
+			playingUntil = played ? Time.time + clip.length : float.NegativeInfinity;
+		}
+		public void PlayOneShot(AudioClip clip, float volumeScale)
+		{
+			if (clip != null)
+				playingUntil = Mathf.Max(playingUntil, Time.time + clip.length);
+		}
+		public void Stop() { played = false; playingUntil = float.NegativeInfinity; }
 	}
 }

@@ -1,16 +1,10 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class Canvas : Behaviour
 	{
-		public Rect pixelRect { get; }
-		public float scaleFactor { get; set; }
+		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
+		public float scaleFactor = 1f;
 	}
 }

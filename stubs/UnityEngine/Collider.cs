@@ -1,16 +1,10 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class Collider : Component
 	{
-		public Bounds bounds { get; }
-		public bool isTrigger { get; set; }
+		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		public bool isTrigger;
 	}
 }

@@ -1,15 +1,9 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public enum FilterMode
 	{
-		Bilinear,
+		Bilinear = 1,
 	}
 }

@@ -1,17 +1,13 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
+	// Immediate-mode drawing draws nothing here.
 	public static partial class GUI
 	{
-		public static GUISkin skin { get; set; }
-		public static void Box(Rect position, string text, GUIStyle style) { throw new NotImplementedException(); }
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { throw new NotImplementedException(); }
+		static GUISkin s;
+		public static GUISkin skin { get { return s ?? (s = new GUISkin()); } set { s = value; } }
+		public static void Box(Rect position, string text, GUIStyle style) { }
+		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { }
 	}
 }

@@ -1,16 +1,18 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class GUISkin : ScriptableObject
 	{
-		public GUIStyle button { get; set; }
-		public GUIStyle GetStyle(string styleName) { throw new NotImplementedException(); }
+		readonly Dictionary<string, GUIStyle> styles = new Dictionary<string, GUIStyle>();
+		public GUIStyle button = new GUIStyle();
+		public GUIStyle GetStyle(string styleName)
+		{
+			GUIStyle style;
+			if (!styles.TryGetValue(styleName, out style))
+				styles[styleName] = style = new GUIStyle();
+			return style;
+		}
 	}
 }

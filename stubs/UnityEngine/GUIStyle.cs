@@ -1,21 +1,24 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class GUIStyle
 	{
-		public GUIStyle(GUIStyle other) { throw new NotImplementedException(); }
-		public TextAnchor alignment { get; set; }
-		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
-		public GUIStyleState normal { get; set; }
-		public RectOffset padding { get; set; }
-		public bool wordWrap { get; set; }
+		public GUIStyle() { }
+		public GUIStyle(GUIStyle other)
+		{
+			alignment = other.alignment;
+			fontSize = other.fontSize;
+			fontStyle = other.fontStyle;
+			normal = new GUIStyleState { textColor = other.normal.textColor };
+			padding = other.padding;
+			wordWrap = other.wordWrap;
+		}
+		public TextAnchor alignment;
+		public int fontSize;
+		public FontStyle fontStyle;
+		public GUIStyleState normal = new GUIStyleState();
+		public RectOffset padding = new RectOffset(0, 0, 0, 0);
+		public bool wordWrap;
 	}
 }

@@ -1,15 +1,9 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public static partial class Graphics
 	{
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { throw new NotImplementedException(); }
+		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
 	}
 }

@@ -1,17 +1,11 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		Escape,
-		None,
-		W,
+		None = 0,
+		Escape = 27,
+		W = 119,
 	}
 }

@@ -1,19 +1,24 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
+	// Keeps its shader and the values set on it; a missing material asset is a blank one with the asked name.
 	public partial class Material : Object
 	{
-		public Material(Material source) { throw new NotImplementedException(); }
-		public Material(Shader shader) { throw new NotImplementedException(); }
-		public void SetColor(string name, Color color) { throw new NotImplementedException(); }
-		public void SetFloat(string name, float value) { throw new NotImplementedException(); }
-		public void SetTexture(string name, Texture value) { throw new NotImplementedException(); }
+		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		public Material(string name) { this.name = name; }
+		public Material(Material source)
+		{
+			name = source.name;
+			shader = source.shader;
+			values = new Dictionary<string, object>(source.values);
+		}
+		public Material(Shader shader) { this.shader = shader; name = ""; }
+		public Shader shader;
+		public Color GetColor(string name) { object v; return values.TryGetValue(name, out v) ? (Color)v : default(Color); }
+		public void SetColor(string name, Color color) { values[name] = color; }
+		public void SetFloat(string name, float value) { values[name] = value; }
+		public void SetTexture(string name, Texture value) { values[name] = value; }
 	}
 }

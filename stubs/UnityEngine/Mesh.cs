@@ -1,18 +1,23 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
+	// Holds vertices only; a missing mesh asset is a blank one with the asked name.
 	public partial class Mesh : Object
 	{
-		public Mesh() { throw new NotImplementedException(); }
-		public Vector3[] vertices { get; set; }
-		public void CombineMeshes(CombineInstance[] combine) { throw new NotImplementedException(); }
-		public void Optimize() { throw new NotImplementedException(); }
+		public Mesh() { }
+		public Mesh(string name) { this.name = name; }
+		public Vector3[] vertices = new Vector3[0];
+		public void CombineMeshes(CombineInstance[] combine)
+		{
+			List<Vector3> all = new List<Vector3>();
+			foreach (CombineInstance c in combine)
+				if (c.mesh != null)
+					foreach (Vector3 v in c.mesh.vertices)
+						all.Add(c.transform.MultiplyPoint3x4(v));
+			vertices = all.ToArray();
+		}
+		public void Optimize() { }
 	}
 }

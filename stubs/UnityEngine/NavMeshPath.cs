@@ -1,17 +1,11 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class NavMeshPath
 	{
-		public NavMeshPath() { throw new NotImplementedException(); }
-		public Vector3[] corners { get; }
-		public NavMeshPathStatus status { get; }
+		public NavMeshPath() { corners = new Vector3[0]; }
+		public Vector3[] corners { get; internal set; }
+		public NavMeshPathStatus status { get; internal set; }
 	}
 }

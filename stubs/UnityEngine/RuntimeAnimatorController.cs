@@ -1,15 +1,11 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class RuntimeAnimatorController : Object
 	{
-		public AnimationClip[] animationClips { get; }
+		public RuntimeAnimatorController() { }
+		public RuntimeAnimatorController(string name) { this.name = name; }
+		public AnimationClip[] animationClips = new AnimationClip[0];
 	}
 }

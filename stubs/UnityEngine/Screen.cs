@@ -1,16 +1,11 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
+	// The host or a test sets the screen size.
 	public static partial class Screen
 	{
-		public static int height { get; }
-		public static int width { get; }
+		public static int height { get; set; } = 720;
+		public static int width { get; set; } = 1280;
 	}
 }

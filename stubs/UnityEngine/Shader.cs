@@ -1,15 +1,18 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
+	// A shader is only its name here.
 	public partial class Shader : Object
 	{
-		public static Shader Find(string name) { throw new NotImplementedException(); }
+		static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
+		public static Shader Find(string name)
+		{
+			Shader s;
+			if (!found.TryGetValue(name, out s))
+				found[name] = s = new Shader { name = name };
+			return s;
+		}
 	}
 }

@@ -1,15 +1,11 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class SkinnedMeshRenderer : Renderer
 	{
-		public void BakeMesh(Mesh mesh) { throw new NotImplementedException(); }
+		public Mesh sharedMesh;
+		public override Bounds bounds { get { return WorldBounds(sharedMesh); } }
+		public void BakeMesh(Mesh mesh) { mesh.vertices = sharedMesh != null ? (Vector3[])sharedMesh.vertices.Clone() : new Vector3[0]; }
 	}
 }

@@ -1,16 +1,11 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
+using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
 	public static partial class SystemInfo
 	{
-		public static string deviceModel { get; }
-		public static string operatingSystem { get; }
+		public static string deviceModel { get { return "PC"; } }
+		public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
 	}
 }

@@ -1,16 +1,10 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public enum SystemLanguage
 	{
-		English,
-		Russian,
+		English = 10,
+		Russian = 30,
 	}
 }
