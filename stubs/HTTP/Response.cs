@@ -1,13 +1,22 @@
-// UnityHTTP replacement over HttpClient.
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for UnityHTTP's Response: the status and body an HttpClient answer brought.
+using System.Text;
 
 namespace HTTP
 {
 	public partial class Response
 	{
 		public int status;
-		public string Text { get; }
+		public byte[] bytes;
+
+		internal Response(int status, byte[] bytes)
+		{
+			this.status = status;
+			this.bytes = bytes;
+		}
+
+		public string Text
+		{
+			get { return Encoding.UTF8.GetString(bytes); }
+		}
 	}
 }
