@@ -20,7 +20,7 @@ namespace StateMachine.Stateful.Condition
             {
                 // Rebuilds the last SetActive stored for this object; its active field holds the
                 // saved state.
-                var action = StatefulAction.Load<StateMachine.Stateful.Action.SetActive>( info.InstanceUID );
+                var action = Action.StatefulAction.Load<Action.SetActive>( info.InstanceUID );
                 if( action == null )
                 {
                     Debug.LogWarning( "Nor gameobject found or action didnt set for object " + info.InstanceUID );
