@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal static readonly List<AssetBundle> loaded = new List<AssetBundle>();
 		private readonly string path;
 		private readonly JObject entries;
-		private readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		internal readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
 		private AssetBundle(string path, JObject entries)
 		{

@@ -88,14 +88,13 @@ namespace UnityEngine
 				asset = Placeholder(type, name);
 			else
 			{
-				asset = (Object)Activator.CreateInstance(type, true);
+				asset = (Object)Serializer.New(type);
 				asset.name = name.Substring(name.LastIndexOf('/') + 1);
 				built(asset);
 				Fill(asset, (JObject)token, ctx);
 				Finish(ctx);
-				MethodInfo onEnable = type.GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (onEnable != null)
-					onEnable.Invoke(asset, null);
+				if (asset is ScriptableObject)
+					((ScriptableObject)asset).Awaken();
 				return asset;
 			}
 			asset.name = name.Substring(name.LastIndexOf('/') + 1);
@@ -176,7 +175,7 @@ namespace UnityEngine
 
 		private static FieldInfo SerializedField(Type type, string name)
 		{
-			return Serialization.Fields(type).LastOrDefault(f => Serialization.Name(f) == name);
+			return Serializer.Fields(type).LastOrDefault(f => Serializer.Name(f) == name);
 		}
 
 		private static object Read(JToken v, Type t, Context ctx)
@@ -213,7 +212,7 @@ namespace UnityEngine
 			if (o != null && t != typeof(string))
 			{
 				Type real = o["$type"] != null ? FindType((string)o["$type"]) : t;
-				object inst = Serialization.New(real);
+				object inst = Serializer.New(real);
 				Fill(inst, o, ctx);
 				return inst;
 			}

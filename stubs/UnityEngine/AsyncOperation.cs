@@ -1,36 +1,38 @@
-// Stand-in for the Unity engine: an operation that ends on a later frame.
+// Stand-in for the Unity engine: an operation that ends at the start of the next frame.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public partial class AsyncOperation : YieldInstruction
 	{
-		private readonly int doneFrame;
-		private Action onDone;
+		private static readonly List<AsyncOperation> pending = new List<AsyncOperation>();
+		private readonly Action onDone;
+		private bool done;
+
+		static AsyncOperation() { Engine.frameStarted += Finish; }
 
 		internal AsyncOperation() : this(null) { }
 
-		// Done from the next frame on; onDone runs when it is first seen done.
+		// onDone is the work, run when the operation ends.
 		internal AsyncOperation(Action onDone)
 		{
-			doneFrame = Time.frameCount + 1;
 			this.onDone = onDone;
+			pending.Add(this);
 		}
 
-		public bool isDone
+		private static void Finish()
 		{
-			get
+			foreach (AsyncOperation op in pending.ToArray())
 			{
-				if (Time.frameCount < doneFrame)
-					return false;
-				Action a = onDone;
-				onDone = null;
-				if (a != null)
-					a();
-				return true;
+				pending.Remove(op);
+				op.done = true;
+				if (op.onDone != null)
+					op.onDone();
 			}
 		}
 
-		public float progress { get { return isDone ? 1f : 0f; } }
+		public bool isDone { get { return done; } }
+		public float progress { get { return done ? 1f : 0f; } }
 	}
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace UnityEngine
@@ -10,7 +11,19 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-		public static T[] FindObjectsOfTypeAll<T>() { throw new NotImplementedException(); }
+		// The scene's objects (inactive ones too) and the loaded assets.
+		public static T[] FindObjectsOfTypeAll<T>()
+		{
+			var all = new List<Object>(assets.Values);
+			foreach (GameObject g in GameObject.Scene())
+			{
+				all.Add(g);
+				all.AddRange(g.GetComponents<Component>());
+			}
+			foreach (AssetBundle b in AssetBundle.loaded)
+				all.AddRange(b.assets.Values);
+			return all.OfType<T>().ToArray();
+		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		internal static Object Load(string path, Type type)
