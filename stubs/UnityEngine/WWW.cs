@@ -82,7 +82,7 @@ namespace UnityEngine
 		public bool isDone { get { return task == null || task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		// Pictures are not decoded: a blank texture stands for the downloaded one.
-		public Texture2D texture { get { return isDone && fail == null ? new Texture2D { name = Path.GetFileName(new Uri(url).AbsolutePath) } : null; } }
+		public Texture2D texture { get { return isDone && fail == null ? new Texture2D(1, 1) { name = Path.GetFileName(new Uri(url).AbsolutePath) } : null; } }
 		public void Dispose() { cancel.Cancel(); }
 		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
 		// Bundles are read from their files each time, so the cache is the file itself.
