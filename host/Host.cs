@@ -1,0 +1,82 @@
+// The start: does Unity's part for the game (paths, scene 0 "Loading", frames in real time, the player's input).
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public static class Host
+{
+	// Arguments: [data folder] [writable folder]; commands on standard input: click <path>, wait <seconds>, dump, quit.
+	public static void Main(string[] args)
+	{
+		string data = Path.GetFullPath(args.Length > 0 ? args[0] : "data");
+		string home = Path.GetFullPath(args.Length > 1 ? args[1] : Path.Combine(Path.GetTempPath(), "game-host"));
+		Application.SetPaths(data, home);
+		Application.LoadLevel(0);
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Preloader"));
+
+		var input = new BlockingCollection<string>();
+		new Thread(() => { string l; while ((l = Console.ReadLine()) != null) input.Add(l); input.Add("quit"); }) { IsBackground = true }.Start();
+		var clock = Stopwatch.StartNew();
+		double last = 0, resume = 0;
+		while (!Application.quitRequested)
+		{
+			double now = clock.Elapsed.TotalSeconds;
+			Engine.Step((float)(now - last));
+			last = now;
+			string line;
+			if (now >= resume && input.TryTake(out line))
+			{
+				var cmd = line.Trim().Split(new[] { ' ' }, 2);
+				var arg = cmd.Length > 1 ? cmd[1].Trim() : "";
+				if (cmd[0] == "quit")
+					break;
+				if (cmd[0] == "wait")
+					resume = now + double.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
+				else if (cmd[0] == "dump")
+					Console.Write(Screen());
+				else if (cmd[0] == "click")
+				{
+					var go = GameObject.Find(arg);
+					if (go == null)
+						Console.WriteLine("no active object " + arg);
+					else
+						PointerInput.Click(go);
+				}
+				else if (cmd[0] != "")
+					Console.WriteLine("commands: click <object path>, wait <seconds>, dump, quit");
+			}
+			Thread.Sleep(15);
+		}
+	}
+
+	// The active objects under the UI canvases with their texts, one a line, by the path a click takes.
+	public static string Screen()
+	{
+		var sb = new StringBuilder();
+		foreach (var root in Engine.RootObjects)
+			if (root.GetComponent<Canvas>() != null)
+				Dump(root.transform, root.name, sb);
+		return sb.ToString();
+	}
+
+	static void Dump(Transform t, string path, StringBuilder sb)
+	{
+		if (!t.gameObject.activeInHierarchy)
+			return;
+		var tmp = t.GetComponent<TMPro.TextMeshProUGUI>();
+		var ui = t.GetComponent<UnityEngine.UI.Text>();
+		var field = t.GetComponent<UnityEngine.UI.InputField>();
+		var text = tmp != null ? tmp.text : ui != null ? ui.text : field != null ? field.text : null;
+		sb.Append(path);
+		if (!string.IsNullOrEmpty(text))
+			sb.Append(": ").Append(text.Replace("\n", " / "));
+		sb.AppendLine();
+		foreach (Transform c in t)
+			Dump(c, path + "/" + c.name, sb);
+	}
+}
