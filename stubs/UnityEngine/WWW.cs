@@ -21,7 +21,7 @@ namespace UnityEngine
 		public WWW(string url) : this(url, (byte[])null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data) { }
 
-		private WWW(string url, byte[] post)
+		public WWW(string url, byte[] post)
 		{
 			this.url = url;
 			if (url.StartsWith("file://"))
