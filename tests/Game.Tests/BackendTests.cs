@@ -118,4 +118,17 @@ public class BackendTests
 		Assert.NotNull(levelUp.decors);
 		Assert.Equal(1, Count(Plank));
 	}
+
+	[Fact]
+	public void GrindCollectGivesItsBonusThenWaitsItsTime()
+	{
+		Start();
+		NewBackend();
+		Ready();
+		var grind = (SROCollectGrind)Do(new SROCollectGrind(30));
+		Assert.True(grind.success);
+		Assert.Equal(3, grind.bonus.items.Single(i => i.gameItemUID == Wood).count);
+		Assert.InRange(grind.nextCollectionTime - Storage.timeNow, 3590, 3610);
+		Assert.False(Do(new SROCollectGrind(30)).success);
+	}
 }

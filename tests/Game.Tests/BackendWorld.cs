@@ -21,6 +21,7 @@ public static class BackendWorld
 	public const string Wood = "B0000000-0000-0000-0000-000000000001", Plank = "B0000000-0000-0000-0000-000000000002";
 	public const string WoodBonus = "B0000000-0000-0000-0000-000000000010", PlankBonus = "B0000000-0000-0000-0000-000000000011";
 	public const string StartBonus = "B0000000-0000-0000-0000-000000000012", Recipe = "B0000000-0000-0000-0000-000000000020";
+	public const string Grind = "B0000000-0000-0000-0000-000000000030";
 	public const int StartCrystals = 50, CraftSeconds = 60;
 
 	public static string StateDir;
@@ -40,15 +41,16 @@ public static class BackendWorld
 				{ "names", new[] { "CLIENT_APP_VERSION", "PL_SPEEDUP_FORMULA", "PL_SPEEDUP_FORMULA_LIMIT", "PL_SPEEDUP_FORMULA_FREE_TIME", "ENERGY_PRICE", "ENERGY_RECOVER_TIME", "ANDROID_PAYMENT_PARAMS" } },
 				{ "stringValues", new[] { version, "1,10", "60,3600", "0", "5", "600", "" } } } },
 			{ "map_uid_serverid", new Dictionary<string, object> { { "$type", "MapGuid" },
-				{ "GUIDs", new[] { items[0], items[1], items[2], items[3], Wood, Plank, WoodBonus, PlankBonus, StartBonus, Recipe } },
-				{ "container", new[] { "itm", "itm", "itm", "itm", "itm", "itm", "bar", "bar", "bar", "rec" } },
-				{ "ServerIds", new[] { 1, 2, 3, 4, 5, 6, 10, 11, 12, 20 } }, { "Param1", new int[10] } } },
+				{ "GUIDs", new[] { items[0], items[1], items[2], items[3], Wood, Plank, WoodBonus, PlankBonus, StartBonus, Recipe, Grind } },
+				{ "container", new[] { "itm", "itm", "itm", "itm", "itm", "itm", "bar", "bar", "bar", "rec", "gmt" } },
+				{ "ServerIds", new[] { 1, 2, 3, 4, 5, 6, 10, 11, 12, 20, 30 } }, { "Param1", new int[11] } } },
 			{ "exp_levels", new Dictionary<string, object> { { "$type", "ExpLevels" }, { "exp", new[] { 0, 100 } }, { "level", new[] { 1, 2 } },
 				{ "bonusGUIDs", new[] { StartBonus, "" } }, { "serverBonusArtikulIDs", new[] { 12, 0 } } } },
 			{ "locale_en", new Dictionary<string, object> { { "$type", "GameLocale" }, { "lang", "en" }, { "keys", new string[0] }, { "values", new string[0] } } },
 			{ WoodBonus, Asset("BonusArtikulInfo", WoodBonus, "_items", new[] { 11, 5, 0, 0, 100000, 3, 1, 0, 0, 0, 100000, 10 }) },
 			{ PlankBonus, Asset("BonusArtikulInfo", PlankBonus, "_items", new[] { 11, 6, 0, 0, 100000, 1 }) },
 			{ StartBonus, Asset("BonusArtikulInfo", StartBonus, "_items", new[] { 3, 0, 0, 0, 100000, StartCrystals }) },
+			{ Grind, Asset("GrindMapItemInfo", Grind, "id", 30, "bonus_artikul_id", 10, "collect_time", 3600) },
 			{ Recipe, Asset("RecipeInfo", Recipe, "bonus_artikul_uid", PlankBonus, "craft_seconds", CraftSeconds, "_items_uids", new[] { Wood }, "_items_count", new[] { 2 }) },
 		};
 		for (int i = 0; i < items.Length; i++) bundle[items[i]] = Asset("GameItem", items[i], "type", new[] { 2, 5, 3, 4, 0, 0 }[i]);
