@@ -52,7 +52,7 @@ public class BackendTests
 	}
 
 	[Fact]
-	public void OtherServerVersionIsWrongVersionAndNoServerIsDisconnect()
+	public void OtherServerVersionIsWrongVersionAndNoServerIsDisconnectUntilReload()
 	{
 		Start("1.0.0");
 		NewBackend();
@@ -63,6 +63,10 @@ public class BackendTests
 		NewBackend();
 		Until(() => Storage.isDisconnected);
 		Assert.Equal(StorageState.DISCONNECT, Storage.state);
+		var server = GameServer.Server.Start(Port, ServerData, StateDir);
+		Storage.Reload();
+		Ready();
+		server.Stop();
 	}
 
 	[Fact]

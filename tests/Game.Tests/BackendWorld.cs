@@ -24,7 +24,8 @@ public static class BackendWorld
 	public const string Grind = "B0000000-0000-0000-0000-000000000030";
 	public const int StartCrystals = 50, CraftSeconds = 60;
 
-	public static string StateDir;
+	public static string StateDir, ServerData;
+	public static int Port;
 
 	static Dictionary<string, object> Asset(string type, string uid, params object[] fields)
 	{
@@ -75,7 +76,7 @@ public static class BackendWorld
 		string root = Path.Combine(Path.GetTempPath(), "backend-" + Guid.NewGuid().ToString("N"));
 		var listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		int port = Port = ((IPEndPoint)listener.LocalEndpoint).Port;
 		listener.Stop();
 		string data = WriteData(Path.Combine(root, "data"), Version, port);
 		Application.SetPaths(data, root);
@@ -85,7 +86,8 @@ public static class BackendWorld
 		var bundles = (IDictionary)typeof(AssetBundleManager).GetField("loadedAssetBundles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		bundles["auto/model.asset"] = new LoadedAssetBundle(AssetBundle.LoadFromFile(Path.Combine(data, "StreamingAssets", "auto", "model.asset")));
 		StateDir = Path.Combine(root, "server");
-		return server ? GameServer.Server.Start(port, WriteData(Path.Combine(root, "serverdata"), serverVersion, port), StateDir) : null;
+		ServerData = WriteData(Path.Combine(root, "serverdata"), serverVersion, port);
+		return server ? GameServer.Server.Start(port, ServerData, StateDir) : null;
 	}
 
 	public static RemoteBackend NewBackend()
