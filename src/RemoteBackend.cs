@@ -121,27 +121,27 @@ public partial class RemoteBackend : MonoBehaviour, IStorageBackend
 
 	public IEnumerator NewGame()
 	{
-		_ready = false;
-		while (_busy) yield return null;
 		var request = new StorageRequestOne();
 		request.cmdID = (uint)Cline.CCODE._NEW_GAME;
-		yield return StartCoroutine(Send(request, true));
-		_dirty = false;
-		_invPulled = false;
-		StartCoroutine(Login());
+		return Restart(false, request);
 	}
 
 	public void Reload(bool isLoadingSave)
 	{
-		StartCoroutine(DoReload(isLoadingSave));
+		StartCoroutine(Restart(!isLoadingSave, null));
 	}
 
-	IEnumerator DoReload(bool isLoadingSave)
+	/// <summary>
+	/// Logs in again once the request in flight is done, after saving (flush) or dropping the
+	/// changes; the first request (a new game) goes before.
+	/// </summary>
+	IEnumerator Restart(bool flush, StorageRequest first)
 	{
-		bool flush = _ready && !isLoadingSave;
+		flush &= _ready;
 		_ready = false;
 		while (_busy) yield return null;
 		if (flush && _dirty) yield return StartCoroutine(Save());
+		if (first != null) yield return StartCoroutine(Send(first, true));
 		_dirty = false;
 		_invPulled = false;
 		yield return StartCoroutine(Login());

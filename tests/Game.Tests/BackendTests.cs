@@ -26,13 +26,19 @@ public class BackendTests
 		Storage.Commit();
 		Until(() => Storage.isIdle);
 		Object.Destroy(first.gameObject);
-		NewBackend();
+		var second = NewBackend();
 		Ready();
 		Assert.False(Storage.IsFirstRun);
 		Assert.Equal(7, Storage.GetInt("k"));
 		Assert.Equal("x", Storage.GetString("s"));
 		Assert.Null(Storage.GetString("missing", null));
 		Assert.Equal(4, Count(Wood));
+		Assert.Equal(StartCrystals, Count(global::Model.MONEY_UID));
+
+		second.StartCoroutine(Storage.NewGame());
+		Ready();
+		Assert.False(Storage.HasKey("k"));
+		Assert.Equal(0, Count(Wood));
 		Assert.Equal(StartCrystals, Count(global::Model.MONEY_UID));
 	}
 
