@@ -75,7 +75,7 @@ namespace UnityEngine
 				asset = new AssetBundleManifest((JObject)token["bundles"]);
 			else if (type == typeof(GameObject))
 			{
-				built(asset = ctx.root = BuildGameObject((JObject)token, ctx, null));
+				built(asset = ctx.root = BuildGameObject((JObject)token, ctx, null, name));
 				Finish(ctx);
 				return asset;
 			}
@@ -109,7 +109,7 @@ namespace UnityEngine
 			foreach (JObject j in scene["roots"])
 			{
 				var ctx = new Context { bundle = bundle };
-				roots.Add(ctx.root = BuildGameObject(j, ctx, null));
+				roots.Add(ctx.root = BuildGameObject(j, ctx, null, "GameObject"));
 				Finish(ctx);
 			}
 			return roots;
@@ -121,9 +121,9 @@ namespace UnityEngine
 				fill();
 		}
 
-		private static GameObject BuildGameObject(JObject j, Context ctx, Transform parent)
+		private static GameObject BuildGameObject(JObject j, Context ctx, Transform parent, string name)
 		{
-			GameObject go = GameObject.CreateAsset((string)j["name"] ?? "GameObject");
+			GameObject go = GameObject.CreateAsset((string)j["name"] ?? name.Substring(name.LastIndexOf('/') + 1));
 			if (parent != null)
 				go.transform.SetParent(parent, false);
 			if (j["tag"] != null)
@@ -145,7 +145,7 @@ namespace UnityEngine
 				ctx.fills.Add(() => Fill(c, cj, ctx));
 			}
 			foreach (JObject child in j["children"] ?? new JArray())
-				BuildGameObject(child, ctx, go.transform);
+				BuildGameObject(child, ctx, go.transform, "GameObject");
 			if (j["active"] != null && !(bool)j["active"])
 				ctx.fills.Add(() => go.SetActive(false));
 			return go;
@@ -170,6 +170,22 @@ namespace UnityEngine
 					prop.SetValue(target, Read(p.Value, prop.PropertyType, ctx));
 				else
 					Debug.LogWarning(type.Name + " has no serialized field " + p.Name);
+			}
+			Defaults(target, 0);
+		}
+
+		// As the engine loads: no serialized string, array, list or plain class of the game's types is left null (7 levels deep).
+		private static void Defaults(object target, int depth)
+		{
+			foreach (FieldInfo f in Serializer.Fields(target.GetType()))
+			{
+				Type t = f.FieldType;
+				if (t.IsValueType || typeof(Object).IsAssignableFrom(t) || (f.DeclaringType.Namespace ?? "").StartsWith("UnityEngine") || f.GetValue(target) != null)
+					continue;
+				object v = t == typeof(string) ? "" : t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : depth < 7 ? Serializer.New(t) : null;
+				if (v != null && !(v is string || v is IList))
+					Defaults(v, depth + 1);
+				f.SetValue(target, v);
 			}
 		}
 
