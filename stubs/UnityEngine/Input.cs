@@ -8,7 +8,7 @@ namespace UnityEngine
 	public static partial class Input
 	{
 		static readonly HashSet<string> held = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
-		static readonly List<KeyValuePair<string, bool>> pending = new List<KeyValuePair<string, bool>>();
+		static readonly List<(string name, bool pressed, int frame)> pending = new List<(string, bool, int)>();
 		static int frame = -1;
 		static Touch[] touches = new Touch[0];
 		public static Vector3 mousePosition { get; set; }
@@ -19,21 +19,27 @@ namespace UnityEngine
 		static void Feed(string name, bool pressed)
 		{
 			lock (pending)
-				pending.Add(new KeyValuePair<string, bool>(name, pressed));
+				pending.Add((name, pressed, Time.frameCount));
 		}
 		static HashSet<string> Seen(HashSet<string> set)
 		{
 			lock (pending)
+			{
 				if (frame != Time.frameCount)
 				{
 					frame = Time.frameCount;
 					down.Clear();
 					up.Clear();
-					foreach (KeyValuePair<string, bool> p in pending)
-						if (p.Value ? held.Add(p.Key) : held.Remove(p.Key))
-							(p.Value ? down : up).Add(p.Key);
-					pending.Clear();
 				}
+				pending.RemoveAll(p =>
+				{
+					if (p.frame >= frame)
+						return false;
+					if (p.pressed ? held.Add(p.name) : held.Remove(p.name))
+						(p.pressed ? down : up).Add(p.name);
+					return true;
+				});
+			}
 			return set;
 		}
 		public static bool anyKeyDown { get { return Seen(down).Count > 0; } }
