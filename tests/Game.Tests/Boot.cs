@@ -1,0 +1,69 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Boots the game as the host does (scene 0 with the Preloader, the data folder, a writable
+/// folder), with the server stand-in in-process on a free loopback port that settings.json names.
+/// </summary>
+public sealed class Boot : IDisposable
+{
+	public static readonly string Data = FindData(AppContext.BaseDirectory);
+	public readonly string Home = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
+	public readonly GameServer.Server Server;
+
+	public Boot()
+	{
+		var probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		Server = GameServer.Server.Start(port, Data, Home);
+		Application.SetPaths(Data, Home);
+		string url = "http://127.0.0.1:" + port;
+		Binary.FileWrite(Model.SETTINGS_FILENAME, "{\"config\":{\"server_ip\":\"" + url + "\",\"address_cdn\":\"" + url + "\"}}");
+	}
+
+	/// <summary>
+	/// A fresh start on the same install, as a new process: no objects, no storage backend yet.
+	/// </summary>
+	public void Start()
+	{
+		Engine.Reset();
+		typeof(Storage).GetField("backend", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		Config.ResetInstance();
+		Application.LoadLevel(0);
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Preloader"));
+	}
+
+	/// <summary>
+	/// Steps frames until the condition holds (false after 60 s of real time).
+	/// </summary>
+	public bool Run(Func<bool> until)
+	{
+		var clock = Stopwatch.StartNew();
+		while (!until()) {
+			if (clock.Elapsed.TotalSeconds > 60)
+				return false;
+			Engine.Step(1 / 30f);
+		}
+		return true;
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Server.Stop();
+	}
+
+	static string FindData(string dir)
+	{
+		while (!Directory.Exists(Path.Combine(dir, "data", "StreamingAssets")))
+			dir = Path.GetDirectoryName(dir);
+		return Path.Combine(dir, "data");
+	}
+}

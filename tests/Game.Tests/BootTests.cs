@@ -1,0 +1,43 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class BootTests
+{
+	/// <summary>
+	/// J1: Preloader reaches the first scene; a second boot on the same server resumes the scene
+	/// the first one left in.
+	/// </summary>
+	[Fact]
+	public void BootReachesFirstSceneAndResumesTheSavedOne()
+	{
+		using (var boot = new Boot()) {
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+			Assert.True(Storage.Ready);
+			Assert.Equal("264DFE75-D467-4729-A5CE-61E161A3F973", ScenePreferences.current.sceneUID);
+			var respawn = Reference.GetObject(ScenePreferences.current.defaultRespawn);
+			Assert.Equal(respawn.transform.position, PlayerController.instance.transform.position);
+			Assert.False(Preloader.instance.visible);
+			Assert.NotNull(PlayerController.instance.GetComponent<StateMachine.StateMachineBehaviour>().executingStateMachine);
+			Assert.True(boot.Run(() => Object.FindObjectOfType<ProgressBarItemMoney>() != null));
+			Assert.Equal(Stored(Model.MONEY_UID), Object.FindObjectOfType<ProgressBarItemMoney>().text.text);
+			Assert.Equal(Stored(Model.ENERGY_UID), Object.FindObjectOfType<ProgressBarItemEnergy>().text.text);
+
+			var yard = Model.Get<SceneInfo>(2u);
+			Preloader.ChangeLevel(yard);
+			Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == yard.InstanceUID && !Preloader.instance.visible && Storage.isIdle));
+
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "second boot did not finish");
+			Assert.Equal(yard.InstanceUID, ScenePreferences.current.sceneUID);
+			Assert.Equal(Reference.GetObject(ScenePreferences.current.defaultRespawn).transform.position, PlayerController.instance.transform.position);
+		}
+	}
+
+	static string Stored(string uid)
+	{
+		var item = Storage.GetItems().Find(i => i.gameItemUID == uid);
+		return (item == null ? 0 : item.count).ToString();
+	}
+}
