@@ -5,8 +5,14 @@ using Xunit;
 using static BackendWorld;
 
 [Collection("Engine")]
-public class BackendTests
+public class BackendTests : System.IDisposable
 {
+	// The model's texts were loaded from this test's bundle: the next one loads its own.
+	public void Dispose()
+	{
+		typeof(global::Model).GetField("_locale", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+	}
+
 	[Fact]
 	public void CommittedValueAndItemSurviveANewBackend()
 	{
