@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Facebook.Unity;
 using Kontagent;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -59,5 +61,49 @@ public class LibsTests
 			Engine.Step(0.02f);
 		tracker.StopSession();
 		Assert.Equal(0, queued());
+	}
+
+	[Fact]
+	public void BankPurchaseAnsweredUnpaidGrantsNothing()
+	{
+		var server = BackendWorld.Start();
+		BackendWorld.NewBackend();
+		BackendWorld.Ready();
+		global::Model.server_consts["ANDROID_PAYMENT_PARAMS"] = "crystals=12";
+		var bank = new BankManager();
+		Assert.True(bank.ready);
+		var log = new List<string>();
+		Application.LogCallback onLog = (text, trace, type) => log.Add(text);
+		Application.logMessageReceived += onLog;
+		bank.Purchase("crystals");
+		for (var i = 0; i < 5; i++)
+			Engine.Step(0.1f);
+		Application.logMessageReceived -= onLog;
+		server.Stop();
+		Assert.Contains("Purchase failed: PaymentDeclined", log);
+		Assert.Equal(BackendWorld.StartCrystals, BackendWorld.Count(global::Model.MONEY_UID));
+	}
+
+	[Fact]
+	public void SocialInboxHoldsTheRequestsSentToTheSignedInUser()
+	{
+		var server = BackendWorld.Start();
+		BackendWorld.NewBackend();
+		BackendWorld.Ready();
+		global::Model.server_consts["LIMIT_ASK_TTL"] = "86400";
+		FB.Init();
+		FB.localUserId = "friend";
+		FB.LogInWithReadPermissions();
+		FB.AppRequest("wood?", OGActionType.ASKFOR, "", new[] { "player" }, "{\"request\":\"ask\",\"item_id\":\"" + BackendWorld.Wood + "\",\"count\":2}");
+		FB.LogOut();
+		FB.localUserId = "player";
+		var inbox = (SRSAppRequests)BackendWorld.Do(new SRSAppRequests());
+		FB.LogOut();
+		server.Stop();
+		var request = Assert.Single(inbox.requests);
+		Assert.Equal("friend", request.fromID);
+		Assert.Equal(RequestType.Ask, request.type);
+		Assert.Equal(BackendWorld.Wood, request.itemID);
+		Assert.Equal(2, request.itemCount);
 	}
 }
