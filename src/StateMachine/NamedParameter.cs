@@ -17,7 +17,7 @@ namespace StateMachine
 		[SerializeField]
 		string reference;
 		[SerializeField]
-		string referenceUid;
+		string referenceUid = string.Empty;
 		public StateMachine stateMachine;
 
 		/// <summary>

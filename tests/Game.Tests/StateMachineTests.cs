@@ -1,0 +1,157 @@
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using AssetBundles;
+using StateMachine;
+using UnityEngine;
+using Xunit;
+using static BackendWorld;
+
+/// <summary>
+/// Graphs read from JSON in the asset format, run by their hosts frame by frame, on the backend's
+/// storage.
+/// </summary>
+[Collection("Engine")]
+public class StateMachineTests
+{
+	// Idle (default, enables "sysIdle") goes to Open (enables "sysOpen") once the machine's Go is true.
+	const string DoorGraph = """
+		{ "$type": "StateMachine.StateMachine",
+		  "parameters": [ { "$type": "StateMachine.BoolParameter", "name": "Go" } ],
+		  "states": [
+		    { "$type": "StateMachine.State", "name": "Idle", "id": "idle", "isDefaultState": true,
+		      "actions": [ { "$type": "StateMachine.Action.EnableUI", "elementName": "Idle", "enable": true } ],
+		      "transitions": [ { "to": "open", "conditions": [ { "$type": "StateMachine.Condition.CompareBool",
+		        "parameter": { "isConstant": false, "reference": "Go" }, "equals": { "value": true } } ] } ] },
+		    { "$type": "StateMachine.State", "name": "Open", "id": "open",
+		      "actions": [ { "$type": "StateMachine.Action.EnableUI", "elementName": "Open", "enable": true } ] } ] }
+		""";
+
+	static void StartStorage()
+	{
+		Start();
+		NewBackend();
+		Ready();
+	}
+
+	static StateMachine.StateMachine Graph(string name, string json)
+	{
+		Directory.CreateDirectory(Path.Combine(Application.dataPath, "Resources"));
+		File.WriteAllText(Path.Combine(Application.dataPath, "Resources", name + ".json"), json);
+		return Resources.Load<StateMachine.StateMachine>(name);
+	}
+
+	static T Host<T>(string uid, StateMachine.StateMachine graph) where T : StateMachineBehaviour
+	{
+		var host = new GameObject(uid).AddComponent<T>();
+		var reference = host.GetComponent<Reference>();
+		if (reference != null)
+			reference.InstanceUID = uid;
+		host.stateMachine = graph;
+		return host;
+	}
+
+	static void Frames(int count = 3)
+	{
+		for (int i = 0; i < count; i++) Engine.Step(0.1f);
+	}
+
+	[Fact]
+	public void LogicTakesItsTransitionAndANewRunResumesTheSavedStateWithoutItsEnterActions()
+	{
+		StartStorage();
+		var graph = Graph("door", DoorGraph);
+		var logic = Host<LogicBehaviour>("door", graph);
+		Frames();
+		Assert.Equal("idle", logic.currentState.id);
+		Assert.True(Storage.GetBool("sysIdle"));
+		Assert.False(Storage.GetBool("sysOpen"));
+
+		logic.executingStateMachine.SetBool("Go", true);
+		Frames(1);
+		Assert.Equal("open", logic.currentState.id);
+		Assert.True(Storage.GetBool("sysOpen"));
+		Assert.Equal("open.done", Storage.GetString("door.state"));
+		Assert.False(graph.GetBool("Go"));
+
+		Object.Destroy(logic.gameObject);
+		Storage.SetBool("sysOpen", false);
+		var resumed = Host<LogicBehaviour>("door", graph);
+		Frames();
+		Assert.Equal("open", resumed.currentState.id);
+		Assert.False(Storage.GetBool("sysOpen"));
+		Assert.True(resumed.currentState.executeActionsOnEnter);
+	}
+
+	[Fact]
+	public void PauseAllHoldsEveryMachineUntilReleased()
+	{
+		StartStorage();
+		StateMachineBehaviour.PauseAll(true);
+		try
+		{
+			var host = Host<StateMachineBehaviour>("plain", Graph("door", DoorGraph));
+			Frames();
+			Assert.Null(host.executingStateMachine);
+			Assert.False(Storage.GetBool("sysIdle"));
+			StateMachineBehaviour.PauseAll(false);
+			Frames(1);
+			Assert.Equal("idle", host.currentState.id);
+			Assert.True(Storage.GetBool("sysIdle"));
+		}
+		finally
+		{
+			StateMachineBehaviour.PauseAll(false);
+		}
+	}
+
+	[Fact]
+	public void ParameterLinkedToAGlobalOneReadsAndWritesIt()
+	{
+		StartStorage();
+		string file = Path.Combine(Application.streamingAssetsPath, "auto", "globalparameters.asset");
+		File.WriteAllText(file, """
+			{ "GlobalParameterCollection": { "$type": "StateMachine.GlobalParameterCollection",
+			  "parameters": [ { "$type": "StateMachine.BoolParameter", "name": "Global", "value": true } ] } }
+			""");
+		var bundles = (IDictionary)typeof(AssetBundleManager).GetField("loadedAssetBundles", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		bundles["auto/globalparameters.asset"] = new LoadedAssetBundle(AssetBundle.LoadFromFile(file));
+		var host = Host<StateMachineBehaviour>("flags", Graph("flags", """
+			{ "$type": "StateMachine.StateMachine", "states": [
+			    { "$type": "StateMachine.State", "id": "set", "isDefaultState": true,
+			      "actions": [ { "$type": "StateMachine.Stateful.Action.Parameter.SetBool",
+			        "parameterName": { "value": "Flag" }, "parameterValue": { "isConstant": false, "reference": "Global" } } ],
+			      "transitions": [ { "to": "done", "conditions": [ { "$type": "StateMachine.Stateful.Condition.Parameter.GetBool",
+			        "parameterName": { "value": "Flag" }, "parameterValue": { "isConstant": false, "reference": "Global" } } ] } ] },
+			    { "$type": "StateMachine.State", "id": "done" } ] }
+			"""));
+		Frames();
+		Assert.True(Storage.GetBool("PARAM.Flag"));
+		Assert.Equal("done", host.currentState.id);
+
+		var action = (StateMachine.Stateful.Action.Parameter.SetBool)host.executingStateMachine.states[0].actions[0];
+		action.parameterValue.Value = false;
+		Assert.False(((BoolParameter)GlobalParameterCollection.GetParameter("Global")).Value);
+	}
+
+	[Fact]
+	public void StatefulObjectReplaysItsSavedActionsOnLoad()
+	{
+		StartStorage();
+		var lamp = new GameObject("lamp").AddComponent<StatefulObject>();
+		lamp.GetComponent<Reference>().InstanceUID = "lamp";
+		Host<LogicBehaviour>("switch", Graph("switch", """
+			{ "$type": "StateMachine.StateMachine", "states": [ { "$type": "StateMachine.State", "id": "off", "isDefaultState": true,
+			  "actions": [ { "$type": "StateMachine.Stateful.Action.SetActive", "target": { "value": "lamp" }, "active": { "value": false } } ] } ] }
+			"""));
+		Frames();
+		Assert.False(lamp.gameObject.activeSelf);
+
+		Object.Destroy(lamp.gameObject);
+		Frames(1);
+		var loaded = new GameObject("lamp").AddComponent<StatefulObject>();
+		loaded.GetComponent<Reference>().InstanceUID = "lamp";
+		Frames(1);
+		Assert.False(loaded.gameObject.activeSelf);
+	}
+}
