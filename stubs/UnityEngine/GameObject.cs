@@ -94,11 +94,11 @@ namespace UnityEngine
 		{
 			if (name.Contains("/"))
 			{
-				var path = name.TrimStart('/');
+				var path = name.TrimStart('/') + "/";
 				var i = path.IndexOf('/');
 				foreach (var r in Engine.roots)
 				{
-					var t = r.name == path.Substring(0, i) ? r.transform.Find(path.Substring(i + 1)) : null;
+					var t = r.name == path.Substring(0, i) ? r.transform.Find(path.Substring(i + 1).TrimEnd('/')) : null;
 					if ((object)t != null && t.gameObject.activeInHierarchy)
 						return t.gameObject;
 				}
@@ -189,11 +189,12 @@ namespace UnityEngine
 		// Calls the named method on every behaviour of an active object, by reflection.
 		internal void SendMessage(string methodName, object value, bool requireReceiver)
 		{
+			if (!activeInHierarchy)
+				return;
 			var any = false;
-			if (activeInHierarchy)
-				foreach (var c in components.ToArray())
-					if (c is MonoBehaviour)
-						any |= Engine.Send(c, methodName, value);
+			foreach (var c in components.ToArray())
+				if (c is MonoBehaviour)
+					any |= Engine.Send(c, methodName, value);
 			if (!any && requireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}

@@ -5,8 +5,14 @@ using Xunit;
 using static BackendWorld;
 
 [Collection("Engine")]
-public class BackendTests
+public class BackendTests : System.IDisposable
 {
+	// The model's texts were loaded from this test's bundle: the next one loads its own.
+	public void Dispose()
+	{
+		typeof(global::Model).GetField("_locale", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+	}
+
 	[Fact]
 	public void CommittedValueAndItemSurviveANewBackend()
 	{
@@ -26,13 +32,19 @@ public class BackendTests
 		Storage.Commit();
 		Until(() => Storage.isIdle);
 		Object.Destroy(first.gameObject);
-		NewBackend();
+		var second = NewBackend();
 		Ready();
 		Assert.False(Storage.IsFirstRun);
 		Assert.Equal(7, Storage.GetInt("k"));
 		Assert.Equal("x", Storage.GetString("s"));
 		Assert.Null(Storage.GetString("missing", null));
 		Assert.Equal(4, Count(Wood));
+		Assert.Equal(StartCrystals, Count(global::Model.MONEY_UID));
+
+		second.StartCoroutine(Storage.NewGame());
+		Ready();
+		Assert.False(Storage.HasKey("k"));
+		Assert.Equal(0, Count(Wood));
 		Assert.Equal(StartCrystals, Count(global::Model.MONEY_UID));
 	}
 
@@ -52,7 +64,7 @@ public class BackendTests
 	}
 
 	[Fact]
-	public void OtherServerVersionIsWrongVersionAndNoServerIsDisconnect()
+	public void OtherServerVersionIsWrongVersionAndNoServerIsDisconnectUntilReload()
 	{
 		Start("1.0.0");
 		NewBackend();
@@ -63,6 +75,10 @@ public class BackendTests
 		NewBackend();
 		Until(() => Storage.isDisconnected);
 		Assert.Equal(StorageState.DISCONNECT, Storage.state);
+		var server = GameServer.Server.Start(Port, ServerData, StateDir);
+		Storage.Reload();
+		Ready();
+		server.Stop();
 	}
 
 	[Fact]
@@ -117,5 +133,18 @@ public class BackendTests
 		Assert.NotNull(levelUp.scenes);
 		Assert.NotNull(levelUp.decors);
 		Assert.Equal(1, Count(Plank));
+	}
+
+	[Fact]
+	public void GrindCollectGivesItsBonusThenWaitsItsTime()
+	{
+		Start();
+		NewBackend();
+		Ready();
+		var grind = (SROCollectGrind)Do(new SROCollectGrind(30));
+		Assert.True(grind.success);
+		Assert.Equal(3, grind.bonus.items.Single(i => i.gameItemUID == Wood).count);
+		Assert.InRange(grind.nextCollectionTime - Storage.timeNow, 3590, 3610);
+		Assert.False(Do(new SROCollectGrind(30)).success);
 	}
 }
