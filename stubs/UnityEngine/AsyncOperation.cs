@@ -1,16 +1,38 @@
-// Stand-in for the Unity engine.
+// Stand-in for the Unity engine: an operation that ends at the start of the next frame.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 
 namespace UnityEngine
 {
 	public partial class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; }
-		public float progress { get; }
+		private static readonly List<AsyncOperation> pending = new List<AsyncOperation>();
+		private readonly Action onDone;
+		private bool done;
+
+		static AsyncOperation() { Engine.frameStarted += Finish; }
+
+		internal AsyncOperation() : this(null) { }
+
+		// onDone is the work, run when the operation ends.
+		internal AsyncOperation(Action onDone)
+		{
+			this.onDone = onDone;
+			pending.Add(this);
+		}
+
+		private static void Finish()
+		{
+			foreach (AsyncOperation op in pending.ToArray())
+			{
+				pending.Remove(op);
+				op.done = true;
+				if (op.onDone != null)
+					op.onDone();
+			}
+		}
+
+		public bool isDone { get { return done; } }
+		public float progress { get { return done ? 1f : 0f; } }
 	}
 }
