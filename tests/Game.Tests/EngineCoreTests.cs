@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -77,5 +78,41 @@ public class EngineCoreTests
 		Assert.Same(copy.transform.Find("child"), copy.dependencies[0]);
 		Assert.Same(outside, copy.dependencies[1]);
 		Assert.Equal(new Vector3(1f, 2f, 3f), copy.transform.GetChild(0).position);
+	}
+
+	[Fact]
+	public void SingletonBuildsItsDoNotRequirePrefabInstanceOnceAndKeepsItAcrossLevels()
+	{
+		Assert.False(Scheduler.HasInstance);
+		var scheduler = Scheduler.instance;
+		Assert.Same(scheduler, Scheduler.instance);
+		Assert.Equal("Scheduler", scheduler.name);
+		var copy = new GameObject("copy");
+		copy.AddComponent<Scheduler>();
+		Engine.Step(0.02f);
+		Assert.False(copy);
+		Engine.UnloadScene();
+		Assert.True(scheduler);
+		scheduler.DestroySingleton();
+		Assert.False(Scheduler.HasInstance);
+		Engine.Step(0.02f);
+		Assert.False(scheduler);
+	}
+
+	[Fact]
+	public void SchedulerWaitForResumesItsCallerOnceTheConditionHolds()
+	{
+		var checks = 0;
+		var resumedAt = -1f;
+		IEnumerator Caller()
+		{
+			yield return Scheduler.WaitFor(() => ++checks > 0 && Time.time >= 1f);
+			resumedAt = Time.time;
+		}
+		Scheduler.instance.StartCoroutine(Caller());
+		for (var i = 0; i < 8; i++)
+			Engine.Step(0.25f);
+		Assert.Equal(1f, resumedAt);
+		Assert.Equal(5, checks);
 	}
 }
