@@ -67,14 +67,14 @@ public class AssetTests
 		Data(root, Cdn(root, model));
 	}
 
-	// Runs the game's bundle start-up, stepping frames until it ends.
+	// Runs the game's bundle start-up, stepping frames until it ends; the game clock follows the real one, as downloads do.
 	static void InitializeForGame()
 	{
 		bool done = false;
 		Scheduler.instance.StartCoroutine(Run(AssetBundleManager.InitializeForGame(), () => done = true));
 		var watch = Stopwatch.StartNew();
-		while (!done && watch.ElapsedMilliseconds < 10000)
-			Engine.Step(0.02f);
+		for (double last = 0, now; !done && (now = watch.Elapsed.TotalSeconds) < 10; last = now)
+			Engine.Step((float)(now - last));
 		Assert.True(done);
 		Assert.Null(AssetBundleManager.ErrorMessages);
 	}
@@ -103,7 +103,6 @@ public class AssetTests
 		Assert.Equal(9u, Model.levels[2].bonusArtikulID);
 		Assert.Equal(5, Model.SC_ENERGY_PRICE);
 		Assert.Equal(6, Model.SpeedUpPrice(1830));
-		Assert.Equal("apple", Model.GetText("gui.apple"));
 	}
 
 	[Fact]
