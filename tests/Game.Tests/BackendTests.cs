@@ -52,7 +52,7 @@ public class BackendTests
 	}
 
 	[Fact]
-	public void OtherServerVersionIsWrongVersionAndNoServerIsDisconnect()
+	public void OtherServerVersionIsWrongVersionAndNoServerIsDisconnectUntilReload()
 	{
 		Start("1.0.0");
 		NewBackend();
@@ -63,6 +63,10 @@ public class BackendTests
 		NewBackend();
 		Until(() => Storage.isDisconnected);
 		Assert.Equal(StorageState.DISCONNECT, Storage.state);
+		var server = GameServer.Server.Start(Port, ServerData, StateDir);
+		Storage.Reload();
+		Ready();
+		server.Stop();
 	}
 
 	[Fact]
@@ -117,5 +121,18 @@ public class BackendTests
 		Assert.NotNull(levelUp.scenes);
 		Assert.NotNull(levelUp.decors);
 		Assert.Equal(1, Count(Plank));
+	}
+
+	[Fact]
+	public void GrindCollectGivesItsBonusThenWaitsItsTime()
+	{
+		Start();
+		NewBackend();
+		Ready();
+		var grind = (SROCollectGrind)Do(new SROCollectGrind(30));
+		Assert.True(grind.success);
+		Assert.Equal(3, grind.bonus.items.Single(i => i.gameItemUID == Wood).count);
+		Assert.InRange(grind.nextCollectionTime - Storage.timeNow, 3590, 3610);
+		Assert.False(Do(new SROCollectGrind(30)).success);
 	}
 }
