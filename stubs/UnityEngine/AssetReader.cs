@@ -194,11 +194,12 @@ namespace UnityEngine
 			return Serializer.Fields(type).LastOrDefault(f => Serializer.Name(f) == name);
 		}
 
+		// A JSON value as a field of type t: an engine object is a reference text or an inline sub-asset.
 		private static object Read(JToken v, Type t, Context ctx)
 		{
 			if (v.Type == JTokenType.Null)
 				return t.IsValueType ? Activator.CreateInstance(t) : null;
-			if (typeof(Object).IsAssignableFrom(t))
+			if (typeof(Object).IsAssignableFrom(t) && !(v is JObject))
 				return Reference((string)v, t, ctx);
 			if (typeof(UnityEventBase).IsAssignableFrom(t) && v is JArray)
 			{
@@ -230,6 +231,8 @@ namespace UnityEngine
 				Type real = o["$type"] != null ? FindType((string)o["$type"]) : t;
 				object inst = Serializer.New(real);
 				Fill(inst, o, ctx);
+				if (inst is ScriptableObject)
+					((ScriptableObject)inst).Awaken();
 				return inst;
 			}
 			MethodInfo implicitOp = t.GetMethods(BindingFlags.Static | BindingFlags.Public).FirstOrDefault(m => m.Name == "op_Implicit" && m.ReturnType == t && m.GetParameters()[0].ParameterType.IsPrimitive);
