@@ -19,10 +19,12 @@ public class BootTests
 			var respawn = Reference.GetObject(ScenePreferences.current.defaultRespawn);
 			Assert.Equal(respawn.transform.position, PlayerController.instance.transform.position);
 			Assert.False(Preloader.instance.visible);
-			Assert.NotNull(PlayerController.instance.GetComponent<StateMachine.StateMachineBehaviour>().executingStateMachine);
-			Assert.True(boot.Run(() => Object.FindObjectOfType<ProgressBarItemMoney>() != null));
-			Assert.Equal(Stored(Model.MONEY_UID), Object.FindObjectOfType<ProgressBarItemMoney>().text.text);
-			Assert.Equal(Stored(Model.ENERGY_UID), Object.FindObjectOfType<ProgressBarItemEnergy>().text.text);
+			var controller = PlayerController.instance.GetComponent<StateMachine.StateMachineBehaviour>();
+			Assert.True(boot.Run(() => controller.executingStateMachine != null), "state machines still paused");
+			var hud = GameInterface.instance;
+			Assert.True(boot.Run(() => hud.money.GetComponentInChildren<ProgressBarItemMoney>() != null));
+			Assert.Equal(Stored(Model.MONEY_UID), hud.money.GetComponentInChildren<ProgressBarItemMoney>().text.text);
+			Assert.Equal(Stored(Model.ENERGY_UID), hud.energy.GetComponentInChildren<ProgressBarItemEnergy>().text.text);
 
 			var yard = Model.Get<SceneInfo>(2u);
 			Preloader.ChangeLevel(yard);
