@@ -54,19 +54,21 @@ public static class Host
 		}
 	}
 
-	// The active objects under the UI canvases with their texts, one a line, by the path a click takes.
+	// The shown objects under the UI canvases with their texts, one a line, by the path a click takes. The
+	// loading screen counts as shown while the Preloader says so; a group faded out by its own code is not shown.
 	public static string Screen()
 	{
 		var sb = new StringBuilder();
 		foreach (var root in Engine.RootObjects)
-			if (root.GetComponent<Canvas>() != null)
+			if (root.GetComponent<Canvas>() != null && (root.GetComponent<Preloader>() == null || Preloader.instance.visible || Application.loadedLevel == 0))
 				Dump(root.transform, root.name, sb);
 		return sb.ToString();
 	}
 
 	static void Dump(Transform t, string path, StringBuilder sb)
 	{
-		if (!t.gameObject.activeInHierarchy)
+		var group = t.GetComponent<CanvasGroup>();
+		if (!t.gameObject.activeInHierarchy || group != null && group.alpha == 0 && t.GetComponent<Animator>() == null)
 			return;
 		var tmp = t.GetComponent<TMPro.TextMeshProUGUI>();
 		var ui = t.GetComponent<UnityEngine.UI.Text>();
