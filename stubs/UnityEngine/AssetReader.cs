@@ -59,8 +59,13 @@ namespace UnityEngine
 		internal static Object Placeholder(Type t, string name)
 		{
 			Object o = (Object)Activator.CreateInstance(t == typeof(Texture) ? typeof(Texture2D) : t, true);
-			o.name = name.Substring(name.LastIndexOf('/') + 1);
+			o.name = Short(name);
 			return o;
+		}
+
+		private static string Short(string name)
+		{
+			return name.Substring(name.LastIndexOf('/') + 1);
 		}
 
 		// Builds the asset `name` of a bundle or a Resources file; `built` receives it before its fields are read (so a cycle finds it).
@@ -89,7 +94,7 @@ namespace UnityEngine
 			else
 			{
 				asset = (Object)Serializer.New(type);
-				asset.name = name.Substring(name.LastIndexOf('/') + 1);
+				asset.name = Short(name);
 				built(asset);
 				Fill(asset, (JObject)token, ctx);
 				Finish(ctx);
@@ -97,7 +102,7 @@ namespace UnityEngine
 					((ScriptableObject)asset).Awaken();
 				return asset;
 			}
-			asset.name = name.Substring(name.LastIndexOf('/') + 1);
+			asset.name = Short(name);
 			built(asset);
 			return asset;
 		}
@@ -123,7 +128,7 @@ namespace UnityEngine
 
 		private static GameObject BuildGameObject(JObject j, Context ctx, Transform parent, string name)
 		{
-			GameObject go = GameObject.CreateAsset((string)j["name"] ?? name.Substring(name.LastIndexOf('/') + 1));
+			GameObject go = GameObject.CreateAsset((string)j["name"] ?? Short(name));
 			if (parent != null)
 				go.transform.SetParent(parent, false);
 			if (j["tag"] != null)
