@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// Keeps its shader and the values set on it; a missing material asset is a blank one with the asked name.
+	// Keeps its shader and the values set on it.
 	public partial class Material : Object
 	{
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
-		public Material(string name) { this.name = name; }
+		Material() { }
 		public Material(Material source)
 		{
 			name = source.name;

@@ -3,11 +3,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// Holds vertices only; a missing mesh asset is a blank one with the asked name.
+	// Holds vertices only.
 	public partial class Mesh : Object
 	{
 		public Mesh() { }
-		public Mesh(string name) { this.name = name; }
 		public Vector3[] vertices = new Vector3[0];
 		public void CombineMeshes(CombineInstance[] combine)
 		{

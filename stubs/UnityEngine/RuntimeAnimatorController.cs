@@ -4,8 +4,6 @@ namespace UnityEngine
 {
 	public partial class RuntimeAnimatorController : Object
 	{
-		public RuntimeAnimatorController() { }
-		public RuntimeAnimatorController(string name) { this.name = name; }
 		public AnimationClip[] animationClips = new AnimationClip[0];
 	}
 }

@@ -2,16 +2,14 @@
 
 namespace UnityEngine
 {
-	// No pixels; a missing sprite asset is a blank one with the asked name on a blank texture.
+	// No pixels; a blank one lies on a blank 1x1 texture.
 	public partial class Sprite : Object
 	{
-		public Sprite(string name, int width = 1, int height = 1)
+		Sprite()
 		{
-			this.name = name;
-			texture = new Texture2D(width, height) { name = name };
-			rect = textureRect = new Rect(0f, 0f, width, height);
+			texture = new Texture2D(1, 1);
+			rect = textureRect = new Rect(0f, 0f, 1f, 1f);
 		}
-		Sprite() { }
 		public Rect rect { get; private set; }
 		public Texture2D texture { get; private set; }
 		public Rect textureRect { get; private set; }
