@@ -2,6 +2,7 @@
 
 namespace UnityEngine
 {
+	[System.Serializable]
 	public partial class AnimationEvent
 	{
 		public string functionName;
