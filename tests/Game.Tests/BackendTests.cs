@@ -5,8 +5,14 @@ using Xunit;
 using static BackendWorld;
 
 [Collection("Engine")]
-public class BackendTests
+public class BackendTests : System.IDisposable
 {
+	// The model's texts were loaded from this test's bundle: the next one loads its own.
+	public void Dispose()
+	{
+		typeof(global::Model).GetField("_locale", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+	}
+
 	[Fact]
 	public void CommittedValueAndItemSurviveANewBackend()
 	{
@@ -26,13 +32,19 @@ public class BackendTests
 		Storage.Commit();
 		Until(() => Storage.isIdle);
 		Object.Destroy(first.gameObject);
-		NewBackend();
+		var second = NewBackend();
 		Ready();
 		Assert.False(Storage.IsFirstRun);
 		Assert.Equal(7, Storage.GetInt("k"));
 		Assert.Equal("x", Storage.GetString("s"));
 		Assert.Null(Storage.GetString("missing", null));
 		Assert.Equal(4, Count(Wood));
+		Assert.Equal(StartCrystals, Count(global::Model.MONEY_UID));
+
+		second.StartCoroutine(Storage.NewGame());
+		Ready();
+		Assert.False(Storage.HasKey("k"));
+		Assert.Equal(0, Count(Wood));
 		Assert.Equal(StartCrystals, Count(global::Model.MONEY_UID));
 	}
 
