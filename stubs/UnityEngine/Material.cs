@@ -16,7 +16,6 @@ namespace UnityEngine
 		}
 		public Material(Shader shader) { this.shader = shader; name = ""; }
 		public Shader shader;
-		public Color GetColor(string name) { object v; return values.TryGetValue(name, out v) ? (Color)v : default(Color); }
 		public void SetColor(string name, Color color) { values[name] = color; }
 		public void SetFloat(string name, float value) { values[name] = value; }
 		public void SetTexture(string name, Texture value) { values[name] = value; }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		// m.M(r+1)(c+1) is Unity's m<r><c>; points are columns.
 		N.Matrix4x4 m;
 		Matrix4x4(N.Matrix4x4 m) { this.m = m; }
-		public static Matrix4x4 identity { get { return new Matrix4x4(N.Matrix4x4.Identity); } }
 		public Matrix4x4 inverse { get { N.Matrix4x4 i; N.Matrix4x4.Invert(m, out i); return new Matrix4x4(i); } }
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
