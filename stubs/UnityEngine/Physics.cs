@@ -4,7 +4,8 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	// Casts against the world bounds of the active colliders in the scene. As in the engine, a ray
-	// that starts inside a collider does not hit it.
+	// that starts inside a collider does not hit it. Each frame, a trigger and a collider whose bounds
+	// begin or cease to overlap get OnTriggerEnter/OnTriggerExit with each other.
 	public static partial class Physics
 	{
 		public const int DefaultRaycastLayers = ~4;
@@ -14,6 +15,32 @@ namespace UnityEngine
 				foreach (Collider c in root.GetComponentsInChildren<Collider>())
 					if ((layerMask & 1 << c.gameObject.layer) != 0)
 						yield return c;
+		}
+		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+		internal static void SendTriggers()
+		{
+			var now = new HashSet<KeyValuePair<Collider, Collider>>();
+			var all = new List<Collider>(Colliders(-1));
+			foreach (Collider t in all)
+				if (t.isTrigger)
+					foreach (Collider c in all)
+						if (c.gameObject != t.gameObject && !(c.isTrigger && c.GetInstanceID() < t.GetInstanceID()) && t.bounds.Intersects(c.bounds))
+							now.Add(new KeyValuePair<Collider, Collider>(t, c));
+			foreach (var p in now)
+				if (!touching.Contains(p))
+					Touch(p, "OnTriggerEnter");
+			foreach (var p in touching)
+				if (!now.Contains(p))
+					Touch(p, "OnTriggerExit");
+			touching = now;
+		}
+		static void Touch(KeyValuePair<Collider, Collider> p, string message)
+		{
+			if (p.Key != null && p.Value != null)
+			{
+				p.Key.gameObject.SendMessage(message, p.Value, false);
+				p.Value.gameObject.SendMessage(message, p.Key, false);
+			}
 		}
 		static bool Hit(Ray ray, Bounds b, out float distance)
 		{
