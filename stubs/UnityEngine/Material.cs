@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// Keeps its shader and the values set on it; a missing material asset is a blank one with the asked name.
+	// Keeps its shader and the values set on it.
 	public partial class Material : Object
 	{
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
-		public Material(string name) { this.name = name; }
+		Material() { }
 		public Material(Material source)
 		{
 			name = source.name;
@@ -16,7 +16,6 @@ namespace UnityEngine
 		}
 		public Material(Shader shader) { this.shader = shader; name = ""; }
 		public Shader shader;
-		public Color GetColor(string name) { object v; return values.TryGetValue(name, out v) ? (Color)v : default(Color); }
 		public void SetColor(string name, Color color) { values[name] = color; }
 		public void SetFloat(string name, float value) { values[name] = value; }
 		public void SetTexture(string name, Texture value) { values[name] = value; }
