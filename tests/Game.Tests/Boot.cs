@@ -29,13 +29,22 @@ public sealed class Boot : IDisposable
 	}
 
 	/// <summary>
-	/// A fresh start on the same install, as a new process: no objects, no storage backend yet.
+	/// A fresh start on the same install, as a new process: no objects, no storage backend, no
+	/// model read, no bundle requests under way.
 	/// </summary>
 	public void Start()
 	{
 		Engine.Reset();
-		typeof(Storage).GetField("backend", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		Set(typeof(Storage), "backend", null);
 		Config.ResetInstance();
+		Model.IsInit = false;
+		Model.levels.Clear();
+		Model.server_consts.Clear();
+		Set(typeof(Model), "_locale", null);
+		Set(typeof(Model), "_locale_template", null);
+		((System.Collections.IDictionary)typeof(Model).GetField("artikuls", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+		Reference.ClearAssetsCache();
+		AssetBundles.CachedRequest.ResetCache();
 		Application.LoadLevel(0);
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Preloader"));
 	}
@@ -58,6 +67,11 @@ public sealed class Boot : IDisposable
 	{
 		Engine.Reset();
 		Server.Stop();
+	}
+
+	static void Set(Type type, string field, object value)
+	{
+		type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
 	}
 
 	static string FindData(string dir)
