@@ -37,6 +37,22 @@ public class BootTests
 		}
 	}
 
+	/// <summary>
+	/// J1 without a server: the bundles cannot be fetched, the disconnect message shows in the
+	/// player's language and loading goes no further.
+	/// </summary>
+	[Fact]
+	public void BootWithoutServerShowsTheDisconnectMessageAndStops()
+	{
+		using (var boot = new Boot()) {
+			boot.Server.Stop();
+			boot.Start();
+			Assert.True(boot.Run(() => MessageWindow.HasInstance && MessageWindow.instance.isOpened), "no message");
+			Assert.Equal("No connection to the server. Check your network and try again.", MessageWindow.instance.message.text);
+			Assert.Null(ScenePreferences.current);
+		}
+	}
+
 	static string Stored(string uid)
 	{
 		var item = Storage.GetItems().Find(i => i.gameItemUID == uid);
