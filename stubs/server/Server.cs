@@ -75,10 +75,14 @@ namespace GameServer
 					else answer = StaticFile(path);
 				}
 				if (answer == null) { Console.WriteLine("server: " + c.Request.HttpMethod + " /" + path); answer = new byte[0]; }
-				c.Response.StatusCode = 200;
-				c.Response.ContentType = "application/octet-stream";
-				c.Response.OutputStream.Write(answer, 0, answer.Length);
-				c.Response.Close();
+				try
+				{
+					c.Response.StatusCode = 200;
+					c.Response.ContentType = "application/octet-stream";
+					c.Response.OutputStream.Write(answer, 0, answer.Length);
+					c.Response.Close();
+				}
+				catch (ObjectDisposedException) { return; }
 			}
 		}
 
