@@ -331,7 +331,7 @@ public class GameInterface : Singleton<GameInterface>
 			LilobusInterface.instance.Hide();
 		} else if (Storage.state == StorageState.OK)
 		{
-			Preloader.ChangeLevel( Storage.lilobusScenes[0] );
+			Preloader.ChangeLevel( Storage.lilobusScenes[0], null, true );
 		} else {
 			MessageWindow.instance.Show( "gui.lilobus_need_online" );
 		}

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: loading scenes. The build holds "Loading" (0) and "Blank", both empty; a location's scene comes from a loaded bundle.
+// Stand-in for the Unity engine: loading scenes (a load completes in the next frame, as in Unity). The build holds "Loading" (0) and "Blank", both empty; a location's scene comes from a loaded bundle.
 using System;
 using System.Collections.Generic;
 
@@ -12,7 +12,7 @@ namespace UnityEngine
 		public static int loadedLevel { get; private set; }
 		public static string loadedLevelName { get; private set; } = builtInLevels[0];
 		public static void LoadLevel(int index) { LoadLevel(builtInLevels[index]); }
-		public static void LoadLevel(string name) { Load(name, Roots(name), false); }
+		public static void LoadLevel(string name) { LoadAsync(name, false); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { return LoadAsync(levelName, true); }
 		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(builtInLevels[index]); }
 		public static AsyncOperation LoadLevelAsync(string levelName) { return LoadAsync(levelName, false); }
