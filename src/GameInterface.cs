@@ -333,7 +333,7 @@ public class GameInterface : Singleton<GameInterface>
 		{
 			Preloader.ChangeLevel( Storage.lilobusScenes[0], null, true );
 		} else {
-			MessageWindow.instance.Show( "gui.lilobus_need_online" );
+			MessageWindow.instance.Show( Model.GetText("gui.lilobus_need_online") );
 		}
 	}
 

@@ -13,20 +13,107 @@ public class LilobusTests
 	/// </summary>
 	static void EnterRoom(Boot boot)
 	{
-		boot.Start();
-		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+		if (!Storage.Ready) {
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+		}
 		Storage.LevelUp(Model.levels[1].bonusUID);
 		Storage.LevelUp(Model.levels[2].bonusUID);
 		GameInterface.instance.ClickLilobus();
 		Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == Room && !Preloader.instance.visible), "room not entered");
 	}
 
+	static GameObject BoxObject(int serverId)
+	{
+		return LilobusController.GetLilobusBoxGameObject(Model.Get<BoxArtikulInfo>((uint)serverId).InstanceUID);
+	}
+
+	/// <summary>
+	/// J36: the button (hidden until the room was once left) enters the room, which shows both
+	/// boxes where storage puts them; the exit button returns to the scene the player came from.
+	/// </summary>
 	[Fact]
 	public void LilobusButtonEntersTheRoomWithItsBoxesAndExitReturns()
 	{
 		using (var boot = new Boot()) {
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+			Assert.False(GameInterface.instance.btnLilobus.activeSelf);
 			EnterRoom(boot);
-			Assert.True(boot.Run(() => Storage.lilobusBoxes.All(b => LilobusController.GetLilobusBoxGameObject(b.boxArtikul.InstanceUID) != null)));
+			Assert.True(boot.Run(() => BoxObject(1) != null && BoxObject(2) != null), "boxes not placed");
+			Assert.Equal(new Vector3(-2, 0, 1), BoxObject(1).transform.position);
+			Assert.Equal(90, Mathf.RoundToInt(BoxObject(2).transform.rotation.eulerAngles.y));
+			Assert.Equal(2, GameInterface.instance.lilobus.GetComponentsInChildren<LilobusDecorTimer>().Length);
+			Assert.False(GameInterface.instance.btnLilobus.activeSelf);
+
+			UnityEngine.EventSystems.PointerInput.Click(GameInterface.instance.btnLilobusExit);
+			Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == Start && !Preloader.instance.visible), "not back");
+			Assert.False(LilobusInterface.instance.isActive);
+			UnityEngine.EventSystems.PointerInput.Click(GameInterface.instance.btnLilobus);
+			Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == Room && BoxObject(1) != null), "not entered again");
+		}
+	}
+
+	static Vector3 Screen(Vector3 world)
+	{
+		var v = CameraSingleton.instance.cam.WorldToViewportPoint(world);
+		return new Vector3(v.x * UnityEngine.Screen.width, v.y * UnityEngine.Screen.height, 0);
+	}
+
+	/// <summary>
+	/// Presses the mouse over a world point, moves it by the given screen offsets one frame each,
+	/// and lets go, as the room's input reads it.
+	/// </summary>
+	static void Drag(Boot boot, Vector3 world, params Vector3[] moves)
+	{
+		Input.mousePosition = Screen(world);
+		Input.SetMouseButton(0, true);
+		boot.Run(() => Input.GetMouseButton(0));
+		Engine.Step(1 / 30f);
+		foreach (var m in moves) {
+			Input.mousePosition += m;
+			Engine.Step(1 / 30f);
+		}
+		Input.SetMouseButton(0, false);
+		boot.Run(() => !Input.GetMouseButton(0));
+		Engine.Step(1 / 30f);
+	}
+
+	static LilobusBox Box(int serverId)
+	{
+		return Storage.lilobusBoxes.Find(b => b.box_artikul_id == serverId);
+	}
+
+	/// <summary>
+	/// J37: a dragged box snaps to the grid, a drop on another box is refused, a short tap opens
+	/// the context menu whose Rotate turns the box; all of it comes back after a restart.
+	/// </summary>
+	[Fact]
+	public void DraggedBoxSnapsRefusesCollisionRotatesAndKeepsItsPlace()
+	{
+		using (var boot = new Boot()) {
+			EnterRoom(boot);
+			Assert.True(boot.Run(() => BoxObject(1) != null && BoxObject(2) != null && LilobusInterface.instance.isActive));
+			var box = Box(1);
+			Drag(boot, BoxObject(1).transform.position, new Vector3(20, 0, 0), new Vector3(20, 0, 0));
+			Assert.True(box.x > -4 && box.y == 2, "not moved: " + box.x + "," + box.y);
+			Assert.Equal(new Vector3(box.x / 2f, 0, box.y / 2f), BoxObject(1).transform.position);
+			int x = box.x;
+			Drag(boot, BoxObject(1).transform.position, Screen(BoxObject(2).transform.position) - Screen(BoxObject(1).transform.position));
+			Assert.Equal(x, box.x);
+			Assert.Equal(new Vector3(x / 2f, 0, 1), BoxObject(1).transform.position);
+
+			Drag(boot, BoxObject(1).transform.position);
+			Assert.Same(box, LilobusDecorContext.instance.liloBox);
+			UnityEngine.EventSystems.PointerInput.Click(LilobusDecorContext.instance.btnRotate);
+			Assert.Equal(90, box.rotation);
+			Assert.Equal(90, Mathf.RoundToInt(BoxObject(1).transform.rotation.eulerAngles.y));
+
+			Assert.True(boot.Run(() => Storage.isIdle));
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && BoxObject(1) != null), "room not back");
+			Assert.Equal(new[] { x, 2, 90 }, new[] { Box(1).x, Box(1).y, Box(1).rotation });
+			Assert.Equal(new Vector3(x / 2f, 0, 1), BoxObject(1).transform.position);
 		}
 	}
 }
