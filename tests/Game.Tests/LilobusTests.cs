@@ -66,6 +66,7 @@ public class LilobusTests
 	/// </summary>
 	static void Drag(Boot boot, Vector3 world, params Vector3[] moves)
 	{
+		boot.Run(() => !GameInterface.instance.windows.Cast<Transform>().Any(w => w.gameObject.activeSelf));
 		Input.mousePosition = Screen(world);
 		Input.SetMouseButton(0, true);
 		boot.Run(() => Input.GetMouseButton(0));
@@ -114,6 +115,82 @@ public class LilobusTests
 			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && BoxObject(1) != null), "room not back");
 			Assert.Equal(new[] { x, 2, 90 }, new[] { Box(1).x, Box(1).y, Box(1).rotation });
 			Assert.Equal(new Vector3(x / 2f, 0, 1), BoxObject(1).transform.position);
+		}
+	}
+
+	const string Wood = "393992CA-F09E-571A-A1E4-4761ACAC1D31", Flower = "D460F256-3DEF-58AC-804F-844F784E528D", Plank = "6C5BA90B-36AD-5F7B-9E54-569DDF18ED4E";
+
+	static int Count(string uid)
+	{
+		return Inventory.instance.GetItem(uid).count;
+	}
+
+	static void Click(GameObject go)
+	{
+		UnityEngine.EventSystems.PointerInput.Click(go);
+		Engine.Step(1 / 30f);
+	}
+
+	/// <summary>
+	/// A short tap on the box, then Change in its context menu.
+	/// </summary>
+	static void OpenCraft(Boot boot, int box)
+	{
+		Drag(boot, BoxObject(box).transform.position);
+		Click(LilobusDecorContext.instance.btnChange);
+	}
+
+	static LilobusDecor Decor(int serverId)
+	{
+		return Storage.lilobusDecors.Find(d => d.decor_artikul_id == serverId);
+	}
+
+	/// <summary>
+	/// J38: the box's craft window offers its box type's decor; Make takes the ingredients and
+	/// starts the craft, a second craft meanwhile is refused; the speed-up costs crystals and the
+	/// made decor stands where its box stood.
+	/// </summary>
+	[Fact]
+	public void DecorIsCraftedOneAtATimeSpedUpAndPlacedInPlaceOfItsBox()
+	{
+		using (var boot = new Boot()) {
+			EnterRoom(boot);
+			Assert.True(boot.Run(() => BoxObject(1) != null && BoxObject(2) != null));
+			Inventory.instance.AddItem<UntrackableTraffic>(Flower, 3, false);
+			Inventory.instance.AddItem<UntrackableTraffic>(Plank, 1, false);
+			Inventory.instance.AddItem<UntrackableTraffic>(Wood, 2, false);
+			int wood = Count(Wood);
+			OpenCraft(boot, 1);
+			var window = LilobusCraftInterface.instance;
+			Assert.True(window.isOpened);
+			Assert.Equal("Lamp", window.caption.text);
+			Click(window.craftButton.gameObject);
+			Assert.False(window.isOpened);
+			Assert.Equal(LilobusDecorState.CRAFTING, Decor(1).state);
+			Assert.Equal(new[] { wood - 2, 2 }, new[] { Count(Wood), Count(Flower) });
+
+			OpenCraft(boot, 2);
+			Assert.Equal("Vase", window.caption.text);
+			Click(window.craftButton.gameObject);
+			Assert.Equal("Something is already being made. Wait until it is done.", MessageWindow.instance.message.text);
+			Assert.Equal(LilobusDecorState.OPENED, Decor(2).state);
+			Assert.Equal(1, Count(Plank));
+			Click(MessageWindow.instance.transform.Find("Ok").gameObject);
+			window.Close();
+
+			int money = Count(Model.MONEY_UID);
+			Drag(boot, BoxObject(1).transform.position);
+			Assert.True(BoostInterface.instance.isOpened);
+			int price = Model.SpeedUpPrice(BoxObject(1).GetComponent<LilobusCraftEngine>().progress.remainingTime);
+			Click(BoostInterface.instance.btnBoost);
+			Assert.True(price > 0 && money - price == Count(Model.MONEY_UID), money + " - " + price + " != " + Count(Model.MONEY_UID));
+			var engine = BoxObject(1).GetComponent<LilobusCraftEngine>();
+			Assert.True(boot.Run(() => engine.progress.complete));
+			Drag(boot, BoxObject(1).transform.position);	// closes the context menu the last tap opened
+			Drag(boot, BoxObject(1).transform.position);
+			Assert.True(boot.Run(() => BoxObject(1) != null && BoxObject(1).GetComponent<LilobusDecorComponent>() != null), "decor not placed");
+			Assert.Equal(LilobusDecorState.CRAFTED, Decor(1).state);
+			Assert.Equal(new Vector3(-2, 0, 1), BoxObject(1).transform.position);
 		}
 	}
 }
