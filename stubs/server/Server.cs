@@ -14,6 +14,7 @@ namespace GameServer
 		public byte[] Blob { get; set; } = new byte[0];
 		public Dictionary<string, byte[]> Saves { get; set; } = new Dictionary<string, byte[]>();
 		public Dictionary<string, uint> Grind { get; set; } = new Dictionary<string, uint>();
+		public Dictionary<string, uint> Boxes { get; set; } = new Dictionary<string, uint>();
 		public List<string> Transactions { get; set; } = new List<string>();
 		public string Social { get; set; } = "";
 		public string Token { get; set; } = "";
@@ -143,7 +144,7 @@ namespace GameServer
 				case SYNC_TIME: w.W(now).W8(0).W(Const("CLIENT_APP_VERSION")).W(""); break;
 				case LOAD_STATE: w.W((uint)p.Blob.Length).W(p.Blob); break;
 				case SAVE_STATE: { int len = (int)r.U32(); p.Blob = r.d.Skip(r.i).Take(len).ToArray(); break; }
-				case NEW_GAME: p.Blob = new byte[0]; p.Grind.Clear(); break;
+				case NEW_GAME: p.Blob = new byte[0]; p.Grind.Clear(); p.Boxes.Clear(); break;
 				case DEVICE_TOKEN: p.Token = r.S(); break;
 				case LOCATIONINFO:
 					if (model.Get("loc", r.U32()) == null) throw new Exception("unknown location");
@@ -162,14 +163,15 @@ namespace GameServer
 				}
 				case LILOBUS_BOX:
 				{
-					uint b = r.U32();
+					uint b = r.U32(); uint next;
 					ReadBlob(p.Blob, out items, out boxes);
 					var box = boxes.FirstOrDefault(x => x[0] == b);
 					var decor = box == null ? null : model.Get("dcr", box[1]);
 					if (decor == null) throw new Exception("no decor in box");
-					if (box[2] > now) throw new Exception("box not ready");
+					// The client moves the box's time on before it asks, so the time of the last collection is kept here.
+					if (p.Boxes.TryGetValue("" + b, out next) && next > now) throw new Exception("box not ready");
 					model.Roll((uint)GameModel.Int(decor.Value, "bonus_artikul_id"), Level(p), reward);
-					w.W(now + (uint)GameModel.Int(decor.Value, "collect_time")); reward.Write(w);
+					w.W(p.Boxes["" + b] = now + (uint)GameModel.Int(decor.Value, "collect_time")); reward.Write(w);
 					break;
 				}
 				case BUY:

@@ -11,14 +11,13 @@ public class LilobusTests
 	/// Boots the game, gives the player the level 2 and 3 bonuses (the room, both boxes, both
 	/// decors) and enters the room through the Lilobus button.
 	/// </summary>
-	static void EnterRoom(Boot boot)
+	static void EnterRoom(Boot boot, System.Action before = null)
 	{
-		if (!Storage.Ready) {
-			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
-		}
+		boot.Start();
+		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
 		Storage.LevelUp(Model.levels[1].bonusUID);
 		Storage.LevelUp(Model.levels[2].bonusUID);
+		before?.Invoke();
 		GameInterface.instance.ClickLilobus();
 		Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == Room && !Preloader.instance.visible), "room not entered");
 	}
@@ -36,10 +35,7 @@ public class LilobusTests
 	public void LilobusButtonEntersTheRoomWithItsBoxesAndExitReturns()
 	{
 		using (var boot = new Boot()) {
-			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
-			Assert.False(GameInterface.instance.btnLilobus.activeSelf);
-			EnterRoom(boot);
+			EnterRoom(boot, () => Assert.False(GameInterface.instance.btnLilobus.activeSelf));
 			Assert.True(boot.Run(() => BoxObject(1) != null && BoxObject(2) != null), "boxes not placed");
 			Assert.Equal(new Vector3(-2, 0, 1), BoxObject(1).transform.position);
 			Assert.Equal(90, Mathf.RoundToInt(BoxObject(2).transform.rotation.eulerAngles.y));
@@ -83,6 +79,27 @@ public class LilobusTests
 	static LilobusBox Box(int serverId)
 	{
 		return Storage.lilobusBoxes.Find(b => b.box_artikul_id == serverId);
+	}
+
+	/// <summary>
+	/// J36 offline: the button only says that the room needs the server.
+	/// </summary>
+	[Fact]
+	public void LilobusButtonOfflineShowsItsMessageAndStays()
+	{
+		using (var boot = new Boot()) {
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+			Storage.LevelUp(Model.levels[1].bonusUID);
+			boot.Server.Stop();
+			Storage.ForceSync();
+			Assert.True(boot.Run(() => Storage.state == StorageState.OFFLINE));
+			GameInterface.instance.ClickLilobus();
+			Assert.Equal("You need to be online to enter the Lilobus.", MessageWindow.instance.message.text);
+			for (int i = 0; i < 30; i++) Engine.Step(0.1f);
+			Assert.Equal(Start, ScenePreferences.CurrentSceneUID);
+			Assert.False(Preloader.instance.visible);
+		}
 	}
 
 	/// <summary>
@@ -156,14 +173,16 @@ public class LilobusTests
 		using (var boot = new Boot()) {
 			EnterRoom(boot);
 			Assert.True(boot.Run(() => BoxObject(1) != null && BoxObject(2) != null));
-			Inventory.instance.AddItem<UntrackableTraffic>(Flower, 3, false);
-			Inventory.instance.AddItem<UntrackableTraffic>(Plank, 1, false);
-			Inventory.instance.AddItem<UntrackableTraffic>(Wood, 2, false);
-			int wood = Count(Wood);
 			OpenCraft(boot, 1);
 			var window = LilobusCraftInterface.instance;
 			Assert.True(window.isOpened);
 			Assert.Equal("Lamp", window.caption.text);
+			Assert.False(window.craftButton.interactable);
+			Inventory.instance.AddItem<UntrackableTraffic>(Flower, 3);
+			Inventory.instance.AddItem<UntrackableTraffic>(Plank, 1);
+			Inventory.instance.AddItem<UntrackableTraffic>(Wood, 2);
+			Assert.True(boot.Run(() => window.craftButton.interactable));
+			int wood = Count(Wood);
 			Click(window.craftButton.gameObject);
 			Assert.False(window.isOpened);
 			Assert.Equal(LilobusDecorState.CRAFTING, Decor(1).state);
@@ -179,6 +198,15 @@ public class LilobusTests
 			window.Close();
 
 			int money = Count(Model.MONEY_UID);
+			var crystals = Model.Get<GameItem>(Model.MONEY_UID);
+			Inventory.instance.RemoveItem<UntrackableTraffic>(crystals, money);
+			Drag(boot, BoxObject(1).transform.position);
+			Click(BoostInterface.instance.btnBoost);
+			Assert.True(BankWindow.instance.isOpened);
+			Assert.Equal(LilobusDecorState.CRAFTING, Decor(1).state);
+			BankWindow.instance.Close();
+			Inventory.instance.AddItem<UntrackableTraffic>(crystals, money);
+			Drag(boot, BoxObject(1).transform.position);	// closes the context menu the last tap opened
 			Drag(boot, BoxObject(1).transform.position);
 			Assert.True(BoostInterface.instance.isOpened);
 			int price = Model.SpeedUpPrice(BoxObject(1).GetComponent<LilobusCraftEngine>().progress.remainingTime);
@@ -191,6 +219,59 @@ public class LilobusTests
 			Assert.True(boot.Run(() => BoxObject(1) != null && BoxObject(1).GetComponent<LilobusDecorComponent>() != null), "decor not placed");
 			Assert.Equal(LilobusDecorState.CRAFTED, Decor(1).state);
 			Assert.Equal(new Vector3(-2, 0, 1), BoxObject(1).transform.position);
+		}
+	}
+
+	/// <summary>
+	/// Both decors made earlier, their boxes ready to collect.
+	/// </summary>
+	static void ReadyDecors()
+	{
+		foreach (uint id in new uint[] { 1, 2 }) {
+			var decor = Model.Get<DecorArtikulInfo>(id);
+			Storage.LilobusDecorCraftStart(Model.Get<BoxArtikulInfo>(id), decor);
+			Storage.LilobusDecorCraftEnd(decor);
+			Storage.UpdateLilobusBox(id, (uint)Storage.timeNow - 1);
+		}
+	}
+
+	const string CollectGraph = """
+		{ "graph": { "$type": "StateMachine.StateMachine", "states": [ { "$type": "StateMachine.State", "name": "collect", "id": "collect",
+		  "isDefaultState": true, "actions": [ { "$type": "StateMachine.Action.Lilobus.CollectDecorBonus", "boxArtikul": { "value": "A6C50097-9E5A-5023-8A6C-18A1FAB3A655" } } ] } ] } }
+		""";
+
+	/// <summary>
+	/// J39: the room shows the made decors; a tap on a ready one and the CollectDecorBonus action
+	/// collect its bonus from the server and start its timer; a tap before the time opens the
+	/// context menu instead.
+	/// </summary>
+	[Fact]
+	public void ReadyDecorGivesItsBonusOnTapAndByActionThenWaitsItsTime()
+	{
+		using (var boot = new Boot()) {
+			EnterRoom(boot, ReadyDecors);
+			Assert.True(boot.Run(() => BoxObject(1)?.GetComponent<LilobusDecorComponent>() != null && BoxObject(2)?.GetComponent<LilobusDecorComponent>() != null), "decors not placed");
+			var lamp = BoxObject(1);
+			Assert.True(boot.Run(() => lamp.GetComponent<LilobusDecorComponent>().manaEffect.activeSelf));
+			int mana = Count(Model.MANA_UID);
+			Drag(boot, lamp.transform.position);
+			Assert.False(LilobusDecorContext.HasInstance);
+			Assert.True(boot.Run(() => Count(Model.MANA_UID) == mana + 5), "lamp bonus not collected");
+			Assert.InRange(Box(1).next_collection_time - Storage.timeNow, 3590, 3600);
+
+			string path = System.IO.Path.Combine(boot.Home, "collect");
+			System.IO.File.WriteAllText(path, CollectGraph);
+			var logic = new GameObject("collect").AddComponent<LogicBehaviour>();
+			logic.stateMachine = AssetBundle.LoadFromFile(path).LoadAsset<StateMachine.StateMachine>("graph");
+			Assert.True(boot.Run(() => Count(Model.MANA_UID) == mana + 13), "vase bonus not collected");
+			Assert.True(Box(2).next_collection_time > Storage.timeNow + 7000);
+
+			Drag(boot, lamp.transform.position);
+			Assert.Same(Box(1), LilobusDecorContext.instance.liloBox);
+			Assert.Equal(mana + 13, Count(Model.MANA_UID));
+			Engine.Step(3100);
+			var timer = GameInterface.instance.lilobus.GetComponentsInChildren<LilobusDecorTimer>().First(t => t.isActive);
+			Assert.True(boot.Run(() => timer.content.activeSelf && timer.time.text != ""));
 		}
 	}
 }
