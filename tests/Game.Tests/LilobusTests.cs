@@ -104,7 +104,8 @@ public class LilobusTests
 
 	/// <summary>
 	/// J37: a dragged box snaps to the grid, a drop on another box is refused, a short tap opens
-	/// the context menu whose Rotate turns the box; all of it comes back after a restart.
+	/// the context menu whose Rotate turns the box unless it would cross a wall; all of it comes
+	/// back after a restart.
 	/// </summary>
 	[Fact]
 	public void DraggedBoxSnapsRefusesCollisionRotatesAndKeepsItsPlace()
@@ -126,6 +127,13 @@ public class LilobusTests
 			UnityEngine.EventSystems.PointerInput.Click(LilobusDecorContext.instance.btnRotate);
 			Assert.Equal(90, box.rotation);
 			Assert.Equal(90, Mathf.RoundToInt(BoxObject(1).transform.rotation.eulerAngles.y));
+			Drag(boot, new Vector3(0, 0, -2));	// a tap beside the boxes closes the menu
+			Drag(boot, BoxObject(2).transform.position, new Vector3(0, 900, 0));
+			Assert.Equal(4, Box(2).y);	// held inside the room
+			Drag(boot, BoxObject(2).transform.position);
+			Assert.Same(Box(2), LilobusDecorContext.instance.liloBox);
+			Click(LilobusDecorContext.instance.btnRotate);
+			Assert.Equal(90, Box(2).rotation);	// turned it would cross the wall
 
 			Assert.True(boot.Run(() => Storage.isIdle));
 			boot.Start();
