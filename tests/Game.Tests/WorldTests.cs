@@ -1,0 +1,140 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// World jobs on the running game: objects a scene would hold are placed beside the player.
+/// </summary>
+[Collection("Engine")]
+public class WorldTests
+{
+	const string Key = "99E44488-3300-508E-804D-996BE2987399", Stone = "CFDEE166-33DF-505D-A771-74A5CFD19857";
+
+	static Boot Started(Boot boot = null)
+	{
+		boot = boot ?? new Boot();
+		boot.Start();
+		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+		var machine = PlayerController.instance.GetComponent<StateMachine.StateMachineBehaviour>();
+		Assert.True(boot.Run(() => machine.executingStateMachine != null));
+		return boot;
+	}
+
+	/// <summary>
+	/// An object with a mesh child, 6 m to the player's right, with the logic graph's states
+	/// (json) when given.
+	/// </summary>
+	static T Place<T>(Boot boot, string uid, string states = null) where T : Component
+	{
+		var go = new GameObject(uid);
+		go.transform.position = PlayerController.instance.transform.position + new Vector3(6, 0, 0);
+		go.AddComponent<Reference>().InstanceUID = uid;
+		var mesh = new GameObject("mesh");
+		mesh.AddComponent<MeshRenderer>();
+		mesh.transform.SetParent(go.transform, false);
+		var t = go.AddComponent<T>();
+		if (states != null) {
+			string file = Path.Combine(boot.Home, uid);
+			File.WriteAllText(file, "{\"g\":{\"$type\":\"StateMachine.StateMachine\",\"states\":" + states + "}}");
+			go.AddComponent<LogicBehaviour>().stateMachine = AssetBundle.LoadFromFile(file).LoadAsset<StateMachine.StateMachine>("g");
+		}
+		return t;
+	}
+
+	static string State(Component c)
+	{
+		var logic = c.GetComponent<LogicBehaviour>();
+		return logic.currentState == null ? null : logic.currentState.id;
+	}
+
+	static int Count(string uid)
+	{
+		return Inventory.instance.GetItem(uid).count;
+	}
+
+	/// <summary>
+	/// J17, J18: a tap walks the player to the object, outlined on the way, and its top active
+	/// handler runs: the plain one while the key is missing, the key's one (priority 1, tapped on
+	/// its icon) once it is held.
+	/// </summary>
+	[Fact]
+	public void TapWalksToTheObjectAndRunsItsTopActiveHandler()
+	{
+		using (var boot = Started()) {
+			var gate = Place<InteractiveObject>(boot, "gate", """
+				[ { "$type": "StateMachine.State", "id": "locked", "isDefaultState": true, "transitions": [
+				    { "to": "open", "conditions": [ { "$type": "StateMachine.Condition.ItemInteraction", "item": { "value": "99E44488-3300-508E-804D-996BE2987399" } } ] },
+				    { "to": "knock", "conditions": [ { "$type": "StateMachine.Condition.SimpleInteraction" } ] } ] },
+				  { "$type": "StateMachine.State", "id": "knock", "actions": [ { "$type": "StateMachine.Action.EnableUI", "elementName": "Knock", "enable": true } ],
+				    "transitions": [ { "to": "locked", "conditions": [] } ] },
+				  { "$type": "StateMachine.State", "id": "open" } ]
+				""");
+			Assert.True(boot.Run(() => gate.hasHandler));
+			var outline = gate.GetComponentInChildren<EchoGameObject>();
+			Assert.Null(gate.icon.transform.Find("Content"));
+
+			PointerInput.Click(gate.gameObject);
+			Assert.True(outline.outlined);
+			Assert.True(boot.Run(() => Storage.GetBool("sysKnock")), "the plain handler did not run");
+			Assert.InRange((PlayerController.instance.transform.position - gate.transform.position).magnitude, 0, 2.5f);
+			Assert.False(outline.outlined);
+			Assert.True(boot.Run(() => State(gate) == "locked"));
+
+			Storage.SetBool("sysKnock", false);
+			Inventory.instance.AddItem<CleaningTraffic>(Key);
+			Assert.True(boot.Run(() => gate.icon.transform.Find("Content") != null));
+			Assert.Same(Reference.GetAsset<GameItem>(Key).sprite, gate.icon.transform.Find("Content").GetComponent<Image>().sprite);
+			var away = gate.transform.position - new Vector3(8, 0, 0);
+			PlayerController.instance.SetTarget(null, away);
+			Assert.True(boot.Run(() => PlayerController.instance.transform.position == away));
+			PointerInput.Click(gate.icon.gameObject);
+			Assert.True(boot.Run(() => State(gate) == "open"), "the key's handler did not run");
+			Assert.False(Storage.GetBool("sysKnock"));
+		}
+	}
+
+	/// <summary>
+	/// J19: the first tap uses a stone and starts a timer that a restart keeps; a tap while it
+	/// runs opens the speed-up, paid in crystals; a tap once it is over takes the transition.
+	/// </summary>
+	[Fact]
+	public void TimedInteractionUsesItsItemKeepsItsTimerAcrossARestartAndIsSpedUp()
+	{
+		const string states = """
+			[ { "$type": "StateMachine.State", "id": "wait", "isDefaultState": true, "transitions": [ { "to": "done", "conditions": [
+			    { "$type": "StateMachine.Condition.DeferredInteraction", "item": { "value": "CFDEE166-33DF-505D-A771-74A5CFD19857" }, "interactionTime": { "value": 600 } } ] } ] },
+			  { "$type": "StateMachine.State", "id": "done" } ]
+			""";
+		using (var boot = Started()) {
+			var stump = Place<InteractiveObject>(boot, "stump", states);
+			Assert.True(boot.Run(() => State(stump) == "wait"));
+			Assert.False(stump.hasHandler);
+			Inventory.instance.AddItem<CleaningTraffic>(Stone);
+			Assert.True(stump.hasHandler);
+			PointerInput.Click(stump.gameObject);
+			Assert.True(boot.Run(() => Count(Stone) == 0), "the stone was not used");
+			Assert.True(Storage.HasKey("INTERACTION.stump." + Stone));
+			Assert.True(boot.Run(() => Storage.isIdle));
+
+			Started(boot);
+			stump = Place<InteractiveObject>(boot, "stump", states);
+			Assert.True(boot.Run(() => stump.hasHandler));
+			PointerInput.Click(stump.gameObject);
+			var boost = BoostInterface.instance;
+			Assert.True(boot.Run(() => boost.opened), "the speed-up did not open");
+			Assert.Equal("wait", State(stump));
+			Inventory.instance.AddItem<CleaningTraffic>(Model.MONEY_UID, 10);
+			int price = Model.SpeedUpPrice(595);
+			PointerInput.Click(boost.btnBoost);
+			Assert.Equal(10 - price, Count(Model.MONEY_UID));
+			var progress = ((StateMachine.Condition.DeferredInteraction)stump.handler).progress;
+			Assert.True(boot.Run(() => progress.complete));
+			PointerInput.Click(stump.gameObject);
+			Assert.True(boot.Run(() => State(stump) == "done"), "no transition once done");
+			Assert.False(Storage.HasKey("INTERACTION.stump." + Stone));
+		}
+	}
+}
