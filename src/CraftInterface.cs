@@ -52,8 +52,8 @@ public class CraftInterface : GameWindow<CraftInterface>
 			// Instantiate Button
 			var btn = Instantiate(recipeButtonPrefab) as GameObject;
 			btn.GetComponent<RectTransform>().SetParent(recipesContainer, false);
-            btn.GetComponentInChildren<Image>().sprite = r.sprite;
-			btn.GetComponentInChildren<Text>().text = r.OriginalName;
+            btn.GetComponentInChildren<Image>(true).sprite = r.sprite;
+			btn.GetComponentInChildren<Text>(true).text = r.OriginalName;
 		}
 		// Expects at least one recipe; index 0 is used even when its visibility bit is clear.
 		SetActiveRecipe(0);

@@ -136,9 +136,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			var all = GetComponentsInChildren<T>();
+			var all = GetComponentsInChildren<T>(includeInactive);
 			return all.Length > 0 ? all[0] : default(T);
 		}
 

@@ -12,6 +12,7 @@ using Xunit;
 public class WorldTests
 {
 	const string Key = "99E44488-3300-508E-804D-996BE2987399", Stone = "CFDEE166-33DF-505D-A771-74A5CFD19857";
+	const string Wood = "393992CA-F09E-571A-A1E4-4761ACAC1D31", Plank = "6C5BA90B-36AD-5F7B-9E54-569DDF18ED4E";
 
 	static Boot Started(Boot boot = null)
 	{
@@ -135,6 +136,72 @@ public class WorldTests
 			PointerInput.Click(stump.gameObject);
 			Assert.True(boot.Run(() => State(stump) == "done"), "no transition once done");
 			Assert.False(Storage.HasKey("INTERACTION.stump." + Stone));
+		}
+	}
+
+	/// <summary>
+	/// A workbench (the data's two recipes), its logic graph's states given.
+	/// </summary>
+	static CraftEngine Bench(Boot boot, string states)
+	{
+		var bench = Place<CraftEngine>(boot, "bench", states);
+		bench.craftMachineUid = "B66E69D0-5D5D-59AD-AC9C-60742360E85E";
+		return bench;
+	}
+
+	/// <summary>
+	/// Speeds up the running timer from its window, then waits until it is over.
+	/// </summary>
+	static void SpeedUp(Boot boot, IInteractionProgress progress)
+	{
+		var boost = BoostInterface.instance;
+		Assert.True(boot.Run(() => boost.opened), "the speed-up did not open");
+		Inventory.instance.AddItem<CleaningTraffic>(Model.MONEY_UID, 10);
+		PointerInput.Click(boost.btnBoost);
+		Assert.True(boot.Run(() => progress.complete));
+	}
+
+	/// <summary>
+	/// J28: the craft window lists the machine's recipes and lets a recipe start only with its
+	/// ingredients held; the craft uses them, a restart keeps it, and once sped up a tap collects
+	/// the reward.
+	/// </summary>
+	[Fact]
+	public void CraftAtAMachineUsesTheIngredientsAndGivesTheReward()
+	{
+		const string states = """
+			[ { "$type": "StateMachine.State", "id": "on", "isDefaultState": true, "actions": [
+			    { "$type": "StateMachine.Stateful.Action.Craft.EnableInterface", "enableInterface": { "value": true } },
+			    { "$type": "StateMachine.Stateful.Action.Craft.ShowOrHideRecipe", "recipePosition": { "value": 0 }, "show": { "value": true } },
+			    { "$type": "StateMachine.Stateful.Action.Craft.ShowOrHideRecipe", "recipePosition": { "value": 1 }, "show": { "value": true } } ] } ]
+			""";
+		using (var boot = Started()) {
+			var bench = Bench(boot, states);
+			Inventory.instance.AddItem<CleaningTraffic>(Wood, 3);
+			Inventory.instance.AddItem<CleaningTraffic>(Stone, 1);
+			Assert.True(boot.Run(() => bench.GetComponent<InteractiveObject>().hasHandler));
+			PointerInput.Click(bench.gameObject);
+			var window = CraftInterface.instance;
+			Assert.True(boot.Run(() => window.opened), "the craft window did not open");
+			Assert.Equal(new[] { "Plank", "Lantern" }, window.recipesContainer.GetComponentsInChildren<Text>().Select(t => t.text));
+			window.SetActiveRecipe(1);
+			Assert.False(window.craftButton.interactable);
+			window.SetActiveRecipe(0);
+			Assert.True(window.craftButton.interactable);
+			PointerInput.Click(window.craftButton.gameObject);
+			Assert.True(boot.Run(() => bench.progress != null));
+			Assert.Equal(1, Count(Wood));
+			Assert.Equal(0, Count(Stone));
+			Assert.True(boot.Run(() => Storage.isIdle));
+
+			Started(boot);
+			bench = Bench(boot, states);
+			Assert.True(boot.Run(() => bench.progress != null && bench.GetComponent<InteractiveObject>().hasHandler), "the craft did not survive");
+			PointerInput.Click(bench.gameObject);
+			SpeedUp(boot, bench.progress);
+			PointerInput.Click(bench.gameObject);
+			Assert.True(boot.Run(() => Count(Plank) == 1), "no reward");
+			Assert.Null(bench.progress);
 		}
 	}
 }
