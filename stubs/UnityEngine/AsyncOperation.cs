@@ -21,6 +21,9 @@ namespace UnityEngine
 			pending.Add(this);
 		}
 
+		// Engine.Reset: operations under way end with the objects they were for.
+		internal static void DropPending() { pending.Clear(); }
+
 		private static void Finish()
 		{
 			foreach (AsyncOperation op in pending.ToArray())

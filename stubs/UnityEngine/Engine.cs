@@ -47,7 +47,7 @@ namespace UnityEngine
 			DestroyPending();
 		}
 
-		// Destroys every object, DontDestroyOnLoad ones too, and resets time, coroutines and pending destroys.
+		// Destroys every object, DontDestroyOnLoad ones too, and resets time, coroutines, pending destroys and loads.
 		public static void Reset()
 		{
 			foreach (var r in roots.ToArray())
@@ -55,6 +55,7 @@ namespace UnityEngine
 			roots.Clear();
 			coroutines.Clear();
 			pendingDestroys.Clear();
+			AsyncOperation.DropPending();
 			Time.Reset();
 		}
 
