@@ -1,0 +1,143 @@
+using System;
+using System.Linq;
+using Facebook.Unity;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+[Collection("Engine")]
+public class SocialTests
+{
+	static void Click(string path)
+	{
+		Engine.Step(1 / 30f);
+		var go = GameObject.Find(path);
+		Assert.True(go != null, "no " + path);
+		PointerInput.Click(go);
+	}
+
+	static Boot Booted()
+	{
+		FB.LogOut();
+		FB.localUserId = null;
+		Application.logMessageReceived += (t, st, ty) => System.IO.File.AppendAllText("/tmp/soc/log.txt", ty + ": " + t + "\n" + (ty == LogType.Exception || ty == LogType.Error ? st + "\n" : ""));
+		var boot = new Boot();
+		boot.Start();
+		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle), "boot did not finish");
+		return boot;
+	}
+
+	static void Profile(string externId)
+	{
+		typeof(RemoteBackend).GetField("_externId", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, externId);
+	}
+
+	static int Money { get { return Inventory.instance.GetItem(Model.MONEY_UID).count; } }
+
+	/// <summary>
+	/// J53: a Facebook user bound to another profile with progress: the choice shows both and taking
+	/// the Facebook one reloads its progress into this profile.
+	/// </summary>
+	[Fact]
+	public void LoginBoundElsewhereChoosesTheFacebookProfile()
+	{
+		using (var boot = Booted()) {
+			Profile("first");
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle));
+			FB.localUserId = "fb1";
+			Storage.DoRequest(new SRSAppRequests());
+			Inventory.instance.AddItem<InviteTraffic>(Model.MONEY_UID, 7);
+			int money = Money;
+			Assert.True(boot.Run(() => Storage.isIdle));
+			FB.LogOut();
+			Profile("second");
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle));
+			Assert.NotEqual(money, Money);
+			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Assert.True(boot.Run(() => ChooseAccountInterface.HasInstance && ChooseAccountInterface.instance.isOpened));
+			Assert.Equal("" + money, ChooseAccountInterface.instance.socialMoney.text);
+			Assert.Equal("" + Money, ChooseAccountInterface.instance.localMoney.text);
+			Click("GameInterface(Clone)/Windows/ChooseAccount(Clone)/Social");
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle && Money == money));
+			Assert.Equal("fb1", Storage.socialBindLogin);
+		}
+	}
+
+	/// <summary>
+	/// J53/J54: the menu's Facebook button logs in and binds the profile; once logged in it opens the page.
+	/// </summary>
+	[Fact]
+	public void ConnectFromMenuBindsTheProfileThenOpensThePage()
+	{
+		using (var boot = Booted()) {
+			FB.localUserId = "fb1";
+			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Assert.True(boot.Run(() => Storage.socialBindLogin == "fb1" && Storage.isIdle));
+			Assert.True(FB.IsLoggedIn);
+			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Assert.StartsWith("https://www.facebook.com/", Application.lastOpenedURL);
+		}
+	}
+
+	const string Wood = "393992CA-F09E-571A-A1E4-4761ACAC1D31", Stone = "CFDEE166-33DF-505D-A771-74A5CFD19857";
+	const string Hud = "GameInterface(Clone)/Main/", Windows = "GameInterface(Clone)/Windows/";
+
+	/// <summary>
+	/// Requests sent by another player's device to "me"; the answer is that user's inbox afterwards.
+	/// </summary>
+	static JArray Friend(string id, string to, params string[] data)
+	{
+		var me = FB.IsLoggedIn ? AccessToken.CurrentAccessToken.UserId : null;
+		FB.localUserId = id;
+		FB.LogInWithReadPermissions();
+		foreach (var d in data)
+			FB.AppRequest("", OGActionType.SEND, "", new[] { to }, d);
+		JArray inbox = null;
+		FB.API("me/apprequests", HttpMethod.GET, r => inbox = (JArray)JObject.Parse(r.RawResult)["data"]);
+		FB.localUserId = me;
+		FB.LogOut();
+		if (me != null)
+			FB.LogInWithReadPermissions();
+		return inbox;
+	}
+
+	static string Item(string type, string uid, int count)
+	{
+		return "{\"request\":\"" + type + "\",\"item_id\":\"" + uid + "\",\"count\":" + count + "}";
+	}
+
+	/// <summary>
+	/// J55: the HUD counts the requests; accepting a gift gives its items, answering an ask sends the
+	/// item back; both are deleted.
+	/// </summary>
+	[Fact]
+	public void InboxAcceptsGiftsAndAnswersAsks()
+	{
+		using (var boot = Booted()) {
+			Friend("friend", "me", Item("gift", Wood, 2), Item("ask", Stone, 1));
+			FB.localUserId = "me";
+			Click(Hud + "Menu/MainMenuButton(Clone)/Facebook");
+			Assert.True(boot.Run(() => Storage.socialBindLogin == "me" && Storage.isIdle));
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && GameInterface.instance.btnSocialRequests.gameObject.activeSelf));
+			Assert.Equal("2", GameInterface.instance.socialRequestsCount.text);
+			int wood = Inventory.instance.GetItem(Wood).count;
+			Click(Hud + "BtnSocialRequests");
+			Assert.True(boot.Run(() => GameObject.Find(Windows + "SocialRequests(Clone)/List/SocialRequest(Clone)") != null));
+			Click(Windows + "SocialRequests(Clone)/List/SocialRequest(Clone)");
+			Assert.True(boot.Run(() => Inventory.instance.GetItem(Wood).count == wood + 2 && GameInterface.instance.socialRequestsCount.text == "1"));
+			Click(Windows + "SocialRequests(Clone)/Tabs/Ask");
+			Assert.True(boot.Run(() => GameObject.Find(Windows + "SocialRequests(Clone)/List/SocialRequest(Clone)") != null));
+			Click(Windows + "SocialRequests(Clone)/List/SocialRequest(Clone)");
+			Assert.True(boot.Run(() => !GameInterface.instance.btnSocialRequests.gameObject.activeSelf));
+			var sent = Assert.Single(Friend("friend", "me"));
+			Assert.Equal("me", (string)sent["from"]["id"]);
+			var data = JObject.Parse((string)sent["data"]);
+			Assert.Equal("gift", (string)data["request"]);
+			Assert.Equal(Stone, (string)data["item_id"]);
+		}
+	}
+}
