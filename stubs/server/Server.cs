@@ -221,7 +221,10 @@ namespace GameServer
 					w.W((uint)Count(items, model.expUid)).W((uint)Count(items, model.moneyUid));
 					break;
 				}
-				case INVITE_LIST: reward.Write(w); break;
+				case INVITE_LIST:
+					for (int n = r.U8(); n > 0; n--) model.Roll(uint.Parse(Const("INVITE_BONUS_ARTIKUL_ID")), Level(p), reward);
+					reward.Write(w);
+					break;
 				case REQUEST_ACCEPT:
 					r.S();
 					if (r.U8() == 0 && model.Get("itm", r.U32()) == null) throw new Exception("unknown item");

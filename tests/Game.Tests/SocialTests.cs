@@ -140,4 +140,44 @@ public class SocialTests
 			Assert.Equal(Stone, (string)data["item_id"]);
 		}
 	}
+
+	static JArray Inbox(string id) { return Friend(id, null); }
+
+	/// <summary>
+	/// The player "me" signed in and bound, with a friend known to Facebook.
+	/// </summary>
+	static Boot SignedIn()
+	{
+		var boot = Booted();
+		Inbox("friend");
+		FB.localUserId = "me";
+		Click(Hud + "Menu/MainMenuButton(Clone)/Facebook");
+		Assert.True(boot.Run(() => Storage.socialBindLogin == "me" && Storage.isIdle));
+		return boot;
+	}
+
+	static CraftEngine Workbench()
+	{
+		var engine = new GameObject("Workbench").AddComponent<CraftEngine>();
+		engine.craftMachineUid = "B66E69D0-5D5D-59AD-AC9C-60742360E85E";
+		engine.visibleRecipes = -1;
+		return engine;
+	}
+
+	/// <summary>
+	/// J32: asking for a missing ingredient at the workbench sends the ask to the friends; a second
+	/// ask within LIMIT_ASK_INTERVAL sends nothing.
+	/// </summary>
+	[Fact]
+	public void IngredientAskReachesFriendsOnceAnInterval()
+	{
+		using (var boot = SignedIn()) {
+			CraftInterface.ShowInterface(Workbench());
+			var ask = Windows + "Craft(Clone)/Ingridients/item.woodIngridient/Ask";
+			Click(ask);
+			Click(ask);
+			var sent = Assert.Single(Inbox("friend"));
+			Assert.Equal(Item("ask", Wood, 1).Replace(",", ", "), (string)sent["data"]);
+		}
+	}
 }
