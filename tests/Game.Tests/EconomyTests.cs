@@ -1,0 +1,192 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class EconomyTests
+{
+	const uint Wood = 10, Key = 14;
+
+	static Boot Booted()
+	{
+		var boot = new Boot();
+		boot.Start();
+		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && GameInterface.instance.money.GetComponentInChildren<ProgressBarItemMoney>() != null));
+		boot.Run(() => Inventory.instance.GetItem(Model.MONEY_UID).count > 0);
+		return boot;
+	}
+
+	static int Held(string uid) { return Inventory.instance.GetItem(uid).count; }
+
+	static int Stored(string uid)
+	{
+		var item = Storage.GetItems().Find(i => i.gameItemUID == uid);
+		return item == null ? 0 : item.count;
+	}
+
+	static string Bar<T>(RectTransform slot) where T : ProgressBarItem { return slot.GetComponentInChildren<T>().text.text; }
+
+	/// <summary>
+	/// J21, J24: an added or removed item moves the stored count and the HUD bar in the same frame;
+	/// the mana cap holds mana under it.
+	/// </summary>
+	[Fact]
+	public void InventoryChangesMoveStoredCountsAndHudBars()
+	{
+		using (var boot = Booted()) {
+			var hud = GameInterface.instance;
+			var wood = Model.Get<GameItem>(Wood);
+			Inventory.instance.AddItem<GrindTraffic>(wood, 3);
+			Assert.True(Inventory.instance.HasItem(wood, 3) && !Inventory.instance.HasItem(wood, 4));
+			Assert.Equal(3, Stored(wood.InstanceUID));
+			Inventory.instance.RemoveItem<CraftTraffic>(wood, 5);
+			Assert.False(Inventory.instance.HasItem(wood));
+			Assert.Equal(0, Stored(wood.InstanceUID));
+
+			int money = Held(Model.MONEY_UID);
+			Inventory.instance.AddItem<GrindTraffic>(Model.MONEY_UID, 7);
+			Engine.Step(0);
+			Assert.Equal((money + 7).ToString(), Bar<ProgressBarItemMoney>(hud.money));
+			Assert.Equal(money + 7, Stored(Model.MONEY_UID));
+			Inventory.instance.RemoveItem<BoostTraffic>(Model.Get<GameItem>(Model.MONEY_UID), 2);
+			Engine.Step(0);
+			Assert.Equal((money + 5).ToString(), Bar<ProgressBarItemMoney>(hud.money));
+
+			Inventory.instance.RemoveItem<UntrackableTraffic>(Model.Get<GameItem>(Model.ENERGY_UID), 1);
+			Engine.Step(0);
+			Assert.Equal((Held(Model.ENERGYMAX_UID) - 1).ToString(), Bar<ProgressBarItemEnergy>(hud.energy));
+			Inventory.instance.AddItem<GrindTraffic>(Model.EXP_UID, Model.levels[1].exp);
+			Engine.Step(0);
+			Assert.Equal("2", hud.experience.GetComponentInChildren<ProgressBarItemExp>().levelTitle.text);
+
+			Inventory.instance.AddItem<GrindTraffic>(Model.MANA_CAP_UID, 5);
+			Inventory.instance.AddItem<GrindTraffic>(Model.MANA_UID, 8);
+			Assert.Equal(5, Held(Model.MANA_UID));
+			Assert.Equal(5, Stored(Model.MANA_UID));
+		}
+	}
+
+	/// <summary>
+	/// J22: the HUD panel lists the quest items held; the menu's Resources button opens the grind
+	/// window listing the ITEM-type items with their counts.
+	/// </summary>
+	[Fact]
+	public void InventoryViewsListWhatThePlayerHolds()
+	{
+		using (var boot = Booted()) {
+			Inventory.instance.AddItem<GrindTraffic>(Model.Get<GameItem>(Key));
+			Inventory.instance.AddItem<GrindTraffic>(Model.Get<GameItem>(Wood), 4);
+			Engine.Step(0);
+			var panel = GameInterface.instance.questInventory.GetComponentInChildren<InventoryInterface>();
+			var row = Assert.Single(panel.content.GetComponentsInChildren<CountedItemInterface>());
+			Assert.Equal(Model.Get<GameItem>(Key).OriginalName, row.caption.text);
+
+			UnityEngine.EventSystems.PointerInput.Click(GameObject.Find("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Resources"));
+			Assert.True(GrindWindow.instance.isOpened);
+			row = Assert.Single(GrindWindow.instance.container.GetComponentsInChildren<CountedItemInterface>());
+			Engine.Step(0);
+			Assert.Equal("4", row.count.text);
+		}
+	}
+
+	/// <summary>
+	/// J23: a gained item flies from its source to the tagged HUD bar; the bar shows the new count
+	/// when the flight lands, and the flight is gone.
+	/// </summary>
+	[Fact]
+	public void GainedItemFliesToTheHudBeforeTheBarCounts()
+	{
+		using (var boot = Booted()) {
+			int money = Held(Model.MONEY_UID);
+			var gain = CountedItem.CreateInstance(Model.MONEY_UID, 5);
+			var flight = UIAnimation.AnimateItemAppearance(gain, PlayerController.instance.gameObject);
+			Inventory.instance.AddItem<GrindTraffic>(gain, true, flight);
+			var shown = GameInterface.instance.animations.GetComponentInChildren<UIAnimation>();
+			Assert.Same(flight, shown);
+			Engine.Step(0.5f);
+			Assert.Equal(money.ToString(), Bar<ProgressBarItemMoney>(GameInterface.instance.money));
+			Assert.True(boot.Run(() => Bar<ProgressBarItemMoney>(GameInterface.instance.money) == (money + 5).ToString()));
+			Engine.Step(0);
+			Assert.Null(GameInterface.instance.animations.GetComponentInChildren<UIAnimation>());
+		}
+	}
+
+	/// <summary>
+	/// J25: spent energy comes back one unit each ENERGY_RECOVER_TIME / max seconds, stored too;
+	/// at zero the energy bar counts down to the next unit.
+	/// </summary>
+	[Fact]
+	public void EnergyComesBackOneUnitEachRecoverStep()
+	{
+		using (var boot = Booted()) {
+			int max = Held(Model.ENERGYMAX_UID);
+			float step = (float)Model.SC_ENERGY_RECOVER_TIME / max;
+			Inventory.instance.RemoveItem<UntrackableTraffic>(Model.Get<GameItem>(Model.ENERGY_UID), max);
+			Engine.Step(1);
+			Assert.Equal("0:" + (step - 2).ToString("00"), Bar<ProgressBarItemEnergy>(GameInterface.instance.energy));
+			Engine.Step(step - 2);
+			Assert.Equal(0, Held(Model.ENERGY_UID));
+			Engine.Step(2);
+			Assert.Equal(1, Held(Model.ENERGY_UID));
+			Engine.Step(step);
+			Assert.Equal(2, Held(Model.ENERGY_UID));
+			Assert.Equal(2, Stored(Model.ENERGY_UID));
+		}
+	}
+
+	/// <summary>
+	/// J26: the buy-energy window's Buy refills energy for ENERGY_PRICE crystals; with fewer
+	/// crystals it opens the bank and buys nothing.
+	/// </summary>
+	[Fact]
+	public void BuyEnergySpendsThePriceOrOpensTheBank()
+	{
+		using (var boot = Booted()) {
+			int money = Held(Model.MONEY_UID), max = Held(Model.ENERGYMAX_UID);
+			var energy = Model.Get<GameItem>(Model.ENERGY_UID);
+			Inventory.instance.RemoveItem<UntrackableTraffic>(energy, 4);
+			BuyEnergyInterface.instance.Open();
+			Engine.Step(0);
+			Assert.Equal(Model.SC_ENERGY_PRICE.ToString(), BuyEnergyInterface.instance.buyEnergyPrice.text);
+			UnityEngine.EventSystems.PointerInput.Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
+			Assert.Equal(max, Held(Model.ENERGY_UID));
+			Assert.Equal(money - Model.SC_ENERGY_PRICE, Held(Model.MONEY_UID));
+			Assert.Equal(money - Model.SC_ENERGY_PRICE, Stored(Model.MONEY_UID));
+			Assert.False(BuyEnergyInterface.instance.isOpened);
+
+			Inventory.instance.RemoveItem<UntrackableTraffic>(Model.Get<GameItem>(Model.MONEY_UID), Held(Model.MONEY_UID) - Model.SC_ENERGY_PRICE + 1);
+			Inventory.instance.RemoveItem<UntrackableTraffic>(energy, 4);
+			Engine.Step(1.5f);
+			BuyEnergyInterface.instance.Open();
+			UnityEngine.EventSystems.PointerInput.Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
+			Assert.True(BankWindow.instance.isOpened);
+			Assert.Equal(max - 4, Held(Model.ENERGY_UID));
+			Assert.Equal(Model.SC_ENERGY_PRICE - 1, Stored(Model.MONEY_UID));
+		}
+	}
+
+	/// <summary>
+	/// J27: exp passing a level threshold grants that level's bonus (crystals, energy max, which
+	/// refills energy) and opens the level-up window listing it.
+	/// </summary>
+	[Fact]
+	public void PassingAnExpThresholdGivesTheLevelBonus()
+	{
+		using (var boot = Booted()) {
+			int money = Held(Model.MONEY_UID), max = Held(Model.ENERGYMAX_UID);
+			Inventory.instance.AddItem<GrindTraffic>(Model.EXP_UID, 1);
+			Engine.Step(0);
+			Assert.False(LevelUpInterface.HasInstance && LevelUpInterface.instance.isOpened);
+			Inventory.instance.AddItem<GrindTraffic>(Model.EXP_UID, Model.levels[1].exp);
+			Engine.Step(0);
+			Assert.True(LevelUpInterface.instance.isOpened);
+			Assert.Equal("2", LevelUpInterface.instance.txtLevel.text);
+			Assert.Equal(2, LevelUpInterface.instance.items.GetComponentsInChildren<CountedItemInterface>().Length);
+			Assert.Equal(money + 5, Held(Model.MONEY_UID));
+			Assert.Equal(money + 5, Stored(Model.MONEY_UID));
+			Assert.Equal(max + 2, Held(Model.ENERGYMAX_UID));
+			Engine.Step(0);
+			Assert.Equal(max + 2, Held(Model.ENERGY_UID));
+		}
+	}
+}
