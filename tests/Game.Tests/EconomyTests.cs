@@ -5,7 +5,8 @@ using Xunit;
 [Collection("Engine")]
 public class EconomyTests
 {
-	const uint Wood = 10, Key = 14;
+	const uint Wood = 10, Stone = 11, Plank = 12, Key = 14;
+	const string WorkbenchInfo = "B66E69D0-5D5D-59AD-AC9C-60742360E85E";
 
 	static Boot Booted()
 	{
@@ -22,6 +23,26 @@ public class EconomyTests
 	{
 		var item = Storage.GetItems().Find(i => i.gameItemUID == uid);
 		return item == null ? 0 : item.count;
+	}
+
+	static void Click(GameObject button) { UnityEngine.EventSystems.PointerInput.Click(button); }
+
+	static void Give(uint id, int count) { Inventory.instance.AddItem<GrindTraffic>(Model.Get<GameItem>(id), count); }
+
+	static void Take(string uid, int count) { Inventory.instance.RemoveItem<UntrackableTraffic>(Model.Get<GameItem>(uid), count); }
+
+	/// <summary>
+	/// A workbench a scene would hold, placed by the test.
+	/// </summary>
+	static CraftEngine Workbench()
+	{
+		var go = new GameObject("workbench");
+		go.AddComponent<Reference>().InstanceUID = "workbench";
+		var engine = go.AddComponent<CraftEngine>();
+		engine.craftMachineUid = WorkbenchInfo;
+		engine.visibleRecipes = 3;
+		Engine.Step(0);
+		return engine;
 	}
 
 	static string Bar<T>(RectTransform slot) where T : ProgressBarItem { return slot.GetComponentInChildren<T>().text.text; }
@@ -187,6 +208,114 @@ public class EconomyTests
 			Assert.Equal(max + 2, Held(Model.ENERGYMAX_UID));
 			Engine.Step(0);
 			Assert.Equal(max + 2, Held(Model.ENERGY_UID));
+		}
+	}
+
+	/// <summary>
+	/// J30: a tap on a crafting machine opens the speed-up; Boost pays Model.SpeedUpPrice of the
+	/// time left and ends the timer; with fewer crystals the bank opens and the timer runs on.
+	/// </summary>
+	[Fact]
+	public void SpeedUpPaysItsPriceAndEndsTheTimer()
+	{
+		using (var boot = Booted()) {
+			var engine = Workbench();
+			Give(Wood, 2);
+			Give(Stone, 1);
+			var progress = engine.BeginWork(engine.recipes[0]);
+			int money = Held(Model.MONEY_UID);
+			Take(Model.MONEY_UID, money);
+			engine.HandleInteraction(engine.GetComponent<InteractiveObject>());
+			Engine.Step(0);
+			int price = Model.SpeedUpPrice(progress.remainingTime);
+			Assert.True(price > 0);
+			Assert.Equal(price.ToString(), BoostInterface.instance.costTitle.text);
+			Click(BoostInterface.instance.btnBoost);
+			Assert.True(BankWindow.instance.isOpened);
+			Assert.True(progress.remainingTime > 1);
+
+			Inventory.instance.AddItem<GrindTraffic>(Model.MONEY_UID, money);
+			engine.HandleInteraction(engine.GetComponent<InteractiveObject>());
+			Engine.Step(1.5f);
+			Click(BoostInterface.instance.btnBoost);
+			Assert.Equal(money - price, Held(Model.MONEY_UID));
+			Assert.Equal(money - price, Stored(Model.MONEY_UID));
+			Assert.InRange(progress.remainingTime, 0, 0.5f);
+			Assert.True(Storage.GetCraftProgress("workbench").remainingTime < 1);
+			Assert.False(BoostInterface.instance.isOpened);
+		}
+	}
+
+	/// <summary>
+	/// J31: in the craft window the timed discount buys all missing ingredients for the discounted
+	/// sum; an ingredient's Buy pays the cost of what is missing; short of crystals, Buy opens the
+	/// bank and buys nothing.
+	/// </summary>
+	[Fact]
+	public void BuyingIngredientsSpendsWhatThePricesSay()
+	{
+		using (var boot = Booted()) {
+			var engine = Workbench();
+			int money = Held(Model.MONEY_UID);
+			CraftInterface.ShowInterface(engine);
+			Engine.Step(0);
+			var window = CraftInterface.instance;
+			Assert.True(window.discountBlock.gameObject.activeSelf);
+			Assert.Equal("5", window.discountCostText.text);
+			Click(window.discountButton.gameObject);
+			Assert.Equal(money - 5, Held(Model.MONEY_UID));
+			Assert.Equal(money - 5, Stored(Model.MONEY_UID));
+			Assert.Equal(2, Held(Model.Get<GameItem>(Wood).InstanceUID));
+			Assert.Equal(1, Held(Model.Get<GameItem>(Stone).InstanceUID));
+			Assert.True(window.craftButton.interactable);
+
+			window.SetActiveRecipe(1);
+			Engine.Step(0);
+			var rows = window.ingridientsContainer.GetComponentsInChildren<IngridientInterface>().ToDictionary(r => Model.ServerID(r.ingridient.gameItemUID));
+			Click(rows[Plank].buy.gameObject);
+			Assert.Equal(1, Held(Model.Get<GameItem>(Plank).InstanceUID));
+			Assert.Equal(money - 5 - 6, Held(Model.MONEY_UID));
+			Assert.Equal(money - 5 - 6, Stored(Model.MONEY_UID));
+			Assert.Equal(1, Stored(Model.Get<GameItem>(Plank).InstanceUID));
+			Take(Model.MONEY_UID, Held(Model.MONEY_UID) - 2);
+			Click(rows[Stone].buy.gameObject);
+			Assert.True(BankWindow.instance.isOpened);
+			Assert.False(window.isOpened);
+			Assert.Equal(1, Held(Model.Get<GameItem>(Stone).InstanceUID));
+			Assert.Equal(2, Held(Model.MONEY_UID));
+		}
+	}
+
+	/// <summary>
+	/// J33: the money bar's plus opens the bank with the products of the payment constants; a lot
+	/// answered unpaid grants nothing; once the store pays, SROBuy goes to the server and the
+	/// product's crystals arrive.
+	/// </summary>
+	[Fact]
+	public void BankSellsTheProductsOfThePaymentConstants()
+	{
+		using (var boot = Booted()) {
+			int money = Held(Model.MONEY_UID);
+			Click(GameObject.Find("GameInterface(Clone)/Main/Money/MoneyBar(Clone)/Plus"));
+			Engine.Step(0);
+			var bank = BankWindow.instance.transform;
+			Assert.False(bank.Find("Panel_1").gameObject.activeSelf);
+			Assert.Equal("crystals_big", bank.Find("Panel_2/crystal_lot_1/PackName").GetComponent<TMPro.TextMeshProUGUI>().text);
+			Assert.Equal("200", bank.Find("Panel_2/crystal_lot_1/PackSizeContainer/PackSize").GetComponent<TMPro.TextMeshProUGUI>().text);
+			Click(bank.Find("Panel_2/crystal_lot_1").gameObject);
+			Assert.True(boot.Run(() => Storage.isIdle));
+			Assert.Equal(money, Held(Model.MONEY_UID));
+			Assert.False(BankWindow.instance.isOpened);
+
+			UnityEngine.Purchasing.UnityPurchasing.testPurchasesPaid = true;
+			try {
+				GameInterface.instance.OpenBank();
+				Click(bank.Find("Panel_2/crystal_lot_1").gameObject);
+				Assert.True(boot.Run(() => Held(Model.MONEY_UID) == money + 200));
+				Assert.Equal(money + 200, Stored(Model.MONEY_UID));
+			} finally {
+				UnityEngine.Purchasing.UnityPurchasing.testPurchasesPaid = false;
+			}
 		}
 	}
 }
