@@ -21,7 +21,6 @@ public class SocialTests
 	{
 		FB.LogOut();
 		FB.localUserId = null;
-		Application.logMessageReceived += (t, st, ty) => System.IO.File.AppendAllText("/tmp/soc/log.txt", ty + ": " + t + "\n" + (ty == LogType.Exception || ty == LogType.Error ? st + "\n" : ""));
 		var boot = new Boot();
 		boot.Start();
 		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle), "boot did not finish");
@@ -173,11 +172,54 @@ public class SocialTests
 	{
 		using (var boot = SignedIn()) {
 			CraftInterface.ShowInterface(Workbench());
-			var ask = Windows + "Craft(Clone)/Ingridients/item.woodIngridient/Ask";
+			var ask = Windows + "Craft(Clone)/Ingridients/WoodIngridient/Ask";
+			Engine.Step(0);
 			Click(ask);
 			Click(ask);
 			var sent = Assert.Single(Inbox("friend"));
 			Assert.Equal(Item("ask", Wood, 1).Replace(",", ", "), (string)sent["data"]);
+		}
+	}
+
+	/// <summary>
+	/// J56: the energy window's ask reaches the friends LIMIT_ASK_ENERGY times a day, then says the
+	/// limit is reached.
+	/// </summary>
+	[Fact]
+	public void EnergyAsksStopAtTheDailyLimit()
+	{
+		using (var boot = SignedIn()) {
+			for (int i = 0; i <= Model.SC_LIMIT_ASK_ENERGY; i++) {
+				BuyEnergyInterface.instance.Open();
+				Click(Windows + "BuyEnergy(Clone)/Ask");
+			}
+			Assert.Equal(Model.SC_LIMIT_ASK_ENERGY, Inbox("friend").Count(r => (string)r["data"] == Item("ask", Model.ENERGY_UID, 1).Replace(",", ", ")));
+			Assert.True(MessageWindow.instance.isOpened);
+			Assert.Equal(Model.GetText("gui.limit_ask_energy"), MessageWindow.instance.message.text);
+		}
+	}
+
+	/// <summary>
+	/// J57: inviting sends to the friends not invited yet and the server gives the invite bonus per
+	/// friend; with everyone invited nothing is sent and no bonus comes.
+	/// </summary>
+	[Fact]
+	public void InviteGivesTheBonusOncePerFriend()
+	{
+		using (var boot = SignedIn()) {
+			Inbox("other");
+			int money = Money;
+			BuyEnergyInterface.instance.Open();
+			Click(Windows + "BuyEnergy(Clone)/Invite");
+			Assert.True(boot.Run(() => Money == money + 4 && Storage.isIdle));
+			Assert.Equal("friend,other", Storage.GetString("invited"));
+			Assert.Single(Inbox("friend"));
+			BuyEnergyInterface.instance.Open();
+			Click(Windows + "BuyEnergy(Clone)/Invite");
+			for (int i = 0; i < 10; i++)
+				Engine.Step(0.1f);
+			Assert.Equal(money + 4, Money);
+			Assert.Single(Inbox("other"));
 		}
 	}
 }
