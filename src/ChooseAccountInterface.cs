@@ -20,16 +20,15 @@ public class ChooseAccountInterface : GameWindow<ChooseAccountInterface>
 
 	public void	Show(SocialInfo socialInfo)
 	{
-		// First() below throws if socialInfo.exp is at or past the last level threshold, since no
-		// later level exists.
-		var moreLevels = Model.levels.Where(s => s.exp > socialInfo.exp);
+		// Past the last level threshold the last threshold is shown.
+		var moreLevels = Model.levels.Where(s => s.exp > socialInfo.exp).DefaultIfEmpty(Model.levels.Last());
 
 		socialLevel.text = "" + Model.GetLevelByExp(socialInfo.exp);
 		socialMoney.text = "" + socialInfo.money;
 		socialExp.text = "" + socialInfo.exp + "/" + moreLevels.First().exp;
 
 		var localExpValue = Inventory.instance.GetItem(Model.EXP_UID).count;
-		var localMoreLevels = Model.levels.Where(s => s.exp > localExpValue);
+		var localMoreLevels = Model.levels.Where(s => s.exp > localExpValue).DefaultIfEmpty(Model.levels.Last());
 
 		localLevel.text = "" + Model.GetLevelByExp(localExpValue);
 		localMoney.text = "" + Inventory.instance.GetItem(Model.MONEY_UID).count;

@@ -13,9 +13,12 @@ namespace Facebook.Unity
 	// persistentDataPath. A request dialog with no recipients given sends to every other user known here.
 	public partial class FB : ScriptableObject
 	{
-		// The one local user a login signs in; with none named a login answers cancelled. The host
-		// or a test sets it (the client config has no such key).
-		public static string localUserId;
+		// The one local user a login signs in; with none named a login answers cancelled. A test sets
+		// it, or the environment's FB_LOCAL_USER (the client config has no such key).
+		public static string localUserId = Environment.GetEnvironmentVariable("FB_LOCAL_USER");
+
+		// The link the app was opened with (a test sets it, or FB_APP_LINK); none answers an empty link.
+		public static string appLink = Environment.GetEnvironmentVariable("FB_APP_LINK");
 
 		public static string AppId { get; }
 		public static bool IsInitialized { get; private set; }
@@ -82,7 +85,7 @@ namespace Facebook.Unity
 
 		public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
 		{
-			Answer(callback, Error("unsupported: app links"));
+			Answer(callback, new JObject { ["url"] = appLink ?? "" });
 		}
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)

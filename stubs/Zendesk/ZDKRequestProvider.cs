@@ -1,6 +1,7 @@
 // Stand-in for the Zendesk support SDK: keeps the tickets made here in memory and answers from them.
 using System;
 using System.Collections;
+using System.Linq;
 
 namespace ZendeskSDK
 {
@@ -10,7 +11,7 @@ namespace ZendeskSDK
 
 		public static void GetAllRequests(Action<ArrayList, ZDKError> callback)
 		{
-			callback(new ArrayList(requests), null);
+			callback(new ArrayList(requests.Cast<Hashtable>().Where(r => (string)r["requesterId"] == ZDKConfig.externalId).ToList()), null);
 		}
 	}
 }

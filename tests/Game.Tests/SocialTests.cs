@@ -7,8 +7,22 @@ using UnityEngine.EventSystems;
 using Xunit;
 
 [Collection("Engine")]
-public class SocialTests
+public class SocialTests : IDisposable
 {
+	readonly System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+	readonly Application.LogCallback onLog;
+
+	public SocialTests()
+	{
+		onLog = (text, trace, type) => log.Add(text);
+		Application.logMessageReceived += onLog;
+	}
+
+	public void Dispose()
+	{
+		Application.logMessageReceived -= onLog;
+	}
+
 	static void Click(string path)
 	{
 		Engine.Step(1 / 30f);
@@ -21,6 +35,7 @@ public class SocialTests
 	{
 		FB.LogOut();
 		FB.localUserId = null;
+		Profile(Guid.NewGuid().ToString("N"));
 		var boot = new Boot();
 		boot.Start();
 		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle), "boot did not finish");
@@ -35,8 +50,9 @@ public class SocialTests
 	static int Money { get { return Inventory.instance.GetItem(Model.MONEY_UID).count; } }
 
 	/// <summary>
-	/// J53: a Facebook user bound to another profile with progress: the choice shows both and taking
-	/// the Facebook one reloads its progress into this profile.
+	/// J53: a Facebook user bound to another profile with progress (past the last level): the choice
+	/// shows both; taking the Facebook one reloads its progress into this profile, keeping the local
+	/// one only rebinds.
 	/// </summary>
 	[Fact]
 	public void LoginBoundElsewhereChoosesTheFacebookProfile()
@@ -48,6 +64,7 @@ public class SocialTests
 			FB.localUserId = "fb1";
 			Storage.DoRequest(new SRSAppRequests());
 			Inventory.instance.AddItem<InviteTraffic>(Model.MONEY_UID, 7);
+			Inventory.instance.AddItem<InviteTraffic>(Model.EXP_UID, 100);
 			int money = Money;
 			Assert.True(boot.Run(() => Storage.isIdle));
 			FB.LogOut();
@@ -58,9 +75,46 @@ public class SocialTests
 			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
 			Assert.True(boot.Run(() => ChooseAccountInterface.HasInstance && ChooseAccountInterface.instance.isOpened));
 			Assert.Equal("" + money, ChooseAccountInterface.instance.socialMoney.text);
+			Assert.Equal("100/60", ChooseAccountInterface.instance.socialExp.text);
 			Assert.Equal("" + Money, ChooseAccountInterface.instance.localMoney.text);
 			Click("GameInterface(Clone)/Windows/ChooseAccount(Clone)/Social");
 			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle && Money == money));
+			Assert.Equal("fb1", Storage.socialBindLogin);
+
+			FB.LogOut();
+			Profile("third");
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle));
+			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Assert.True(boot.Run(() => ChooseAccountInterface.HasInstance && ChooseAccountInterface.instance.isOpened));
+			Click("GameInterface(Clone)/Windows/ChooseAccount(Clone)/Local");
+			Assert.True(boot.Run(() => MessageWindow.HasInstance && MessageWindow.instance.isOpened));
+			Assert.Equal(Model.GetText("gui.social_sync_done"), MessageWindow.instance.message.text);
+			Assert.Equal("fb1", Storage.socialBindLogin);
+			Assert.NotEqual(money, Money);
+		}
+	}
+
+	/// <summary>
+	/// J53: a cancelled login, or a login as another Facebook user than the bound one, shows why and
+	/// changes nothing.
+	/// </summary>
+	[Fact]
+	public void LoginCancelledOrOfAnotherUserChangesNothing()
+	{
+		using (var boot = Booted()) {
+			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Assert.Equal(Model.GetText("gui.facebook_login_fail"), MessageWindow.instance.message.text);
+			Assert.False(FB.IsLoggedIn);
+			Assert.Equal("", Storage.socialBindLogin);
+			FB.localUserId = "fb1";
+			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Assert.True(boot.Run(() => Storage.socialBindLogin == "fb1" && Storage.isIdle));
+			FB.LogOut();
+			FB.localUserId = "fb2";
+			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Assert.Equal(Model.GetText("gui.ids_are_different"), MessageWindow.instance.message.text);
+			Assert.False(FB.IsLoggedIn);
 			Assert.Equal("fb1", Storage.socialBindLogin);
 		}
 	}
@@ -143,6 +197,28 @@ public class SocialTests
 	static JArray Inbox(string id) { return Friend(id, null); }
 
 	/// <summary>
+	/// J55 rules: answers to one ask past LIMIT_ITEMS_PER_ASK, or past LIMIT_UNIQUE_FRIEND_ANSWER from
+	/// one friend, and requests older than LIMIT_ASK_TTL are deleted unseen.
+	/// </summary>
+	[Fact]
+	public void InboxDeletesAnswersPastTheLimitsAndExpiredRequests()
+	{
+		using (var boot = SignedIn()) {
+			var answer = Item("gift", Wood, 1).Replace("}", ",\"ask_id\":\"a1\"}");
+			Friend("f1", "me", answer, answer);
+			foreach (var f in new[] { "f2", "f3", "f4" })
+				Friend(f, "me", answer);
+			GameInterface.instance.UpdateSocialRequests();
+			Assert.True(boot.Run(() => Storage.isIdle && GameInterface.instance.socialRequestsCount.text == "3"));
+			Assert.Equal(new[] { "f1", "f2", "f3" }, Inbox("me").Select(r => (string)r["from"]["id"]));
+			Model.ChangeServerConst("LIMIT_ASK_TTL", "0");
+			GameInterface.instance.UpdateSocialRequests();
+			Assert.True(boot.Run(() => Storage.isIdle && !GameInterface.instance.btnSocialRequests.gameObject.activeSelf));
+			Assert.Empty(Inbox("me"));
+		}
+	}
+
+	/// <summary>
 	/// The player "me" signed in and bound, with a friend known to Facebook.
 	/// </summary>
 	static Boot SignedIn()
@@ -220,6 +296,119 @@ public class SocialTests
 				Engine.Step(0.1f);
 			Assert.Equal(money + 4, Money);
 			Assert.Single(Inbox("other"));
+		}
+	}
+
+	/// <summary>
+	/// J54: travelling while logged out prompts the Facebook connect; Connect logs in, binds and closes it.
+	/// </summary>
+	[Fact]
+	public void TravelPromptsTheConnectWhichBinds()
+	{
+		using (var boot = Booted()) {
+			FB.localUserId = "me";
+			Preloader.ChangeLevel(Model.Get<SceneInfo>(3u));
+			Assert.True(boot.Run(() => FacebookConnectWindow.HasInstance && FacebookConnectWindow.instance.isOpened));
+			Click(Windows + "FacebookConnect(Clone)/Connect");
+			Assert.True(boot.Run(() => Storage.socialBindLogin == "me" && !FacebookConnectWindow.instance.isOpened));
+		}
+	}
+
+	/// <summary>
+	/// J58: the link the app was opened with is read from Facebook and logged.
+	/// </summary>
+	[Fact]
+	public void DeepLinkIsReadAndLogged()
+	{
+		using (var boot = Booted()) {
+			PlayerPrefs.SetInt("LoggingLevel", (int)LogLevel.Trace);
+			FB.appLink = "https://fb.me/wonder?ref=friend";
+			var request = new SRGetDeepLink();
+			Storage.DoRequest(request);
+			FB.appLink = null;
+			Assert.True(request.success);
+			Assert.Contains(log, l => l.Contains("https://fb.me/wonder?ref=friend"));
+		}
+	}
+
+	/// <summary>
+	/// J59: the rate-us action asks first; a like opens the store page, a dislike a support ticket.
+	/// </summary>
+	[Fact]
+	public void RateUsLeadsToTheStoreOrToSupport()
+	{
+		using (var boot = Booted()) {
+			ScriptableObject.CreateInstance<StateMachine.Action.PopupRateUs>().OnEnter();
+			Click(Windows + "RateUsFirst(Clone)/Like");
+			Click(Windows + "RateUsYes(Clone)/Yes");
+			Assert.StartsWith("market://details?id=", Application.lastOpenedURL);
+			Assert.False(RateUsYes.instance.isOpened);
+			ScriptableObject.CreateInstance<StateMachine.Action.PopupRateUs>().OnEnter();
+			Click(Windows + "RateUsFirst(Clone)/Hate");
+			Click(Windows + "RateUsNo(Clone)/Yes");
+			Assert.Single(Tickets());
+			Assert.False(RateUsNo.instance.isOpened);
+		}
+	}
+
+	static System.Collections.ArrayList Tickets()
+	{
+		System.Collections.ArrayList tickets = null;
+		ZendeskSDK.ZDKRequestProvider.GetAllRequests((list, error) => tickets = list);
+		return tickets;
+	}
+
+	/// <summary>
+	/// J60: support opens a new ticket, then the list; comments not yet seen light the button until
+	/// the list is shown.
+	/// </summary>
+	[Fact]
+	public void SupportOpensATicketThenTheListAndLightsForUnseenComments()
+	{
+		using (var boot = Booted()) {
+			var support = GameInterface.instance.btnSupport.GetComponent<Animator>();
+			Click(Hud + "BtnSupport");
+			var ticket = (System.Collections.Hashtable)Assert.Single(Tickets());
+			Assert.Contains(RemoteBackend.externId, (string)((System.Collections.Hashtable)ticket["customFields"])[23695031]);
+			Assert.True(boot.Run(() => support.GetBool("highlight")));
+			Click(Hud + "BtnSupport");
+			Assert.Single(Tickets());
+			Assert.True(boot.Run(() => !support.GetBool("highlight")));
+		}
+	}
+
+	/// <summary>
+	/// J61: the EnableNotifications action sets the flag and asks for the device token.
+	/// </summary>
+	[Fact]
+	public void EnableNotificationsActionSetsTheFlagAndAsksForTheToken()
+	{
+		using (var boot = Booted()) {
+			PlayerPrefs.SetInt("LoggingLevel", (int)LogLevel.Info);
+			ScriptableObject.CreateInstance<StateMachine.Action.EnableNotifications>().OnEnter();
+			Assert.Equal(1, PlayerPrefs.GetInt("Notifications.Enabled", 0));
+			Assert.Single(log, "Requesting Device Token");
+		}
+	}
+
+	/// <summary>
+	/// J62: the A/B test the server answers at login sets the group's server constant (the energy
+	/// price shown) and the workbench's recipe for that group.
+	/// </summary>
+	[Fact]
+	public void ABTestChangesTheConstantAndTheRecipe()
+	{
+		using (var boot = new Boot()) {
+			System.IO.File.WriteAllText(System.IO.Path.Combine(boot.Home, "abtests.json"),
+				"[{\"id\":1,\"effects\":[{\"type\":1,\"params\":[\"ENERGY_PRICE\",\"\",\"\",\"\"],\"values\":[\"7\",\"8\",\"9\",\"10\"]}]}]");
+			Profile("abtest");
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."));
+			Assert.Equal(ABGroup.A, Storage.userABTests.Single().group);
+			BuyEnergyInterface.instance.Open();
+			Engine.Step(0);
+			Assert.Equal("7", BuyEnergyInterface.instance.buyEnergyPrice.text);
+			Assert.Equal("CE717921-5BFD-5E39-BE0D-FEA92DCF6D9E", Workbench().recipes.Single().InstanceUID);
 		}
 	}
 }
