@@ -9,8 +9,9 @@ using UnityEngine;
 
 namespace Facebook.Unity
 {
-	// Users who signed in here and the requests sent to them are kept in facebook.json under
-	// persistentDataPath. A request dialog with no recipients given sends to every other user known here.
+	// Users who signed in here, the one signed in now and the requests sent to them are kept in
+	// facebook.json under persistentDataPath. A request dialog with no recipients given sends to every
+	// other user known here.
 	public partial class FB : ScriptableObject
 	{
 		// The one local user a login signs in; with none named a login answers cancelled. A test sets
@@ -88,8 +89,11 @@ namespace Facebook.Unity
 			Answer(callback, new JObject { ["url"] = appLink ?? "" });
 		}
 
+		// A login is kept across starts, as the SDK keeps its token, until LogOut.
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
+			var session = (string)Load()["session"];
+			AccessToken.CurrentAccessToken = session == null ? null : new AccessToken(session);
 			IsInitialized = true;
 			if (onInitComplete != null)
 				onInitComplete();
@@ -106,16 +110,18 @@ namespace Facebook.Unity
 			var store = Load();
 			var users = (JArray)store["users"];
 			if (!users.Values<string>().Contains(localUserId))
-			{
 				users.Add(localUserId);
-				Save(store);
-			}
+			store["session"] = localUserId;
+			Save(store);
 			Answer(callback, new JObject { ["user_id"] = localUserId, ["permissions"] = new JArray(permissions ?? new string[0]) });
 		}
 
 		public static void LogOut()
 		{
 			AccessToken.CurrentAccessToken = null;
+			var store = Load();
+			store.Remove("session");
+			Save(store);
 		}
 
 		static string Me
