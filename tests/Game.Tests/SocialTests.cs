@@ -1,4 +1,7 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Facebook.Unity;
 using Newtonsoft.Json.Linq;
@@ -9,7 +12,11 @@ using Xunit;
 [Collection("Engine")]
 public class SocialTests : IDisposable
 {
-	readonly System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+	const string Wood = "393992CA-F09E-571A-A1E4-4761ACAC1D31", Stone = "CFDEE166-33DF-505D-A771-74A5CFD19857";
+	const string Hud = "GameInterface(Clone)/Main/", Windows = "GameInterface(Clone)/Windows/";
+	const string Connect = Hud + "Menu/MainMenuButton(Clone)/Facebook";
+
+	readonly List<string> log = new List<string>();
 	readonly Application.LogCallback onLog;
 
 	public SocialTests()
@@ -37,9 +44,14 @@ public class SocialTests : IDisposable
 		FB.localUserId = null;
 		Profile(Guid.NewGuid().ToString("N"));
 		var boot = new Boot();
+		Start(boot);
+		return boot;
+	}
+
+	static void Start(Boot boot)
+	{
 		boot.Start();
 		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle), "boot did not finish");
-		return boot;
 	}
 
 	static void Profile(string externId)
@@ -58,36 +70,31 @@ public class SocialTests : IDisposable
 	public void LoginBoundElsewhereChoosesTheFacebookProfile()
 	{
 		using (var boot = Booted()) {
-			Profile("first");
-			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle));
 			FB.localUserId = "fb1";
-			Storage.DoRequest(new SRSAppRequests());
+			Click(Connect);
 			Inventory.instance.AddItem<InviteTraffic>(Model.MONEY_UID, 7);
 			Inventory.instance.AddItem<InviteTraffic>(Model.EXP_UID, 100);
 			int money = Money;
 			Assert.True(boot.Run(() => Storage.isIdle));
 			FB.LogOut();
 			Profile("second");
-			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle));
+			Start(boot);
 			Assert.NotEqual(money, Money);
-			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Click(Connect);
 			Assert.True(boot.Run(() => ChooseAccountInterface.HasInstance && ChooseAccountInterface.instance.isOpened));
 			Assert.Equal("" + money, ChooseAccountInterface.instance.socialMoney.text);
 			Assert.Equal("100/60", ChooseAccountInterface.instance.socialExp.text);
 			Assert.Equal("" + Money, ChooseAccountInterface.instance.localMoney.text);
-			Click("GameInterface(Clone)/Windows/ChooseAccount(Clone)/Social");
+			Click(Windows + "ChooseAccount(Clone)/Social");
 			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle && Money == money));
 			Assert.Equal("fb1", Storage.socialBindLogin);
 
 			FB.LogOut();
 			Profile("third");
-			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle));
-			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Start(boot);
+			Click(Connect);
 			Assert.True(boot.Run(() => ChooseAccountInterface.HasInstance && ChooseAccountInterface.instance.isOpened));
-			Click("GameInterface(Clone)/Windows/ChooseAccount(Clone)/Local");
+			Click(Windows + "ChooseAccount(Clone)/Local");
 			Assert.True(boot.Run(() => MessageWindow.HasInstance && MessageWindow.instance.isOpened));
 			Assert.Equal(Model.GetText("gui.social_sync_done"), MessageWindow.instance.message.text);
 			Assert.Equal("fb1", Storage.socialBindLogin);
@@ -103,16 +110,16 @@ public class SocialTests : IDisposable
 	public void LoginCancelledOrOfAnotherUserChangesNothing()
 	{
 		using (var boot = Booted()) {
-			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Click(Connect);
 			Assert.Equal(Model.GetText("gui.facebook_login_fail"), MessageWindow.instance.message.text);
 			Assert.False(FB.IsLoggedIn);
 			Assert.Equal("", Storage.socialBindLogin);
 			FB.localUserId = "fb1";
-			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Click(Connect);
 			Assert.True(boot.Run(() => Storage.socialBindLogin == "fb1" && Storage.isIdle));
 			FB.LogOut();
 			FB.localUserId = "fb2";
-			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Click(Connect);
 			Assert.Equal(Model.GetText("gui.ids_are_different"), MessageWindow.instance.message.text);
 			Assert.False(FB.IsLoggedIn);
 			Assert.Equal("fb1", Storage.socialBindLogin);
@@ -127,16 +134,13 @@ public class SocialTests : IDisposable
 	{
 		using (var boot = Booted()) {
 			FB.localUserId = "fb1";
-			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Click(Connect);
 			Assert.True(boot.Run(() => Storage.socialBindLogin == "fb1" && Storage.isIdle));
 			Assert.True(FB.IsLoggedIn);
-			Click("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Facebook");
+			Click(Connect);
 			Assert.StartsWith("https://www.facebook.com/", Application.lastOpenedURL);
 		}
 	}
-
-	const string Wood = "393992CA-F09E-571A-A1E4-4761ACAC1D31", Stone = "CFDEE166-33DF-505D-A771-74A5CFD19857";
-	const string Hud = "GameInterface(Clone)/Main/", Windows = "GameInterface(Clone)/Windows/";
 
 	/// <summary>
 	/// Requests sent by another player's device to "me"; the answer is that user's inbox afterwards.
@@ -172,7 +176,7 @@ public class SocialTests : IDisposable
 		using (var boot = Booted()) {
 			Friend("friend", "me", Item("gift", Wood, 2), Item("ask", Stone, 1));
 			FB.localUserId = "me";
-			Click(Hud + "Menu/MainMenuButton(Clone)/Facebook");
+			Click(Connect);
 			Assert.True(boot.Run(() => Storage.socialBindLogin == "me" && Storage.isIdle));
 			boot.Start();
 			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && GameInterface.instance.btnSocialRequests.gameObject.activeSelf));
@@ -226,7 +230,7 @@ public class SocialTests : IDisposable
 		var boot = Booted();
 		Inbox("friend");
 		FB.localUserId = "me";
-		Click(Hud + "Menu/MainMenuButton(Clone)/Facebook");
+		Click(Connect);
 		Assert.True(boot.Run(() => Storage.socialBindLogin == "me" && Storage.isIdle));
 		return boot;
 	}
@@ -351,9 +355,9 @@ public class SocialTests : IDisposable
 		}
 	}
 
-	static System.Collections.ArrayList Tickets()
+	static ArrayList Tickets()
 	{
-		System.Collections.ArrayList tickets = null;
+		ArrayList tickets = null;
 		ZendeskSDK.ZDKRequestProvider.GetAllRequests((list, error) => tickets = list);
 		return tickets;
 	}
@@ -368,8 +372,8 @@ public class SocialTests : IDisposable
 		using (var boot = Booted()) {
 			var support = GameInterface.instance.btnSupport.GetComponent<Animator>();
 			Click(Hud + "BtnSupport");
-			var ticket = (System.Collections.Hashtable)Assert.Single(Tickets());
-			Assert.Contains(RemoteBackend.externId, (string)((System.Collections.Hashtable)ticket["customFields"])[23695031]);
+			var ticket = (Hashtable)Assert.Single(Tickets());
+			Assert.Contains(RemoteBackend.externId, (string)((Hashtable)ticket["customFields"])[23695031]);
 			Assert.True(boot.Run(() => support.GetBool("highlight")));
 			Click(Hud + "BtnSupport");
 			Assert.Single(Tickets());
@@ -399,7 +403,7 @@ public class SocialTests : IDisposable
 	public void ABTestChangesTheConstantAndTheRecipe()
 	{
 		using (var boot = new Boot()) {
-			System.IO.File.WriteAllText(System.IO.Path.Combine(boot.Home, "abtests.json"),
+			File.WriteAllText(Path.Combine(boot.Home, "abtests.json"),
 				"[{\"id\":1,\"effects\":[{\"type\":1,\"params\":[\"ENERGY_PRICE\",\"\",\"\",\"\"],\"values\":[\"7\",\"8\",\"9\",\"10\"]}]}]");
 			Profile("abtest");
 			boot.Start();
