@@ -90,6 +90,8 @@ public partial class RemoteBackend : MonoBehaviour, IStorageBackend
 	{
 		_ready = false;
 		_state = StorageState.WAIT;
+		string error;
+		while (AssetBundles.AssetBundleManager.GetLoadedAssetBundle(Constants.Bundles.ModelBundlePath, out error) == null) yield return null;
 		Model.Init();
 
 		var preReg = new SRPreReg();
@@ -133,7 +135,8 @@ public partial class RemoteBackend : MonoBehaviour, IStorageBackend
 
 	/// <summary>
 	/// Logs in again once the request in flight is done, after saving (flush) or dropping the
-	/// changes; the first request (a new game) goes before.
+	/// changes; the first request (a new game) goes before, and its login waits for the model the
+	/// new game unloads.
 	/// </summary>
 	IEnumerator Restart(bool flush, StorageRequest first)
 	{
@@ -144,7 +147,8 @@ public partial class RemoteBackend : MonoBehaviour, IStorageBackend
 		if (first != null) yield return StartCoroutine(Send(first, true));
 		_dirty = false;
 		_invPulled = false;
-		yield return StartCoroutine(Login());
+		var login = StartCoroutine(Login());
+		if (first == null) yield return login;
 	}
 
 	public bool Ready { get { return _ready; } }

@@ -75,10 +75,14 @@ namespace GameServer
 					else answer = StaticFile(path);
 				}
 				if (answer == null) { Console.WriteLine("server: " + c.Request.HttpMethod + " /" + path); answer = new byte[0]; }
-				c.Response.StatusCode = 200;
-				c.Response.ContentType = "application/octet-stream";
-				c.Response.OutputStream.Write(answer, 0, answer.Length);
-				c.Response.Close();
+				try
+				{
+					c.Response.StatusCode = 200;
+					c.Response.ContentType = "application/octet-stream";
+					c.Response.OutputStream.Write(answer, 0, answer.Length);
+					c.Response.Close();
+				}
+				catch (Exception) { }
 			}
 		}
 
@@ -142,9 +146,14 @@ namespace GameServer
 				case NEW_GAME: p.Blob = new byte[0]; p.Grind.Clear(); break;
 				case DEVICE_TOKEN: p.Token = r.S(); break;
 				case LOCATIONINFO:
-					if (model.Get("loc", r.U32()) == null) throw new Exception("unknown location");
-					w.W16(0).W(0u);
+				{
+					// The location's variables: the player stands at its start scene.
+					var loc = model.Get("loc", r.U32());
+					if (loc == null) throw new Exception("unknown location");
+					var vars = new Wire().W16(0).W16(0).W16(0).W16(1).W("CURRENT_SCENE_UID").W(GameModel.Str(loc.Value, "startSceneUID")).Bytes();
+					w.W16(0).W((uint)vars.Length).W(vars);
 					break;
+				}
 				case GRIND_ITEM:
 				{
 					uint g = r.U32(); uint next;
