@@ -97,7 +97,8 @@ public class TravelTests
 	/// <summary>
 	/// J13 (and J12 through the ChangeLocation action): a new location opens the map in travel mode,
 	/// which cannot be closed; the selected icon takes the player to the next location's start
-	/// scene at its respawn, and the location is stored for the next start.
+	/// scene at its respawn, the path to it shows on the map, and the location is stored for the
+	/// next start.
 	/// </summary>
 	[Fact]
 	public void MapTravelLoadsTheNextLocationAtItsRespawnAndStoresIt()
@@ -111,11 +112,15 @@ public class TravelTests
 			Assert.True(MapWindow.instance.isOpened);
 			Assert.False(PlayerController.instance.gameObject.activeSelf);
 
+			var path = Find(MapWindow.instance, "Bg/Content/Map/Paths/Forest").transform;
 			PointerInput.Click(Icon(boot, "Forest", Selected));
+			Assert.False(path.GetChild(0).gameObject.activeSelf);
 			Assert.True(boot.Run(() => !MapWindow.instance.isOpened && Storage.isIdle), "no arrival");
 			var forest = Model.Get<LocationInfo>(Forest);
 			AtRespawn(forest.startSceneUID);
 			Assert.Equal(Forest, Storage.locationUID);
+			PointerInput.Click(Find(GameInterface.instance, "Main/BtnMap"));
+			Assert.True(boot.Run(() => path.GetChild(0).gameObject.activeSelf && path.GetChild(1).gameObject.activeSelf), "path to the forest not shown");
 
 			boot.Start();
 			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."));
