@@ -75,14 +75,10 @@ namespace GameServer
 					else answer = StaticFile(path);
 				}
 				if (answer == null) { Console.WriteLine("server: " + c.Request.HttpMethod + " /" + path); answer = new byte[0]; }
-				try
-				{
-					c.Response.StatusCode = 200;
-					c.Response.ContentType = "application/octet-stream";
-					c.Response.OutputStream.Write(answer, 0, answer.Length);
-					c.Response.Close();
-				}
-				catch (Exception) { }
+				c.Response.StatusCode = 200;
+				c.Response.ContentType = "application/octet-stream";
+				c.Response.OutputStream.Write(answer, 0, answer.Length);
+				c.Response.Close();
 			}
 		}
 
