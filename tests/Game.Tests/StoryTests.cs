@@ -15,6 +15,7 @@ public class StoryTests
 	const string KeyQuest = "8D1716A8-8642-558F-ABA8-B5D673A9CED1.quest", PlankQuest = "D56EA50C-17ED-5421-A18D-D9A8E4BFCD15.quest";
 	const string Key = "99E44488-3300-508E-804D-996BE2987399", Portrait = "B1F169AF-17F7-529E-85F0-0E33AE4546C8";
 	const string Respawn = "2372F3AD-3AF4-5C5E-B95D-A98E4A4BAFDD";
+	const string Town = "0241465E-AB36-51CF-AAE4-9AC9946269AD", Forest = "7CB037BB-F2F6-5C1C-A9FC-BD73DA35E94E";
 	const string Comix = "800DFE75-D25E-5D73-9F80-0F56F33FDB9A", ComixText = "D1502C6A-9E73-5FE3-838E-4BEBEEB684C6";
 
 	static Boot Started()
@@ -36,6 +37,28 @@ public class StoryTests
 		logic.GetComponent<Reference>().InstanceUID = uid;
 		logic.stateMachine = AssetBundle.LoadFromFile(file).LoadAsset<StateMachine.StateMachine>("g");
 		return logic;
+	}
+
+	/// <summary>
+	/// A LogicBehaviour whose one state runs the given actions.
+	/// </summary>
+	static LogicBehaviour Act(string uid, string actions)
+	{
+		return Logic(uid, "{\"$type\":\"StateMachine.State\",\"id\":\"act\",\"isDefaultState\":true,\"actions\":[" + actions + "]}");
+	}
+
+	static GameObject Anchor(string uid, Vector3 position, Quaternion rotation = default(Quaternion))
+	{
+		var anchor = new GameObject(uid);
+		anchor.transform.position = position;
+		anchor.transform.rotation = rotation;
+		anchor.AddComponent<Reference>().InstanceUID = uid;
+		return anchor;
+	}
+
+	static void Click(Component window, string child)
+	{
+		UnityEngine.EventSystems.PointerInput.Click(window.transform.Find(child).gameObject);
 	}
 
 	static void Frames(int count = 3)
@@ -177,9 +200,7 @@ public class StoryTests
 	public void CutSceneRunsItsGraphWithPersonsAndEndsWhenSkipped()
 	{
 		using (var boot = Started()) {
-			var well = new GameObject("well");
-			well.transform.position = new Vector3(6, 0, -2);
-			well.AddComponent<Reference>().InstanceUID = "well";
+			Anchor("well", new Vector3(6, 0, -2));
 			var scene = Logic("scene", $$"""
 				{ "$type": "StateMachine.State", "id": "begin", "isDefaultState": true,
 				  "actions": [ { "$type": "StateMachine.Action.CutSceneBegin", "cutScene": { "$type": "StateMachine.StateMachine", "states": [
@@ -210,6 +231,249 @@ public class StoryTests
 			Assert.Equal("after", scene.currentState.id);
 			Assert.True(GameInterface.instance.visible);
 			Assert.False(CutSceneSkip.instance.gameObject.activeSelf);
+		}
+	}
+
+	/// <summary>
+	/// J43: the camera actions: align eases to an anchor's pose, zoom narrows the view, shake runs
+	/// for its time, focus turns toward a target in place, reset goes back to following the player.
+	/// </summary>
+	[Fact]
+	public void CameraActionsMoveTheCameraAsNamed()
+	{
+		using (var boot = Started()) {
+			var cam = CameraSingleton.instance;
+			var view = Anchor("view", new Vector3(2, 5, -5), Quaternion.Euler(30, 10, 0));
+			Act("align", """{ "$type": "StateMachine.Action.CameraAlign", "anchor": { "value": "view" }, "time": { "value": 1 } }""");
+			Frames(5);
+			Assert.InRange(cam.transform.position.x, 0.1f, 1.9f);
+			Frames(8);
+			Assert.True((cam.transform.position - view.transform.position).magnitude < 0.01f);
+			Assert.True(Quaternion.Angle(cam.transform.rotation, view.transform.rotation) < 0.1f);
+
+			Act("zoom", """{ "$type": "StateMachine.Action.CameraZoom", "zoom": { "value": 2 }, "time": { "value": 0.5 } }""");
+			Act("shake", """{ "$type": "StateMachine.Action.CameraShake", "time": { "value": 0.5 } }""");
+			Frames(2);
+			Assert.True(cam.GetComponent<Animator>().GetBool("Shaking"));
+			Frames(6);
+			Assert.Equal(15, cam.cam.fieldOfView, 2);
+			Assert.False(cam.GetComponent<Animator>().GetBool("Shaking"));
+
+			var well = Anchor("well", new Vector3(-3, 0, 2));
+			Act("focus", """{ "$type": "StateMachine.Action.CameraFocus", "character": 2, "customCharacter": { "value": "well" }, "focusTime": { "value": 0.5 } }""");
+			Frames(7);
+			Assert.True((cam.transform.position - view.transform.position).magnitude < 0.01f);
+			Assert.True(Quaternion.Angle(cam.transform.rotation, Quaternion.LookRotation(well.transform.position - cam.transform.position)) < 0.5f);
+
+			Act("reset", """{ "$type": "StateMachine.Action.CameraReset", "time": { "value": 0.5 } }""");
+			Frames(20);
+			Assert.Equal(30, cam.cam.fieldOfView, 2);
+			Assert.Equal(7.3f, cam.transform.position.y, 1);
+		}
+	}
+
+	/// <summary>
+	/// J44: fade in opens the full-screen fade over the HUD, the windows' close-all leaves it, fade
+	/// out closes it.
+	/// </summary>
+	[Fact]
+	public void FadeInAndOut()
+	{
+		using (var boot = Started()) {
+			Act("in", """{ "$type": "StateMachine.Action.Fade", "fade": 0 }""");
+			Frames();
+			var fade = FadeWindow.instance;
+			Assert.True(fade.isOpened && fade.gameObject.activeInHierarchy);
+			Assert.False(GameInterface.instance.visible);
+			GameInterface.instance.CloseAllWindows();
+			Assert.True(fade.isOpened);
+
+			Act("out", """{ "$type": "StateMachine.Action.Fade", "fade": 1 }""");
+			Frames(12);
+			Assert.False(fade.isOpened || fade.gameObject.activeSelf);
+			Assert.True(GameInterface.instance.visible);
+		}
+	}
+
+	/// <summary>
+	/// J45: a bubble over the player shows its text for its time, the graph waiting on it; a new
+	/// bubble for the same person closes the old one.
+	/// </summary>
+	[Fact]
+	public void SpeechBubbleShowsForItsTime()
+	{
+		using (var boot = Started()) {
+			var talk = Logic("talk", """
+				{ "$type": "StateMachine.State", "id": "say", "isDefaultState": true,
+				  "actions": [ { "$type": "StateMachine.Action.ShowText", "text": { "value": "dialog.hello" }, "animationTime": { "value": 1 } } ],
+				  "transitions": [ { "to": "done", "conditions": [ { "$type": "StateMachine.Condition.IsBubbleComplete" } ] } ] },
+				{ "$type": "StateMachine.State", "id": "done" }
+				""");
+			Frames(6);
+			var bubble = GameInterface.instance.bubbles.GetComponentInChildren<Bubble>();
+			Assert.Equal("Hello! Welcome to our little town.", bubble.text.text);
+			Assert.Same(PlayerController.instance.GetComponent<UIAttachment>(), bubble.attachment);
+			Assert.Equal("say", talk.currentState.id);
+			Frames(6);
+			Assert.Null(GameInterface.instance.bubbles.GetComponentInChildren<Bubble>());
+			Assert.Equal("done", talk.currentState.id);
+
+			Act("long", """{ "$type": "StateMachine.Action.ShowText", "text": { "value": "dialog.key" }, "animationTime": { "value": 0 } }""");
+			Frames(30);
+			bubble = Assert.Single(GameInterface.instance.bubbles.GetComponentsInChildren<Bubble>());
+			Act("next", """{ "$type": "StateMachine.Action.ShowText", "text": { "value": "dialog.hello" }, "animationTime": { "value": 5 } }""");
+			Frames();
+			Assert.Equal("Hello! Welcome to our little town.", Assert.Single(GameInterface.instance.bubbles.GetComponentsInChildren<Bubble>()).text.text);
+		}
+	}
+
+	/// <summary>
+	/// J46: the pointing hand shows over a scene object, a tap on it walks the player there, and it
+	/// goes when the graph hides it; the quest hand sits on the quest button and hides on its tap.
+	/// </summary>
+	[Fact]
+	public void PointingHandsPointAtTheirTargetsAndGo()
+	{
+		using (var boot = Started()) {
+			var well = Anchor("well", new Vector3(3, 0, -2));
+			Act("show", """{ "$type": "StateMachine.Stateful.Action.PointingHand", "target": { "value": "well" }, "orientation": 2 }""");
+			Frames();
+			var hand = well.GetComponent<PointingHandHolder>().pointingHand;
+			Assert.Same(GameInterface.instance.sceneIcons, hand.transform.parent);
+			Assert.True(hand.GetComponent<Animator>().GetBool("visible"));
+			Assert.Same(well.GetComponent<UIAttachment>(), hand.GetComponent<AttachedUIElement>().attachment);
+			UnityEngine.EventSystems.PointerInput.Click(hand);
+			Frames(30);
+			Assert.True((PlayerController.instance.transform.position - well.transform.position).magnitude < 1);
+
+			Act("hide", """{ "$type": "StateMachine.Stateful.Action.PointingHand", "target": { "value": "well" }, "orientation": 0 }""");
+			Frames();
+			Assert.False(hand.GetComponent<Animator>().GetBool("visible"));
+			Frames(20);
+			Assert.True(hand == null);
+
+			Act("quest", $$"""{ "$type": "StateMachine.Action.Quest.AssignQuest", "quest": { "value": "{{KeyQuest}}" } }, { "$type": "StateMachine.Action.QuestPointingHand" }""");
+			Frames();
+			var button = GameInterface.instance.questButtonAnimation;
+			var questHand = button.GetComponentInChildren<PointingHandForQuest>();
+			Assert.True(questHand.GetComponent<Animator>().GetBool("interfaceVisible"));
+			UnityEngine.EventSystems.PointerInput.Click(button.gameObject);
+			Assert.False(questHand.GetComponent<Animator>().GetBool("visible"));
+		}
+	}
+
+	const string Ask = """
+		{ "$type": "StateMachine.State", "id": "ask", "isDefaultState": true, "transitions": [
+		    { "to": "yes", "conditions": [ { "$type": "StateMachine.Condition.PromptMessage", "condition": 0, "caption": { "value": "Gate" }, "message": { "value": "Open the gate?" } } ] },
+		    { "to": "no", "conditions": [ { "$type": "StateMachine.Condition.PromptMessage", "condition": 1 } ] } ] },
+		{ "$type": "StateMachine.State", "id": "yes" }, { "$type": "StateMachine.State", "id": "no" }
+		""";
+
+	/// <summary>
+	/// J47: the prompt's yes and its close each take their branch of the graph; the input window
+	/// hands its typed text to the caller on Ok.
+	/// </summary>
+	[Fact]
+	public void PromptAnswersChooseTheBranch()
+	{
+		using (var boot = Started()) {
+			var prompt = PromptWindow.instance;
+			var yes = Logic("yes", Ask);
+			Frames();
+			Assert.True(prompt.isOpened);
+			Assert.Equal("Gate", prompt.caption);
+			Assert.Equal("Open the gate?", prompt.message);
+			Assert.Equal("ask", yes.currentState.id);
+			Click(prompt, "Ok");
+			Frames();
+			Assert.Equal("yes", yes.currentState.id);
+
+			Frames(12);
+			var no = Logic("no", Ask);
+			Frames();
+			Assert.True(prompt.isOpened);
+			Click(prompt, "Close");
+			Frames();
+			Assert.Equal("no", no.currentState.id);
+
+			string typed = null;
+			PromptInputWindow.Prompt("Name the save", text => typed = text, "Save");
+			var input = PromptInputWindow.instance;
+			Assert.Equal("Name the save", input.message);
+			input.messageText.text = "before the gate";
+			Click(input, "Ok");
+			Assert.Equal("before the gate", typed);
+			Assert.False(input.isOpened);
+		}
+	}
+
+	/// <summary>
+	/// J48: a theme fades in on the camera at the music volume and is kept; the next one crossfades
+	/// it out; after a restart the kept theme plays again. A looped sound of a scene object plays
+	/// on a pooled source until stopped, a step plays on the walker's own source.
+	/// </summary>
+	[Fact]
+	public void MusicThemeChangesAndIsKeptAndSoundsPlay()
+	{
+		using (var boot = Started()) {
+			Act("town", $$"""{ "$type": "StateMachine.Action.Audio.ChangeTheme", "clip": "{{Town}}", "volume": { "value": 0.5 } }""");
+			Frames(25);
+			var town = Assert.Single(CameraSingleton.instance.cam.GetComponents<AudioSource>());
+			Assert.Equal("ThemeTown", town.clip.name);
+			Assert.True(town.isPlaying && town.loop);
+			Assert.Equal(0.35f, town.volume, 2);
+			Assert.Equal(Town, Storage.GetString("sys.MusicTheme"));
+
+			Act("forest", $$"""{ "$type": "StateMachine.Action.Audio.ChangeTheme", "clip": "{{Forest}}" }""");
+			Frames(10);
+			Assert.Equal(2, CameraSingleton.instance.cam.GetComponents<AudioSource>().Length);
+			Frames(15);
+			Assert.Equal("ThemeForest", Assert.Single(CameraSingleton.instance.cam.GetComponents<AudioSource>()).clip.name);
+
+			var well = Anchor("well", new Vector3(3, 0, 0));
+			Act("rain", $$"""{ "$type": "StateMachine.Stateful.Action.Audio.PlayStop", "target": { "value": "well" }, "clip": "{{Town}}", "loop": { "value": true } }""");
+			Frames();
+			var looped = Assert.Single(AudioManager.instance.GetComponentsInChildren<AudioSource>(), a => a.isPlaying);
+			Assert.Equal(well.transform.position, looped.transform.position);
+			Act("dry", """{ "$type": "StateMachine.Stateful.Action.Audio.PlayStop", "target": { "value": "well" }, "action": 1 }""");
+			Frames();
+			Assert.False(looped.isPlaying);
+
+			var walker = new GameObject("walker");
+			walker.AddComponent<NavMeshAgent>().speed = 2;
+			var steps = new GameObject("feet");
+			steps.transform.SetParent(walker.transform);
+			steps.AddComponent<StepAudioPlayer>().stepClip = new AudioClip { length = 0.3f };
+			Frames(1);
+			steps.transform.SendMessage("FeetDown", (object)null);
+			Assert.True(steps.GetComponent<AudioSource>().isPlaying);
+
+			Assert.True(boot.Run(() => Storage.isIdle));
+			boot.Start();
+			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."));
+			Frames(25);
+			Assert.Equal("ThemeForest", Assert.Single(CameraSingleton.instance.cam.GetComponents<AudioSource>()).clip.name);
+		}
+	}
+
+	/// <summary>
+	/// J50: EnableUI turns a HUD button's sys flag off and its parts go; on again brings them back.
+	/// </summary>
+	[Fact]
+	public void EnableUIHidesAndRestoresHudParts()
+	{
+		using (var boot = Started()) {
+			var map = GameInterface.instance.btnMap;
+			Act("off", """{ "$type": "StateMachine.Action.EnableUI", "elementName": "Map", "enable": false }""");
+			Frames();
+			Assert.False(Storage.GetBool("sysMap"));
+			Assert.False(map.GetComponent<UnityEngine.UI.Button>().enabled);
+			Assert.False(map.transform.Find("Text").gameObject.activeSelf);
+
+			Act("on", """{ "$type": "StateMachine.Action.EnableUI", "elementName": "Map", "enable": true }""");
+			Frames();
+			Assert.True(map.GetComponent<UnityEngine.UI.Button>().enabled);
+			Assert.True(map.transform.Find("Text").gameObject.activeSelf);
 		}
 	}
 
