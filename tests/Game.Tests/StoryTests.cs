@@ -14,7 +14,8 @@ public class StoryTests
 {
 	const string KeyQuest = "8D1716A8-8642-558F-ABA8-B5D673A9CED1.quest", PlankQuest = "D56EA50C-17ED-5421-A18D-D9A8E4BFCD15.quest";
 	const string Key = "99E44488-3300-508E-804D-996BE2987399", Portrait = "B1F169AF-17F7-529E-85F0-0E33AE4546C8";
-	const string Respawn = "2372F3AD-3AF4-5C5E-B95D-A98E4A4BAFDD";
+	const string Respawn = "2372F3AD-3AF4-5C5E-B95D-A98E4A4BAFDD", YardRespawn = "F77E45D7-2EA9-5F71-A6B7-3B210D1B435C";
+	const string GateOpen = "BFBBCD1A-7244-5493-9757-CFF03D62C99D";
 	const string Town = "0241465E-AB36-51CF-AAE4-9AC9946269AD", Forest = "7CB037BB-F2F6-5C1C-A9FC-BD73DA35E94E";
 	const string Comix = "800DFE75-D25E-5D73-9F80-0F56F33FDB9A", ComixText = "D1502C6A-9E73-5FE3-838E-4BEBEEB684C6";
 
@@ -29,10 +30,10 @@ public class StoryTests
 	/// <summary>
 	/// A LogicBehaviour running the graph of the given states (JSON of the asset format).
 	/// </summary>
-	static LogicBehaviour Logic(string uid, string states, string assets = "")
+	static LogicBehaviour Logic(string uid, string states, string assets = "", string parameters = "")
 	{
 		string file = Path.Combine(Application.persistentDataPath, uid + ".graph");
-		File.WriteAllText(file, "{" + assets + "\"g\":{\"$type\":\"StateMachine.StateMachine\",\"states\":[" + states + "]}}");
+		File.WriteAllText(file, "{" + assets + "\"g\":{\"$type\":\"StateMachine.StateMachine\",\"parameters\":[" + parameters + "],\"states\":[" + states + "]}}");
 		var logic = new GameObject(uid).AddComponent<LogicBehaviour>();
 		logic.GetComponent<Reference>().InstanceUID = uid;
 		logic.stateMachine = AssetBundle.LoadFromFile(file).LoadAsset<StateMachine.StateMachine>("g");
@@ -111,7 +112,7 @@ public class StoryTests
 
 	/// <summary>
 	/// J40: a dialog's first line shows its speaker, portrait and text and locks the HUD; a tap
-	/// moves to the next line, the last line shows no Next, and a tap there hides it again.
+	/// before the line's delay is lost, a later one moves to the next line, the last line shows no Next, and a tap there hides it again.
 	/// </summary>
 	[Fact]
 	public void DialogShowsItsLinesAndHoldsTheHudUntilItEnds()
@@ -120,7 +121,7 @@ public class StoryTests
 			Logic("talk", $$"""
 				{ "$type": "StateMachine.State", "id": "hello", "isDefaultState": true,
 				  "actions": [ { "$type": "StateMachine.Action.DialogShow", "replica": { "value": "dialog.hello" }, "leftSpeak": true,
-				    "titleLeft": { "value": "Lily" }, "spriteLeftUid": "{{Portrait}}" } ],
+				    "titleLeft": { "value": "Lily" }, "spriteLeftUid": "{{Portrait}}", "delayTime": 500 } ],
 				  "transitions": [ { "to": "key", "conditions": [ { "$type": "StateMachine.Condition.IsDialogSkipped" } ] } ] },
 				{ "$type": "StateMachine.State", "id": "key",
 				  "actions": [ { "$type": "StateMachine.Action.DialogUpdate", "replica": { "value": "dialog.key" }, "titleRight": { "value": "Fox" } } ],
@@ -134,6 +135,10 @@ public class StoryTests
 			Assert.Equal("Lily", dialog.nameLeft.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
 			Assert.Equal("PortraitLily", dialog.imageLeft.GetComponentInChildren<UnityEngine.UI.Image>().sprite.name);
 			Assert.False(GameInterface.instance.visible);
+			Assert.False(dialog.next.activeSelf);
+			UnityEngine.EventSystems.PointerInput.Click(dialog.gameObject);
+			Frames(5);
+			Assert.Equal("Hello! Welcome to our little town.", dialog.replica.text);
 			Assert.True(dialog.next.activeSelf);
 
 			UnityEngine.EventSystems.PointerInput.Click(dialog.gameObject);
@@ -474,6 +479,101 @@ public class StoryTests
 			Frames();
 			Assert.True(map.GetComponent<UnityEngine.UI.Button>().enabled);
 			Assert.True(map.transform.Find("Text").gameObject.activeSelf);
+		}
+	}
+
+	/// <summary>
+	/// J49: a stateful action on an object of another scene is saved under its own key (no "sys."
+	/// prefix) and IsActive reads it back while the object is not loaded.
+	/// </summary>
+	[Fact]
+	public void StatefulStateOfAnAbsentSceneObjectIsSavedAndReadBack()
+	{
+		using (var boot = Started()) {
+			var gate = Logic("gate", $$"""
+				{ "$type": "StateMachine.State", "id": "close", "isDefaultState": true,
+				  "actions": [ { "$type": "StateMachine.Stateful.Action.SetActive", "target": { "value": "{{YardRespawn}}" }, "active": { "value": false } } ],
+				  "transitions": [ { "to": "closed", "conditions": [ { "$type": "StateMachine.Stateful.Condition.IsActive", "target": { "value": "{{YardRespawn}}" }, "value": { "value": false } } ] } ] },
+				{ "$type": "StateMachine.State", "id": "closed" }
+				""");
+			Frames();
+			Assert.Equal("false", Storage.GetString(YardRespawn + ".active"));
+			Assert.Equal("active", Storage.GetString(YardRespawn + ".STATES"));
+			Assert.Equal("closed", gate.currentState.id);
+		}
+	}
+
+	/// <summary>
+	/// J68: a LogicBehaviour's parameter components override the graph's parameters of the same
+	/// uid for this object only, the graph asset keeps its own values.
+	/// </summary>
+	[Fact]
+	public void ParameterComponentsOverrideTheGraphsParameters()
+	{
+		using (var boot = Started()) {
+			var logic = Logic("well", $$"""
+				{ "$type": "StateMachine.State", "id": "speak", "isDefaultState": true, "actions": [
+				    { "$type": "StateMachine.Stateful.Action.Parameter.SetBool", "parameter": "{{GateOpen}}", "parameterValue": { "isConstant": false, "reference": "Open" } },
+				    { "$type": "StateMachine.Action.DialogShow", "replica": { "isConstant": false, "reference": "Line" }, "titleRight": { "value": "Fox" } } ] }
+				""", "", """
+				{ "$type": "StateMachine.BoolParameter", "name": "Open", "referenceUid": "open" },
+				{ "$type": "StateMachine.StringParameter", "name": "Line", "referenceUid": "line", "value": "dialog.hello" }
+				""");
+			var open = logic.gameObject.AddComponent<BoolParameterComponent>();
+			open.referenceUid = "open";
+			open.value = true;
+			var line = logic.gameObject.AddComponent<StringParameterComponent>();
+			line.referenceUid = "line";
+			line.value = "dialog.key";
+			Frames();
+			Assert.True(Storage.GetBool("PARAM." + GateOpen));
+			Assert.Equal("Have you seen my key? I lost it by the well.", DialogInterface.instance.replica.text);
+			Assert.False(logic.stateMachine.GetBool("Open"));
+		}
+	}
+
+	/// <summary>
+	/// J69: a global parameter of the data read by one machine (its asset's default first) and
+	/// set by another through storage.
+	/// </summary>
+	[Fact]
+	public void GlobalParameterIsSharedBetweenMachines()
+	{
+		using (var boot = Started()) {
+			var wait = Logic("wait", $$"""
+				{ "$type": "StateMachine.State", "id": "shut", "isDefaultState": true, "transitions": [
+				    { "to": "open", "conditions": [ { "$type": "StateMachine.Stateful.Condition.Parameter.GetBool", "parameter": "{{GateOpen}}", "parameterValue": { "value": true } } ] } ] },
+				{ "$type": "StateMachine.State", "id": "open" }
+				""");
+			Frames();
+			Assert.Equal("shut", wait.currentState.id);
+			Assert.False(Storage.HasKey("PARAM." + GateOpen));
+			Act("key", $$"""{ "$type": "StateMachine.Stateful.Action.Parameter.SetBool", "parameter": "{{GateOpen}}", "parameterValue": { "value": true } }""");
+			Frames();
+			Assert.Equal("open", wait.currentState.id);
+		}
+	}
+
+	/// <summary>
+	/// The story actions stand down with a warning where their target is missing: a quest action
+	/// outside a quest's machine, an unknown quest, a camera anchor not in the scene.
+	/// </summary>
+	[Fact]
+	public void StoryActionsWithoutTheirTargetDisableThemselves()
+	{
+		using (var boot = Started()) {
+			var cam = CameraSingleton.instance.transform.position;
+			var logic = Act("lost", """
+				{ "$type": "StateMachine.Action.Quest.AssignQuest", "quest": { "value": "nowhere.quest" } },
+				{ "$type": "StateMachine.Action.Quest.UpdateTask", "task": { "value": "quest.key.task" } },
+				{ "$type": "StateMachine.Action.Quest.CompleteQuest" },
+				{ "$type": "StateMachine.Action.CameraAlign", "anchor": { "value": "nowhere" }, "time": { "value": 0 } }
+				""");
+			Frames();
+			Assert.All(logic.currentState.actions, a => Assert.False(a.enabled));
+			Assert.Equal("", Storage.GetString("ACTIVE_QUESTS"));
+			Assert.Null(QuestInterface.instance.CurrentQuest);
+			Assert.Equal(cam, CameraSingleton.instance.transform.position);
 		}
 	}
 
