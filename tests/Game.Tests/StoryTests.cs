@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using StateMachine;
@@ -48,11 +47,11 @@ public class StoryTests
 		return Logic(uid, "{\"$type\":\"StateMachine.State\",\"id\":\"act\",\"isDefaultState\":true,\"actions\":[" + actions + "]}");
 	}
 
-	static GameObject Anchor(string uid, Vector3 position, Quaternion rotation = default(Quaternion))
+	static GameObject Anchor(string uid, Vector3 position, Quaternion? rotation = null)
 	{
 		var anchor = new GameObject(uid);
 		anchor.transform.position = position;
-		anchor.transform.rotation = rotation;
+		anchor.transform.rotation = rotation ?? Quaternion.identity;
 		anchor.AddComponent<Reference>().InstanceUID = uid;
 		return anchor;
 	}
@@ -76,9 +75,10 @@ public class StoryTests
 	public void QuestsAreAssignedTrackedCompletedAndRestored()
 	{
 		using (var boot = Started()) {
-			Logic("giver", "{\"$type\":\"StateMachine.State\",\"id\":\"give\",\"isDefaultState\":true,\"actions\":["
-				+ "{\"$type\":\"StateMachine.Action.Quest.AssignQuest\",\"quest\":{\"value\":\"" + PlankQuest + "\"}},"
-				+ "{\"$type\":\"StateMachine.Action.Quest.AssignQuest\",\"quest\":{\"value\":\"" + KeyQuest + "\"}}]}");
+			Act("giver", $$"""
+				{ "$type": "StateMachine.Action.Quest.AssignQuest", "quest": { "value": "{{PlankQuest}}" } },
+				{ "$type": "StateMachine.Action.Quest.AssignQuest", "quest": { "value": "{{KeyQuest}}" } }
+				""");
 			Frames();
 			var window = QuestInterface.instance;
 			Assert.Equal(PlankQuest + "," + KeyQuest, Storage.GetString("ACTIVE_QUESTS"));
@@ -86,6 +86,7 @@ public class StoryTests
 			Assert.Equal("Find the old key.", window.task.text);
 			Assert.Equal("quest.key.task", Storage.GetString(KeyQuest + ".task"));
 			Assert.True(GameInterface.instance.btnQuest.activeSelf);
+			Assert.True(GameInterface.instance.questButtonAnimation.GetBool("highlight"));
 
 			int money = Count(Model.MONEY_UID);
 			Inventory.instance.AddItem<QuestTraffic>(Key);
