@@ -17,8 +17,8 @@ internal class CutSceneController
 	/// </summary>
 	public static void CreateCutScene(StateMachine.StateMachine stateMachine, string behaviourUid)
 	{
-		Singleton<CutSceneSkip>.instance.Show();
 		DestroyCutScene();
+		Singleton<CutSceneSkip>.instance.Show();
 		
 		cutSceneObject = new GameObject(STR_CUT_SCENE);
 		StateMachine.StateMachineBehaviour behaviour = cutSceneObject.AddComponent<StateMachine.StateMachineBehaviour>();

@@ -241,6 +241,26 @@ public class StoryTests
 	}
 
 	/// <summary>
+	/// A cut scene begun while another runs replaces it and keeps the skip button.
+	/// </summary>
+	[Fact]
+	public void CutSceneBegunDuringAnotherReplacesItAndKeepsTheSkip()
+	{
+		using (var boot = Started()) {
+			const string Begin = """{ "$type": "StateMachine.Action.CutSceneBegin", "cutScene": { "$type": "StateMachine.StateMachine", "states": [ { "$type": "StateMachine.State", "id": "hold", "isDefaultState": true } ] } }""";
+			Act("first", Begin);
+			Frames();
+			var first = GameObject.Find("cut_scene");
+			Act("second", Begin);
+			Frames();
+			Assert.True(first == null);
+			Assert.NotNull(GameObject.Find("cut_scene"));
+			Assert.True(CutSceneSkip.instance.gameObject.activeSelf);
+			Assert.False(GameInterface.instance.visible);
+		}
+	}
+
+	/// <summary>
 	/// J43: the camera actions: align eases to an anchor's pose, zoom narrows the view, shake runs
 	/// for its time, focus turns toward a target in place, reset goes back to following the player.
 	/// </summary>
