@@ -198,8 +198,8 @@ public class StoryTests
 	}
 
 	/// <summary>
-	/// J42: a graph begins a cut scene: its copy runs on the "cut_scene" object with the HUD locked
-	/// and the skip button shown, creates a person at an anchor who walks to another, shows a
+	/// J42: a graph begins a cut scene: its copy runs on the "cut_scene" object with the HUD locked,
+	/// the skip button shown and floor taps ignored, creates a person at an anchor who walks to another, shows a
 	/// bubble; the skip tap closes it, the person goes, the cut scene ends and the graph goes on.
 	/// </summary>
 	[Fact]
@@ -229,6 +229,14 @@ public class StoryTests
 			Assert.InRange(fox.transform.position.x, 0.5f, 1.5f);
 			var bubble = GameInterface.instance.bubbles.GetComponentInChildren<Bubble>();
 			Assert.Equal("Have you seen my key? I lost it by the well.", bubble.text.text);
+			var floor = new GameObject("Floor");
+			floor.AddComponent<BoxCollider>().size = new Vector3(30, 0, 30);
+			floor.AddComponent<MeshRenderer>();
+			floor.AddComponent<FloorController>();
+			var player = PlayerController.instance.transform.position;
+			UnityEngine.EventSystems.PointerInput.Click(floor, new Vector3(3, 0, 3));
+			Frames();
+			Assert.Equal(player, PlayerController.instance.transform.position);
 
 			UnityEngine.EventSystems.PointerInput.Click(CutSceneSkip.instance.gameObject);
 			Frames();
