@@ -442,9 +442,9 @@ public class StoryTests
 	}
 
 	/// <summary>
-	/// J48: a theme fades in on the camera at the music volume and is kept; the next one crossfades
-	/// it out; after a restart the kept theme plays again. A looped sound of a scene object plays
-	/// on a pooled source until stopped, a step plays on the walker's own source.
+	/// J48, J49: a theme fades in on the camera at the music volume and is kept; the next one
+	/// crossfades it out; a step plays on the walker's own source. After a restart the kept theme
+	/// plays again and a scene object's saved looped sound plays on a pooled source until stopped.
 	/// </summary>
 	[Fact]
 	public void MusicThemeChangesAndIsKeptAndSoundsPlay()
@@ -464,15 +464,7 @@ public class StoryTests
 			Frames(15);
 			Assert.Equal("ThemeForest", Assert.Single(CameraSingleton.instance.cam.GetComponents<AudioSource>()).clip.name);
 
-			var well = Anchor("well", new Vector3(3, 0, 0));
 			Act("rain", $$"""{ "$type": "StateMachine.Stateful.Action.Audio.PlayStop", "target": { "value": "well" }, "clip": "{{Town}}", "loop": { "value": true } }""");
-			Frames();
-			var looped = Assert.Single(AudioManager.instance.GetComponentsInChildren<AudioSource>(), a => a.isPlaying);
-			Assert.Equal(well.transform.position, looped.transform.position);
-			Act("dry", """{ "$type": "StateMachine.Stateful.Action.Audio.PlayStop", "target": { "value": "well" }, "action": 1 }""");
-			Frames();
-			Assert.False(looped.isPlaying);
-
 			var walker = new GameObject("walker");
 			walker.AddComponent<NavMeshAgent>().speed = 2;
 			var steps = new GameObject("feet");
@@ -485,8 +477,16 @@ public class StoryTests
 			Assert.True(boot.Run(() => Storage.isIdle));
 			boot.Start();
 			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."));
+			var well = Anchor("well", new Vector3(3, 0, 0));
+			well.AddComponent<StatefulObject>();
 			Frames(25);
 			Assert.Equal("ThemeForest", Assert.Single(CameraSingleton.instance.cam.GetComponents<AudioSource>()).clip.name);
+			var looped = Assert.Single(AudioManager.instance.GetComponentsInChildren<AudioSource>(), a => a.isPlaying);
+			Assert.Equal("ThemeTown", looped.clip.name);
+			Assert.Equal(well.transform.position, looped.transform.position);
+			Act("dry", """{ "$type": "StateMachine.Stateful.Action.Audio.PlayStop", "target": { "value": "well" }, "action": 1 }""");
+			Frames();
+			Assert.False(looped.isPlaying);
 		}
 	}
 
