@@ -9,13 +9,17 @@ using UnityEngine;
 
 namespace Facebook.Unity
 {
-	// Users who signed in here and the requests sent to them are kept in facebook.json under
-	// persistentDataPath. A request dialog with no recipients given sends to every other user known here.
+	// Users who signed in here, the one signed in now and the requests sent to them are kept in
+	// facebook.json under persistentDataPath. A request dialog with no recipients given sends to every
+	// other user known here.
 	public partial class FB : ScriptableObject
 	{
-		// The one local user a login signs in; with none named a login answers cancelled. The host
-		// or a test sets it (the client config has no such key).
-		public static string localUserId;
+		// The one local user a login signs in; with none named a login answers cancelled. A test sets
+		// it, or the environment's FB_LOCAL_USER (the client config has no such key).
+		public static string localUserId = Environment.GetEnvironmentVariable("FB_LOCAL_USER");
+
+		// The link the app was opened with (a test sets it, or FB_APP_LINK); none answers an empty link.
+		public static string appLink = Environment.GetEnvironmentVariable("FB_APP_LINK");
 
 		public static string AppId { get; }
 		public static bool IsInitialized { get; private set; }
@@ -82,11 +86,14 @@ namespace Facebook.Unity
 
 		public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
 		{
-			Answer(callback, Error("unsupported: app links"));
+			Answer(callback, new JObject { ["url"] = appLink ?? "" });
 		}
 
+		// A login is kept across starts, as the SDK keeps its token, until LogOut.
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
+			var session = (string)Load()["session"];
+			AccessToken.CurrentAccessToken = session == null ? null : new AccessToken(session);
 			IsInitialized = true;
 			if (onInitComplete != null)
 				onInitComplete();
@@ -103,16 +110,18 @@ namespace Facebook.Unity
 			var store = Load();
 			var users = (JArray)store["users"];
 			if (!users.Values<string>().Contains(localUserId))
-			{
 				users.Add(localUserId);
-				Save(store);
-			}
+			store["session"] = localUserId;
+			Save(store);
 			Answer(callback, new JObject { ["user_id"] = localUserId, ["permissions"] = new JArray(permissions ?? new string[0]) });
 		}
 
 		public static void LogOut()
 		{
 			AccessToken.CurrentAccessToken = null;
+			var store = Load();
+			store.Remove("session");
+			Save(store);
 		}
 
 		static string Me
