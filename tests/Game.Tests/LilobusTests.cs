@@ -6,6 +6,7 @@ using Xunit;
 public class LilobusTests
 {
 	const string Room = "BB67E1AF-6373-5AF7-9279-DCC9B95130F7", Start = "264DFE75-D467-4729-A5CE-61E161A3F973";
+	const string Wood = "393992CA-F09E-571A-A1E4-4761ACAC1D31", Flower = "D460F256-3DEF-58AC-804F-844F784E528D", Plank = "6C5BA90B-36AD-5F7B-9E54-569DDF18ED4E";
 
 	/// <summary>
 	/// Boots the game, gives the player the level 2 and 3 bonuses (the room, both boxes, both
@@ -27,27 +28,25 @@ public class LilobusTests
 		return LilobusController.GetLilobusBoxGameObject(Model.Get<BoxArtikulInfo>((uint)serverId).InstanceUID);
 	}
 
-	/// <summary>
-	/// J36: the button (hidden until the room was once left) enters the room, which shows both
-	/// boxes where storage puts them; the exit button returns to the scene the player came from.
-	/// </summary>
-	[Fact]
-	public void LilobusButtonEntersTheRoomWithItsBoxesAndExitReturns()
+	static LilobusBox Box(int serverId)
 	{
-		using (var boot = new Boot()) {
-			EnterRoom(boot, () => Assert.False(GameInterface.instance.btnLilobus.activeSelf));
-			Assert.True(boot.Run(() => BoxObject(1) != null && BoxObject(2) != null), "boxes not placed");
-			Assert.Equal(new Vector3(-2, 0, 1), BoxObject(1).transform.position);
-			Assert.Equal(90, Mathf.RoundToInt(BoxObject(2).transform.rotation.eulerAngles.y));
-			Assert.Equal(2, GameInterface.instance.lilobus.GetComponentsInChildren<LilobusDecorTimer>().Length);
-			Assert.False(GameInterface.instance.btnLilobus.activeSelf);
+		return Storage.lilobusBoxes.Find(b => b.box_artikul_id == serverId);
+	}
 
-			UnityEngine.EventSystems.PointerInput.Click(GameInterface.instance.btnLilobusExit);
-			Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == Start && !Preloader.instance.visible), "not back");
-			Assert.False(LilobusInterface.instance.isActive);
-			UnityEngine.EventSystems.PointerInput.Click(GameInterface.instance.btnLilobus);
-			Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == Room && BoxObject(1) != null), "not entered again");
-		}
+	static LilobusDecor Decor(int serverId)
+	{
+		return Storage.lilobusDecors.Find(d => d.decor_artikul_id == serverId);
+	}
+
+	static int Count(string uid)
+	{
+		return Inventory.instance.GetItem(uid).count;
+	}
+
+	static void Click(GameObject go)
+	{
+		UnityEngine.EventSystems.PointerInput.Click(go);
+		Engine.Step(1 / 30f);
 	}
 
 	static Vector3 Screen(Vector3 world)
@@ -76,9 +75,27 @@ public class LilobusTests
 		Engine.Step(1 / 30f);
 	}
 
-	static LilobusBox Box(int serverId)
+	/// <summary>
+	/// J36: the button (hidden until the room was once left) enters the room, which shows both
+	/// boxes where storage puts them; the exit button returns to the scene the player came from.
+	/// </summary>
+	[Fact]
+	public void LilobusButtonEntersTheRoomWithItsBoxesAndExitReturns()
 	{
-		return Storage.lilobusBoxes.Find(b => b.box_artikul_id == serverId);
+		using (var boot = new Boot()) {
+			EnterRoom(boot, () => Assert.False(GameInterface.instance.btnLilobus.activeSelf));
+			Assert.True(boot.Run(() => BoxObject(1) != null && BoxObject(2) != null), "boxes not placed");
+			Assert.Equal(new Vector3(-2, 0, 1), BoxObject(1).transform.position);
+			Assert.Equal(90, Mathf.RoundToInt(BoxObject(2).transform.rotation.eulerAngles.y));
+			Assert.Equal(2, GameInterface.instance.lilobus.GetComponentsInChildren<LilobusDecorTimer>().Length);
+			Assert.False(GameInterface.instance.btnLilobus.activeSelf);
+
+			Click(GameInterface.instance.btnLilobusExit);
+			Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == Start && !Preloader.instance.visible), "not back");
+			Assert.False(LilobusInterface.instance.isActive);
+			Click(GameInterface.instance.btnLilobus);
+			Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == Room && BoxObject(1) != null), "not entered again");
+		}
 	}
 
 	/// <summary>
@@ -124,7 +141,7 @@ public class LilobusTests
 
 			Drag(boot, BoxObject(1).transform.position);
 			Assert.Same(box, LilobusDecorContext.instance.liloBox);
-			UnityEngine.EventSystems.PointerInput.Click(LilobusDecorContext.instance.btnRotate);
+			Click(LilobusDecorContext.instance.btnRotate);
 			Assert.Equal(90, box.rotation);
 			Assert.Equal(90, Mathf.RoundToInt(BoxObject(1).transform.rotation.eulerAngles.y));
 			Drag(boot, new Vector3(0, 0, -2));	// a tap beside the boxes closes the menu
@@ -143,19 +160,6 @@ public class LilobusTests
 		}
 	}
 
-	const string Wood = "393992CA-F09E-571A-A1E4-4761ACAC1D31", Flower = "D460F256-3DEF-58AC-804F-844F784E528D", Plank = "6C5BA90B-36AD-5F7B-9E54-569DDF18ED4E";
-
-	static int Count(string uid)
-	{
-		return Inventory.instance.GetItem(uid).count;
-	}
-
-	static void Click(GameObject go)
-	{
-		UnityEngine.EventSystems.PointerInput.Click(go);
-		Engine.Step(1 / 30f);
-	}
-
 	/// <summary>
 	/// A short tap on the box, then Change in its context menu.
 	/// </summary>
@@ -165,15 +169,11 @@ public class LilobusTests
 		Click(LilobusDecorContext.instance.btnChange);
 	}
 
-	static LilobusDecor Decor(int serverId)
-	{
-		return Storage.lilobusDecors.Find(d => d.decor_artikul_id == serverId);
-	}
-
 	/// <summary>
-	/// J38: the box's craft window offers its box type's decor; Make takes the ingredients and
-	/// starts the craft, a second craft meanwhile is refused; the speed-up costs crystals and the
-	/// made decor stands where its box stood.
+	/// J38: the box's craft window (from the box or its context menu) offers its box type's decor;
+	/// Make takes the ingredients and starts the craft, a second craft meanwhile is refused; the
+	/// speed-up costs crystals (short of them, the bank opens) and the made decor stands where its
+	/// box stood.
 	/// </summary>
 	[Fact]
 	public void DecorIsCraftedOneAtATimeSpedUpAndPlacedInPlaceOfItsBox()
@@ -181,9 +181,9 @@ public class LilobusTests
 		using (var boot = new Boot()) {
 			EnterRoom(boot);
 			Assert.True(boot.Run(() => BoxObject(1) != null && BoxObject(2) != null));
-			OpenCraft(boot, 1);
+			Click(BoxObject(1));	// the player walks up to the box and its graph clicks it
 			var window = LilobusCraftInterface.instance;
-			Assert.True(window.isOpened);
+			Assert.True(boot.Run(() => window.isOpened));
 			Assert.Equal("Lamp", window.caption.text);
 			Assert.False(window.craftButton.interactable);
 			Inventory.instance.AddItem<UntrackableTraffic>(Flower, 3);
