@@ -10,7 +10,7 @@ using UnityEngine.EventSystems;
 
 public static class Host
 {
-	// Arguments: [data folder] [writable folder]; commands on standard input: click <path>, wait <seconds>, dump, quit.
+	// Arguments: [data folder] [writable folder]; commands on standard input: click <path>, rightclick, wait <seconds>, dump, quit.
 	public static void Main(string[] args)
 	{
 		string data = Path.GetFullPath(args.Length > 0 ? args[0] : "data");
@@ -47,8 +47,13 @@ public static class Host
 					else
 						PointerInput.Click(go);
 				}
+				else if (cmd[0] == "rightclick")
+				{
+					Input.SetMouseButton(1, true);
+					Input.SetMouseButton(1, false);
+				}
 				else if (cmd[0] != "")
-					Console.WriteLine("commands: click <object path>, wait <seconds>, dump, quit");
+					Console.WriteLine("commands: click <object path>, rightclick, wait <seconds>, dump, quit");
 			}
 			Thread.Sleep(15);
 		}
@@ -62,6 +67,8 @@ public static class Host
 		foreach (var root in Engine.RootObjects)
 			if (root.GetComponent<Canvas>() != null && (root.GetComponent<Preloader>() == null || Preloader.instance.visible || Application.loadedLevel == 0))
 				Dump(root.transform, root.name, sb);
+		foreach (var box in GUI.boxes)
+			sb.Append("GUI.Box: ").AppendLine(box.Replace("\n", " / "));
 		return sb.ToString();
 	}
 

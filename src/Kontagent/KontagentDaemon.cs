@@ -146,8 +146,8 @@ namespace Kontagent
 			{
                 Debug.Log("EMRfail: " + serviceCmd.Msg);
 			}
-			Messages.Remove(serviceCmd.Msg);
-			// Only a lost connection starts the pause. Other failures let the next message go out
+			if (serviceCmd.Success) Messages.Remove(serviceCmd.Msg);
+			// Only a lost connection starts the pause. Other failures let the message go out again
 			// on the following frame.
 			if (!serviceCmd.Success && serviceCmd.ErrorCode == ErrorCodes.NO_CONNECTION)
 			{

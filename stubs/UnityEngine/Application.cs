@@ -10,6 +10,8 @@ namespace UnityEngine
 		public static string dataPath { get; private set; }
 		public static bool isConsolePlatform { get; set; }
 		public static bool isEditor { get { return false; } }
+		// Only this machine is reachable (see WWW and HTTP.Request), so there is no internet.
+		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
 		public static bool isMobilePlatform { get; set; } = true;
 		public static bool isPlaying { get { return true; } }
 		public static bool isWebPlayer { get; set; }

@@ -42,7 +42,7 @@ public class LibsTests
 	}
 
 	[Fact]
-	public void KontagentQueueIsSavedAcrossSessionsAndSentMessagesLeaveIt()
+	public void KontagentQueueIsSavedAcrossSessionsAndKeepsMessagesItCouldNotSend()
 	{
 		var tracker = new KontagentTracker("key", "user");
 		tracker.StartSession();
@@ -60,7 +60,7 @@ public class LibsTests
 		for (var i = 0; i < 4; i++)
 			Engine.Step(0.02f);
 		tracker.StopSession();
-		Assert.Equal(0, queued());
+		Assert.Equal(2, queued());
 	}
 
 	[Fact]

@@ -1,5 +1,5 @@
 using System;
-using System.Net.NetworkInformation;
+using UnityEngine;
 
 namespace core.command
 {
@@ -86,7 +86,7 @@ namespace core.command
 
 		protected bool IsConnected()
 		{
-			return NetworkInterface.GetIsNetworkAvailable();
+			return Application.internetReachability != NetworkReachability.NotReachable;
 		}
 	}
 }
