@@ -57,6 +57,8 @@ public static class Host
 			}
 			Thread.Sleep(15);
 		}
+		// Unity writes the player preferences when the application quits.
+		PlayerPrefs.Save();
 	}
 
 	// The shown objects under the UI canvases with their texts, one a line, by the path a click takes. The

@@ -1,10 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using Newtonsoft.Json.Linq;
+using StateMachine;
+using StateMachine.Action.DebugActions;
+using StateMachine.Action.Lilobus;
 using StateMachine.Action.Upsight;
+using StateMachine.Stateful.Action;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Purchasing;
 using Xunit;
 
@@ -27,6 +34,26 @@ public class TelemetryTests
 	{
 		for (int i = 0; i < count; i++)
 			Engine.Step(1 / 30f);
+	}
+
+	static void Click(string path)
+	{
+		PointerInput.Click(GameObject.Find(path));
+		Frames(1);
+	}
+
+	static void RightClick()
+	{
+		Input.SetMouseButton(1, true);
+		Input.SetMouseButton(1, false);
+		Frames(2);
+	}
+
+	static int Money { get { return Inventory.instance.GetItem(Model.MONEY_UID).count; } }
+
+	static string[] Rows()
+	{
+		return Logging.instance.messages.GetComponentsInChildren<LoggingMessage>().Select(m => m.text.text).ToArray();
 	}
 
 	/// <summary>
@@ -73,6 +100,127 @@ public class TelemetryTests
 			Assert.Contains(events, e => e.name == "content level level_2 start");
 			Assert.NotEmpty(Saved("mtu"));
 			Assert.Equal(2, Saved("apa").Length);
+		}
+	}
+
+	/// <summary>
+	/// J63 offline: while storage is offline an event is saved under the cache's stat folder, then
+	/// the replay loop hands it to the tracker and deletes the file.
+	/// </summary>
+	[Fact]
+	public void OfflineEventsAreSavedThenReplayedToTheTracker()
+	{
+		using (var boot = Loaded()) {
+			boot.Server.Stop();
+			Storage.DoRequest(new SROGetSaveList(), null);
+			Assert.True(boot.Run(() => Storage.state == StorageState.OFFLINE));
+			RemoteStatistic.GrindIconOpen("glade");
+			string stat = Path.Combine(Application.temporaryCachePath, "stat");
+			Assert.Single(Directory.GetFiles(stat, "*.dat"));
+			Assert.True(boot.Run(() => Directory.GetFiles(stat, "*.dat").Length == 0));
+			RemoteStatistic.Init(RemoteBackend.externId);
+			Assert.Contains(Saved("evt"), e => e.name == "content icon glade receive");
+		}
+	}
+
+	/// <summary>
+	/// J63 currency split: crystals received count as bonus, drop or bought by their source, and a
+	/// spend draws on bonus first, then drop, then bought, kept as inv.money.track.
+	/// </summary>
+	[Fact]
+	public void CrystalSourcesAreTrackedAndSpentBonusFirst()
+	{
+		using (var boot = Loaded()) {
+			typeof(ItemTraffic).GetField("moneyTracking", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			var inventory = Inventory.instance;
+			inventory.AddItem<QuestTraffic>(Model.MONEY_UID, 5);
+			inventory.AddItem<CleaningTraffic>(Model.MONEY_UID, 3);
+			inventory.AddItem<BuyTraffic>(Model.MONEY_UID, 10);
+			Assert.Equal("5,3,10", Storage.GetString("inv.money.track", ""));
+			var spend = inventory.RemoveItem<BoostTraffic>(Reference.GetAsset<GameItem>(Model.MONEY_UID), 7);
+			Assert.Equal("0,1,10", Storage.GetString("inv.money.track", ""));
+			var data = JObject.Parse(spend.Serialize());
+			Assert.Equal(new[] { "5", "2", "0" }, new[] { "bonus_value", "drop_value", "buy_value" }.Select(k => (string)data[k]));
+		}
+	}
+
+	/// <summary>
+	/// J64: a log line goes through the remote-log queue to the console; a right click opens it,
+	/// and the admin panel's speed, log level and bank buttons work.
+	/// </summary>
+	[Fact]
+	public void RightClickOpensTheConsoleWithTheLogAndItsButtonsWork()
+	{
+		using (var boot = Loaded()) {
+			Debug.Log("Quest: door opened");
+			RightClick();
+			Assert.Equal(1f, Logging.instance.GetComponent<CanvasGroup>().alpha);
+			Assert.Contains(Rows(), r => r.EndsWith(") Quest: door opened"));
+			Click("Logging(Clone)/Panel/Controls/ChangePanel");
+			Click("Logging(Clone)/Panel/Admin/X5");
+			Assert.Equal(5f, Time.timeScale);
+			Click("Logging(Clone)/Panel/Admin/X5");
+			Assert.Equal(1f, Time.timeScale);
+			Click("Logging(Clone)/Panel/Controls/LevelDown");
+			Assert.Equal((int)LogLevel.Info, PlayerPrefs.GetInt("LoggingLevel", -1));
+			Logging.Info("Quest: key found");
+			Frames(2);
+			Assert.Contains(Rows(), r => r.EndsWith(") Quest: key found"));
+			Click("Logging(Clone)/Panel/Admin/OpenBank");
+			Assert.True(BankWindow.instance.isOpened);
+			Assert.Equal(0f, Logging.instance.GetComponent<CanvasGroup>().alpha);
+		}
+	}
+
+	/// <summary>
+	/// J64 new game and clear cache: the new game wipes the player's state on the server and
+	/// reloads; clear cache deletes the server settings and reloads when the console closes.
+	/// </summary>
+	[Fact]
+	public void ConsoleNewGameAndClearCacheReload()
+	{
+		using (var boot = Loaded()) {
+			int start = Money;
+			Inventory.instance.AddItem<CleaningTraffic>(Model.MONEY_UID, 5);
+			Logging.instance.NewGame();
+			Assert.True(boot.Run(() => Preloader.instance.visible));
+			Assert.True(boot.Run(() => !Preloader.instance.visible && Storage.Ready && Inventory.HasInstance));
+			Assert.Equal(start + 100000, Money);
+
+			Logging.instance.ClearCache();
+			Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, Model.SETTINGS_FILENAME)));
+			Binary.FileWrite(Model.SETTINGS_FILENAME, "{\"config\":{\"server_ip\":\"http://127.0.0.1:" + boot.Server.Port + "\"}}");
+			Logging.instance.Close();
+			Assert.True(boot.Run(() => Preloader.instance.visible));
+			Assert.True(boot.Run(() => !Preloader.instance.visible && Storage.Ready));
+		}
+	}
+
+	/// <summary>
+	/// J64 rules: the fifth tap of a fourth finger opens the console too; without the developer
+	/// GUI the panel switch is hidden; a line repeated a sixth time is sent as spam, then dropped.
+	/// </summary>
+	[Fact]
+	public void TouchOpensTheConsoleAdminNeedsDevGuiAndRepeatsBecomeSpam()
+	{
+		using (var boot = Loaded()) {
+			Binary.FileWrite(Model.SETTINGS_FILENAME, File.ReadAllText(Path.Combine(Application.persistentDataPath, Model.SETTINGS_FILENAME)).Replace("}}", ",\"dev_gui_enabled\":false}}"));
+			Config.ResetInstance();
+			var tap = new Touch { phase = TouchPhase.Began, tapCount = 5 };
+			Input.SetTouches(new Touch(), new Touch(), new Touch(), tap);
+			Frames(1);
+			Input.SetTouches();
+			Assert.Equal(1f, Logging.instance.GetComponent<CanvasGroup>().alpha);
+			Assert.Equal("x", File.ReadAllText(Path.Combine(Application.persistentDataPath, Model.SETTINGS_FILENAME)) + Config.DevGuiEnabled);
+			Assert.Null(GameObject.Find("Logging(Clone)/Panel/Controls/ChangePanel"));
+			string line = "Net: timeout " + Guid.NewGuid();
+			for (int i = 0; i < 8; i++) {
+				Debug.LogWarning(line);
+				Frames(1);
+			}
+			var rows = Rows().Where(r => r.Contains(line)).ToArray();
+			Assert.Equal(6, rows.Length);
+			Assert.EndsWith(") SPAM: " + line, rows.Last());
 		}
 	}
 }
