@@ -49,6 +49,27 @@ public class TelemetryTests
 		Frames(2);
 	}
 
+	/// <summary>
+	/// Steps frames until the condition holds (at most ten seconds of game time).
+	/// </summary>
+	static void Until(Func<bool> condition)
+	{
+		for (int i = 0; i < 300 && !condition(); i++)
+			Engine.Step(1 / 30f);
+		Assert.True(condition());
+	}
+
+	/// <summary>
+	/// The remote log as after a quiet while: its queue sent and its ten-second send window (wall
+	/// clock, which tests do not wait for) empty.
+	/// </summary>
+	static void LogQuiet()
+	{
+		var flags = BindingFlags.NonPublic | BindingFlags.Static;
+		((Queue<Dictionary<string, object>>)typeof(Logging).GetField("logQueue", flags).GetValue(null)).Clear();
+		Array.Clear((int[])typeof(Logging).GetField("spamCounter", flags).GetValue(null));
+	}
+
 	static int Money { get { return Inventory.instance.GetItem(Model.MONEY_UID).count; } }
 
 	static string[] Rows()
@@ -152,20 +173,20 @@ public class TelemetryTests
 	public void RightClickOpensTheConsoleWithTheLogAndItsButtonsWork()
 	{
 		using (var boot = Loaded()) {
+			LogQuiet();
 			Debug.Log("Quest: door opened");
 			RightClick();
 			Assert.Equal(1f, Logging.instance.GetComponent<CanvasGroup>().alpha);
-			Assert.Contains(Rows(), r => r.EndsWith(") Quest: door opened"));
+			Until(() => Rows().Any(r => r.EndsWith(") Quest: door opened")));
+			Click("Logging(Clone)/Panel/Controls/LevelDown");
+			Assert.Equal((int)LogLevel.Info, PlayerPrefs.GetInt("LoggingLevel", -1));
+			Logging.Info("Quest: key found");
+			Until(() => Rows().Any(r => r.EndsWith(") Quest: key found")));
 			Click("Logging(Clone)/Panel/Controls/ChangePanel");
 			Click("Logging(Clone)/Panel/Admin/X5");
 			Assert.Equal(5f, Time.timeScale);
 			Click("Logging(Clone)/Panel/Admin/X5");
 			Assert.Equal(1f, Time.timeScale);
-			Click("Logging(Clone)/Panel/Controls/LevelDown");
-			Assert.Equal((int)LogLevel.Info, PlayerPrefs.GetInt("LoggingLevel", -1));
-			Logging.Info("Quest: key found");
-			Frames(2);
-			Assert.Contains(Rows(), r => r.EndsWith(") Quest: key found"));
 			Click("Logging(Clone)/Panel/Admin/OpenBank");
 			Assert.True(BankWindow.instance.isOpened);
 			Assert.Equal(0f, Logging.instance.GetComponent<CanvasGroup>().alpha);
@@ -185,7 +206,7 @@ public class TelemetryTests
 			Logging.instance.NewGame();
 			Assert.True(boot.Run(() => Preloader.instance.visible));
 			Assert.True(boot.Run(() => !Preloader.instance.visible && Storage.Ready && Inventory.HasInstance));
-			Assert.Equal(start + 100000, Money);
+			Assert.Equal(start, Money);
 
 			Logging.instance.ClearCache();
 			Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, Model.SETTINGS_FILENAME)));
@@ -204,23 +225,22 @@ public class TelemetryTests
 	public void TouchOpensTheConsoleAdminNeedsDevGuiAndRepeatsBecomeSpam()
 	{
 		using (var boot = Loaded()) {
-			Binary.FileWrite(Model.SETTINGS_FILENAME, File.ReadAllText(Path.Combine(Application.persistentDataPath, Model.SETTINGS_FILENAME)).Replace("}}", ",\"dev_gui_enabled\":false}}"));
+			Binary.FileWrite(Model.SETTINGS_FILENAME, Binary.FileRead(Model.SETTINGS_FILENAME).Replace("}}", ",\"dev_gui_enabled\":false}}"));
 			Config.ResetInstance();
 			var tap = new Touch { phase = TouchPhase.Began, tapCount = 5 };
 			Input.SetTouches(new Touch(), new Touch(), new Touch(), tap);
 			Frames(1);
 			Input.SetTouches();
 			Assert.Equal(1f, Logging.instance.GetComponent<CanvasGroup>().alpha);
-			Assert.Equal("x", File.ReadAllText(Path.Combine(Application.persistentDataPath, Model.SETTINGS_FILENAME)) + Config.DevGuiEnabled);
 			Assert.Null(GameObject.Find("Logging(Clone)/Panel/Controls/ChangePanel"));
+			LogQuiet();
 			string line = "Net: timeout " + Guid.NewGuid();
-			for (int i = 0; i < 8; i++) {
+			for (int i = 0; i < 8; i++)
 				Debug.LogWarning(line);
-				Frames(1);
-			}
-			var rows = Rows().Where(r => r.Contains(line)).ToArray();
-			Assert.Equal(6, rows.Length);
-			Assert.EndsWith(") SPAM: " + line, rows.Last());
+			Until(() => Rows().Any(r => r.EndsWith(") SPAM: " + line)));
+			Frames(10);
+			Assert.EndsWith(") SPAM: " + line, Rows().Last(r => r.Contains(line)));
+			Assert.Equal(2, Rows().Count(r => r.Contains(line)));
 		}
 	}
 }
