@@ -21,7 +21,7 @@ namespace UnityEngine
 		// The live root objects of the scene (DontDestroyOnLoad ones included), in order.
 		public static GameObject[] RootObjects { get { return roots.ToArray(); } }
 
-		// Runs one frame: Start, Update, coroutines, LateUpdate, OnGUI, destroys, end-of-frame coroutines.
+		// Runs one frame: Start, Update, coroutines, LateUpdate, destroys, OnGUI, end-of-frame coroutines.
 		public static void Step(float deltaTime)
 		{
 			Time.Advance(deltaTime);
@@ -40,11 +40,11 @@ namespace UnityEngine
 			foreach (var b in LiveBehaviours())
 				if (b.m_OnEnabled && b.m_Started)
 					Send(b, "LateUpdate");
+			DestroyPending();
 			GUI.boxes.Clear();
 			foreach (var b in LiveBehaviours())
 				if (b.m_OnEnabled && b.m_Started)
 					Send(b, "OnGUI");
-			DestroyPending();
 			inEndOfFrame = true;
 			RunCoroutines();
 			inEndOfFrame = false;

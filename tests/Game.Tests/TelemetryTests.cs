@@ -243,4 +243,193 @@ public class TelemetryTests
 			Assert.Equal(2, Rows().Count(r => r.Contains(line)));
 		}
 	}
+
+	static string[] Saves()
+	{
+		Until(() => SaveInterface.instance.buttonClose.gameObject.activeSelf);
+		return SaveInterface.instance.items.GetComponentsInChildren<SaveInterfaceItem>().Select(i => i.itemName).ToArray();
+	}
+
+	static void SaveAs(int slot, string name)
+	{
+		PointerInput.Click(SaveInterface.instance.items.GetChild(slot).Find("Save").gameObject);
+		PromptInputWindow.instance.messageText.text = name;
+		PointerInput.Click(PromptInputWindow.instance.transform.Find("Ok").gameObject);
+		Until(() => !SaveInterface.isOpen && Storage.isIdle);
+	}
+
+	/// <summary>
+	/// J65: the console's save window lists the server's saves; saving stores a named copy of the
+	/// player's state, and loading it restores that state and reloads the game.
+	/// </summary>
+	[Fact]
+	public void DebugSaveStoresANamedCopyAndLoadingItRestoresIt()
+	{
+		using (var boot = Loaded()) {
+			int money = Money;
+			Logging.instance.OpenSaves();
+			Assert.Equal(new[] { SaveInterface.NEW_SAVE_SLOT }, Saves());
+			SaveAs(0, "before");
+			Inventory.instance.AddItem<CleaningTraffic>(Model.MONEY_UID, 5);
+			Until(() => Storage.isIdle);
+			Logging.instance.OpenSaves();
+			Assert.Equal(new[] { "before", SaveInterface.NEW_SAVE_SLOT }, Saves());
+			PointerInput.Click(SaveInterface.instance.items.GetChild(0).Find("Load").gameObject);
+			Assert.True(boot.Run(() => Preloader.instance.visible));
+			Assert.True(boot.Run(() => !Preloader.instance.visible && Storage.Ready && Inventory.HasInstance));
+			Assert.Equal(money, Money);
+		}
+	}
+
+	/// <summary>
+	/// J65 slots: saving over a slot renames it, and "all saves" lists it too.
+	/// </summary>
+	[Fact]
+	public void SavingOverASlotRenamesIt()
+	{
+		using (var boot = Loaded()) {
+			Logging.instance.OpenSaves();
+			Saves();
+			SaveAs(0, "first");
+			Logging.instance.OpenSaves();
+			Saves();
+			SaveAs(0, "second");
+			Logging.instance.OpenSaves();
+			Assert.Equal(new[] { "second", SaveInterface.NEW_SAVE_SLOT }, Saves());
+			PointerInput.Click(SaveInterface.instance.transform.Find("All").gameObject);
+			Assert.Equal(new[] { "second", SaveInterface.NEW_SAVE_SLOT }, Saves());
+			PointerInput.Click(SaveInterface.instance.buttonClose.gameObject);
+			Assert.False(SaveInterface.isOpen);
+		}
+	}
+
+	/// <summary>
+	/// J66: the trace overlay shows appended lines and a tap hides it; the TraceText action logs
+	/// to the console at its level; TraceActions logs an object's saved states; the leak profiler
+	/// draws the heap size and the object counts.
+	/// </summary>
+	[Fact]
+	public void TraceOverlayTraceActionsAndLeakProfilerReport()
+	{
+		using (var boot = Loaded()) {
+			Hidden.Trace.Clear();
+			Hidden.Trace.Append("door: open");
+			Hidden.Trace.Log("key: found");
+			Frames(1);
+			Assert.Equal(new[] { "\ndoor: open\nkey: found" }, GUI.boxes);
+			Hidden.Trace.Tap();
+			Frames(1);
+			Assert.Empty(GUI.boxes);
+
+			var log = new List<string>();
+			Application.LogCallback onLog = (text, trace, type) => log.Add(text);
+			Application.logMessageReceived += onLog;
+			var traceText = ScriptableObject.CreateInstance<TraceText>();
+			traceText.text = ScriptableObject.CreateInstance<StringParameter>();
+			traceText.text.Value = "Gate: closed";
+			traceText.OnEnter();
+			traceText.level = LogLevel.Warn;
+			traceText.OnEnter();
+
+			string uid = Guid.NewGuid().ToString();
+			var state = ScriptableObject.CreateInstance<SetActive>();
+			state.target = ScriptableObject.CreateInstance<ReferenceParameter>();
+			state.target.Value = uid;
+			state.active = ScriptableObject.CreateInstance<BoolParameter>();
+			state.active.Value = true;
+			state.OnEnter();
+			var door = new GameObject("door");
+			door.AddComponent<Reference>().InstanceUID = uid;
+			door.AddComponent<TraceActions>();
+			new GameObject("profiler").AddComponent<LeakProfiler>();
+			Frames(3);
+			Application.logMessageReceived -= onLog;
+			Assert.Equal(1, log.Count(l => l == "Gate: closed"));
+			Assert.Contains("Loaded state: " + typeof(SetActive), log);
+			var report = Assert.Single(GUI.boxes).Split('\n');
+			Assert.StartsWith("Heap size: ", report[0]);
+			Assert.Contains(report, r => r.StartsWith(typeof(GameObject) + ": "));
+		}
+	}
+
+	/// <summary>
+	/// J67: with a system language the game has no texts for, setting the language reloads the
+	/// texts in it; it and the log level set on the console are kept for the next start, once the
+	/// preferences are written as Unity does on quit.
+	/// </summary>
+	[Fact]
+	public void SetLanguageAndLogLevelAreKeptForTheNextStart()
+	{
+		using (var boot = Loaded()) {
+			Application.systemLanguage = (SystemLanguage)0;
+			try {
+				Model.SetLanguage("ru");
+				Assert.Equal("Закрыть", Model.GetText("gui.close"));
+				Logging.instance.Open();
+				Click("Logging(Clone)/Panel/Controls/LevelUp");
+				PlayerPrefs.Save();
+				Model.DEFAULT_LANGUAGE = "en";
+				Application.SetPaths(Boot.Data, boot.Home);
+				boot.Start();
+				Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."));
+				Assert.Equal("ru", Model.DEFAULT_LANGUAGE);
+				Logging.instance.Open();
+				Assert.Equal("Закрыть", GameObject.Find("Logging(Clone)/Panel/Controls/Close/Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+				Assert.Equal((int)LogLevel.Error, PlayerPrefs.GetInt("LoggingLevel", -1));
+			} finally {
+				Application.systemLanguage = SystemLanguage.English;
+				Model.DEFAULT_LANGUAGE = "en";
+			}
+		}
+	}
+
+	/// <summary>
+	/// J70: the filters on the game's fields answer which model assets fit them, by type and
+	/// scope, in the first scene of the tutorial; an anchor filter takes the objects of the scene
+	/// its action names.
+	/// </summary>
+	[Fact]
+	public void ReferenceFiltersPickTheAssetsThatFitAField()
+	{
+		using (var boot = Loaded()) {
+			var all = Reference.GetAllAssets<ReferenceInfo>().ToArray();
+			Func<ReferenceInfoFilter, string[]> fit = f => all.Where(f.Validate).Select(a => a.InstanceUID.Substring(0, 8)).OrderBy(u => u).ToArray();
+			Func<Type, string, ReferenceInfoFilter> on = (type, field) => type.GetField(field).GetCustomAttribute<ReferenceInfoFilter>();
+			Assert.Equal(new[] { "2372F3AD", "F488ACDB" }, fit(on(typeof(ScenePreferences), "defaultRespawn")));
+			Assert.Equal(new[] { "B66E69D0" }, fit(on(typeof(CraftEngine), "craftMachineUid")));
+			Assert.Equal(new[] { "25680A5C", "264DFE75", "A58A2FD0", "BB67E1AF", "D603AB26" }, fit(on(typeof(SetReturnScene), "scene")));
+			Assert.Equal(12, fit(on(typeof(Quest), "bonusUID")).Length);
+			Assert.DoesNotContain("7F7155F4", fit(on(typeof(Quest), "bonusUID")));
+
+			var returnTo = ScriptableObject.CreateInstance<SetReturnScene>();
+			returnTo.scene = ScriptableObject.CreateInstance<ReferenceParameter>();
+			returnTo.scene.Value = "D603AB26-5941-5A99-912C-15F1DDE08930";
+			var anchors = new AnchorInSceneFilter();
+			anchors.SetupTarget(returnTo);
+			Assert.Equal(new[] { "90A60AA3", "F77E45D7" }, fit(anchors));
+		}
+	}
+
+	/// <summary>
+	/// J70 names: every label a reference parameter can carry maps to a registered filter that
+	/// the utility creates by that name and maps back, and an unconfigured object filter takes
+	/// its setup from the action it sits on.
+	/// </summary>
+	[Fact]
+	public void FilterNamesMapToFiltersAndActionsConfigureTheirs()
+	{
+		var names = ReferenceFilterUtility.GetAllReferenceFilterNames();
+		foreach (ReferenceLabel label in Enum.GetValues(typeof(ReferenceLabel))) {
+			string name = ReferenceFilterUtility.GetLabelName(label);
+			Assert.Contains(name, names);
+			Assert.NotNull(ReferenceFilterUtility.CreateFilterByName(name));
+			if (name != "GO.Reference")
+				Assert.Equal(label, ReferenceFilterUtility.GetLabel(name));
+		}
+		Assert.Equal("AS.Sprite", ReferenceFilterUtility.CreateFilterByName("AS.Sprite").FilterName);
+		var filter = typeof(StatefulAction).GetField("target").GetCustomAttribute<GameObjectFilter>();
+		Assert.False(filter.configured);
+		filter.SetupTarget(ScriptableObject.CreateInstance<SetActive>());
+		Assert.Equal("t:SceneObject l:Stateful", filter.SearchPattern);
+	}
 }
