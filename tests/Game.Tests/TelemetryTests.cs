@@ -103,11 +103,12 @@ public class TelemetryTests
 			track.st1 = "quest"; track.st2 = "tutorial"; track.st3 = "door"; track.n = "open"; track.data = "{\"step\":\"2\"}";
 			track.OnEnter();
 			RemoteStatistic.LevelUp("start", 2);
-			int crystals = Inventory.instance.GetItem(Model.MONEY_UID).count;
+			int crystals = Money;
+			typeof(BankManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			UnityPurchasing.testPurchasesPaid = true;
 			try {
 				BankManager.instance.Purchase(0);
-				Assert.True(boot.Run(() => Inventory.instance.GetItem(Model.MONEY_UID).count > crystals));
+				Assert.True(boot.Run(() => Money > crystals));
 			} finally {
 				UnityPurchasing.testPurchasesPaid = false;
 			}
@@ -379,6 +380,7 @@ public class TelemetryTests
 			} finally {
 				Application.systemLanguage = SystemLanguage.English;
 				Model.DEFAULT_LANGUAGE = "en";
+				Model.LoadLanguage();
 			}
 		}
 	}
