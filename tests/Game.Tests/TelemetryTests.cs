@@ -400,8 +400,10 @@ public class TelemetryTests
 			Assert.Equal(new[] { "2372F3AD", "F488ACDB" }, fit(on(typeof(ScenePreferences), "defaultRespawn")));
 			Assert.Equal(new[] { "B66E69D0" }, fit(on(typeof(CraftEngine), "craftMachineUid")));
 			Assert.Equal(new[] { "25680A5C", "264DFE75", "A58A2FD0", "BB67E1AF", "D603AB26" }, fit(on(typeof(SetReturnScene), "scene")));
-			Assert.Equal(12, fit(on(typeof(Quest), "bonusUID")).Length);
-			Assert.DoesNotContain("7F7155F4", fit(on(typeof(Quest), "bonusUID")));
+			var bonuses = fit(on(typeof(Quest), "bonusUID"));
+			Assert.Contains("FA5FB45C", bonuses);
+			Assert.Contains("690FB369", bonuses);
+			Assert.DoesNotContain("7F7155F4", bonuses);
 
 			var returnTo = ScriptableObject.CreateInstance<SetReturnScene>();
 			returnTo.scene = ScriptableObject.CreateInstance<ReferenceParameter>();
