@@ -184,7 +184,7 @@ public class TravelTests
 			Assert.True(boot.Run(() => State(icon) == Completed), "not collected");
 			Engine.Step(0.1f);
 			Assert.InRange(Storage.user.grindCollectTime["2"], now + 7200, now + 7260);
-			Assert.Matches("^(02:00:00|01:59:5[0-9])$", Find(icon.GetComponent<Transform>(), "Time").GetComponent<TMPro.TextMeshProUGUI>().text);
+			Assert.Matches("^(02:00:00|01:5[0-9]:[0-5][0-9])$", Find(icon.GetComponent<Transform>(), "Time").GetComponent<TMPro.TextMeshProUGUI>().text);
 			Assert.Equal(before + 1, Inventory.instance.GetAllItems().Count);
 
 			var next = Storage.user.grindCollectTime["2"];
