@@ -51,9 +51,9 @@ public class CraftInterface : GameWindow<CraftInterface>
 			var r = engine.recipes [i];
 			// Instantiate Button
 			var btn = Instantiate(recipeButtonPrefab) as GameObject;
+			btn.GetComponent<RectTransform>().SetParent(recipesContainer, false);
             btn.GetComponentInChildren<Image>().sprite = r.sprite;
 			btn.GetComponentInChildren<Text>().text = r.OriginalName;
-			btn.GetComponent<RectTransform>().SetParent(recipesContainer, false);
 		}
 		// Expects at least one recipe; index 0 is used even when its visibility bit is clear.
 		SetActiveRecipe(0);

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -316,6 +317,48 @@ public class EconomyTests
 			} finally {
 				UnityEngine.Purchasing.UnityPurchasing.testPurchasesPaid = false;
 			}
+		}
+	}
+
+	/// <summary>
+	/// J20, J35: a tap on an energy-cost object runs its state's UseEnergy, GiveItem, RemoveItem
+	/// and GiveBonus actions; at zero energy the tap is refused and the buy-energy window opens.
+	/// </summary>
+	[Fact]
+	public void EnergyCostInteractionRunsScriptRewardsAndRefusesAtZero()
+	{
+		using (var boot = Booted()) {
+			string wood = Model.Get<GameItem>(Wood).InstanceUID, stone = Model.Get<GameItem>(Stone).InstanceUID;
+			var well = new GameObject("well");
+			well.transform.position = PlayerController.instance.transform.position + new Vector3(6, 0, 0);
+			well.AddComponent<Reference>().InstanceUID = "well";
+			well.AddComponent<InteractiveObject>();
+			File.WriteAllText(Path.Combine(boot.Home, "well"), "{\"g\":{\"$type\":\"StateMachine.StateMachine\",\"states\":[" +
+				"{\"$type\":\"StateMachine.State\",\"id\":\"idle\",\"isDefaultState\":true,\"transitions\":[{\"to\":\"work\",\"conditions\":[{\"$type\":\"StateMachine.Condition.SimpleInteraction\",\"requireEnergy\":true}]}]}," +
+				"{\"$type\":\"StateMachine.State\",\"id\":\"work\",\"transitions\":[{\"to\":\"idle\",\"conditions\":[]}],\"actions\":[{\"$type\":\"StateMachine.Action.UseEnergy\"}," +
+				"{\"$type\":\"StateMachine.Action.GiveItem\",\"item\":{\"value\":\"" + wood + "\"}},{\"$type\":\"StateMachine.Action.RemoveItem\",\"item\":{\"value\":\"" + stone + "\"}}," +
+				"{\"$type\":\"StateMachine.Action.GiveBonus\",\"bonus\":{\"value\":\"14776721-B781-54DB-9B3B-F004715BBDC5\"}}]}]}}");
+			well.AddComponent<LogicBehaviour>().stateMachine = AssetBundle.LoadFromFile(Path.Combine(boot.Home, "well")).LoadAsset<StateMachine.StateMachine>("g");
+			Take(Model.ENERGY_UID, Held(Model.ENERGYMAX_UID) - 1);
+			Give(Stone, 1);
+			int exp = Held(Model.EXP_UID);
+			Assert.True(boot.Run(() => well.GetComponent<InteractiveObject>().hasHandler));
+
+			Click(well);
+			Assert.True(boot.Run(() => Held(wood) == 1), "the tap did not run the actions");
+			Assert.Equal(0, Held(Model.ENERGY_UID));
+			Assert.Equal(0, Held(stone));
+			Assert.Equal(1, Held(Model.Get<GameItem>(Plank).InstanceUID));
+			Assert.Equal(exp + 5, Held(Model.EXP_UID));
+			Assert.Equal(0, Stored(Model.ENERGY_UID));
+			Assert.Equal(1, Stored(wood));
+
+			Assert.True(boot.Run(() => well.GetComponent<LogicBehaviour>().currentState.id == "idle"));
+			Click(well);
+			Assert.True(boot.Run(() => BuyEnergyInterface.HasInstance && BuyEnergyInterface.instance.isOpened), "no buy-energy window");
+			Engine.Step(1);
+			Assert.Equal("idle", well.GetComponent<LogicBehaviour>().currentState.id);
+			Assert.Equal(1, Held(wood));
 		}
 	}
 }
