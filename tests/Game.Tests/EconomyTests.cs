@@ -361,4 +361,31 @@ public class EconomyTests
 			Assert.Equal(1, Held(wood));
 		}
 	}
+
+	/// <summary>
+	/// J52: windows stack under the HUD's window layer by their sort order, whatever order they
+	/// come in; while one is open the HUD hides behind the tap catcher, and a tap there closes them.
+	/// </summary>
+	[Fact]
+	public void WindowsStackBySortOrderAndATapOutsideClosesThem()
+	{
+		using (var boot = Booted()) {
+			GrindWindow.instance.Open();
+			BankWindow.instance.Open();
+			var craft = CraftInterface.instance;
+			var order = GameInterface.instance.windows.Cast<Transform>().Select(t => ((IPriorityWindow)t.GetComponent(typeof(IPriorityWindow))).sortOrder).ToList();
+			Assert.Equal(new[] { 49, 50, 50, 51 }, order);
+			Assert.Equal(0, craft.transform.GetSiblingIndex());
+			Assert.Equal(3, GrindWindow.instance.transform.GetSiblingIndex());
+			Assert.False(GameInterface.instance.visible);
+			Assert.True(GameInterface.instance.dummySpace.gameObject.activeInHierarchy);
+
+			Click(GameInterface.instance.dummySpace.gameObject);
+			Assert.False(BankWindow.instance.isOpened || GrindWindow.instance.isOpened);
+			Assert.True(GameInterface.instance.visible);
+			Assert.False(GameInterface.instance.dummySpace.gameObject.activeInHierarchy);
+			Engine.Step(1.5f);
+			Assert.False(BankWindow.instance.gameObject.activeSelf);
+		}
+	}
 }
