@@ -47,12 +47,15 @@ namespace UnityEngine
 			DestroyPending();
 		}
 
-		// Destroys every object, DontDestroyOnLoad ones too, and resets time, coroutines and pending destroys.
+		// Destroys every object, DontDestroyOnLoad ones and those made while destroying too, and resets time, coroutines and pending destroys.
 		public static void Reset()
 		{
-			foreach (var r in roots.ToArray())
+			while (roots.Count > 0)
+			{
+				var r = roots[0];
+				roots.RemoveAt(0);
 				DestroyNow(r);
-			roots.Clear();
+			}
 			coroutines.Clear();
 			pendingDestroys.Clear();
 			Time.Reset();

@@ -388,4 +388,27 @@ public class EconomyTests
 			Assert.False(BankWindow.instance.gameObject.activeSelf);
 		}
 	}
+
+	/// <summary>
+	/// J52: the craft window's page arrows scroll the recipe list; the recipe reached becomes the
+	/// window's recipe and the page dot moves onto its slot.
+	/// </summary>
+	[Fact]
+	public void RecipePagesScrollToTheChosenRecipe()
+	{
+		using (var boot = Booted()) {
+			var engine = Workbench();
+			CraftInterface.ShowInterface(engine);
+			var pages = CraftInterface.instance.GetComponentInChildren<ScrollIndicator>();
+			Engine.Step(0);
+			Click(pages.arrowNext.gameObject);
+			Assert.True(boot.Run(() => CraftInterface.instance.recipe == engine.recipes[1]), "the list did not reach the next recipe");
+			Assert.Equal(pages.emptySlots.GetChild(1).position, pages.currentPoint.position);
+			Assert.False(pages.arrowNext.gameObject.activeSelf);
+			Click(pages.arrowPrev.gameObject);
+			Assert.True(boot.Run(() => CraftInterface.instance.recipe == engine.recipes[0]));
+			Assert.Equal(pages.emptySlots.GetChild(0).position, pages.currentPoint.position);
+			Assert.True(pages.arrowNext.gameObject.activeSelf);
+		}
+	}
 }

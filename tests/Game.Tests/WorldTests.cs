@@ -127,10 +127,11 @@ public class WorldTests
 			var boost = BoostInterface.instance;
 			Assert.True(boot.Run(() => boost.opened), "the speed-up did not open");
 			Assert.Equal("wait", State(stump));
+			int money = Count(Model.MONEY_UID) + 10;
 			Inventory.instance.AddItem<CleaningTraffic>(Model.MONEY_UID, 10);
 			int price = Model.SpeedUpPrice(595);
 			PointerInput.Click(boost.btnBoost);
-			Assert.Equal(10 - price, Count(Model.MONEY_UID));
+			Assert.Equal(money - price, Count(Model.MONEY_UID));
 			var progress = ((StateMachine.Condition.DeferredInteraction)stump.handler).progress;
 			Assert.True(boot.Run(() => progress.complete));
 			PointerInput.Click(stump.gameObject);
