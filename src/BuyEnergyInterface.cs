@@ -22,10 +22,9 @@ public class BuyEnergyInterface : GameWindow<BuyEnergyInterface> {
 	}
 
     public void ClickBuy() {
-		// When energy is already full this closes the window, but the purchase below is still
-		// made.
 		if ( Singleton<Inventory>.instance.GetItem(Model.ENERGY_UID).count >= Singleton<Inventory>.instance.GetItem(Model.ENERGYMAX_UID).count ) {
             Close();
+            return;
         }
 
         // With enough crystals, energy is bought. Otherwise the player is sent to the bank.

@@ -103,7 +103,7 @@ public class EconomyTests
 			var row = Assert.Single(panel.content.GetComponentsInChildren<CountedItemInterface>());
 			Assert.Equal(Model.Get<GameItem>(Key).OriginalName, row.caption.text);
 
-			UnityEngine.EventSystems.PointerInput.Click(GameObject.Find("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Resources"));
+			Click(GameObject.Find("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Resources"));
 			Assert.True(GrindWindow.instance.isOpened);
 			row = Assert.Single(GrindWindow.instance.container.GetComponentsInChildren<CountedItemInterface>());
 			Engine.Step(0);
@@ -157,8 +157,8 @@ public class EconomyTests
 	}
 
 	/// <summary>
-	/// J26: the buy-energy window's Buy refills energy for ENERGY_PRICE crystals; with fewer
-	/// crystals it opens the bank and buys nothing.
+	/// J26: the buy-energy window's Buy refills energy for ENERGY_PRICE crystals; at full energy
+	/// it only closes; with fewer crystals it opens the bank and buys nothing.
 	/// </summary>
 	[Fact]
 	public void BuyEnergySpendsThePriceOrOpensTheBank()
@@ -166,11 +166,17 @@ public class EconomyTests
 		using (var boot = Booted()) {
 			int money = Held(Model.MONEY_UID), max = Held(Model.ENERGYMAX_UID);
 			var energy = Model.Get<GameItem>(Model.ENERGY_UID);
-			Inventory.instance.RemoveItem<UntrackableTraffic>(energy, 4);
 			BuyEnergyInterface.instance.Open();
 			Engine.Step(0);
 			Assert.Equal(Model.SC_ENERGY_PRICE.ToString(), BuyEnergyInterface.instance.buyEnergyPrice.text);
-			UnityEngine.EventSystems.PointerInput.Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
+			Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
+			Assert.False(BuyEnergyInterface.instance.isOpened);
+			Assert.Equal(money, Stored(Model.MONEY_UID));
+
+			Inventory.instance.RemoveItem<UntrackableTraffic>(energy, 4);
+			Engine.Step(1.5f);
+			BuyEnergyInterface.instance.Open();
+			Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
 			Assert.Equal(max, Held(Model.ENERGY_UID));
 			Assert.Equal(money - Model.SC_ENERGY_PRICE, Held(Model.MONEY_UID));
 			Assert.Equal(money - Model.SC_ENERGY_PRICE, Stored(Model.MONEY_UID));
@@ -180,7 +186,7 @@ public class EconomyTests
 			Inventory.instance.RemoveItem<UntrackableTraffic>(energy, 4);
 			Engine.Step(1.5f);
 			BuyEnergyInterface.instance.Open();
-			UnityEngine.EventSystems.PointerInput.Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
+			Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
 			Assert.True(BankWindow.instance.isOpened);
 			Assert.Equal(max - 4, Held(Model.ENERGY_UID));
 			Assert.Equal(Model.SC_ENERGY_PRICE - 1, Stored(Model.MONEY_UID));
