@@ -89,8 +89,9 @@ public class EconomyTests
 	}
 
 	/// <summary>
-	/// J22: the HUD panel lists the quest items held; the menu's Resources button opens the grind
-	/// window listing the ITEM-type items with their counts.
+	/// J22, J52: the HUD panel lists the quest items held; the menu's Resources button opens the
+	/// grind window listing the ITEM-type items with their counts, its grid cells sized to fit
+	/// four columns.
 	/// </summary>
 	[Fact]
 	public void InventoryViewsListWhatThePlayerHolds()
@@ -108,6 +109,7 @@ public class EconomyTests
 			row = Assert.Single(GrindWindow.instance.container.GetComponentsInChildren<CountedItemInterface>());
 			Engine.Step(0);
 			Assert.Equal("4", row.count.text);
+			Assert.Equal(600 / 4 - 5, GrindWindow.instance.container.GetComponent<UnityEngine.UI.GridLayoutGroup>().cellSize.x);
 		}
 	}
 
