@@ -47,12 +47,15 @@ namespace UnityEngine
 			DestroyPending();
 		}
 
-		// Destroys every object, DontDestroyOnLoad ones too, and resets time, coroutines and pending destroys.
+		// Destroys every object, DontDestroyOnLoad ones too (and any an OnDestroy makes), and resets time, coroutines and pending destroys.
 		public static void Reset()
 		{
-			foreach (var r in roots.ToArray())
+			while (roots.Count > 0)
+			{
+				var r = roots[0];
 				DestroyNow(r);
-			roots.Clear();
+				roots.Remove(r);
+			}
 			coroutines.Clear();
 			pendingDestroys.Clear();
 			Time.Reset();

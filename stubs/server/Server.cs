@@ -65,20 +65,24 @@ namespace GameServer
 			{
 				HttpListenerContext c;
 				try { c = http.GetContext(); } catch (Exception) { return; }
-				var body = new MemoryStream();
-				c.Request.InputStream.CopyTo(body);
-				string path = c.Request.Url.AbsolutePath.Trim('/'), name = path.Substring(path.LastIndexOf('/') + 1);
-				byte[] answer;
-				lock (players)
+				try
 				{
-					if (name == "pre_reg" || name == "single_cmd" || name == "social") answer = Command(name, body.ToArray());
-					else answer = StaticFile(path);
+					var body = new MemoryStream();
+					c.Request.InputStream.CopyTo(body);
+					string path = c.Request.Url.AbsolutePath.Trim('/'), name = path.Substring(path.LastIndexOf('/') + 1);
+					byte[] answer;
+					lock (players)
+					{
+						if (name == "pre_reg" || name == "single_cmd" || name == "social") answer = Command(name, body.ToArray());
+						else answer = StaticFile(path);
+					}
+					if (answer == null) { Console.WriteLine("server: " + c.Request.HttpMethod + " /" + path); answer = new byte[0]; }
+					c.Response.StatusCode = 200;
+					c.Response.ContentType = "application/octet-stream";
+					c.Response.OutputStream.Write(answer, 0, answer.Length);
+					c.Response.Close();
 				}
-				if (answer == null) { Console.WriteLine("server: " + c.Request.HttpMethod + " /" + path); answer = new byte[0]; }
-				c.Response.StatusCode = 200;
-				c.Response.ContentType = "application/octet-stream";
-				c.Response.OutputStream.Write(answer, 0, answer.Length);
-				c.Response.Close();
+				catch (Exception) when (!http.IsListening) { return; } // stopped while answering
 			}
 		}
 

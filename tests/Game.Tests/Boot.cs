@@ -44,6 +44,7 @@ public sealed class Boot : IDisposable
 		Set(typeof(Model), "_locale_template", null);
 		((System.Collections.IDictionary)typeof(Model).GetField("artikuls", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 		Reference.ClearAssetsCache();
+		Storage.ResetCache();
 		AssetBundles.CachedRequest.ResetCache();
 		Application.LoadLevel(0);
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Preloader"));

@@ -124,15 +124,8 @@ public class WorldTests
 			stump = Place<InteractiveObject>(boot, "stump", states);
 			Assert.True(boot.Run(() => stump.hasHandler));
 			PointerInput.Click(stump.gameObject);
-			var boost = BoostInterface.instance;
-			Assert.True(boot.Run(() => boost.opened), "the speed-up did not open");
+			SpeedUp(boot, ((StateMachine.Condition.DeferredInteraction)stump.handler).progress);
 			Assert.Equal("wait", State(stump));
-			Inventory.instance.AddItem<CleaningTraffic>(Model.MONEY_UID, 10);
-			int price = Model.SpeedUpPrice(595);
-			PointerInput.Click(boost.btnBoost);
-			Assert.Equal(10 - price, Count(Model.MONEY_UID));
-			var progress = ((StateMachine.Condition.DeferredInteraction)stump.handler).progress;
-			Assert.True(boot.Run(() => progress.complete));
 			PointerInput.Click(stump.gameObject);
 			Assert.True(boot.Run(() => State(stump) == "done"), "no transition once done");
 			Assert.False(Storage.HasKey("INTERACTION.stump." + Stone));
@@ -156,9 +149,10 @@ public class WorldTests
 	{
 		var boost = BoostInterface.instance;
 		Assert.True(boot.Run(() => boost.opened), "the speed-up did not open");
-		Inventory.instance.AddItem<CleaningTraffic>(Model.MONEY_UID, 10);
+		int crystals = Count(Model.MONEY_UID), price = Model.SpeedUpPrice(progress.remainingTime);
+		Assert.InRange(price, 1, crystals);
 		PointerInput.Click(boost.btnBoost);
-		Assert.True(boot.Run(() => progress.complete));
+		Assert.True(boot.Run(() => progress.complete && Count(Model.MONEY_UID) == crystals - price), "not sped up for its price");
 	}
 
 	/// <summary>
@@ -202,6 +196,57 @@ public class WorldTests
 			PointerInput.Click(bench.gameObject);
 			Assert.True(boot.Run(() => Count(Plank) == 1), "no reward");
 			Assert.Null(bench.progress);
+		}
+	}
+
+	/// <summary>
+	/// J29: the auto-craft condition offers its recipe only while its ingredients are held; a tap
+	/// starts it, a tap when it is over collects it and takes the transition.
+	/// </summary>
+	[Fact]
+	public void AutoCraftStartsItsRecipeAndCollectsIt()
+	{
+		using (var boot = Started()) {
+			var bench = Bench(boot, """
+				[ { "$type": "StateMachine.State", "id": "wait", "isDefaultState": true, "transitions": [ { "to": "done", "conditions": [
+				    { "$type": "StateMachine.Condition.CraftInteraction", "recipeIndex": { "value": 0 } } ] } ] },
+				  { "$type": "StateMachine.State", "id": "done" } ]
+				""");
+			var interactive = bench.GetComponent<InteractiveObject>();
+			Inventory.instance.AddItem<CleaningTraffic>(Wood, 2);
+			Assert.True(boot.Run(() => State(bench) == "wait"));
+			Assert.False(interactive.hasHandler);
+			Inventory.instance.AddItem<CleaningTraffic>(Stone, 1);
+			Assert.True(interactive.hasHandler);
+			PointerInput.Click(bench.gameObject);
+			Assert.True(boot.Run(() => bench.progress != null), "the craft did not start");
+			Assert.Equal(0, Count(Wood));
+			PointerInput.Click(bench.gameObject);
+			SpeedUp(boot, bench.progress);
+			PointerInput.Click(bench.gameObject);
+			Assert.True(boot.Run(() => State(bench) == "done"), "not collected");
+			Assert.Equal(1, Count(Plank));
+		}
+	}
+
+	/// <summary>
+	/// J12, J17: the pointing hand a graph shows on a level exit walks the player there when
+	/// clicked, and the exit takes the player to its target scene, at its anchor.
+	/// </summary>
+	[Fact]
+	public void PointingHandOnALevelExitTakesThePlayerToItsScene()
+	{
+		using (var boot = Started()) {
+			var exit = Place<LevelExit>(boot, "exit", """
+				[ { "$type": "StateMachine.State", "id": "show", "isDefaultState": true, "actions": [
+				    { "$type": "StateMachine.Stateful.Action.PointingHand", "orientation": "TopRight" } ] } ]
+				""");
+			exit.target = "F77E45D7-2EA9-5F71-A6B7-3B210D1B435C";
+			Assert.True(boot.Run(() => exit.GetComponent<PointingHandHolder>() != null && exit.hasHandler));
+			PointerInput.Click(exit.GetComponent<PointingHandHolder>().pointingHand);
+			var yard = Model.Get<SceneInfo>(2u);
+			Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == yard.InstanceUID && !Preloader.instance.visible), "the exit did not lead to the yard");
+			Assert.Equal(Reference.GetObject(exit.target).transform.position, PlayerController.instance.transform.position);
 		}
 	}
 }
