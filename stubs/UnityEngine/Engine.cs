@@ -47,14 +47,14 @@ namespace UnityEngine
 			DestroyPending();
 		}
 
-		// Destroys every object, DontDestroyOnLoad ones and those made while destroying too, and resets time, coroutines and pending destroys.
+		// Destroys every object, DontDestroyOnLoad ones too (and any an OnDestroy makes), and resets time, coroutines and pending destroys.
 		public static void Reset()
 		{
 			while (roots.Count > 0)
 			{
 				var r = roots[0];
-				roots.RemoveAt(0);
 				DestroyNow(r);
+				roots.Remove(r);
 			}
 			coroutines.Clear();
 			pendingDestroys.Clear();
