@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -88,8 +89,9 @@ public class EconomyTests
 	}
 
 	/// <summary>
-	/// J22: the HUD panel lists the quest items held; the menu's Resources button opens the grind
-	/// window listing the ITEM-type items with their counts.
+	/// J22, J52: the HUD panel lists the quest items held; the menu's Resources button opens the
+	/// grind window listing the ITEM-type items with their counts, its grid cells sized to fit
+	/// four columns.
 	/// </summary>
 	[Fact]
 	public void InventoryViewsListWhatThePlayerHolds()
@@ -102,11 +104,12 @@ public class EconomyTests
 			var row = Assert.Single(panel.content.GetComponentsInChildren<CountedItemInterface>());
 			Assert.Equal(Model.Get<GameItem>(Key).OriginalName, row.caption.text);
 
-			UnityEngine.EventSystems.PointerInput.Click(GameObject.Find("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Resources"));
+			Click(GameObject.Find("GameInterface(Clone)/Main/Menu/MainMenuButton(Clone)/Resources"));
 			Assert.True(GrindWindow.instance.isOpened);
 			row = Assert.Single(GrindWindow.instance.container.GetComponentsInChildren<CountedItemInterface>());
 			Engine.Step(0);
 			Assert.Equal("4", row.count.text);
+			Assert.Equal(600 / 4 - 5, GrindWindow.instance.container.GetComponent<UnityEngine.UI.GridLayoutGroup>().cellSize.x);
 		}
 	}
 
@@ -156,8 +159,8 @@ public class EconomyTests
 	}
 
 	/// <summary>
-	/// J26: the buy-energy window's Buy refills energy for ENERGY_PRICE crystals; with fewer
-	/// crystals it opens the bank and buys nothing.
+	/// J26: the buy-energy window's Buy refills energy for ENERGY_PRICE crystals; at full energy
+	/// it only closes; with fewer crystals it opens the bank and buys nothing.
 	/// </summary>
 	[Fact]
 	public void BuyEnergySpendsThePriceOrOpensTheBank()
@@ -165,11 +168,17 @@ public class EconomyTests
 		using (var boot = Booted()) {
 			int money = Held(Model.MONEY_UID), max = Held(Model.ENERGYMAX_UID);
 			var energy = Model.Get<GameItem>(Model.ENERGY_UID);
-			Inventory.instance.RemoveItem<UntrackableTraffic>(energy, 4);
 			BuyEnergyInterface.instance.Open();
 			Engine.Step(0);
 			Assert.Equal(Model.SC_ENERGY_PRICE.ToString(), BuyEnergyInterface.instance.buyEnergyPrice.text);
-			UnityEngine.EventSystems.PointerInput.Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
+			Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
+			Assert.False(BuyEnergyInterface.instance.isOpened);
+			Assert.Equal(money, Stored(Model.MONEY_UID));
+
+			Inventory.instance.RemoveItem<UntrackableTraffic>(energy, 4);
+			Engine.Step(1.5f);
+			BuyEnergyInterface.instance.Open();
+			Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
 			Assert.Equal(max, Held(Model.ENERGY_UID));
 			Assert.Equal(money - Model.SC_ENERGY_PRICE, Held(Model.MONEY_UID));
 			Assert.Equal(money - Model.SC_ENERGY_PRICE, Stored(Model.MONEY_UID));
@@ -179,7 +188,7 @@ public class EconomyTests
 			Inventory.instance.RemoveItem<UntrackableTraffic>(energy, 4);
 			Engine.Step(1.5f);
 			BuyEnergyInterface.instance.Open();
-			UnityEngine.EventSystems.PointerInput.Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
+			Click(BuyEnergyInterface.instance.buttonBuyForCrystals.gameObject);
 			Assert.True(BankWindow.instance.isOpened);
 			Assert.Equal(max - 4, Held(Model.ENERGY_UID));
 			Assert.Equal(Model.SC_ENERGY_PRICE - 1, Stored(Model.MONEY_UID));
@@ -316,6 +325,98 @@ public class EconomyTests
 			} finally {
 				UnityEngine.Purchasing.UnityPurchasing.testPurchasesPaid = false;
 			}
+		}
+	}
+
+	/// <summary>
+	/// J20, J35: a tap on an energy-cost object runs its state's UseEnergy, GiveItem, RemoveItem
+	/// and GiveBonus actions; at zero energy the tap is refused and the buy-energy window opens.
+	/// </summary>
+	[Fact]
+	public void EnergyCostInteractionRunsScriptRewardsAndRefusesAtZero()
+	{
+		using (var boot = Booted()) {
+			string wood = Model.Get<GameItem>(Wood).InstanceUID, stone = Model.Get<GameItem>(Stone).InstanceUID;
+			var well = new GameObject("well");
+			well.transform.position = PlayerController.instance.transform.position + new Vector3(6, 0, 0);
+			well.AddComponent<Reference>().InstanceUID = "well";
+			well.AddComponent<InteractiveObject>();
+			File.WriteAllText(Path.Combine(boot.Home, "well"), "{\"g\":{\"$type\":\"StateMachine.StateMachine\",\"states\":[" +
+				"{\"$type\":\"StateMachine.State\",\"id\":\"idle\",\"isDefaultState\":true,\"transitions\":[{\"to\":\"work\",\"conditions\":[{\"$type\":\"StateMachine.Condition.SimpleInteraction\",\"requireEnergy\":true}]}]}," +
+				"{\"$type\":\"StateMachine.State\",\"id\":\"work\",\"transitions\":[{\"to\":\"idle\",\"conditions\":[]}],\"actions\":[{\"$type\":\"StateMachine.Action.UseEnergy\"}," +
+				"{\"$type\":\"StateMachine.Action.GiveItem\",\"item\":{\"value\":\"" + wood + "\"}},{\"$type\":\"StateMachine.Action.RemoveItem\",\"item\":{\"value\":\"" + stone + "\"}}," +
+				"{\"$type\":\"StateMachine.Action.GiveBonus\",\"bonus\":{\"value\":\"14776721-B781-54DB-9B3B-F004715BBDC5\"}}]}]}}");
+			well.AddComponent<LogicBehaviour>().stateMachine = AssetBundle.LoadFromFile(Path.Combine(boot.Home, "well")).LoadAsset<StateMachine.StateMachine>("g");
+			Take(Model.ENERGY_UID, Held(Model.ENERGYMAX_UID) - 1);
+			Give(Stone, 1);
+			int exp = Held(Model.EXP_UID);
+			Assert.True(boot.Run(() => well.GetComponent<InteractiveObject>().hasHandler));
+
+			Click(well);
+			Assert.True(boot.Run(() => Held(wood) == 1), "the tap did not run the actions");
+			Assert.Equal(0, Held(Model.ENERGY_UID));
+			Assert.Equal(0, Held(stone));
+			Assert.Equal(1, Held(Model.Get<GameItem>(Plank).InstanceUID));
+			Assert.Equal(exp + 5, Held(Model.EXP_UID));
+			Assert.Equal(0, Stored(Model.ENERGY_UID));
+			Assert.Equal(1, Stored(wood));
+
+			Assert.True(boot.Run(() => well.GetComponent<LogicBehaviour>().currentState.id == "idle"));
+			Click(well);
+			Assert.True(boot.Run(() => BuyEnergyInterface.HasInstance && BuyEnergyInterface.instance.isOpened), "no buy-energy window");
+			Engine.Step(1);
+			Assert.Equal("idle", well.GetComponent<LogicBehaviour>().currentState.id);
+			Assert.Equal(1, Held(wood));
+		}
+	}
+
+	/// <summary>
+	/// J52: windows stack under the HUD's window layer by their sort order, whatever order they
+	/// come in; while one is open the HUD hides behind the tap catcher, and a tap there closes them.
+	/// </summary>
+	[Fact]
+	public void WindowsStackBySortOrderAndATapOutsideClosesThem()
+	{
+		using (var boot = Booted()) {
+			GrindWindow.instance.Open();
+			BankWindow.instance.Open();
+			var craft = CraftInterface.instance;
+			var order = GameInterface.instance.windows.Cast<Transform>().Select(t => ((IPriorityWindow)t.GetComponent(typeof(IPriorityWindow))).sortOrder).ToList();
+			Assert.Equal(new[] { 49, 50, 50, 51 }, order);
+			Assert.Equal(0, craft.transform.GetSiblingIndex());
+			Assert.Equal(3, GrindWindow.instance.transform.GetSiblingIndex());
+			Assert.False(GameInterface.instance.visible);
+			Assert.True(GameInterface.instance.dummySpace.gameObject.activeInHierarchy);
+
+			Click(GameInterface.instance.dummySpace.gameObject);
+			Assert.False(BankWindow.instance.isOpened || GrindWindow.instance.isOpened);
+			Assert.True(GameInterface.instance.visible);
+			Assert.False(GameInterface.instance.dummySpace.gameObject.activeInHierarchy);
+			Engine.Step(1.5f);
+			Assert.False(BankWindow.instance.gameObject.activeSelf);
+		}
+	}
+
+	/// <summary>
+	/// J52: the craft window's page arrows scroll the recipe list; the recipe reached becomes the
+	/// window's recipe and the page dot moves onto its slot.
+	/// </summary>
+	[Fact]
+	public void RecipePagesScrollToTheChosenRecipe()
+	{
+		using (var boot = Booted()) {
+			var engine = Workbench();
+			CraftInterface.ShowInterface(engine);
+			var pages = CraftInterface.instance.GetComponentInChildren<ScrollIndicator>();
+			Engine.Step(0);
+			Click(pages.arrowNext.gameObject);
+			Assert.True(boot.Run(() => CraftInterface.instance.recipe == engine.recipes[1]), "the list did not reach the next recipe");
+			Assert.Equal(pages.emptySlots.GetChild(1).position, pages.currentPoint.position);
+			Assert.False(pages.arrowNext.gameObject.activeSelf);
+			Click(pages.arrowPrev.gameObject);
+			Assert.True(boot.Run(() => CraftInterface.instance.recipe == engine.recipes[0]));
+			Assert.Equal(pages.emptySlots.GetChild(0).position, pages.currentPoint.position);
+			Assert.True(pages.arrowNext.gameObject.activeSelf);
 		}
 	}
 }
