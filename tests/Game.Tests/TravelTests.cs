@@ -331,6 +331,7 @@ public class TravelTests
 			Directory.CreateDirectory(Path.Combine(data, "StreamingAssets", "auto"));
 			string model = File.ReadAllText(Path.Combine(Boot.Data, "StreamingAssets", "auto", "model.asset"));
 			File.WriteAllText(Path.Combine(data, "StreamingAssets", "auto", "model.asset"), model.Replace("\"1.0.0\"", "\"2.0.0\""));
+			Assert.True(boot.Run(() => Storage.isIdle));
 			boot.Server.Stop();
 			var server = GameServer.Server.Start(boot.Server.Port, data, boot.Home);
 			try {
