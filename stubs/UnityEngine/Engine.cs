@@ -21,7 +21,7 @@ namespace UnityEngine
 		// The live root objects of the scene (DontDestroyOnLoad ones included), in order.
 		public static GameObject[] RootObjects { get { return roots.ToArray(); } }
 
-		// Runs one frame: Start, Update, coroutines, LateUpdate, destroys, end-of-frame coroutines.
+		// Runs one frame: Start, Update, coroutines, LateUpdate, destroys, OnGUI, end-of-frame coroutines.
 		public static void Step(float deltaTime)
 		{
 			Time.Advance(deltaTime);
@@ -41,18 +41,25 @@ namespace UnityEngine
 				if (b.m_OnEnabled && b.m_Started)
 					Send(b, "LateUpdate");
 			DestroyPending();
+			GUI.boxes.Clear();
+			foreach (var b in LiveBehaviours())
+				if (b.m_OnEnabled && b.m_Started)
+					Send(b, "OnGUI");
 			inEndOfFrame = true;
 			RunCoroutines();
 			inEndOfFrame = false;
 			DestroyPending();
 		}
 
-		// Destroys every object, DontDestroyOnLoad ones too, and resets time, coroutines, pending destroys and loads.
+		// Destroys every object, DontDestroyOnLoad ones too (and any an OnDestroy makes), and resets time, coroutines, pending destroys and loads.
 		public static void Reset()
 		{
-			foreach (var r in roots.ToArray())
+			while (roots.Count > 0)
+			{
+				var r = roots[0];
 				DestroyNow(r);
-			roots.Clear();
+				roots.Remove(r);
+			}
 			coroutines.Clear();
 			pendingDestroys.Clear();
 			AsyncOperation.DropPending();
