@@ -36,13 +36,16 @@ public class WorldTests
 		var mesh = new GameObject("mesh");
 		mesh.AddComponent<MeshRenderer>();
 		mesh.transform.SetParent(go.transform, false);
-		var t = go.AddComponent<T>();
-		if (states != null) {
-			string file = Path.Combine(boot.Home, uid);
-			File.WriteAllText(file, "{\"g\":{\"$type\":\"StateMachine.StateMachine\",\"states\":" + states + "}}");
-			go.AddComponent<LogicBehaviour>().stateMachine = AssetBundle.LoadFromFile(file).LoadAsset<StateMachine.StateMachine>("g");
-		}
-		return t;
+		if (states != null)
+			go.AddComponent<LogicBehaviour>().stateMachine = Graph(boot, uid, states);
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
+	}
+
+	static StateMachine.StateMachine Graph(Boot boot, string name, string states)
+	{
+		string file = Path.Combine(boot.Home, name);
+		File.WriteAllText(file, "{\"g\":{\"$type\":\"StateMachine.StateMachine\",\"states\":" + states + "}}");
+		return AssetBundle.LoadFromFile(file).LoadAsset<StateMachine.StateMachine>("g");
 	}
 
 	static string State(Component c)
@@ -247,6 +250,81 @@ public class WorldTests
 			var yard = Model.Get<SceneInfo>(2u);
 			Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == yard.InstanceUID && !Preloader.instance.visible), "the exit did not lead to the yard");
 			Assert.Equal(Reference.GetObject(exit.target).transform.position, PlayerController.instance.transform.position);
+		}
+	}
+
+	/// <summary>
+	/// J16: a tap on the floor (its renderer hidden) moves nobody while the player's graph forbids
+	/// movement, and walks the player there once it allows it.
+	/// </summary>
+	[Fact]
+	public void FloorTapIsRefusedWhileMovementIsForbidden()
+	{
+		using (var boot = Started()) {
+			var player = PlayerController.instance;
+			var machine = player.GetComponent<StateMachine.StateMachineBehaviour>().executingStateMachine;
+			var floor = Place<FloorController>(boot, "floor").gameObject;
+			floor.AddComponent<MeshRenderer>();
+			Engine.Step(0.1f);
+			Assert.False(floor.GetComponent<Renderer>().enabled);
+			var start = player.transform.position;
+			var to = start + new Vector3(4, 0, 0);
+
+			machine.SetBool("AllowMovement", false);
+			PointerInput.Click(floor, to);
+			for (int i = 0; i < 30; i++) Engine.Step(0.1f);
+			Assert.Equal(start, player.transform.position);
+
+			machine.SetBool("AllowMovement", true);
+			PointerInput.Click(floor, to);
+			Assert.True(boot.Run(() => player.transform.position == to));
+		}
+	}
+
+	/// <summary>
+	/// J51: a shadow caster's change makes the shadow camera draw once, the map follows the
+	/// quality and the caster material the color; a receiver combines its meshes; the ambient
+	/// light fades to a graph's color and back.
+	/// </summary>
+	[Fact]
+	public void ShadowsAndAmbientLightFollowTheirSettings()
+	{
+		using (var boot = Started()) {
+			var projector = new GameObject("shadows").AddComponent<FastShadowProjector>();
+			var cam = projector.GetComponent<Camera>();
+			Engine.Step(0.1f);
+			Assert.False(cam.enabled);
+			Assert.Equal(256, cam.targetTexture.width);
+			var caster = new GameObject("rock").AddComponent<ShadowCaster>();
+			Assert.Equal(LayerMask.NameToLayer("CastShadows"), caster.gameObject.layer);
+			Assert.True(cam.enabled);
+			projector.shadowQuality = FastShadowProjector.ShadowQualityType.High;
+			projector.shadowColor = Color.red;
+			Engine.Step(0.1f);
+			Assert.False(cam.enabled);
+			Assert.Equal(1024, cam.targetTexture.width);
+			Assert.Equal(Color.red, projector.shadowCasterMaterial.GetColor("_Color"));
+
+			var ground = new GameObject("ground");
+			ground.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right } };
+			var tile = new GameObject("tile");
+			tile.transform.SetParent(ground.transform, false);
+			tile.transform.localPosition = Vector3.forward;
+			tile.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { Vector3.zero } };
+			ground.AddComponent<ShadowReciever>();
+			Engine.Step(0.1f);
+			Assert.Equal(new[] { Vector3.zero, Vector3.right, Vector3.forward }, ground.GetComponent<MeshFilter>().mesh.vertices);
+
+			var gray = RenderSettings.ambientLight;
+			Place<Reference>(boot, "sky", """
+				[ { "$type": "StateMachine.State", "id": "dusk", "isDefaultState": true, "actions": [ { "$type": "StateMachine.Stateful.Action.SetAmbientLightSmooth",
+				    "color": { "value": { "r": 1, "g": 0, "b": 0, "a": 1 } }, "timeout": { "value": 2 } } ] } ]
+				""");
+			for (int i = 0; i < 11; i++) Engine.Step(0.1f);
+			Assert.Equal(Color.Lerp(gray, Color.red, 0.5f).ToString(), RenderSettings.ambientLight.ToString());
+			Assert.True(boot.Run(() => RenderSettings.ambientLight == Color.red));
+			ScenePreferences.current.RestoreAmbientLight(0);
+			Assert.Equal(gray, RenderSettings.ambientLight);
 		}
 	}
 }
