@@ -65,25 +65,26 @@ namespace GameServer
 			{
 				HttpListenerContext c;
 				try { c = http.GetContext(); } catch (Exception) { return; }
-				try
-				{
-					var body = new MemoryStream();
-					c.Request.InputStream.CopyTo(body);
-					string path = c.Request.Url.AbsolutePath.Trim('/'), name = path.Substring(path.LastIndexOf('/') + 1);
-					byte[] answer;
-					lock (players)
-					{
-						if (name == "pre_reg" || name == "single_cmd" || name == "social") answer = Command(name, body.ToArray());
-						else answer = StaticFile(path);
-					}
-					if (answer == null) { Console.WriteLine("server: " + c.Request.HttpMethod + " /" + path); answer = new byte[0]; }
-					c.Response.StatusCode = 200;
-					c.Response.ContentType = "application/octet-stream";
-					c.Response.OutputStream.Write(answer, 0, answer.Length);
-					c.Response.Close();
-				}
-				catch (Exception) when (!http.IsListening) { return; } // stopped while answering
+				try { Answer(c); } catch (Exception e) { Console.WriteLine("server: answer lost: " + e.Message); }
 			}
+		}
+
+		void Answer(HttpListenerContext c)
+		{
+			var body = new MemoryStream();
+			c.Request.InputStream.CopyTo(body);
+			string path = c.Request.Url.AbsolutePath.Trim('/'), name = path.Substring(path.LastIndexOf('/') + 1);
+			byte[] answer;
+			lock (players)
+			{
+				if (name == "pre_reg" || name == "single_cmd" || name == "social") answer = Command(name, body.ToArray());
+				else answer = StaticFile(path);
+			}
+			if (answer == null) { Console.WriteLine("server: " + c.Request.HttpMethod + " /" + path); answer = new byte[0]; }
+			c.Response.StatusCode = 200;
+			c.Response.ContentType = "application/octet-stream";
+			c.Response.OutputStream.Write(answer, 0, answer.Length);
+			c.Response.Close();
 		}
 
 		/// The CDN path: the longest tail of the path that names a file under StreamingAssets.
@@ -146,9 +147,14 @@ namespace GameServer
 				case NEW_GAME: p.Blob = new byte[0]; p.Grind.Clear(); break;
 				case DEVICE_TOKEN: p.Token = r.S(); break;
 				case LOCATIONINFO:
-					if (model.Get("loc", r.U32()) == null) throw new Exception("unknown location");
-					w.W16(0).W(0u);
+				{
+					// The location's variables: the player stands at its start scene.
+					var loc = model.Get("loc", r.U32());
+					if (loc == null) throw new Exception("unknown location");
+					var vars = new Wire().W16(0).W16(0).W16(0).W16(1).W("CURRENT_SCENE_UID").W(GameModel.Str(loc.Value, "startSceneUID")).Bytes();
+					w.W16(0).W((uint)vars.Length).W(vars);
 					break;
+				}
 				case GRIND_ITEM:
 				{
 					uint g = r.U32(); uint next;
