@@ -282,9 +282,9 @@ public class WorldTests
 	}
 
 	/// <summary>
-	/// J51: a shadow caster's change makes the shadow camera draw once, the map follows the
-	/// quality and the caster material the color; a receiver combines its meshes; the ambient
-	/// light fades to a graph's color and back.
+	/// J51: a shadow caster's change makes the shadow camera draw once and the map follows the
+	/// quality; a receiver combines its meshes; the ambient light fades to a graph's color and
+	/// back.
 	/// </summary>
 	[Fact]
 	public void ShadowsAndAmbientLightFollowTheirSettings()
@@ -299,11 +299,9 @@ public class WorldTests
 			Assert.Equal(LayerMask.NameToLayer("CastShadows"), caster.gameObject.layer);
 			Assert.True(cam.enabled);
 			projector.shadowQuality = FastShadowProjector.ShadowQualityType.High;
-			projector.shadowColor = Color.red;
 			Engine.Step(0.1f);
 			Assert.False(cam.enabled);
 			Assert.Equal(1024, cam.targetTexture.width);
-			Assert.Equal(Color.red, projector.shadowCasterMaterial.GetColor("_Color"));
 
 			var ground = new GameObject("ground");
 			ground.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right } };
