@@ -3,7 +3,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Net.Http;
 using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 
 namespace HTTP

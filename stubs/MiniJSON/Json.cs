@@ -1,5 +1,4 @@
 // Stand-in for MiniJSON, handing JSON to Newtonsoft.Json.
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;

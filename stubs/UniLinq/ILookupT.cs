@@ -1,6 +1,4 @@
 // Stand-in for UniLinq's missing interfaces, implemented by src/UniLinq.
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UniLinq

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: the bundle cache (bundles are read from their files, nothing is cached).
-using System;
-
 namespace UnityEngine
 {
 	public static partial class Caching

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine.
-using System;
 using N = System.Numerics;
 
 namespace UnityEngine

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: the base of every engine object, Instantiate and Destroy.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine

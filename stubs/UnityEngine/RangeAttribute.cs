@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine: the Range inspector attribute.
 
-using System;
-
 namespace UnityEngine
 {
 	public partial class RangeAttribute : PropertyAttribute

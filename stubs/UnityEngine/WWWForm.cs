@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine.
-using System;
 using System.Collections.Generic;
-using System.Net;
 
 namespace UnityEngine
 {

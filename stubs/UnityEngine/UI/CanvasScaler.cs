@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine.
-using System;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI

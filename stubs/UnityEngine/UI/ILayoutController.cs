@@ -1,17 +1,13 @@
 // Stand-in for the Unity engine.
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using Object = UnityEngine.Object;
-
 namespace UnityEngine.UI
 {
 	public partial interface ILayoutController
 	{
 		void SetLayoutHorizontal();
 		void SetLayoutVertical();
+	}
+
+	public partial interface ILayoutSelfController : ILayoutController
+	{
 	}
 }

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine.
-using System;
-
 namespace UnityEngine.UI
 {
 	public partial class InputField : Selectable
