@@ -64,6 +64,14 @@ public sealed class Boot : IDisposable
 		return true;
 	}
 
+	/// <summary>
+	/// Steps frames until the Preloader has loaded and the extra condition, if any, holds.
+	/// </summary>
+	public bool Loaded(Func<bool> also = null)
+	{
+		return Run(() => Preloader.instance.status == "Loaded." && (also == null || also()));
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();

@@ -13,7 +13,7 @@ public class BootTests
 	{
 		using (var boot = new Boot()) {
 			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+			Assert.True(boot.Loaded(), "boot did not finish");
 			Assert.True(Storage.Ready);
 			Assert.Equal("264DFE75-D467-4729-A5CE-61E161A3F973", ScenePreferences.current.sceneUID);
 			var respawn = Reference.GetObject(ScenePreferences.current.defaultRespawn);
@@ -31,7 +31,7 @@ public class BootTests
 			Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == yard.InstanceUID && !Preloader.instance.visible && Storage.isIdle));
 
 			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "second boot did not finish");
+			Assert.True(boot.Loaded(), "second boot did not finish");
 			Assert.Equal(yard.InstanceUID, ScenePreferences.current.sceneUID);
 			Assert.Equal(Reference.GetObject(ScenePreferences.current.defaultRespawn).transform.position, PlayerController.instance.transform.position);
 		}

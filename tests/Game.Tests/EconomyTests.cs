@@ -13,7 +13,7 @@ public class EconomyTests
 	{
 		var boot = new Boot();
 		boot.Start();
-		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && GameInterface.instance.money.GetComponentInChildren<ProgressBarItemMoney>() != null));
+		Assert.True(boot.Loaded(() => GameInterface.instance.money.GetComponentInChildren<ProgressBarItemMoney>() != null));
 		boot.Run(() => Inventory.instance.GetItem(Model.MONEY_UID).count > 0);
 		return boot;
 	}

@@ -15,7 +15,7 @@ public class EngineWorldTests
 	{
 		using (var boot = new Boot()) {
 			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+			Assert.True(boot.Loaded(), "boot did not finish");
 			var player = PlayerController.instance;
 			var machine = player.GetComponent<StateMachine.StateMachineBehaviour>();
 			Assert.True(boot.Run(() => machine.executingStateMachine != null));

@@ -15,7 +15,7 @@ public class LilobusTests
 	static void EnterRoom(Boot boot, System.Action before = null)
 	{
 		boot.Start();
-		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+		Assert.True(boot.Loaded(), "boot did not finish");
 		Storage.LevelUp(Model.levels[1].bonusUID);
 		Storage.LevelUp(Model.levels[2].bonusUID);
 		before?.Invoke();
@@ -106,7 +106,7 @@ public class LilobusTests
 	{
 		using (var boot = new Boot()) {
 			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+			Assert.True(boot.Loaded(), "boot did not finish");
 			Storage.LevelUp(Model.levels[1].bonusUID);
 			boot.Server.Stop();
 			Storage.ForceSync();
@@ -154,7 +154,7 @@ public class LilobusTests
 
 			Assert.True(boot.Run(() => Storage.isIdle));
 			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && BoxObject(1) != null), "room not back");
+			Assert.True(boot.Loaded(() => BoxObject(1) != null), "room not back");
 			Assert.Equal(new[] { x, 2, 90 }, new[] { Box(1).x, Box(1).y, Box(1).rotation });
 			Assert.Equal(new Vector3(x / 2f, 0, 1), BoxObject(1).transform.position);
 		}

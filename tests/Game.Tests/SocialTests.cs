@@ -51,7 +51,7 @@ public class SocialTests : IDisposable
 	static void Start(Boot boot)
 	{
 		boot.Start();
-		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle), "boot did not finish");
+		Assert.True(boot.Loaded(() => Storage.isIdle), "boot did not finish");
 	}
 
 	static void Profile(string externId)
@@ -86,7 +86,7 @@ public class SocialTests : IDisposable
 			Assert.Equal("100/60", ChooseAccountInterface.instance.socialExp.text);
 			Assert.Equal("" + Money, ChooseAccountInterface.instance.localMoney.text);
 			Click(Windows + "ChooseAccount(Clone)/Social");
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle && Money == money));
+			Assert.True(boot.Loaded(() => Storage.isIdle && Money == money));
 			Assert.Equal("fb1", Storage.socialBindLogin);
 
 			FB.LogOut();
@@ -179,7 +179,7 @@ public class SocialTests : IDisposable
 			Click(Connect);
 			Assert.True(boot.Run(() => Storage.socialBindLogin == "me" && Storage.isIdle));
 			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && GameInterface.instance.btnSocialRequests.gameObject.activeSelf));
+			Assert.True(boot.Loaded(() => GameInterface.instance.btnSocialRequests.gameObject.activeSelf));
 			Assert.Equal("2", GameInterface.instance.socialRequestsCount.text);
 			int wood = Inventory.instance.GetItem(Wood).count;
 			Click(Hud + "BtnSocialRequests");
@@ -407,7 +407,7 @@ public class SocialTests : IDisposable
 				"[{\"id\":1,\"effects\":[{\"type\":1,\"params\":[\"ENERGY_PRICE\",\"\",\"\",\"\"],\"values\":[\"7\",\"8\",\"9\",\"10\"]}]}]");
 			Profile("abtest");
 			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."));
+			Assert.True(boot.Loaded());
 			Assert.Equal(ABGroup.A, Storage.userABTests.Single().group);
 			BuyEnergyInterface.instance.Open();
 			Engine.Step(0);

@@ -22,7 +22,7 @@ public class StoryTests
 	{
 		var boot = new Boot();
 		boot.Start();
-		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && PlayerController.instance.GetComponent<StateMachineBehaviour>().executingStateMachine != null), "boot did not finish");
+		Assert.True(boot.Loaded(() => PlayerController.instance.GetComponent<StateMachineBehaviour>().executingStateMachine != null), "boot did not finish");
 		return boot;
 	}
 
@@ -102,7 +102,7 @@ public class StoryTests
 
 			Assert.True(boot.Run(() => Storage.isIdle));
 			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."));
+			Assert.True(boot.Loaded());
 			Frames();
 			var restored = Assert.Single(QuestManager.instance.GetComponents<QuestBehaviour>());
 			Assert.Equal(PlankQuest, restored.quest.InstanceUID);
@@ -476,7 +476,7 @@ public class StoryTests
 
 			Assert.True(boot.Run(() => Storage.isIdle));
 			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."));
+			Assert.True(boot.Loaded());
 			var well = Anchor("well", new Vector3(3, 0, 0));
 			well.AddComponent<StatefulObject>();
 			Frames(25);

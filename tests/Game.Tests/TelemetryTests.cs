@@ -26,7 +26,7 @@ public class TelemetryTests
 	{
 		var boot = new Boot();
 		boot.Start();
-		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded." && Storage.isIdle), "boot did not finish");
+		Assert.True(boot.Loaded(() => Storage.isIdle), "boot did not finish");
 		return boot;
 	}
 
@@ -372,7 +372,7 @@ public class TelemetryTests
 				Model.DEFAULT_LANGUAGE = "en";
 				Application.SetPaths(Boot.Data, boot.Home);
 				boot.Start();
-				Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."));
+				Assert.True(boot.Loaded());
 				Assert.Equal("ru", Model.DEFAULT_LANGUAGE);
 				Logging.instance.Open();
 				Assert.Equal("Закрыть", GameObject.Find("Logging(Clone)/Panel/Controls/Close/Text").GetComponent<TMPro.TextMeshProUGUI>().text);

@@ -22,13 +22,13 @@ public class TravelTests
 	{
 		var boot = new Boot();
 		boot.Start();
-		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+		Assert.True(boot.Loaded(), "boot did not finish");
 		return boot;
 	}
 
 	static void Reloaded(Boot boot)
 	{
-		Assert.True(boot.Run(() => Preloader.instance.status != "Loaded.") && boot.Run(() => Preloader.instance.status == "Loaded."), "no new boot");
+		Assert.True(boot.Run(() => Preloader.instance.status != "Loaded.") && boot.Loaded(), "no new boot");
 	}
 
 	static void AtRespawn(string scene)
@@ -123,7 +123,7 @@ public class TravelTests
 			Assert.True(boot.Run(() => path.GetChild(0).gameObject.activeSelf && path.GetChild(1).gameObject.activeSelf), "path to the forest not shown");
 
 			boot.Start();
-			Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."));
+			Assert.True(boot.Loaded());
 			Assert.Equal(Forest, Storage.locationUID);
 			AtRespawn(forest.startSceneUID);
 		}
@@ -308,7 +308,7 @@ public class TravelTests
 			var server = GameServer.Server.Start(boot.Server.Port, Boot.Data, boot.Home);
 			try {
 				Tap();
-				Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "no reload");
+				Assert.True(boot.Loaded(), "no reload");
 				Assert.Equal(StorageState.OK, Storage.state);
 				Engine.Step(0.1f);
 				Assert.True(Find(GameInterface.instance, "Main/BtnSupport").activeSelf);

@@ -18,7 +18,7 @@ public class WorldTests
 	{
 		boot = boot ?? new Boot();
 		boot.Start();
-		Assert.True(boot.Run(() => Preloader.instance.status == "Loaded."), "boot did not finish");
+		Assert.True(boot.Loaded(), "boot did not finish");
 		var machine = PlayerController.instance.GetComponent<StateMachine.StateMachineBehaviour>();
 		Assert.True(boot.Run(() => machine.executingStateMachine != null));
 		return boot;
