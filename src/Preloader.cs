@@ -339,6 +339,7 @@ public class Preloader: Singleton<Preloader>
 	private void OnInitComplete() 
 	{
         Debug.Log("FB Initialized");
+        new SRGetDeepLink().Run();
 	}
 		
 	public void NewGame()

@@ -21,7 +21,8 @@ public class SRGetDeepLink : StorageRequest {
     }
 
     void FBAnswer(IAppLinkResult result) {
-        Logging.Trace(result.RawResult);
+        // Logged at once: Facebook's init comes before the debug console exists.
+        Debug.Log(result.RawResult);
         // Only the error decides the result; the link itself is only logged.
         if (result.Error != null) {
             Fail();

@@ -9,9 +9,9 @@ using UnityEngine;
 
 namespace Facebook.Unity
 {
-	// Users who signed in here, the one signed in now and the requests sent to them are kept in
-	// facebook.json under persistentDataPath. A request dialog with no recipients given sends to every
-	// other user known here.
+	// The users who signed in on this machine and the requests sent to them are kept in one file for
+	// the machine, the user signed in now in facebook-session.txt under each install's persistentDataPath.
+	// A request dialog with no recipients given sends to every other user known here.
 	public partial class FB : ScriptableObject
 	{
 		// The one local user a login signs in; with none named a login answers cancelled. A test sets
@@ -20,6 +20,9 @@ namespace Facebook.Unity
 
 		// The link the app was opened with (a test sets it, or FB_APP_LINK); none answers an empty link.
 		public static string appLink = Environment.GetEnvironmentVariable("FB_APP_LINK");
+
+		// The machine's file of users and requests (a test sets its own, or FB_STORE); else facebook.json in the temp folder.
+		public static string storePath = Environment.GetEnvironmentVariable("FB_STORE") ?? Path.Combine(Path.GetTempPath(), "facebook.json");
 
 		public static string AppId { get; }
 		public static bool IsInitialized { get; private set; }
@@ -92,8 +95,7 @@ namespace Facebook.Unity
 		// A login is kept across starts, as the SDK keeps its token, until LogOut.
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
-			var session = (string)Load()["session"];
-			AccessToken.CurrentAccessToken = session == null ? null : new AccessToken(session);
+			AccessToken.CurrentAccessToken = File.Exists(SessionPath) ? new AccessToken(File.ReadAllText(SessionPath)) : null;
 			IsInitialized = true;
 			if (onInitComplete != null)
 				onInitComplete();
@@ -111,17 +113,15 @@ namespace Facebook.Unity
 			var users = (JArray)store["users"];
 			if (!users.Values<string>().Contains(localUserId))
 				users.Add(localUserId);
-			store["session"] = localUserId;
 			Save(store);
+			File.WriteAllText(SessionPath, localUserId);
 			Answer(callback, new JObject { ["user_id"] = localUserId, ["permissions"] = new JArray(permissions ?? new string[0]) });
 		}
 
 		public static void LogOut()
 		{
 			AccessToken.CurrentAccessToken = null;
-			var store = Load();
-			store.Remove("session");
-			Save(store);
+			File.Delete(SessionPath);
 		}
 
 		static string Me
@@ -140,16 +140,16 @@ namespace Facebook.Unity
 				callback((T)(IResult)new Result(answer));
 		}
 
-		static string StorePath
+		static string SessionPath
 		{
-			get { return Path.Combine(Application.persistentDataPath, "facebook.json"); }
+			get { return Path.Combine(Application.persistentDataPath, "facebook-session.txt"); }
 		}
 
 		static JObject Load()
 		{
-			if (!File.Exists(StorePath))
+			if (!File.Exists(storePath))
 				return new JObject { ["users"] = new JArray(), ["requests"] = new JArray(), ["last_request"] = 0L };
-			using (var reader = new JsonTextReader(new StringReader(File.ReadAllText(StorePath))) { DateParseHandling = DateParseHandling.None })
+			using (var reader = new JsonTextReader(new StringReader(File.ReadAllText(storePath))) { DateParseHandling = DateParseHandling.None })
 			{
 				return JObject.Load(reader);
 			}
@@ -157,7 +157,7 @@ namespace Facebook.Unity
 
 		static void Save(JObject store)
 		{
-			File.WriteAllText(StorePath, store.ToString());
+			File.WriteAllText(storePath, store.ToString());
 		}
 	}
 }

@@ -80,6 +80,7 @@ public static class BackendWorld
 		listener.Stop();
 		string data = WriteData(Path.Combine(root, "data"), Version, port);
 		Application.SetPaths(data, root);
+		Facebook.Unity.FB.storePath = Path.Combine(root, "facebook.json");
 		Config.ResetInstance();
 		global::Model.IsInit = false;
 		global::Model.levels.Clear();

@@ -24,6 +24,7 @@ public sealed class Boot : IDisposable
 		probe.Stop();
 		Server = GameServer.Server.Start(port, Data, Home);
 		Application.SetPaths(Data, Home);
+		Facebook.Unity.FB.storePath = Path.Combine(Home, "facebook.json");
 		string url = "http://127.0.0.1:" + port;
 		Binary.FileWrite(Model.SETTINGS_FILENAME, "{\"config\":{\"server_ip\":\"" + url + "\",\"address_cdn\":\"" + url + "\"}}");
 	}

@@ -40,10 +40,10 @@ public class SocialTests : IDisposable
 
 	static Boot Booted()
 	{
+		var boot = new Boot();
 		FB.LogOut();
 		FB.localUserId = null;
 		Profile(Guid.NewGuid().ToString("N"));
-		var boot = new Boot();
 		Start(boot);
 		return boot;
 	}
@@ -319,18 +319,14 @@ public class SocialTests : IDisposable
 	}
 
 	/// <summary>
-	/// J58: the link the app was opened with is read from Facebook and logged.
+	/// J58: once Facebook is initialized at the start, the link the app was opened with is read and logged.
 	/// </summary>
 	[Fact]
-	public void DeepLinkIsReadAndLogged()
+	public void DeepLinkIsReadAndLoggedAtTheStart()
 	{
+		FB.appLink = "https://fb.me/wonder?ref=friend";
 		using (var boot = Booted()) {
-			PlayerPrefs.SetInt("LoggingLevel", (int)LogLevel.Trace);
-			FB.appLink = "https://fb.me/wonder?ref=friend";
-			var request = new SRGetDeepLink();
-			Storage.DoRequest(request);
 			FB.appLink = null;
-			Assert.True(request.success);
 			Assert.Contains(log, l => l.Contains("https://fb.me/wonder?ref=friend"));
 		}
 	}
