@@ -256,8 +256,11 @@ public class GameInterface : Singleton<GameInterface>
 			this.CloseAllWindows();
 		}
 
-		var grindCount = Storage.user.grindCollectTime.Where(g => g.Value < Storage.timeNow).Count();
-		this.HighlightMapButton(grindCount > 0);
+		// Only due times that an icon of the map collects count: its location's grind item, while
+		// the mana cap is not owned.
+		var grindCount = Storage.user.grindCollectTime.Where(g => g.Value < Storage.timeNow && GamePreferences.instance.mapWindow
+			.GetComponentsInChildren<MapIconController>(true).Any(i => i.locationInfo != null && string.Empty + i.locationInfo.grindItemID == g.Key)).Count();
+		this.HighlightMapButton(grindCount > 0 && Inventory.instance.GetItem(Model.MANA_CAP_UID).count == 0);
 
 		// Counts decorated boxes whose collection time is set and already past.
 		var lilobusCount = Storage.lilobusBoxes

@@ -183,7 +183,16 @@ public partial class RemoteBackend : MonoBehaviour, IStorageBackend
 
 	public void TransactionSave(string info) { }
 	public void TransactionClear(string info) { }
-	public void SetLocationAsGrind() { }
+	/// <summary>
+	/// The player's location, if it has a grind item with no time yet, gets one due now: its first
+	/// bonus waits on the map.
+	/// </summary>
+	public void SetLocationAsGrind()
+	{
+		var location = _user.location.val;
+		if (location != null && location.grindItemID != 0 && !_user.grindCollectTime.ContainsKey("" + location.grindItemID))
+			_user.grindCollectTime["" + location.grindItemID] = (uint)timeNow;
+	}
 
 	#endregion
 

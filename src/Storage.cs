@@ -353,6 +353,8 @@ public class Storage {
 
     set {
       backend.userLocationUID = value;
+      // Set where the game confirms a change of location: the location reached gets its grind time.
+      SetLocationAsGrind();
     }
   }
 

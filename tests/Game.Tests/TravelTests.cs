@@ -15,6 +15,7 @@ using Xunit;
 public class TravelTests
 {
 	const string Forest = "D56EA50C-17ED-5421-A18D-D9A8E4BFCD15", Mountains = "523F967D-6A20-513B-AE44-23C1E037A639";
+	const string Tutorial = "8D1716A8-8642-558F-ABA8-B5D673A9CED1";
 	const string StartScene = "264DFE75-D467-4729-A5CE-61E161A3F973", YardRespawn = "F77E45D7-2EA9-5F71-A6B7-3B210D1B435C";
 	const int Selected = 2, Completed = 3, Bonus = 4;
 
@@ -50,6 +51,17 @@ public class TravelTests
 	}
 
 	static int State(GameObject icon) { return icon.GetComponent<Animator>().GetInteger("state"); }
+
+	static bool MapHighlighted() { return Find(GameInterface.instance, "Main/BtnMap").GetComponent<Animator>().GetBool("highlight"); }
+
+	/// <summary>
+	/// The ChangeLocation action with skipMap, until the player stands in the location.
+	/// </summary>
+	static void GoTo(Boot boot, string location)
+	{
+		Action<StateMachine.Action.Character.ChangeLocation>(a => { a.location = Ref(location); a.skipMap = true; });
+		Assert.True(boot.Run(() => Storage.locationUID == location && ScenePreferences.CurrentSceneUID == Model.Get<LocationInfo>(location).startSceneUID && !Preloader.instance.visible));
+	}
 
 	static T Action<T>(Action<T> setup) where T : StateAction
 	{
@@ -96,9 +108,10 @@ public class TravelTests
 
 	/// <summary>
 	/// J13 (and J12 through the ChangeLocation action): a new location opens the map in travel mode,
-	/// which cannot be closed; the selected icon takes the player to the next location's start
+	/// which cannot be closed; the selected icon takes the player to the asked location's start
 	/// scene at its respawn, the path to it shows on the map, and the location is stored for the
-	/// next start.
+	/// next start. Back from the forest the map takes the player to the tutorial asked for, not to
+	/// the next icon's location.
 	/// </summary>
 	[Fact]
 	public void MapTravelLoadsTheNextLocationAtItsRespawnAndStoresIt()
@@ -126,6 +139,12 @@ public class TravelTests
 			Assert.True(boot.Loaded());
 			Assert.Equal(Forest, Storage.locationUID);
 			AtRespawn(forest.startSceneUID);
+
+			Action<StateMachine.Action.Character.ChangeLocation>(a => a.location = Ref(Tutorial));
+			PointerInput.Click(Icon(boot, "Mountains", Selected));
+			Assert.True(boot.Run(() => !MapWindow.instance.isOpened && Storage.isIdle), "no arrival");
+			Assert.Equal(Tutorial, Storage.locationUID);
+			AtRespawn(StartScene);
 		}
 	}
 
@@ -156,28 +175,29 @@ public class TravelTests
 			Assert.True(hud == null && GameInterface.HasInstance && player == null);
 			AtRespawn(Model.Get<SceneObject>(YardRespawn).SceneUID);
 
-			Action<StateMachine.Action.Character.ChangeLocation>(a => { a.location = Ref(Forest); a.skipMap = true; });
-			Assert.True(boot.Run(() => Storage.locationUID == Forest && ScenePreferences.CurrentSceneUID == Model.Get<LocationInfo>(Forest).startSceneUID && !Preloader.instance.visible));
+			GoTo(boot, Forest);
 			Assert.False(MapWindow.HasInstance);
 			AtRespawn(Model.Get<LocationInfo>(Forest).startSceneUID);
 		}
 	}
 
 	/// <summary>
-	/// J14: on the map opened from the HUD (closable), an icon whose grind time has come collects
-	/// its bonus from the server into the inventory and counts down to its next time; before that
-	/// time a click asks for nothing.
+	/// J14: a location reached gets its grind bonus; the HUD highlights the map, and on the map
+	/// opened from the HUD (closable) its icon collects the bonus from the server into the
+	/// inventory and counts down to its next time, which neither a click nor coming back moves. The
+	/// tutorial's bonus, which no icon collects, lights nothing.
 	/// </summary>
 	[Fact]
-	public void GrindIconWhoseTimeHasComeGivesItsItemsAndShowsItsNextTime()
+	public void GrindIconOfTheLocationReachedGivesItsItemsAndShowsItsNextTime()
 	{
 		using (var boot = Booted()) {
+			uint now = (uint)Storage.timeNow;
+			GoTo(boot, Forest);
+			Assert.True(boot.Run(MapHighlighted), "map not highlighted");
 			PointerInput.Click(Find(GameInterface.instance, "Main/BtnMap"));
 			Assert.Equal(MapWindowMode.GRIND, MapWindow.mode);
 			Assert.True(MapWindow.instance.btnClose.activeSelf);
 			int before = Inventory.instance.GetAllItems().Count;
-			uint now = (uint)Storage.timeNow;
-			Storage.user.grindCollectTime["2"] = now;
 
 			var icon = Icon(boot, "Forest", Bonus);
 			PointerInput.Click(icon);
@@ -195,6 +215,14 @@ public class TravelTests
 
 			PointerInput.Click(Find(MapWindow.instance, "Close"));
 			Assert.False(MapWindow.instance.isOpened);
+			Assert.False(MapHighlighted());
+
+			GoTo(boot, Tutorial);
+			Assert.True(Storage.user.grindCollectTime.ContainsKey("1"));
+			Engine.Step(1f);
+			Assert.False(MapHighlighted());
+			GoTo(boot, Forest);
+			Assert.Equal(next, Storage.user.grindCollectTime["2"]);
 		}
 	}
 
