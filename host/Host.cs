@@ -10,7 +10,8 @@ using UnityEngine.EventSystems;
 
 public static class Host
 {
-	// Arguments: [data folder] [writable folder]; commands on standard input: click <path>, rightclick, wait <seconds>, dump, quit.
+	// Arguments: [data folder] [writable folder]; commands on standard input: click <path>, press <path>, release <path>,
+	// rightclick, key <KeyCode> (pressed for one frame), wait <seconds>, dump, quit.
 	public static void Main(string[] args)
 	{
 		string data = Path.GetFullPath(args.Length > 0 ? args[0] : "data");
@@ -23,11 +24,18 @@ public static class Host
 		new Thread(() => { string l; while ((l = Console.ReadLine()) != null) input.Add(l); input.Add("quit"); }) { IsBackground = true }.Start();
 		var clock = Stopwatch.StartNew();
 		double last = 0, resume = 0;
+		KeyCode? held = null;
 		while (!Application.quitRequested)
 		{
 			double now = clock.Elapsed.TotalSeconds;
 			Engine.Step((float)(now - last));
 			last = now;
+			// A key pressed by the last command has been held for the frame just run.
+			if (held != null)
+			{
+				Input.SetKey(held.Value, false);
+				held = null;
+			}
 			string line;
 			if (now >= resume && input.TryTake(out line))
 			{
@@ -39,13 +47,28 @@ public static class Host
 					resume = now + double.Parse(arg, System.Globalization.CultureInfo.InvariantCulture);
 				else if (cmd[0] == "dump")
 					Console.Write(Screen());
-				else if (cmd[0] == "click")
+				else if (cmd[0] == "click" || cmd[0] == "press" || cmd[0] == "release")
 				{
 					var go = GameObject.Find(arg);
 					if (go == null)
 						Console.WriteLine("no active object " + arg);
-					else
+					else if (cmd[0] == "click")
 						PointerInput.Click(go);
+					else if (cmd[0] == "press")
+						PointerInput.Down(go);
+					else
+						PointerInput.Up(go);
+				}
+				else if (cmd[0] == "key")
+				{
+					KeyCode key;
+					if (!Enum.TryParse(arg, out key))
+						Console.WriteLine("no key " + arg);
+					else
+					{
+						Input.SetKey(key, true);
+						held = key;
+					}
 				}
 				else if (cmd[0] == "rightclick")
 				{
@@ -53,7 +76,7 @@ public static class Host
 					Input.SetMouseButton(1, false);
 				}
 				else if (cmd[0] != "")
-					Console.WriteLine("commands: click <object path>, rightclick, wait <seconds>, dump, quit");
+					Console.WriteLine("commands: click|press|release <object path>, rightclick, key <KeyCode>, wait <seconds>, dump, quit");
 			}
 			Thread.Sleep(15);
 		}
