@@ -81,8 +81,8 @@ namespace GameServer
 				if (name == "pre_reg" || name == "single_cmd" || name == "social") answer = Command(name, body.ToArray());
 				else answer = StaticFile(path);
 			}
+			c.Response.StatusCode = answer == null ? 404 : 200;
 			if (answer == null) { Console.WriteLine("server: " + c.Request.HttpMethod + " /" + path); answer = new byte[0]; }
-			c.Response.StatusCode = 200;
 			c.Response.ContentType = "application/octet-stream";
 			c.Response.OutputStream.Write(answer, 0, answer.Length);
 			c.Response.Close();
