@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Linq;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -101,7 +102,18 @@ public partial class RemoteBackend
 	public List<CountedItem> GetItems()
 	{
 		_invPulled = true;
+		if (Singleton<Inventory>.HasInstance) Singleton<Inventory>.instance.ItemAdded += Taken;
 		return _user.items.val.Select(i => CountedItem.CreateInstance(i.gameItemUID, i.count)).ToList();
+	}
+
+	/// <summary>
+	/// The inventory takes our bonus items later (a quest's when its window closes) without
+	/// telling storage, so its contents are saved again then.
+	/// </summary>
+	IEnumerator Taken(InventoryChangedEventArgs args)
+	{
+		_dirty = true;
+		yield break;
 	}
 
 	public void AddItem(string uid, int count = 1)

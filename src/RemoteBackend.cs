@@ -102,7 +102,10 @@ public partial class RemoteBackend : MonoBehaviour, IStorageBackend
 		}
 		_firstRun = preReg.firstRegistration;
 		_abTests = preReg.active_ab_test;
-		foreach (var abTest in _abTests) abTest.Apply();
+		foreach (var abTest in _abTests) {
+			abTest.Apply();
+			RemoteStatistic.NewABTest(abTest);
+		}
 
 		var test = new SROTestConnection();
 		yield return StartCoroutine(Send(test, true));
@@ -225,6 +228,8 @@ public partial class RemoteBackend : MonoBehaviour, IStorageBackend
 		float sinceSave = Time.realtimeSinceStartup - _lastSave;
 		if (_dirty && (_state == StorageState.OFFLINE ? sinceSave > 5f : _depth == 0 || _force || sinceSave > 30f)) {
 			StartCoroutine(Save());
+		} else if (_state == StorageState.OFFLINE && sinceSave > 5f) {
+			StartCoroutine(SyncTime());
 		} else if (_queue.Count > 0) {
 			StartCoroutine(Send(_queue.Dequeue(), false));
 		}
@@ -251,6 +256,21 @@ public partial class RemoteBackend : MonoBehaviour, IStorageBackend
 			_dirty = true;
 			_locPending |= location;
 			if (_state == StorageState.OK) _state = StorageState.OFFLINE;
+		}
+	}
+
+	/// <summary>
+	/// Asks the server for its time while offline; an answer brings us back online.
+	/// </summary>
+	IEnumerator SyncTime()
+	{
+		_lastSave = Time.realtimeSinceStartup;
+		var request = new SROSyncTime();
+		yield return StartCoroutine(Send(request, true));
+		if (request.success && _state == StorageState.OFFLINE) {
+			_state = StorageState.OK;
+			_serverTime = request.serverTime;
+			_syncedAt = Time.realtimeSinceStartup;
 		}
 	}
 

@@ -31,7 +31,7 @@ namespace GameServer
 		public int Port;
 		HttpListener http = new HttpListener();
 		GameModel model;
-		string dataDir, playersDir, abTestsFile;
+		string dataDir, playersDir, abTestsFile, settingsFile;
 		Dictionary<string, Player> players = new Dictionary<string, Player>();
 
 		public static void Main(string[] args)
@@ -43,11 +43,13 @@ namespace GameServer
 			Thread.Sleep(Timeout.Infinite);
 		}
 
-		/// Starts listening on 127.0.0.1:port; players are kept in stateDir/players, A/B tests read from stateDir/abtests.json.
+		/// Starts listening on 127.0.0.1:port; players are kept in stateDir/players, A/B tests read from stateDir/abtests.json,
+		/// the settings text sent to the connection test from stateDir/settings.json.
 		public static Server Start(int port, string dataDir, string stateDir)
 		{
 			var s = new Server { Port = port, dataDir = dataDir, model = new GameModel(dataDir),
-				playersDir = Path.Combine(stateDir, "players"), abTestsFile = Path.Combine(stateDir, "abtests.json") };
+				playersDir = Path.Combine(stateDir, "players"), abTestsFile = Path.Combine(stateDir, "abtests.json"),
+				settingsFile = Path.Combine(stateDir, "settings.json") };
 			Directory.CreateDirectory(s.playersDir);
 			foreach (var f in Directory.GetFiles(s.playersDir, "*.json"))
 				s.players[Uri.UnescapeDataString(Path.GetFileNameWithoutExtension(f))] = JsonSerializer.Deserialize<Player>(File.ReadAllText(f));
@@ -142,7 +144,7 @@ namespace GameServer
 			var reward = new Reward();
 			switch (code)
 			{
-				case SYNC_TIME: w.W(now).W8(0).W(Const("CLIENT_APP_VERSION")).W(""); break;
+				case SYNC_TIME: w.W(now).W8(0).W(Const("CLIENT_APP_VERSION")).W(File.Exists(settingsFile) ? File.ReadAllText(settingsFile) : ""); break;
 				case LOAD_STATE: w.W((uint)p.Blob.Length).W(p.Blob); break;
 				case SAVE_STATE: { int len = (int)r.U32(); p.Blob = r.d.Skip(r.i).Take(len).ToArray(); break; }
 				case NEW_GAME: p.Blob = new byte[0]; p.Grind.Clear(); p.Boxes.Clear(); break;

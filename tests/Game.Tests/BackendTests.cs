@@ -49,10 +49,11 @@ public class BackendTests : System.IDisposable
 	}
 
 	[Fact]
-	public void SessionTakesABTestsAndServerTime()
+	public void SessionTakesABTestsSettingsAndServerTime()
 	{
 		Start();
 		Directory.CreateDirectory(StateDir);
+		File.WriteAllText(Path.Combine(StateDir, "settings.json"), "{\"config\":{\"dev_gui_enabled\":true}}");
 		File.WriteAllText(Path.Combine(StateDir, "abtests.json"),
 			"[{\"id\":7,\"effects\":[{\"type\":1,\"params\":[\"ENERGY_PRICE\",\"\",\"\",\"\"],\"values\":[\"11\",\"12\",\"13\",\"14\"]}]}]");
 		NewBackend();
@@ -60,6 +61,8 @@ public class BackendTests : System.IDisposable
 		var test = Storage.userABTests.Single();
 		Assert.Equal(7u, test.ab_test_id);
 		Assert.Equal(10 + (int)test.group, global::Model.SC_ENERGY_PRICE);
+		Config.ResetInstance();
+		Assert.True(Config.DevGuiEnabled);
 		Assert.InRange(Storage.timeNow - (System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds, -5, 5);
 	}
 
@@ -82,7 +85,7 @@ public class BackendTests : System.IDisposable
 	}
 
 	[Fact]
-	public void RequestsGoInOrderAndOfflineTheyAreSimulated()
+	public void RequestsGoInOrderAndOfflineTheyAreSimulatedUntilTheServerAnswers()
 	{
 		var server = Start();
 		NewBackend();
@@ -97,6 +100,12 @@ public class BackendTests : System.IDisposable
 		Assert.True(offline.success);
 		Assert.Equal(StorageState.OFFLINE, Storage.state);
 		Assert.False(Storage.isDisconnected);
+
+		server = GameServer.Server.Start(Port, ServerData, StateDir);
+		Engine.Step(6f);
+		Until(() => Storage.state == StorageState.OK);
+		Assert.InRange(Storage.timeNow - (System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds, -2, 2);
+		server.Stop();
 	}
 
 	[Fact]

@@ -8,13 +8,15 @@ using UnityEngine;
 
 /// <summary>
 /// Boots the game as the host does (scene 0 with the Preloader, the data folder, a writable
-/// folder), with the server stand-in in-process on a free loopback port that settings.json names.
+/// folder), with the server stand-in in-process on a free loopback port that settings.json names,
+/// its state in State (apart: both keep a settings.json).
 /// </summary>
 public sealed class Boot : IDisposable
 {
 	public static readonly string Data = FindData(AppContext.BaseDirectory);
 	public readonly string Home = Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid().ToString("N"));
 	public readonly GameServer.Server Server;
+	public string State { get { return Path.Combine(Home, "server"); } }
 
 	public Boot()
 	{
@@ -22,7 +24,7 @@ public sealed class Boot : IDisposable
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		Server = GameServer.Server.Start(port, Data, Home);
+		Server = GameServer.Server.Start(port, Data, State);
 		Application.SetPaths(Data, Home);
 		string url = "http://127.0.0.1:" + port;
 		Binary.FileWrite(Model.SETTINGS_FILENAME, "{\"config\":{\"server_ip\":\"" + url + "\",\"address_cdn\":\"" + url + "\"}}");

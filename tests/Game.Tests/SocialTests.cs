@@ -40,10 +40,10 @@ public class SocialTests : IDisposable
 
 	static Boot Booted()
 	{
-		FB.LogOut();
 		FB.localUserId = null;
 		Profile(Guid.NewGuid().ToString("N"));
 		var boot = new Boot();
+		FB.LogOut();
 		Start(boot);
 		return boot;
 	}
@@ -397,13 +397,13 @@ public class SocialTests : IDisposable
 
 	/// <summary>
 	/// J62: the A/B test the server answers at login sets the group's server constant (the energy
-	/// price shown) and the workbench's recipe for that group.
+	/// price shown) and the workbench's recipe for that group, and is reported to analytics.
 	/// </summary>
 	[Fact]
 	public void ABTestChangesTheConstantAndTheRecipe()
 	{
 		using (var boot = new Boot()) {
-			File.WriteAllText(Path.Combine(boot.Home, "abtests.json"),
+			File.WriteAllText(Path.Combine(boot.State, "abtests.json"),
 				"[{\"id\":1,\"effects\":[{\"type\":1,\"params\":[\"ENERGY_PRICE\",\"\",\"\",\"\"],\"values\":[\"7\",\"8\",\"9\",\"10\"]}]}]");
 			Profile("abtest");
 			boot.Start();
@@ -413,6 +413,8 @@ public class SocialTests : IDisposable
 			Engine.Step(0);
 			Assert.Equal("7", BuyEnergyInterface.instance.buyEnergyPrice.text);
 			Assert.Equal("CE717921-5BFD-5E39-BE0D-FEA92DCF6D9E", Workbench().recipes.Single().InstanceUID);
+			RemoteStatistic.Init(RemoteBackend.externId);
+			Assert.Contains(TelemetryTests.Saved("evt"), e => e.name == "ab_testing 1 A ab_testing");
 		}
 	}
 }

@@ -12,7 +12,7 @@ using Xunit;
 public class StoryTests
 {
 	const string KeyQuest = "8D1716A8-8642-558F-ABA8-B5D673A9CED1.quest", PlankQuest = "D56EA50C-17ED-5421-A18D-D9A8E4BFCD15.quest";
-	const string Key = "99E44488-3300-508E-804D-996BE2987399", Portrait = "B1F169AF-17F7-529E-85F0-0E33AE4546C8";
+	const string Plank = "6C5BA90B-36AD-5F7B-9E54-569DDF18ED4E", Portrait = "B1F169AF-17F7-529E-85F0-0E33AE4546C8";
 	const string Respawn = "2372F3AD-3AF4-5C5E-B95D-A98E4A4BAFDD", YardRespawn = "F77E45D7-2EA9-5F71-A6B7-3B210D1B435C";
 	const string GateOpen = "BFBBCD1A-7244-5493-9757-CFF03D62C99D";
 	const string Town = "0241465E-AB36-51CF-AAE4-9AC9946269AD", Forest = "7CB037BB-F2F6-5C1C-A9FC-BD73DA35E94E";
@@ -68,8 +68,8 @@ public class StoryTests
 
 	/// <summary>
 	/// J34: two quests of the data assigned by a graph: the window shows the last one and its task,
-	/// storage keeps both; the key quest's own graph completes it once the key is held, its reward
-	/// arrives when the window closes; a restart brings back the quest still active.
+	/// storage keeps both; the plank quest's own graph completes it once a plank is held, its reward
+	/// arrives when the window closes; a restart brings back the quest still active and the reward.
 	/// </summary>
 	[Fact]
 	public void QuestsAreAssignedTrackedCompletedAndRestored()
@@ -88,26 +88,28 @@ public class StoryTests
 			Assert.True(GameInterface.instance.btnQuest.activeSelf);
 			Assert.True(GameInterface.instance.questButtonAnimation.GetBool("highlight"));
 
-			int money = Count(Model.MONEY_UID);
-			Inventory.instance.AddItem<QuestTraffic>(Key);
+			int exp = Count(Model.EXP_UID);
+			Inventory.instance.AddItem<QuestTraffic>(Plank);
 			Frames();
 			Assert.True(window.opened);
-			Assert.Equal("The gate is open", window.caption.text);
-			Assert.Equal(PlankQuest, Storage.GetString("ACTIVE_QUESTS"));
-			Assert.Equal("done.done", Storage.GetString(KeyQuest + ".state"));
-			Assert.Equal(money, Count(Model.MONEY_UID));
+			Assert.Equal("The bridge is fixed", window.caption.text);
+			Assert.Equal(KeyQuest, Storage.GetString("ACTIVE_QUESTS"));
+			Assert.Equal("done.done", Storage.GetString(PlankQuest + ".state"));
+			Assert.Equal(exp, Count(Model.EXP_UID));
+			Assert.True(boot.Run(() => Storage.isIdle));
 			window.Close();
 			Frames();
-			Assert.True(Count(Model.MONEY_UID) > money, "no reward");
+			Assert.Equal(exp + 15, Count(Model.EXP_UID));
 
 			Assert.True(boot.Run(() => Storage.isIdle));
 			boot.Start();
 			Assert.True(boot.Loaded());
 			Frames();
 			var restored = Assert.Single(QuestManager.instance.GetComponents<QuestBehaviour>());
-			Assert.Equal(PlankQuest, restored.quest.InstanceUID);
+			Assert.Equal(KeyQuest, restored.quest.InstanceUID);
 			Assert.Equal("task", restored.currentState.id);
-			Assert.Equal("Make a plank.", QuestInterface.instance.task.text);
+			Assert.Equal("Find the old key.", QuestInterface.instance.task.text);
+			Assert.Equal(exp + 15, Count(Model.EXP_UID));
 		}
 	}
 

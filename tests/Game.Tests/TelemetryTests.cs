@@ -81,7 +81,7 @@ public class TelemetryTests
 	/// The analytics messages of a type in the tracker's save file, as "st1 st2 st3 n" with their
 	/// decoded data.
 	/// </summary>
-	static (string name, JObject data)[] Saved(string type)
+	internal static (string name, JObject data)[] Saved(string type)
 	{
 		var file = Directory.GetFiles(Application.persistentDataPath).Single(f => Path.GetFileName(f).Length == 22);
 		return JArray.Parse(File.ReadAllText(file)).Where(m => (string)m["type"] == type).Select(m => m["params"])

@@ -305,7 +305,7 @@ public class TravelTests
 			Assert.Equal(StorageState.DISCONNECT, Storage.state);
 			Assert.Equal(Model.GetText("gui.disconnect_title"), MessageWindow.instance.header.text);
 			Assert.True(Preloader.instance.visible);
-			var server = GameServer.Server.Start(boot.Server.Port, Boot.Data, boot.Home);
+			var server = GameServer.Server.Start(boot.Server.Port, Boot.Data, boot.State);
 			try {
 				Tap();
 				Assert.True(boot.Loaded(), "no reload");
@@ -333,7 +333,7 @@ public class TravelTests
 			File.WriteAllText(Path.Combine(data, "StreamingAssets", "auto", "model.asset"), model.Replace("\"1.0.0\"", "\"2.0.0\""));
 			Assert.True(boot.Run(() => Storage.isIdle));
 			boot.Server.Stop();
-			var server = GameServer.Server.Start(boot.Server.Port, data, boot.Home);
+			var server = GameServer.Server.Start(boot.Server.Port, data, boot.State);
 			try {
 				Game.Reload();
 				Assert.True(boot.Run(() => MessageWindow.HasInstance && MessageWindow.instance.isOpened), "no message");
