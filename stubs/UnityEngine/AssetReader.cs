@@ -90,7 +90,11 @@ namespace UnityEngine
 				return null;
 			}
 			else if (IsArt(type))
+			{
+				// The blank placeholder keeps the fields the data gives (a clip's length).
 				asset = Placeholder(type, name);
+				Fill(asset, (JObject)token, ctx);
+			}
 			else
 			{
 				asset = (Object)Serializer.New(type);

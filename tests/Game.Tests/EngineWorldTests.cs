@@ -41,27 +41,30 @@ public class EngineWorldTests
 	}
 
 	/// <summary>
-	/// J48: a looped sound keeps its pooled source playing until stopped by its uid; a one-shot
-	/// plays for its clip's length and its source goes back to the pool.
+	/// J48: a looped sound from the data keeps its pooled source playing until stopped by its uid;
+	/// a window's button sounds the data's click and the window's close, each for its clip's length.
 	/// </summary>
 	[Fact]
 	public void LoopedSoundPlaysUntilStoppedAndOneShotForItsLength()
 	{
-		Engine.Reset();
-		var clip = new AudioClip { length = 0.5f };
-		var audio = AudioManager.instance;
-		audio.PlayLooped(clip, Vector3.one, "rain");
-		audio.Play(clip);
-		Engine.Step(0.1f);
-		var sources = audio.GetComponentsInChildren<AudioSource>();
-		Assert.Equal(2, sources.Count(s => s.isPlaying));
-		for (int i = 0; i < 10; i++)
-			Engine.Step(0.1f);
-		var looped = Assert.Single(sources, s => s.isPlaying);
-		Assert.Equal(Vector3.one, looped.transform.position);
-		audio.Stop("rain");
-		Assert.DoesNotContain(sources, s => s.isPlaying);
-		Assert.Null(looped.clip);
-		Engine.Reset();
+		using (var boot = new Boot()) {
+			boot.Start();
+			Assert.True(boot.Loaded(), "boot did not finish");
+			var audio = AudioManager.instance;
+			var sources = audio.GetComponentsInChildren<AudioSource>();
+			audio.PlayLooped(GamePreferences.instance.questCompleteSound, Vector3.one, "rain");
+			MessageWindow.instance.Show("Hello");
+			for (int i = 0; i < 5; i++)
+				Engine.Step(0.1f);
+			PointerInput.Click(MessageWindow.instance.transform.Find("Ok").gameObject);
+			var oneShots = new[] { 0.1f, 0.2f, 0.2f }.Select(t => { Engine.Step(t); return sources.Count(s => s.isPlaying && !s.loop); }).ToArray();
+			Assert.Equal(new[] { 2, 1, 0 }, oneShots);	// the click lasts 0.2 s, the close 0.4 s
+			var looped = Assert.Single(sources, s => s.loop);
+			Assert.True(looped.isPlaying);
+			Assert.Equal(Vector3.one, looped.transform.position);
+			audio.Stop("rain");
+			Assert.DoesNotContain(sources, s => s.isPlaying);
+			Assert.Null(looped.clip);
+		}
 	}
 }

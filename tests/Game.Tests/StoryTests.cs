@@ -469,7 +469,7 @@ public class StoryTests
 			walker.AddComponent<NavMeshAgent>().speed = 2;
 			var steps = new GameObject("feet");
 			steps.transform.SetParent(walker.transform);
-			steps.AddComponent<StepAudioPlayer>().stepClip = new AudioClip { length = 0.3f };
+			steps.AddComponent<StepAudioPlayer>().stepClip = GamePreferences.instance.questUpdateSound;
 			Frames(1);
 			steps.transform.SendMessage("FeetDown", (object)null);
 			Assert.True(steps.GetComponent<AudioSource>().isPlaying);
