@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine: the application's paths, platform facts, log event, OpenURL and Quit.
+using System.Globalization;
 using System.IO;
 
 namespace UnityEngine
@@ -17,7 +18,8 @@ namespace UnityEngine
 		public static bool isWebPlayer { get; set; }
 		public static string persistentDataPath { get; private set; }
 		public static string streamingAssetsPath { get; private set; }
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+		// The machine's language (on Linux LANG or LC_ALL), as Unity reads the device's.
+		public static SystemLanguage systemLanguage { get; set; } = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "en" ? SystemLanguage.English : CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "ru" ? SystemLanguage.Russian : SystemLanguage.Unknown;
 		public static int targetFrameRate { get; set; }
 		public static string temporaryCachePath { get; private set; }
 		public static string version { get; set; } = "1.0";

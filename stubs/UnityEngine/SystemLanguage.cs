@@ -6,5 +6,6 @@ namespace UnityEngine
 	{
 		English = 10,
 		Russian = 30,
+		Unknown = 42,
 	}
 }

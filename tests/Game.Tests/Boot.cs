@@ -7,8 +7,9 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Boots the game as the host does (scene 0 with the Preloader, the data folder, a writable
-/// folder), with the server stand-in in-process on a free loopback port that settings.json names.
+/// Boots the game as the host does on an English machine (scene 0 with the Preloader, the data
+/// folder, a writable folder), with the server stand-in in-process on a free loopback port that
+/// settings.json names.
 /// </summary>
 public sealed class Boot : IDisposable
 {
@@ -24,6 +25,7 @@ public sealed class Boot : IDisposable
 		probe.Stop();
 		Server = GameServer.Server.Start(port, Data, Home);
 		Application.SetPaths(Data, Home);
+		Application.systemLanguage = SystemLanguage.English;
 		string url = "http://127.0.0.1:" + port;
 		Binary.FileWrite(Model.SETTINGS_FILENAME, "{\"config\":{\"server_ip\":\"" + url + "\",\"address_cdn\":\"" + url + "\"}}");
 	}

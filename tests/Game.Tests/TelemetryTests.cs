@@ -362,7 +362,7 @@ public class TelemetryTests
 	public void SetLanguageAndLogLevelAreKeptForTheNextStart()
 	{
 		using (var boot = Loaded()) {
-			Application.systemLanguage = (SystemLanguage)0;
+			Application.systemLanguage = SystemLanguage.Unknown;
 			try {
 				Model.SetLanguage("ru");
 				Assert.Equal("Закрыть", Model.GetText("gui.close"));
