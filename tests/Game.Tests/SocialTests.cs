@@ -275,7 +275,7 @@ public class SocialTests : IDisposable
 			}
 			Assert.Equal(Model.SC_LIMIT_ASK_ENERGY, Inbox("friend").Count(r => (string)r["data"] == Item("ask", Model.ENERGY_UID, 1).Replace(",", ", ")));
 			Assert.True(MessageWindow.instance.isOpened);
-			Assert.Equal(Model.GetText("gui.limit_ask_energy"), MessageWindow.instance.message.text);
+			Assert.Equal("You can ask for energy again tomorrow.", MessageWindow.instance.message.text);
 		}
 	}
 
