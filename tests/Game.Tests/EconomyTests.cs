@@ -197,7 +197,7 @@ public class EconomyTests
 
 	/// <summary>
 	/// J27: exp passing a level threshold grants that level's bonus (crystals, energy max, which
-	/// refills energy) and opens the level-up window listing it.
+	/// refills energy, a decor) and opens the level-up window listing it.
 	/// </summary>
 	[Fact]
 	public void PassingAnExpThresholdGivesTheLevelBonus()
@@ -211,7 +211,7 @@ public class EconomyTests
 			Engine.Step(0);
 			Assert.True(LevelUpInterface.instance.isOpened);
 			Assert.Equal("2", LevelUpInterface.instance.txtLevel.text);
-			Assert.Equal(2, LevelUpInterface.instance.items.GetComponentsInChildren<CountedItemInterface>().Length);
+			Assert.Equal(3, LevelUpInterface.instance.items.GetComponentsInChildren<CountedItemInterface>().Length);
 			Assert.Equal(money + 5, Held(Model.MONEY_UID));
 			Assert.Equal(money + 5, Stored(Model.MONEY_UID));
 			Assert.Equal(max + 2, Held(Model.ENERGYMAX_UID));

@@ -9,15 +9,15 @@ public class LilobusTests
 	const string Wood = "393992CA-F09E-571A-A1E4-4761ACAC1D31", Flower = "D460F256-3DEF-58AC-804F-844F784E528D", Plank = "6C5BA90B-36AD-5F7B-9E54-569DDF18ED4E";
 
 	/// <summary>
-	/// Boots the game, gives the player the level 2 and 3 bonuses (the room, both boxes, both
+	/// Boots the game, gives the player the bonuses up to the level (3: the room, both boxes, both
 	/// decors) and enters the room through the Lilobus button.
 	/// </summary>
-	static void EnterRoom(Boot boot, System.Action before = null)
+	static void EnterRoom(Boot boot, System.Action before = null, int level = 3)
 	{
 		boot.Start();
 		Assert.True(boot.Loaded(), "boot did not finish");
-		Storage.LevelUp(Model.levels[1].bonusUID);
-		Storage.LevelUp(Model.levels[2].bonusUID);
+		for (int l = 1; l < level; l++)
+			Storage.LevelUp(Model.levels[l].bonusUID);
 		before?.Invoke();
 		GameInterface.instance.ClickLilobus();
 		Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID == Room && !Preloader.instance.visible), "room not entered");
@@ -227,6 +227,29 @@ public class LilobusTests
 			Assert.True(boot.Run(() => BoxObject(1) != null && BoxObject(1).GetComponent<LilobusDecorComponent>() != null), "decor not placed");
 			Assert.Equal(LilobusDecorState.CRAFTED, Decor(1).state);
 			Assert.Equal(new Vector3(-2, 0, 1), BoxObject(1).transform.position);
+		}
+	}
+
+	/// <summary>
+	/// J38: a level 2 player's one box lists the decor that came with it, and nothing throws.
+	/// </summary>
+	[Fact]
+	public void LevelTwoBoxListsItsDecor()
+	{
+		using (var boot = new Boot()) {
+			var thrown = new System.Collections.Generic.List<string>();
+			Application.LogCallback onLog = (text, trace, type) => { if (type == LogType.Exception) thrown.Add(text); };
+			Application.logMessageReceived += onLog;
+			EnterRoom(boot, level: 2);
+			Assert.True(boot.Run(() => BoxObject(1)?.GetComponent<InteractiveObject>().hasHandler == true), "box not ready");
+			Assert.Null(BoxObject(2));
+			Click(BoxObject(1));
+			var window = LilobusCraftInterface.instance;
+			Assert.True(boot.Run(() => window.isOpened));
+			Engine.Step(1 / 30f);
+			Application.logMessageReceived -= onLog;
+			Assert.Equal("Lamp", window.recipesContainer.GetComponentInChildren<UnityEngine.UI.Text>().text);
+			Assert.Empty(thrown);
 		}
 	}
 
