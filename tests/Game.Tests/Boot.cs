@@ -7,9 +7,9 @@ using System.Reflection;
 using UnityEngine;
 
 /// <summary>
-/// Boots the game as the host does (scene 0 with the Preloader, the data folder, a writable
-/// folder), with the server stand-in in-process on a free loopback port that settings.json names,
-/// its state in State (apart: both keep a settings.json).
+/// Boots the game as the host does on an English machine (scene 0 with the Preloader, the data
+/// folder, a writable folder), with the server stand-in in-process on a free loopback port that
+/// settings.json names, its state in State (apart: both keep a settings.json).
 /// </summary>
 public sealed class Boot : IDisposable
 {
@@ -27,6 +27,7 @@ public sealed class Boot : IDisposable
 		Server = GameServer.Server.Start(port, Data, State);
 		Application.SetPaths(Data, Home);
 		Facebook.Unity.FB.storePath = Path.Combine(Home, "facebook.json");
+		Application.systemLanguage = SystemLanguage.English;
 		string url = "http://127.0.0.1:" + port;
 		Binary.FileWrite(Model.SETTINGS_FILENAME, "{\"config\":{\"server_ip\":\"" + url + "\",\"address_cdn\":\"" + url + "\"}}");
 	}
