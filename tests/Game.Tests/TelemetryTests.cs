@@ -50,11 +50,13 @@ public class TelemetryTests
 	}
 
 	/// <summary>
-	/// Steps frames until the condition holds (at most ten seconds of game time).
+	/// Steps frames until the condition holds (at most a minute of wall clock, as Boot.Run: the
+	/// server answers in real time).
 	/// </summary>
 	static void Until(Func<bool> condition)
 	{
-		for (int i = 0; i < 300 && !condition(); i++)
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!condition() && clock.Elapsed.TotalSeconds < 60)
 			Engine.Step(1 / 30f);
 		Assert.True(condition());
 	}
