@@ -249,6 +249,9 @@ public class GameInterface : Singleton<GameInterface>
 		DummySpaceClicked.Invoke();
 	}
 
+	// The grind items that the map prefab's icons collect, read on the first frame.
+	HashSet<string> mapGrindItems;
+
 	public void Update() {
 		this.btnQuest.SetActive( QuestInterface.instance.CurrentQuest != null );
 		// Holding W closes all windows on every frame it is held.
@@ -258,8 +261,10 @@ public class GameInterface : Singleton<GameInterface>
 
 		// Only due times that an icon of the map collects count: its location's grind item, while
 		// the mana cap is not owned.
-		var grindCount = Storage.user.grindCollectTime.Where(g => g.Value < Storage.timeNow && GamePreferences.instance.mapWindow
-			.GetComponentsInChildren<MapIconController>(true).Any(i => i.locationInfo != null && string.Empty + i.locationInfo.grindItemID == g.Key)).Count();
+		if (mapGrindItems == null)
+			mapGrindItems = new HashSet<string>(GamePreferences.instance.mapWindow.GetComponentsInChildren<MapIconController>(true)
+				.Where(i => i.locationInfo != null).Select(i => string.Empty + i.locationInfo.grindItemID));
+		var grindCount = Storage.user.grindCollectTime.Where(g => g.Value < Storage.timeNow && mapGrindItems.Contains(g.Key)).Count();
 		this.HighlightMapButton(grindCount > 0 && Inventory.instance.GetItem(Model.MANA_CAP_UID).count == 0);
 
 		// Counts decorated boxes whose collection time is set and already past.
