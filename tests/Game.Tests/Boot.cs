@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// Boots the game as the host does on an English machine (scene 0 with the Preloader, the data
@@ -66,6 +67,18 @@ public sealed class Boot : IDisposable
 			Engine.Step(1 / 30f);
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// A new install, started and booted until the Preloader has loaded and the extra condition, if
+	/// any, holds.
+	/// </summary>
+	public static Boot Booted(Func<bool> also = null)
+	{
+		var boot = new Boot();
+		boot.Start();
+		Assert.True(boot.Loaded(also), "boot did not finish");
+		return boot;
 	}
 
 	/// <summary>

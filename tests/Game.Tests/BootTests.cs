@@ -11,9 +11,7 @@ public class BootTests
 	[Fact]
 	public void BootReachesFirstSceneAndResumesTheSavedOne()
 	{
-		using (var boot = new Boot()) {
-			boot.Start();
-			Assert.True(boot.Loaded(), "boot did not finish");
+		using (var boot = Boot.Booted()) {
 			Assert.True(Storage.Ready);
 			Assert.Equal("264DFE75-D467-4729-A5CE-61E161A3F973", ScenePreferences.current.sceneUID);
 			var respawn = Reference.GetObject(ScenePreferences.current.defaultRespawn);

@@ -11,9 +11,7 @@ public class EconomyTests
 
 	static Boot Booted()
 	{
-		var boot = new Boot();
-		boot.Start();
-		Assert.True(boot.Loaded(() => GameInterface.instance.money.GetComponentInChildren<ProgressBarItemMoney>() != null));
+		var boot = Boot.Booted(() => GameInterface.instance.money.GetComponentInChildren<ProgressBarItemMoney>() != null);
 		boot.Run(() => Inventory.instance.GetItem(Model.MONEY_UID).count > 0);
 		return boot;
 	}

@@ -13,9 +13,7 @@ public class EngineWorldTests
 	[Fact]
 	public void TapOnFloorWalksPlayerThereAndCameraFollows()
 	{
-		using (var boot = new Boot()) {
-			boot.Start();
-			Assert.True(boot.Loaded(), "boot did not finish");
+		using (var boot = Boot.Booted()) {
 			var player = PlayerController.instance;
 			var machine = player.GetComponent<StateMachine.StateMachineBehaviour>();
 			Assert.True(boot.Run(() => machine.executingStateMachine != null));
@@ -47,9 +45,7 @@ public class EngineWorldTests
 	[Fact]
 	public void LoopedSoundPlaysUntilStoppedAndOneShotForItsLength()
 	{
-		using (var boot = new Boot()) {
-			boot.Start();
-			Assert.True(boot.Loaded(), "boot did not finish");
+		using (var boot = Boot.Booted()) {
 			var audio = AudioManager.instance;
 			var sources = audio.GetComponentsInChildren<AudioSource>();
 			audio.PlayLooped(GamePreferences.instance.questCompleteSound, Vector3.one, "rain");

@@ -104,9 +104,7 @@ public class LilobusTests
 	[Fact]
 	public void LilobusButtonOfflineShowsItsMessageAndStays()
 	{
-		using (var boot = new Boot()) {
-			boot.Start();
-			Assert.True(boot.Loaded(), "boot did not finish");
+		using (var boot = Boot.Booted()) {
 			Storage.LevelUp(Model.levels[1].bonusUID);
 			boot.Server.Stop();
 			Storage.ForceSync();

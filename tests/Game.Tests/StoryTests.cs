@@ -20,10 +20,7 @@ public class StoryTests
 
 	static Boot Started()
 	{
-		var boot = new Boot();
-		boot.Start();
-		Assert.True(boot.Loaded(() => PlayerController.instance.GetComponent<StateMachineBehaviour>().executingStateMachine != null), "boot did not finish");
-		return boot;
+		return Boot.Booted(() => PlayerController.instance.GetComponent<StateMachineBehaviour>().executingStateMachine != null);
 	}
 
 	/// <summary>

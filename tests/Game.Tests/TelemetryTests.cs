@@ -24,10 +24,7 @@ public class TelemetryTests
 {
 	static Boot Loaded()
 	{
-		var boot = new Boot();
-		boot.Start();
-		Assert.True(boot.Loaded(() => Storage.isIdle), "boot did not finish");
-		return boot;
+		return Boot.Booted(() => Storage.isIdle);
 	}
 
 	static void Frames(int count)

@@ -19,14 +19,6 @@ public class TravelTests
 	const string StartScene = "264DFE75-D467-4729-A5CE-61E161A3F973", YardRespawn = "F77E45D7-2EA9-5F71-A6B7-3B210D1B435C";
 	const int Selected = 2, Completed = 3, Bonus = 4;
 
-	static Boot Booted()
-	{
-		var boot = new Boot();
-		boot.Start();
-		Assert.True(boot.Loaded(), "boot did not finish");
-		return boot;
-	}
-
 	static void Reloaded(Boot boot)
 	{
 		Assert.True(boot.Run(() => Preloader.instance.status != "Loaded.") && boot.Loaded(), "no new boot");
@@ -116,7 +108,7 @@ public class TravelTests
 	[Fact]
 	public void MapTravelLoadsTheNextLocationAtItsRespawnAndStoresIt()
 	{
-		using (var boot = Booted()) {
+		using (var boot = Boot.Booted()) {
 			Action<StateMachine.Action.Character.ChangeLocation>(a => a.location = Ref(Forest));
 			Assert.True(MapWindow.instance.isOpened);
 			Assert.Equal(MapWindowMode.TRAVEL, MapWindow.mode);
@@ -156,7 +148,7 @@ public class TravelTests
 	[Fact]
 	public void TeleportAndReloadKeepThePlaceAndSkipMapChangesLocationWithoutTheMap()
 	{
-		using (var boot = Booted()) {
+		using (var boot = Boot.Booted()) {
 			var player = PlayerController.instance;
 			player.transform.position = new Vector3(3, 0, 3);
 			var here = Action<StateMachine.Action.Character.Teleport>(a => a.anchor = Ref("2372F3AD-3AF4-5C5E-B95D-A98E4A4BAFDD"));
@@ -190,7 +182,7 @@ public class TravelTests
 	[Fact]
 	public void GrindIconOfTheLocationReachedGivesItsItemsAndShowsItsNextTime()
 	{
-		using (var boot = Booted()) {
+		using (var boot = Boot.Booted()) {
 			uint now = (uint)Storage.timeNow;
 			GoTo(boot, Forest);
 			Assert.True(boot.Run(MapHighlighted), "map not highlighted");
@@ -233,7 +225,7 @@ public class TravelTests
 	[Fact]
 	public void HoldingAMapIconForcesItsLocationOnlyWithTheDevFlag()
 	{
-		using (var boot = Booted()) {
+		using (var boot = Boot.Booted()) {
 			DevGui(boot, false);
 			PointerInput.Click(Find(GameInterface.instance, "Main/BtnMap"));
 			var icon = Icon(boot, "Forest", 0);
@@ -259,7 +251,7 @@ public class TravelTests
 	[Fact]
 	public void GameOverCannotBeClosedAndItsNewGameWipesTheStateAndStartsAtTheFirstScene()
 	{
-		using (var boot = Booted()) {
+		using (var boot = Boot.Booted()) {
 			Preloader.ChangeLevel(Model.Get<SceneInfo>(2u));
 			Assert.True(boot.Run(() => ScenePreferences.CurrentSceneUID != StartScene && !Preloader.instance.visible && Storage.isIdle));
 			var pass = Model.Get<LocationInfo>(Mountains).startScene;
@@ -300,7 +292,7 @@ public class TravelTests
 	[Fact]
 	public void ServerLostMidGameSwapsToOfflineUiAndTheDisconnectMessageReloadsOnClose()
 	{
-		using (var boot = Booted()) {
+		using (var boot = Boot.Booted()) {
 			boot.Server.Stop();
 			Storage.SetInt("steps", 1);
 			Assert.True(boot.Run(() => Storage.state == StorageState.OFFLINE));
@@ -354,7 +346,7 @@ public class TravelTests
 	[Fact]
 	public void WrongVersionMessageSendsToTheStoreAndQuits()
 	{
-		using (var boot = Booted()) {
+		using (var boot = Boot.Booted()) {
 			string data = Path.Combine(boot.Home, "newer");
 			Directory.CreateDirectory(Path.Combine(data, "StreamingAssets", "auto"));
 			string model = File.ReadAllText(Path.Combine(Boot.Data, "StreamingAssets", "auto", "model.asset"));
