@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the event system's pointer input, fed by the host and tests.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.EventSystems
 {
@@ -57,11 +58,15 @@ namespace UnityEngine.EventSystems
 			return list;
 		}
 
+		// A handler's exception is logged and the others still run, as in the engine's event system.
 		private static bool Execute<T>(GameObject go, Action<T> call) where T : class
 		{
 			List<T> list = Handlers<T>(go);
 			foreach (T h in list)
-				call(h);
+			{
+				try { call(h); }
+				catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); }
+			}
 			return list.Count > 0;
 		}
 
