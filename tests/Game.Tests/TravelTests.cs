@@ -220,7 +220,8 @@ public class TravelTests
 
 	/// <summary>
 	/// J15: holding a map icon 3 to 4 seconds forces its location (a reload into its start scene),
-	/// only with dev_gui_enabled; without it, or held longer, nothing happens.
+	/// one in development too, only with dev_gui_enabled; without it, or held longer, nothing
+	/// happens. From there a hold on Forest goes back.
 	/// </summary>
 	[Fact]
 	public void HoldingAMapIconForcesItsLocationOnlyWithTheDevFlag()
@@ -228,18 +229,22 @@ public class TravelTests
 		using (var boot = Boot.Booted()) {
 			DevGui(boot, false);
 			PointerInput.Click(Find(GameInterface.instance, "Main/BtnMap"));
-			var icon = Icon(boot, "Forest", 0);
+			var icon = Icon(boot, "Mountains", 0);
 			Hold(icon, 3.5);
 			DevGui(boot, true);
 			Hold(icon, 5);
 			Assert.False(Storage.GetBool("sysForcedLocation", false));
 			Assert.True(MapWindow.instance.isOpened);
 
-			Hold(icon, 3.5);
-			Assert.True(Storage.GetBool("sysForcedLocation", false));
-			Reloaded(boot);
-			Assert.Equal(Forest, Storage.locationUID);
-			AtRespawn(Model.Get<LocationInfo>(Forest).startSceneUID);
+			foreach (var location in new[] { Mountains, Forest }) {
+				Hold(icon, 3.5);
+				Assert.True(Storage.GetBool("sysForcedLocation", false));
+				Reloaded(boot);
+				Assert.Equal(location, Storage.locationUID);
+				AtRespawn(Model.Get<LocationInfo>(location).startSceneUID);
+				PointerInput.Click(Find(GameInterface.instance, "Main/BtnMap"));
+				icon = Find(MapWindow.instance, "Bg/Content/Map/Icons/Forest");
+			}
 		}
 	}
 
