@@ -69,11 +69,21 @@ public partial class RemoteBackend
 	#region Items
 
 	/// <summary>
-	/// The live items: the inventory's once it has taken ours, else our own list.
+	/// Bonus items granted once the inventory has taken ours, that the inventory has not taken yet
+	/// (a quest's waits for its window): they are the player's already.
+	/// </summary>
+	List<CountedItem> _granted = new List<CountedItem>();
+
+	/// <summary>
+	/// The live items: the inventory's with what it has yet to take once it has taken ours, else
+	/// our own list.
 	/// </summary>
 	List<CountedItem> Snapshot()
 	{
-		return _invPulled && Singleton<Inventory>.HasInstance ? Singleton<Inventory>.instance.GetAllItems() : _user.items.val;
+		if (!_invPulled || !Singleton<Inventory>.HasInstance) return _user.items.val;
+		var items = Singleton<Inventory>.instance.GetAllItems().Select(i => CountedItem.CreateInstance(i.gameItemUID, i.count)).ToList();
+		foreach (var item in _granted) Add(items, item.gameItemUID, item.count);
+		return items;
 	}
 
 	int Count(string uid)
@@ -84,10 +94,15 @@ public partial class RemoteBackend
 
 	void Change(string uid, int count)
 	{
-		var item = _user.items.val.Find(i => i.gameItemUID == uid);
-		if (item == null) _user.items.val.Add(item = CountedItem.CreateInstance(uid, 0));
-		item.count = Math.Max(0, item.count + count);
+		Add(_user.items.val, uid, count);
 		_dirty = true;
+	}
+
+	static void Add(List<CountedItem> items, string uid, int count)
+	{
+		var item = items.Find(i => i.gameItemUID == uid);
+		if (item == null) items.Add(item = CountedItem.CreateInstance(uid, 0));
+		item.count = Math.Max(0, item.count + count);
 	}
 
 	/// <summary>
@@ -108,10 +123,12 @@ public partial class RemoteBackend
 
 	/// <summary>
 	/// The inventory takes our bonus items later (a quest's when its window closes) without
-	/// telling storage, so its contents are saved again then.
+	/// telling storage: they are no longer waiting, and its contents are saved again.
 	/// </summary>
 	IEnumerator Taken(InventoryChangedEventArgs args)
 	{
+		var granted = _granted.Find(i => i.gameItemUID == args.item.gameItemUID);
+		if (granted != null && args.change > 0) granted.count = Math.Max(0, granted.count - args.change);
 		_dirty = true;
 		yield break;
 	}
@@ -185,7 +202,10 @@ public partial class RemoteBackend
 		bonus.decors = new List<uint>();
 		var info = string.IsNullOrEmpty(bonus_artikul_uid) ? null : Reference.GetAsset<BonusArtikulInfo>(bonus_artikul_uid);
 		if (info != null) Roll(info, Model.levels.Count > 0 ? Model.GetLevelByExp(Count(Model.EXP_UID)) : 1, bonus);
-		foreach (var item in bonus.items) Change(item.gameItemUID, item.count);
+		foreach (var item in bonus.items) {
+			Change(item.gameItemUID, item.count);
+			if (_invPulled) Add(_granted, item.gameItemUID, item.count);
+		}
 		foreach (var scene in bonus.scenes) {
 			if (!_user.lilobusScenesIds.Contains(scene)) _user.lilobusScenesIds.Add(scene);
 		}

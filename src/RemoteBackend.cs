@@ -404,6 +404,7 @@ public partial class RemoteBackend : MonoBehaviour, IStorageBackend
 		_user = new UserState();
 		_user.Init();
 		_locPending = _locSaved = false;
+		_granted.Clear();
 		_user.items.val = new List<CountedItem>();
 		if (d.Length == 0) {
 			NewPlayer();

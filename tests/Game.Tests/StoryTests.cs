@@ -66,10 +66,13 @@ public class StoryTests
 	/// <summary>
 	/// J34: two quests of the data assigned by a graph: the window shows the last one and its task,
 	/// storage keeps both; the plank quest's own graph completes it once a plank is held, its reward
-	/// arrives when the window closes; a restart brings back the quest still active and the reward.
+	/// arrives when the window closes; a restart brings back the quest still active and the reward
+	/// once, also when the game ends with the reward window still open.
 	/// </summary>
-	[Fact]
-	public void QuestsAreAssignedTrackedCompletedAndRestored()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void QuestsAreAssignedTrackedCompletedAndRestored(bool closeBeforeRestart)
 	{
 		using (var boot = Started()) {
 			Act("giver", $$"""
@@ -94,11 +97,12 @@ public class StoryTests
 			Assert.Equal("done.done", Storage.GetString(PlankQuest + ".state"));
 			Assert.Equal(exp, Count(Model.EXP_UID));
 			Assert.True(boot.Run(() => Storage.isIdle));
-			window.Close();
-			Frames();
-			Assert.Equal(exp + 15, Count(Model.EXP_UID));
-
-			Assert.True(boot.Run(() => Storage.isIdle));
+			if (closeBeforeRestart) {
+				window.Close();
+				Frames();
+				Assert.Equal(exp + 15, Count(Model.EXP_UID));
+				Assert.True(boot.Run(() => Storage.isIdle));
+			}
 			boot.Start();
 			Assert.True(boot.Loaded());
 			Frames();
