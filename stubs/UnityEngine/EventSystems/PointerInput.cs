@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the event system's pointer input, fed by the host and tests.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine.EventSystems
 {
@@ -65,7 +64,7 @@ namespace UnityEngine.EventSystems
 			foreach (T h in list)
 			{
 				try { call(h); }
-				catch (Exception e) { Debug.LogException(e is TargetInvocationException ? e.InnerException : e); }
+				catch (Exception e) { Debug.LogException(e); }
 			}
 			return list.Count > 0;
 		}

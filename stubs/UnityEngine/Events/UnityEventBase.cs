@@ -21,14 +21,17 @@ namespace UnityEngine.Events
 				if (m.Name != method)
 					continue;
 				ParameterInfo[] ps = m.GetParameters();
+				object[] args;
 				if (ps.Length == 0)
-					m.Invoke(target, null);
+					args = null;
 				else if (ps.Length == 1 && arg == null && eventArgs.Length == 1)
-					m.Invoke(target, eventArgs);
+					args = eventArgs;
 				else if (ps.Length == 1 && arg != null)
-					m.Invoke(target, new object[] { AssetReader.Convert(arg, ps[0].ParameterType) });
+					args = new object[] { AssetReader.Convert(arg, ps[0].ParameterType) };
 				else
 					continue;
+				// The target's own exception comes out, as from the engine's delegate call, not a reflection wrapper.
+				m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
 				return;
 			}
 			Debug.LogError("UnityEvent: no method " + method + " on " + target.GetType().Name);
