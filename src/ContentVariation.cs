@@ -38,9 +38,9 @@ public class ContentVariation : MonoBehaviour {
         ContentVariationsDirector director = this.GetComponentInParent<ContentVariationsDirector>();
         if (director == null)
         {
-            // Without a director, only this object's own Renderer is shown. Missing that component
-            // would throw here.
-            this.GetComponent<Renderer>().enabled = true;
+            // Without a director the variation is always shown, with the renderers of its
+            // children that OnDisable hid.
+            this.visible = true;
             return;
         }
         int vis = director.visibleVariations;

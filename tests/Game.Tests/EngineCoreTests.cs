@@ -63,6 +63,18 @@ public class EngineCoreTests
 	}
 
 	[Fact]
+	public void ContentVariationWithoutDirectorShowsItsChildrenAgainWhenReenabled()
+	{
+		var variation = new GameObject("variation").AddComponent<ContentVariation>();
+		var child = new GameObject("child").AddComponent<Renderer>();
+		child.transform.SetParent(variation.transform, false);
+		variation.enabled = false;
+		Assert.False(child.enabled);
+		variation.enabled = true;
+		Assert.True(child.enabled && variation.visible);
+	}
+
+	[Fact]
 	public void InstantiatedDependencyProxyPointsIntoItsCopy()
 	{
 		var outside = new GameObject("outside");
