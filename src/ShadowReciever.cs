@@ -17,8 +17,9 @@ public class ShadowReciever : MonoBehaviour {
 		{
 			CombineInstance instance = new CombineInstance();
 			instance.mesh = filter.mesh;
-			// Vertices are baked in world space into a mesh assigned back to this transform.
-			instance.transform = filter.transform.localToWorldMatrix;
+			// Vertices are baked into this object's local space, as the mesh is assigned back to
+			// this transform.
+			instance.transform = transform.worldToLocalMatrix * filter.transform.localToWorldMatrix;
 			
 			combineInstances.Add(instance);
 		}

@@ -304,6 +304,7 @@ public class WorldTests
 			Assert.Equal(1024, cam.targetTexture.width);
 
 			var ground = new GameObject("ground");
+			ground.transform.position = new Vector3(4, 0, 2);
 			ground.AddComponent<MeshFilter>().mesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right } };
 			var tile = new GameObject("tile");
 			tile.transform.SetParent(ground.transform, false);
