@@ -308,11 +308,14 @@ public class LilobusController
 
     /// <summary>
     /// Overlap test of two axis-aligned extents: lbox's footprint, shifted by add_x/add_y and
-    /// turned by rot_add, against a w by h area at x, y.
+    /// turned by rot_add, against a w by h area at x, y. A box with no object in the room (one of
+    /// another scene) overlaps nothing.
     /// </summary>
     public static bool IsInObject(LilobusBox lbox, float x, float y, float w = 0f, float h = 0f, int add_x = 0, int add_y = 0, int rot_add = 0)
     {
-        NavMeshObstacle thisNavObstacle = LilobusController.GetLilobusBoxGameObject(lbox.boxArtikul.InstanceUID).GetComponent<NavMeshObstacle>();
+        GameObject boxObject = LilobusController.GetLilobusBoxGameObject(lbox.boxArtikul.InstanceUID);
+        if (boxObject == null) return false;
+        NavMeshObstacle thisNavObstacle = boxObject.GetComponent<NavMeshObstacle>();
         if (thisNavObstacle == null) return false; 
         
         // приведем размеры препятсвийных NavMesh-объектов в соответствие с размерами box collider-ов.

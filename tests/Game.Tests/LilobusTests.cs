@@ -159,6 +159,20 @@ public class LilobusTests
 	}
 
 	/// <summary>
+	/// J37: a stored box of another scene, which has no object in this room, is in no one's way.
+	/// </summary>
+	[Fact]
+	public void BoxIsDraggedBesideABoxOfAnotherScene()
+	{
+		using (var boot = new Boot()) {
+			EnterRoom(boot, () => Model.Get<BoxArtikulInfo>(2u).scene_id = 1);
+			Assert.True(boot.Run(() => BoxObject(1) != null && LilobusInterface.instance.isActive));
+			Drag(boot, BoxObject(1).transform.position, new Vector3(20, 0, 0), new Vector3(20, 0, 0));
+			Assert.True(Box(1).x > -4 && BoxObject(2) == null, "not moved: " + Box(1).x);
+		}
+	}
+
+	/// <summary>
 	/// A short tap on the box, then Change in its context menu.
 	/// </summary>
 	static void OpenCraft(Boot boot, int box)
