@@ -49,6 +49,10 @@ public class FastShadowProjector : MonoBehaviour
 	private Color  _lastColor;
 
 	private Material  _lastShadowProjectorMaterial;
+	/// <summary>
+	/// Set once the three materials are this component's own copies, so a re-enable reuses them.
+	/// </summary>
+	private bool _materialsCopied;
 	
 	public  RenderTexture _renderTexture;
 	private ShadowQualityType _lastShadowQuality;
@@ -158,7 +162,7 @@ public class FastShadowProjector : MonoBehaviour
 			// Materials are copied so colour and blur changes do not alter shared assets.
 			shadowCasterMaterial = new Material(Shader.Find("echoLogin/Unlit/Solid/20-Color"));
 		}
-		else
+		else if (!_materialsCopied)
 		{
 			shadowCasterMaterial = new Material(shadowCasterMaterial);
 		}
@@ -168,7 +172,7 @@ public class FastShadowProjector : MonoBehaviour
 		{
 			shadowProjectorMaterial = new Material(Shader.Find("echoLogin/Projector/Multiply"));
 		}
-		else
+		else if (!_materialsCopied)
 		{
 			shadowProjectorMaterial = new Material(shadowProjectorMaterial);
 		}
@@ -191,11 +195,12 @@ public class FastShadowProjector : MonoBehaviour
 		{
 			shadowPostEffectMaterial = new Material(Shader.Find("Custom/ShadowPostEffect"));
 		}
-		else
+		else if (!_materialsCopied)
 		{
 			shadowPostEffectMaterial = new Material(shadowPostEffectMaterial);
 		}
 		shadowPostEffectMaterial.SetFloat("_blurSize", shadowSmoothness);
+		_materialsCopied = true;
 	}
 
 	public void Update()
