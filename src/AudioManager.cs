@@ -147,10 +147,12 @@ public class AudioManager : Singleton<AudioManager> {
             buzySources.Remove(uid);
             
             src.Stop();
-            // Reset before returning to the pool so the next user finds no clip and no looping.
+            // Reset before returning to the pool so the next user finds no clip, no looping and
+            // full volume.
             src.transform.position = Vector3.zero;
             src.loop = false;
             src.clip = null;
+            src.volume = 1f;
             freeSources.Enqueue(src);
         }
     }
@@ -171,8 +173,10 @@ public class AudioManager : Singleton<AudioManager> {
 		src.transform.SetParent(root);
 		src.transform.position = position;
         src.PlayOneShot(clip, volume);
-        // Returned to the pool after the clip's length, measured in scaled time.
+        // Returned to the pool, under this object again, after the clip's length, measured in
+        // scaled time.
         yield return new WaitForSeconds(clip.length);
+        src.transform.SetParent(transform);
         freeSources.Enqueue(src);
     }
 }
