@@ -21,7 +21,8 @@ public class StepAudioPlayer : MonoBehaviour {
         // At full agent speed mult is 0.85 to 1.15. Standing still it is 0.15 to 0.45. A zero
         // agent speed divides by zero.
         float mult = 0.3f - Random.Range(-0.15f, 0.15f) + 0.7f * (agent.velocity.magnitude / agent.speed);
-        source.PlayOneShot(stepClip, volume*mult);
+        // The source already plays at volume, so the shot is scaled by mult alone.
+        source.PlayOneShot(stepClip, mult);
     }
     
 }
