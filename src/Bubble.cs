@@ -34,12 +34,13 @@ public class Bubble : AttachedUIElement {
 		if ( this.timeToShow == 0 ) this.timeToShow = Single.PositiveInfinity;
 		isVisible = false;
 
-		Singleton<GameInterface>.instance.DummySpaceClicked.AddListener(() => this.timeToShow = 0);
+		Singleton<GameInterface>.instance.DummySpaceClicked.AddListener(onDummySpaceClicked = () => this.timeToShow = 0);
 
 		Singleton<AudioManager>.instance.PlayUI(GamePreferences.instance.bubbleSound);
 	}
 
 	private bool closing = false;
+	UnityEngine.Events.UnityAction onDummySpaceClicked;
 
 	public override void Update () {
 		base.Update();
@@ -97,5 +98,7 @@ public class Bubble : AttachedUIElement {
 	public static int visibleBublesCount = 0;
 	public void OnDestroy() {
 		visibleBublesCount--;
+		if (Singleton<GameInterface>.HasInstance)
+			Singleton<GameInterface>.instance.DummySpaceClicked.RemoveListener(onDummySpaceClicked);
 	}
 }
