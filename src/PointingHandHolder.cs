@@ -36,8 +36,10 @@ public class PointingHandHolder : MonoBehaviour {
     public void HidePointingHand() {
         if (pointingHand != null) {
             pointingHand.GetComponent<Animator>().SetBool("visible", false);
-            // The 2 second delay lets the hide animation play before the object is destroyed.
+            // The 2 second delay lets the hide animation play before the object is destroyed; a
+            // show meanwhile makes a new hand.
             Destroy(pointingHand, 2f);
+            pointingHand = null;
         }
     }
 
