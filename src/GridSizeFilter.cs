@@ -32,12 +32,13 @@ public class GridSizeFilter : UIBehaviour
 
 		if (grid.constraint == GridLayoutGroup.Constraint.FixedColumnCount)
 		{
-			// Example: width 300, 3 columns, spacing 10 gives 100 - 5 = 95 per cell.
+			// The gaps between columns come off the width: width 300, 3 columns, spacing 15 gives
+			// 100 - 10 = 90 per cell.
 			x = rectTransform.rect.width / grid.constraintCount;
 
 			if (grid.constraintCount > 1)
 			{
-				x -= grid.spacing.x * .5f;
+				x -= grid.spacing.x * (grid.constraintCount - 1) / grid.constraintCount;
 			}
 		}
 
@@ -47,7 +48,7 @@ public class GridSizeFilter : UIBehaviour
 
 			if (grid.constraintCount > 1)
 			{
-				y -= grid.spacing.y * .5f;
+				y -= grid.spacing.y * (grid.constraintCount - 1) / grid.constraintCount;
 			}
 		}
 

@@ -89,7 +89,7 @@ public class EconomyTests
 	/// <summary>
 	/// J22, J52: the HUD panel lists the quest items held; the menu's Resources button opens the
 	/// grind window listing the ITEM-type items with their counts, its grid cells sized to fit
-	/// four columns.
+	/// four columns and their gaps; a grid of fixed rows fits its rows and gaps the same way.
 	/// </summary>
 	[Fact]
 	public void InventoryViewsListWhatThePlayerHolds()
@@ -107,7 +107,17 @@ public class EconomyTests
 			row = Assert.Single(GrindWindow.instance.container.GetComponentsInChildren<CountedItemInterface>());
 			Engine.Step(0);
 			Assert.Equal("4", row.count.text);
-			Assert.Equal(600 / 4 - 5, GrindWindow.instance.container.GetComponent<UnityEngine.UI.GridLayoutGroup>().cellSize.x);
+			Assert.Equal((600 - 3 * 10) / 4f, GrindWindow.instance.container.GetComponent<UnityEngine.UI.GridLayoutGroup>().cellSize.x);
+
+			var strip = new GameObject("strip");
+			strip.AddComponent<RectTransform>().sizeDelta = new Vector2(100, 300);
+			var rows = strip.AddComponent<UnityEngine.UI.GridLayoutGroup>();
+			rows.constraint = UnityEngine.UI.GridLayoutGroup.Constraint.FixedRowCount;
+			rows.constraintCount = 3;
+			rows.spacing = new Vector2(0, 15);
+			strip.AddComponent<GridSizeFilter>();
+			Engine.Step(0);
+			Assert.Equal((300 - 2 * 15) / 3f, rows.cellSize.y);
 		}
 	}
 
