@@ -207,13 +207,13 @@ public class LilobusCraftInterface : GameWindow<LilobusCraftInterface>
                 ingrInterface.ingridient = craftItem;
             }
 
-            // Builds the craft-time label: days are rounded up, e.g. 90000 s gives 2 days 1 hour 0
-            // minutes.
+            // Builds the craft-time label: whole days, then the hours left, e.g. 90000 s gives 1 day
+            // 1 hour 0 minutes.
             var period = System.TimeSpan.FromSeconds(decor.decorArtikul.craft_time);
 
             var periodString = string.Empty;
             if (period.TotalDays >= 1)
-                periodString += Mathf.Ceil((float)period.TotalDays).ToString("F0") + Model.GetText("gui.day");
+                periodString += Mathf.FloorToInt((float)period.TotalDays).ToString("F0") + Model.GetText("gui.day");
 
             if (period.Hours > 0)
                 periodString += period.Hours.ToString() + Model.GetText("gui.hour");

@@ -229,7 +229,8 @@ public class LilobusTests
 	}
 
 	/// <summary>
-	/// J38: a level 2 player's one box lists the decor that came with it, and nothing throws.
+	/// J38: a level 2 player's one box lists the decor that came with it, and nothing throws; a
+	/// craft time of a day and an hour reads so.
 	/// </summary>
 	[Fact]
 	public void LevelTwoBoxListsItsDecor()
@@ -241,12 +242,14 @@ public class LilobusTests
 			EnterRoom(boot, level: 2);
 			Assert.True(boot.Run(() => BoxObject(1)?.GetComponent<InteractiveObject>().hasHandler == true), "box not ready");
 			Assert.Null(BoxObject(2));
+			Model.Get<DecorArtikulInfo>(1u).craft_time = 90000;
 			Click(BoxObject(1));
 			var window = LilobusCraftInterface.instance;
 			Assert.True(boot.Run(() => window.isOpened));
 			Engine.Step(1 / 30f);
 			Application.logMessageReceived -= onLog;
 			Assert.Equal("Lamp", window.recipesContainer.GetComponentInChildren<UnityEngine.UI.Text>().text);
+			Assert.Equal("Time: 1d1h0m", window.periodTitle.text);
 			Assert.Empty(thrown);
 		}
 	}
