@@ -106,10 +106,10 @@ public class GridScrollRect : MonoBehaviour
 		//Игра в привязки
 		var index = Mathf.Max( 0, Mathf.Min( this.content.childCount - 1, this.isVertical ? (int)this.content.localPosition.y / (int)( this.cellSize.y + this.cellSpacing.y) : - (int)this.content.localPosition.x / (int)(this.cellSize.x + this.cellSpacing.x )));
 		// A fast flick that lands back on the last selected cell steps one cell in the flick
-		// direction; negative speed moves forward.
+		// direction; forward is negative speed across, positive speed down a vertical grid.
 		if (Mathf.Abs(speed) > 30 && this.lastSelectedElement == index)
 		{
-			if (speed < 0)
+			if (this.isVertical ? speed > 0 : speed < 0)
 			{
 				index = Mathf.Min( this.content.childCount - 1, index + 1 );
 			}

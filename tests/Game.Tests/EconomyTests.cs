@@ -427,4 +427,33 @@ public class EconomyTests
 			Assert.True(pages.arrowNext.gameObject.activeSelf);
 		}
 	}
+
+	/// <summary>
+	/// J52: a fast flick forward on a vertical grid list (content rising) steps on to the next cell.
+	/// </summary>
+	[Fact]
+	public void FlickOnAVerticalGridListStepsForward()
+	{
+		using (var boot = Booted()) {
+			var list = new GameObject("list");
+			list.AddComponent<RectTransform>();
+			var content = new GameObject("content").AddComponent<RectTransform>();
+			content.SetParent(list.transform, false);
+			content.gameObject.AddComponent<UnityEngine.UI.GridLayoutGroup>().constraint = UnityEngine.UI.GridLayoutGroup.Constraint.FixedColumnCount;
+			for (int i = 0; i < 3; i++)
+				new GameObject("cell").AddComponent<RectTransform>().SetParent(content, false);
+			list.AddComponent<UnityEngine.UI.ScrollRect>().content = content;
+			var scroll = list.AddComponent<GridScrollRect>();
+			int selected = -1;
+			scroll.SelectElement.AddListener(i => selected = i);
+			Assert.True(boot.Run(() => selected == 0));
+			selected = -1;
+			scroll.OnDragStart();
+			content.localPosition += new Vector3(0, 40, 0);
+			scroll.OnDrag();
+			scroll.OnDragStop();
+			Assert.True(boot.Run(() => selected >= 0));
+			Assert.Equal(1, selected);
+		}
+	}
 }
