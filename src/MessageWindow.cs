@@ -13,15 +13,15 @@ public class MessageWindow : GameWindow<MessageWindow>
     {
         get
         {
-            // These options are treated as fatal: any tap or touch anywhere dismisses the window
-            // and runs its close action.
+            // These options are treated as fatal: any new tap or touch anywhere dismisses the
+            // window and runs its close action.
             return this.currentOptions == MessageWindow.Options.ReloadOnClose || this.currentOptions == MessageWindow.Options.QuitOnClose || this.currentOptions == MessageWindow.Options.AppStoreOnClose;
         }
     }
 
     public void Update()
     {
-        if (this.closeOnTap && (Input.GetMouseButtonDown(0) || Input.touchCount > 0))
+        if (this.closeOnTap && (Input.GetMouseButtonDown(0) || Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))
         {
             this.Close();
         }
