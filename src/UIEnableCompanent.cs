@@ -36,7 +36,8 @@ public class UIEnableCompanent : MonoBehaviour
 
   public void Update()
   {
-    SetActive(Storage.GetBool(prefix + settingName, defaultActive));
+    if (Storage.Ready)
+      SetActive(Storage.GetBool(prefix + settingName, defaultActive));
   }
 
   void SetActive(bool active)
