@@ -33,8 +33,8 @@ public class LeakProfiler : MonoBehaviour {
 
 		int count = 20;
 		foreach(var row in sorted) {
-			// Post-decrement lets 21 rows through, not 20.
-			if(count-- < 0)
+			// Pre-decrement lets 20 rows through.
+			if(--count < 0)
 				break;
 			text += row + "\n";
 		}
