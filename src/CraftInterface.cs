@@ -231,10 +231,10 @@ public class CraftInterface : GameWindow<CraftInterface>
 
         var timeLeft = discountEndsAt - timeNow;
 
-        // Shows seconds only, adding minutes and then hours when they are non-zero; for example 1h
-        // 2m 5s shows as 01:02:05.
+        // Shows seconds, adding minutes when minutes or hours are non-zero and hours when they are
+        // non-zero; for example 1h 2m 5s shows as 01:02:05 and 1h 0m 5s as 01:00:05.
         discountClockText.text = timeLeft.Seconds.ToString("00");
-        if (timeLeft.Minutes > 0)
+        if (timeLeft.Minutes > 0 || timeLeft.Hours > 0)
             discountClockText.text = timeLeft.Minutes.ToString("00") + ":" + discountClockText.text;
         if (timeLeft.Hours > 0)
             discountClockText.text = timeLeft.Hours.ToString("00") + ":" + discountClockText.text;
