@@ -48,7 +48,8 @@ public class GameWindow<Window> : Singleton<Window> , IPriorityWindow where Wind
 		this.animator.Rebind();
 		this.animator.enabled = true;
 		this.animator.applyRootMotion = false;
-		StartCoroutine( this.Refresh() );
+		// Run by the Scheduler, as AttachWindow deactivates this object, which would stop it.
+		Scheduler.instance.StartCoroutine( this.Refresh() );
 
 		// An added group starts invisible and non-interactive; the window animator is expected to
 		// drive it.
