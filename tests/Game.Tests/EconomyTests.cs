@@ -89,7 +89,7 @@ public class EconomyTests
 	/// <summary>
 	/// J22, J52: the HUD panel lists the quest items held; the menu's Resources button opens the
 	/// grind window listing the ITEM-type items with their counts, its grid cells sized to fit
-	/// four columns.
+	/// four columns and their gaps; a grid of fixed rows fits its rows and gaps the same way.
 	/// </summary>
 	[Fact]
 	public void InventoryViewsListWhatThePlayerHolds()
@@ -107,7 +107,17 @@ public class EconomyTests
 			row = Assert.Single(GrindWindow.instance.container.GetComponentsInChildren<CountedItemInterface>());
 			Engine.Step(0);
 			Assert.Equal("4", row.count.text);
-			Assert.Equal(600 / 4 - 5, GrindWindow.instance.container.GetComponent<UnityEngine.UI.GridLayoutGroup>().cellSize.x);
+			Assert.Equal((600 - 3 * 10) / 4f, GrindWindow.instance.container.GetComponent<UnityEngine.UI.GridLayoutGroup>().cellSize.x);
+
+			var strip = new GameObject("strip");
+			strip.AddComponent<RectTransform>().sizeDelta = new Vector2(100, 300);
+			var rows = strip.AddComponent<UnityEngine.UI.GridLayoutGroup>();
+			rows.constraint = UnityEngine.UI.GridLayoutGroup.Constraint.FixedRowCount;
+			rows.constraintCount = 3;
+			rows.spacing = new Vector2(0, 15);
+			strip.AddComponent<GridSizeFilter>();
+			Engine.Step(0);
+			Assert.Equal((300 - 2 * 15) / 3f, rows.cellSize.y);
 		}
 	}
 
@@ -415,6 +425,35 @@ public class EconomyTests
 			Assert.True(boot.Run(() => CraftInterface.instance.recipe == engine.recipes[0]));
 			Assert.Equal(pages.emptySlots.GetChild(0).position, pages.currentPoint.position);
 			Assert.True(pages.arrowNext.gameObject.activeSelf);
+		}
+	}
+
+	/// <summary>
+	/// J52: a fast flick forward on a vertical grid list (content rising) steps on to the next cell.
+	/// </summary>
+	[Fact]
+	public void FlickOnAVerticalGridListStepsForward()
+	{
+		using (var boot = Booted()) {
+			var list = new GameObject("list");
+			list.AddComponent<RectTransform>();
+			var content = new GameObject("content").AddComponent<RectTransform>();
+			content.SetParent(list.transform, false);
+			content.gameObject.AddComponent<UnityEngine.UI.GridLayoutGroup>().constraint = UnityEngine.UI.GridLayoutGroup.Constraint.FixedColumnCount;
+			for (int i = 0; i < 3; i++)
+				new GameObject("cell").AddComponent<RectTransform>().SetParent(content, false);
+			list.AddComponent<UnityEngine.UI.ScrollRect>().content = content;
+			var scroll = list.AddComponent<GridScrollRect>();
+			int selected = -1;
+			scroll.SelectElement.AddListener(i => selected = i);
+			Assert.True(boot.Run(() => selected == 0));
+			selected = -1;
+			scroll.OnDragStart();
+			content.localPosition += new Vector3(0, 40, 0);
+			scroll.OnDrag();
+			scroll.OnDragStop();
+			Assert.True(boot.Run(() => selected >= 0));
+			Assert.Equal(1, selected);
 		}
 	}
 }
