@@ -80,9 +80,11 @@ public class CharacterNavigator : MonoBehaviour {
                     Vector3 rotation = new Vector3(0, Mathf.Atan2(-relative.x, -relative.z) * Mathf.Rad2Deg, 0);
                     this.machine.SetVector3("TargetRotation", rotation);
                 }                else{
-                    // When the path is incomplete, the "Target" parameter is left unchanged and
-                    // the character still walks to the custom position.
+                    // When the path is incomplete, the character still walks to the custom
+                    // position, but with no target, so no interaction follows.
                     target = null;
+                    this.machine.SetParameter("Target", null);
+                    this.currentTarget = null;
                 }    
             }
         }
@@ -100,6 +102,7 @@ public class CharacterNavigator : MonoBehaviour {
                 this.machine.SetBool("DoRotate", forceRotate);
                 this.machine.SetVector3("TargetRotation", rotation);
 			} else {
+                this.machine.SetParameter("Target", null);
                 this.currentTarget = null;
 				// When no sampled position is reachable, the agent is sent to the pivot with no
 				// target, so no interaction follows.
@@ -160,9 +163,8 @@ public class CharacterNavigator : MonoBehaviour {
 				float length = 0;
 				Vector3 last = path.corners[0];
 				foreach(Vector3 next in path.corners){
-					// This sums squared segment lengths, not true distances, so a path with many
-					// short corners can win over one with fewer long corners.
-					length += (last-next).sqrMagnitude;
+					// The path's true length: the sum of its segments' lengths.
+					length += (last-next).magnitude;
 					last = next;
 				}
 				if(length < minLength){

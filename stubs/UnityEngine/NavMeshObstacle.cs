@@ -5,5 +5,6 @@ namespace UnityEngine
 	public partial class NavMeshObstacle : Behaviour
 	{
 		public Vector3 size = Vector3.one;
+		public bool carving;
 	}
 }

@@ -5,5 +5,6 @@ namespace UnityEngine
 	public enum NavMeshPathStatus
 	{
 		PathComplete,
+		PathPartial,
 	}
 }

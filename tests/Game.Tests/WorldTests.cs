@@ -101,6 +101,39 @@ public class WorldTests
 	}
 
 	/// <summary>
+	/// J16, J17: an object the player can't reach, at its interaction point or around it, leaves
+	/// the player with no target, not the one set before.
+	/// </summary>
+	[Fact]
+	public void UnreachableObjectLeavesNoTarget()
+	{
+		const string states = """
+			[ { "$type": "StateMachine.State", "id": "wait", "isDefaultState": true, "transitions": [
+			    { "to": "done", "conditions": [ { "$type": "StateMachine.Condition.SimpleInteraction" } ] } ] },
+			  { "$type": "StateMachine.State", "id": "done" } ]
+			""";
+		using (var boot = Started()) {
+			var gate = Place<InteractiveObject>(boot, "gate", states);
+			var pit = Place<InteractiveObject>(boot, "pit", states);
+			pit.transform.position += new Vector3(0, 0, 6);
+			var hole = pit.gameObject.AddComponent<NavMeshObstacle>();
+			hole.carving = true;
+			hole.size = new Vector3(4, 1, 4);
+			Assert.True(boot.Run(() => gate.hasHandler && pit.hasHandler));
+			var navigator = PlayerController.instance.GetComponent<CharacterNavigator>();
+			var target = (StateMachine.ObjectParameter)navigator.GetComponent<StateMachine.StateMachineBehaviour>().executingStateMachine.GetPrameter("Target");
+			foreach (bool custom in new[] { true, false }) {
+				pit.useCustomInteractionPosition = custom;
+				navigator.SetTarget(gate.gameObject, gate.transform.position);
+				Assert.Same(gate.gameObject, target.Value);
+				navigator.SetTarget(pit.gameObject, pit.transform.position);
+				Assert.Null(navigator.currentTarget);
+				Assert.Null(target.Value);
+			}
+		}
+	}
+
+	/// <summary>
 	/// J19: the first tap uses a stone and starts a timer that a restart keeps; a tap while it
 	/// runs opens the speed-up, paid in crystals; a tap once it is over takes the transition.
 	/// </summary>
