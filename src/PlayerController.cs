@@ -108,16 +108,16 @@ public class PlayerController: Singleton<PlayerController>
 			reachable[t.index] = navigator.GetShortestPathTo(t.target.gameObject) != null;
 		}
 		// Reachable targets come first, each group keeping tap order by index. Indices are unique,
-		// so the comparer never returns 0 for two distinct entries.
+		// so the comparer returns 0 only when the sort compares an entry with itself.
 		navigationChain.Sort((t1, t2) => {
 			if (reachable[t1.index] && reachable[t2.index]) {
-				return (t1.index >= t2.index) ? 1 : -1;
+				return t1.index.CompareTo(t2.index);
 			} else if (reachable[t1.index]) {
 				return -1;
 			} else if (reachable[t2.index]) {
 				return 1;
 			} else {
-				return (t1.index >= t2.index) ? 1 : -1;
+				return t1.index.CompareTo(t2.index);
 			}
 		});
 		
@@ -142,10 +142,11 @@ public class PlayerController: Singleton<PlayerController>
 		
 		// The first line of the text is the display time parsed as a float; a phrase is picked at
 		// random from the remaining lines. With fewer than two lines there is no phrase, so
-		// nothing is shown.
+		// nothing is shown and the bubble is destroyed.
 		var l = Model.GetText("gui.stop_phrases").Split(new string[] { "\n", "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
 		if (l.Length < 2)
 		{
+			Destroy(bubbleGO);
 			return;
 		}
 		bubble.text.text = l[Random.Range(1, l.Length)];
