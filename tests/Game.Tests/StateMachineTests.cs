@@ -105,6 +105,68 @@ public class StateMachineTests
 		}
 	}
 
+	/// <summary>
+	/// J68: a condition that does not hold keeps the state: IsInstant asked for a non-instant
+	/// object that has no InteractiveObject, CheckDistance far apart with no fallback time.
+	/// </summary>
+	[Theory]
+	[InlineData("""{ "$type": "StateMachine.Condition.IsInstant", "target": { "isConstant": false, "reference": "Far" }, "Value": { "value": false } }""")]
+	[InlineData("""{ "$type": "StateMachine.Stateful.Condition.CheckDistance", "from": { "value": "near" }, "to": { "value": "far" }, "comparer": "Less" }""")]
+	public void ConditionThatDoesNotHoldKeepsTheState(string condition)
+	{
+		StartStorage();
+		foreach (var uid in new[] { "near", "far" })
+			new GameObject(uid).AddComponent<Reference>().InstanceUID = uid;
+		GameObject.Find("far").transform.position = new Vector3(10, 0, 0);
+		var host = Host<StateMachineBehaviour>("check", Graph("check", $$"""
+			{ "$type": "StateMachine.StateMachine", "parameters": [ { "$type": "StateMachine.ObjectParameter", "name": "Far" } ], "states": [
+			    { "$type": "StateMachine.State", "id": "wait", "isDefaultState": true, "transitions": [ { "to": "done", "conditions": [ {{condition}} ] } ] },
+			    { "$type": "StateMachine.State", "id": "done" } ] }
+			"""));
+		Frames(1);
+		host.executingStateMachine.SetParameter("Far", GameObject.Find("far"));
+		Frames();
+		Assert.Equal("wait", host.currentState.id);
+	}
+
+	/// <summary>
+	/// J68: an animation event passes its condition in the state's entry that heard it, not one
+	/// heard before; an animator with no controller on the target is passed over.
+	/// </summary>
+	[Fact]
+	public void AnimationEventPassesOnlyWhenHeardInTheState()
+	{
+		StartStorage();
+		var dancer = new GameObject("dancer");
+		dancer.AddComponent<Reference>().InstanceUID = "dancer";
+		new GameObject("still").AddComponent<Animator>().transform.SetParent(dancer.transform, false);
+		var legs = new GameObject("legs").AddComponent<Animator>();
+		legs.transform.SetParent(dancer.transform, false);
+		var clip = new AnimationClip { events = new[] { new UnityEngine.AnimationEvent { functionName = "StateMachineEvent" } } };
+		legs.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { clip } };
+		const string go = """{ "$type": "StateMachine.Condition.CompareBool", "parameter": { "isConstant": false, "reference": "Go" }, "equals": { "value": """;
+		var host = Host<StateMachineBehaviour>("dance", Graph("dance", $$"""
+			{ "$type": "StateMachine.StateMachine", "parameters": [ { "$type": "StateMachine.BoolParameter", "name": "Go" } ], "states": [
+			    { "$type": "StateMachine.State", "id": "idle", "isDefaultState": true, "transitions": [ { "to": "dance", "conditions": [ {{go}} true } } ] } ] },
+			    { "$type": "StateMachine.State", "id": "dance", "transitions": [ { "to": "idle", "conditions": [ {{go}} false } } ] },
+			      { "to": "done", "conditions": [ { "$type": "StateMachine.Condition.AnimationEvent", "targetType": 1, "wwObject": { "value": "dancer" }, "eventName": { "value": "step" } } ] } ] },
+			    { "$type": "StateMachine.State", "id": "done" } ] }
+			"""));
+		Frames(1);
+		foreach (bool on in new[] { true, false }) {
+			host.executingStateMachine.SetBool("Go", on);
+			Frames(1);
+		}
+		var handler = legs.GetComponent<AnimationEventHandler>();
+		handler.StateMachineEvent("step");
+		host.executingStateMachine.SetBool("Go", true);
+		Frames(2);
+		Assert.Equal("dance", host.currentState.id);
+		handler.StateMachineEvent("step");
+		Frames(1);
+		Assert.Equal("done", host.currentState.id);
+	}
+
 	[Fact]
 	public void ParameterLinkedToAGlobalOneReadsAndWritesIt()
 	{

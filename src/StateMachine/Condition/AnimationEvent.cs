@@ -40,11 +40,13 @@ namespace StateMachine.Condition
 
         #region Protected functions
         /// <summary>
-        /// Forces a fresh scan on every entry, since the target may have changed.
+        /// Forces a fresh scan on every entry, since the target may have changed, and drops an
+        /// event heard before this entry.
         /// </summary>
         public override void OnEnter() {
             base.OnEnter();
             this.hasValidAnimator = false;
+            this.eventFired = false;
             this.SetupAnimator();
         }
 
@@ -72,6 +74,8 @@ namespace StateMachine.Condition
             Animator[] animators = targetGo.GetComponentsInChildren<Animator>();
 
             foreach ( Animator animator in animators ) {
+                // An animator with no controller plays no clips, so it is skipped.
+                if ( animator.runtimeAnimatorController == null ) continue;
                 // Check for animation events
                 bool hasEvent = false;
                 foreach ( AnimationClip clip in animator.runtimeAnimatorController.animationClips ) {

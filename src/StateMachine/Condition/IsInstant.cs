@@ -22,10 +22,10 @@ namespace StateMachine.Condition
 			GameObject go			= this.target.Value as GameObject;
 			InteractiveObject iObj	= go.GetComponent<InteractiveObject>();
 			if( iObj == null ) {
-				return (bool)this.target.Value == res;
+				return this.Value.Value == res;
 			}
-			// The result depends only on the target's instantInteraction flag when an
-			// InteractiveObject is present.
+			// A target with no InteractiveObject counts as instant; otherwise its
+			// instantInteraction flag is compared.
 			return this.Value.Value == iObj.instantInteraction;
 		}
 	}

@@ -30,14 +30,13 @@ namespace StateMachine.Stateful.Condition
 
         public override void OnEnter()
         {
-            // The deadline is fixed on entry. With fallbackTime 0, the first Validate after time
-            // advances passes.
+            // The deadline is fixed on entry. A fallbackTime of 0 sets none.
             this.exitTime = Time.time + fallbackTime.Value;
         }
 
         public override bool Validate()
         {
-            if( Time.time > this.exitTime )
+            if( fallbackTime.Value > 0 && Time.time > this.exitTime )
             {
                 return true;
             }
