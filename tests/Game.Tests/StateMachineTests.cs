@@ -216,4 +216,20 @@ public class StateMachineTests
 		Frames(1);
 		Assert.False(loaded.gameObject.activeSelf);
 	}
+
+	/// <summary>
+	/// J49: a saved state loads past value parts its action does not declare; one under an action
+	/// key no class declares, or never saved, loads as null.
+	/// </summary>
+	[Fact]
+	public void SavedStatesLoadPastExtraPartsAndUnknownOrUnsavedOnesAsNull()
+	{
+		StartStorage();
+		Storage.SetString("sys.lamp.active", "true|extra");
+		Storage.SetString("sys.lamp.STATES", "gone,active");
+		var all = StateMachine.Stateful.Action.StatefulAction.LoadAll("lamp");
+		Assert.Null(all[0]);
+		Assert.True(((StateMachine.Stateful.Action.SetActive)all[1]).active.Value);
+		Assert.Null(StateMachine.Stateful.Action.StatefulAction.Load<StateMachine.Stateful.Action.SetAmbientLightSmooth>("lamp"));
+	}
 }

@@ -321,6 +321,11 @@ namespace StateMachine.Stateful.Action
                 return null;
             }
             var meta = GetMeta( action_key );
+            // An action key that no class declares, such as a removed action's, yields null.
+            if( meta == null )
+            {
+                return null;
+            }
             return Load( uid, meta, list.ToArray() );
         }
 
@@ -370,14 +375,18 @@ namespace StateMachine.Stateful.Action
             {
                 key_signature += "." + arg;
             }
-            // An absent key reads as empty text, which splits into one empty value.
+            // A state never saved yields null.
+            if( !Storage.HasKey( key_signature ) )
+            {
+                return null;
+            }
             string[] values = Storage.GetString( key_signature, string.Empty ).Split( "|".ToCharArray() ).ToArray();
             if( meta.Values.Length < values.Length )
             {
                 Debug.LogError( "To many arguments for state value" );
             }
-            // Values map to meta.Values by position.
-            for( int i = 0; i < values.Length; i++ )
+            // Values map to meta.Values by position; parts past the declared fields are left out.
+            for( int i = 0; i < values.Length && i < meta.Values.Length; i++ )
             {
                 var field = instance.GetType().GetField( meta.Values[i] );
                 var obj = instance.DeserializeParameter( field.FieldType, values[i] );
