@@ -100,10 +100,12 @@ public abstract class ReferenceInfoFilter : PropertyAttribute
 	public abstract ReferenceInfoFilter Clone();
 
 	/// <summary>
-	/// Copies scope, pattern and target only; subclass state must be copied by the caller.
+	/// Copies scope, pattern, configured and target only; subclass state must be copied by the
+	/// caller.
 	/// </summary>
 	protected virtual void PopulateClone(ReferenceInfoFilter clone)
 	{
+		clone.configured = configured;
 		clone.SearchPattern = SearchPattern;
 		clone.Scope = Scope;
 		clone.CurrentTarget = CurrentTarget;
