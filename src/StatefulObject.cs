@@ -69,9 +69,10 @@ public class StatefulObject : ManagedObject {
 	/// Восстанавливает состояние объекта, выполняя все сохранённые для него действия
 	/// </summary>
 	public void LoadState() {
-        // Saved actions are replayed in load order to rebuild the object's state.
+        // Saved actions are replayed in load order to rebuild the object's state; one that fails to
+        // load is passed over.
         foreach(var action in StatefulAction.LoadAll(InstanceUID)) {
-            action.Execute(gameObject);
+            if (action != null) action.Execute(gameObject);
         }
 
 		Storage.OnReady -= LoadState;

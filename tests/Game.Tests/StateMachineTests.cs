@@ -219,17 +219,19 @@ public class StateMachineTests
 
 	/// <summary>
 	/// J49: a saved state loads past value parts its action does not declare; one under an action
-	/// key no class declares, or never saved, loads as null.
+	/// key no class declares, or never saved, loads as null, and an object replays the rest.
 	/// </summary>
 	[Fact]
 	public void SavedStatesLoadPastExtraPartsAndUnknownOrUnsavedOnesAsNull()
 	{
 		StartStorage();
-		Storage.SetString("sys.lamp.active", "true|extra");
+		Storage.SetString("sys.lamp.active", "false|extra");
 		Storage.SetString("sys.lamp.STATES", "gone,active");
-		var all = StateMachine.Stateful.Action.StatefulAction.LoadAll("lamp");
-		Assert.Null(all[0]);
-		Assert.True(((StateMachine.Stateful.Action.SetActive)all[1]).active.Value);
+		Assert.Null(StateMachine.Stateful.Action.StatefulAction.LoadAll("lamp")[0]);
+		var lamp = new GameObject("lamp").AddComponent<StatefulObject>();
+		lamp.GetComponent<Reference>().InstanceUID = "lamp";
+		Frames(1);
+		Assert.False(lamp.gameObject.activeSelf);
 		Assert.Null(StateMachine.Stateful.Action.StatefulAction.Load<StateMachine.Stateful.Action.SetAmbientLightSmooth>("lamp"));
 	}
 }
