@@ -51,6 +51,11 @@ namespace Kontagent
 		internal void Run()
 		{
 			LoadMessages();
+			// A second Run without Stop replaces the timer, so the old one is disposed first.
+			if (pgrTimer != null)
+			{
+				pgrTimer.Dispose();
+			}
 			// The first tick is immediate, then one every 30000 ms on a thread-pool thread. It
 			// only replaces currPgrMessage, and Update queues that message on the main thread.
 			pgrTimer = new System.Threading.Timer(CreatePgrMessage, null, 0, Config.PAGE_REQUEST_TIMEOUT);
@@ -125,10 +130,11 @@ namespace Kontagent
 			}
 			_waitConnectionTime = 0;
              
-			if (!ReferenceEquals(currPgrMessage, null))
+			// Taken and cleared in one step, so a message the timer writes meanwhile is not lost.
+			var pgrMessage = System.Threading.Interlocked.Exchange(ref currPgrMessage, null);
+			if (!ReferenceEquals(pgrMessage, null))
 			{
-				AddMessageToQueue(currPgrMessage);
-				currPgrMessage = null;
+				AddMessageToQueue(pgrMessage);
 			}
        
 			// Only one request is in flight at a time, and the head of the queue goes first.
@@ -158,17 +164,20 @@ namespace Kontagent
 
 		private void LoadMessages()
 		{
+			// Only the first Run reads the file, and its messages go before those queued already.
+			// Later the list holds what Stop saved plus what was queued since.
+			var firstLoad = !_messagesWasLoaded;
 			// This is set before reading, so Stop can save even when no file existed. If Stop runs
 			// before Run, saving is skipped, so an empty list never overwrites the file.
 			_messagesWasLoaded = true;
-			if (File.Exists(_savePath))
+			if (firstLoad && File.Exists(_savePath))
 			{
 				var saveJsonString = File.ReadAllText(_savePath);
-				Messages = JsonModel.Loads<List<MessageVO>>(saveJsonString);
-				var currTimeStamp = GetUnixTimestamp();
-				// Entries older than 86400 s (one day) at load time are discarded.
-				Messages.RemoveAll(msg => (currTimeStamp - msg.TimeStamp > Config.MAX_MESSAGE_DELTA_TIMESTAMP));
+				Messages.InsertRange(0, JsonModel.Loads<List<MessageVO>>(saveJsonString));
 			}
+			var currTimeStamp = GetUnixTimestamp();
+			// Entries older than 86400 s (one day) at load time are discarded.
+			Messages.RemoveAll(msg => (currTimeStamp - msg.TimeStamp > Config.MAX_MESSAGE_DELTA_TIMESTAMP));
 		}
 
 		private void SaveMessages()

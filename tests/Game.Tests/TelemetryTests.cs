@@ -91,7 +91,7 @@ public class TelemetryTests
 	/// <summary>
 	/// J63: an inventory change, a script's custom event, a level up and a paid purchase each make
 	/// their analytics message; with no network the sends fail and the messages stay queued, and
-	/// the next session start saves the queue.
+	/// the next session start saves the queue. An event tracked while paused outlasts the resume.
 	/// </summary>
 	[Fact]
 	public void GameEventsMakeAnalyticsMessagesThatStayQueuedWithNoNetwork()
@@ -113,9 +113,13 @@ public class TelemetryTests
 			}
 			float end = Time.time + 6;
 			boot.Run(() => Time.time > end);
+			RemoteStatistic.OnApplicationPause(true);
+			RemoteStatistic.LevelUp("start", 3);
+			RemoteStatistic.OnApplicationPause(false);
 			RemoteStatistic.Init(RemoteBackend.externId);
 
 			var events = Saved("evt");
+			Assert.Contains(events, e => e.name == "content level level_3 start");
 			Assert.Contains(events, e => e.name == "inventory currency diamond receive" && (string)e.data["drop_value"] == "5");
 			Assert.Equal("2", (string)events.First(e => e.name == "quest tutorial door open").data["step"]);
 			Assert.Contains(events, e => e.name == "content level level_2 start");
