@@ -50,8 +50,8 @@ public class ZendeskSoldavexWrapper : MonoBehaviour {
 	{
 		if (!Application.isEditor) {
 			// Marks every comment now known as seen, so IfHasAnyNewRequests reports only replies
-			// beyond this count. knownCommentCount is set only by IfHasAnyNewRequests, so if that
-			// has not completed since startup, 0 is stored.
+			// beyond this count. knownCommentCount is set by IfHasAnyNewRequests and by the reply
+			// that ShowRequestListOrNewTicket waits for; before either has completed, 0 is stored.
 			Storage.SetInt("sysZendeskCommentCount", knownCommentCount);
 			// Contact settings and custom fields are set before the UI opens so tickets created
 			// from it carry them.
@@ -167,6 +167,7 @@ public class ZendeskSoldavexWrapper : MonoBehaviour {
 						"ZDKRequestProvider.GetAllRequests", 
 						error.Description
 					));
+					cb(false);
 				}
 				else
 				{
@@ -226,9 +227,11 @@ public class ZendeskSoldavexWrapper : MonoBehaviour {
 						Debug.Log ("GetAllRequests returned results");
 						if (results != null)
 						{
+							knownCommentCount = 0;
 							foreach(var v in results)
 							{
 								Debug.Log (string.Format("RequestId: {0}", ((Hashtable)v) ["requestId"]));
+								knownCommentCount += Convert.ToInt32(((Hashtable)v) ["commentCount"]);
 							}
 							numRequests = results.Count;
 						}

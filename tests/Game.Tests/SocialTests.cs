@@ -360,7 +360,7 @@ public class SocialTests : IDisposable
 
 	/// <summary>
 	/// J60: support opens a new ticket, then the list; comments not yet seen light the button until
-	/// the list is shown.
+	/// the list is shown. A check for replies that fails still answers: none new.
 	/// </summary>
 	[Fact]
 	public void SupportOpensATicketThenTheListAndLightsForUnseenComments()
@@ -374,6 +374,14 @@ public class SocialTests : IDisposable
 			Click(Hud + "BtnSupport");
 			Assert.Single(Tickets());
 			Assert.True(boot.Run(() => !support.GetBool("highlight")));
+			bool? answer = null;
+			ZendeskSDK.ZDKRequestProvider.offline = true;
+			try {
+				ZendeskSoldavexWrapper.IfHasAnyNewRequests(b => answer = b);
+			} finally {
+				ZendeskSDK.ZDKRequestProvider.offline = false;
+			}
+			Assert.False(answer);
 		}
 	}
 
