@@ -316,9 +316,9 @@ public class Logging : Singleton<Logging>
 			logMsg["lvl"] = type.ToString();
 			logMsg["msg"] = logString;
 			logMsg["usr"] = RemoteBackend.externId;
-			// Seconds since UnixAgeBegin on the local clock; CheckQueue adds them back to the same
-			// epoch for the console time.
-			logMsg["utc"] = (int)(DateTime.Now - UnixAgeBegin).TotalSeconds;
+			// Seconds since UnixAgeBegin in UTC; CheckQueue adds them back to the same epoch and
+			// shows the console time in local time.
+			logMsg["utc"] = (int)(DateTime.UtcNow - UnixAgeBegin).TotalSeconds;
 			if (type == LogType.Error || type == LogType.Exception)
 			{
 				logMsg["ST"] = stackTrace;
@@ -470,7 +470,7 @@ public class Logging : Singleton<Logging>
 				logMsg["overflow_sum"] = spamLimitSum;
 				spamLimitSum = Mathf.Max(spamLimitSum - spamLimitReduce, spamLimitSumMin);
 			}
-			instance.AddMessage((logMsg["msg"] as string) + (!logMsg.ContainsKey("ST") ? string.Empty : "\n" + logMsg["ST"]), logMsg["lvl"] as string, UnixAgeBegin + new TimeSpan(0, 0, (int)logMsg["utc"]));
+			instance.AddMessage((logMsg["msg"] as string) + (!logMsg.ContainsKey("ST") ? string.Empty : "\n" + logMsg["ST"]), logMsg["lvl"] as string, (UnixAgeBegin + new TimeSpan(0, 0, (int)logMsg["utc"])).ToLocalTime());
 
 			WWWForm loggingForm = new WWWForm();
 			foreach (var key in logMsg.Keys)
