@@ -100,8 +100,8 @@ public class Notifications
     /// </summary>
     private static DateTime NoSleepTime(DateTime anyTime)
     {
-        // Window within one day, e.g. START 9, STOP 22: hour 7 becomes 9, hour 23 gets 24 - 22 + 9
-        // = 11 hours added.
+        // Window within one day, e.g. START 9, STOP 22: hour 7 becomes 9, hour 23 gets 24 - 23 + 9
+        // = 10 hours added, so 9 the next day.
         if (Model.SC_NOTIFY_TIME_STOP > Model.SC_NOTIFY_TIME_START)
         {
             if (anyTime.Hour < Model.SC_NOTIFY_TIME_START)
@@ -110,7 +110,7 @@ public class Notifications
             }
             else if (anyTime.Hour > Model.SC_NOTIFY_TIME_STOP)
             {
-                return anyTime.AddHours(24 - Model.SC_NOTIFY_TIME_STOP + Model.SC_NOTIFY_TIME_START);
+                return anyTime.AddHours(24 - anyTime.Hour + Model.SC_NOTIFY_TIME_START);
             }
         }
         else
