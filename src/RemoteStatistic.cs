@@ -421,7 +421,10 @@ public static class RemoteStatistic {
             { "balance", Singleton<Inventory>.instance.GetItem(Model.MONEY_UID).count.ToString() },
             { "pack_value", diamonds.ToString() },
         }, true);
-        kontagentTracker.TrackRevenue(revenue);
+        if (!Application.isEditor)
+        {
+            kontagentTracker.TrackRevenue(revenue);
+        }
 
         AppsFlyer.trackRichEvent("af_purchase", new Dictionary<string, string>() {
             { "af_content_id", product.definition.storeSpecificId },
