@@ -264,14 +264,14 @@ public static class RemoteStatistic {
     }
 
     public static void LoadingStart() {
-        // The start is read from TrueTime but the finish from Time.realtimeSinceStartup, so both
-        // have to count from the same origin for the duration to come out right.
+        // The start and the finish are both read from TrueTime, so they count from the same
+        // origin.
         loadingGameStart = TrueTime.realtimeSinceStartup;
         TrackLoading("game", "start");
     }
 
     public static void LoadingFinish() {
-        TrackLoading("game", "finish", Time.realtimeSinceStartup - loadingGameStart);
+        TrackLoading("game", "finish", TrueTime.realtimeSinceStartup - loadingGameStart);
     }
 
     public static void LoadingSceneStart(string scene) {
@@ -280,7 +280,7 @@ public static class RemoteStatistic {
     }
 
     public static void LoadingSceneFinish(string scene) {
-        TrackLoading(scene, "finish", Time.realtimeSinceStartup - loadingSceneStart);
+        TrackLoading(scene, "finish", TrueTime.realtimeSinceStartup - loadingSceneStart);
     }
 
     //EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///EVENTS///

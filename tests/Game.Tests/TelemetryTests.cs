@@ -91,7 +91,8 @@ public class TelemetryTests
 	/// <summary>
 	/// J63: an inventory change, a script's custom event, a level up and a paid purchase each make
 	/// their analytics message; with no network the sends fail and the messages stay queued, and
-	/// the next session start saves the queue. An event tracked while paused outlasts the resume.
+	/// the next session start saves the queue. An event tracked while paused outlasts the resume,
+	/// and a scene's loading time counts from its start.
 	/// </summary>
 	[Fact]
 	public void GameEventsMakeAnalyticsMessagesThatStayQueuedWithNoNetwork()
@@ -113,6 +114,9 @@ public class TelemetryTests
 			}
 			float end = Time.time + 6;
 			boot.Run(() => Time.time > end);
+			RemoteStatistic.LoadingSceneStart("glade");
+			Frames(3);
+			RemoteStatistic.LoadingSceneFinish("glade");
 			RemoteStatistic.OnApplicationPause(true);
 			RemoteStatistic.LevelUp("start", 3);
 			RemoteStatistic.OnApplicationPause(false);
@@ -120,6 +124,7 @@ public class TelemetryTests
 
 			var events = Saved("evt");
 			Assert.Contains(events, e => e.name == "content level level_3 start");
+			Assert.Equal("0", (string)events.First(e => e.name == "technical_metrics loading glade finish").data["time"]);
 			Assert.Contains(events, e => e.name == "inventory currency diamond receive" && (string)e.data["drop_value"] == "5");
 			Assert.Equal("2", (string)events.First(e => e.name == "quest tutorial door open").data["step"]);
 			Assert.Contains(events, e => e.name == "content level level_2 start");
