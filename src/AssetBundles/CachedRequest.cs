@@ -24,6 +24,7 @@ namespace AssetBundles {
         public float timeout = 180.0f;
         public int attempts;
 
+        private Coroutine sendAction;
         private Coroutine saveAction;
         private Coroutine retryAction;
         private bool started;
@@ -83,7 +84,7 @@ namespace AssetBundles {
         public CachedRequest(string url, Hash128 version) {
             this.url = url;
             this.version = version;
-            Singleton<Scheduler>.instance.StartCoroutine(Send());
+            sendAction = Singleton<Scheduler>.instance.StartCoroutine(Send());
         }
 
         private IEnumerator Send() {
@@ -116,6 +117,7 @@ namespace AssetBundles {
                 wwwRequest = WWW.LoadFromCacheOrDownload(cachedUrl, version);
             } else {
                 // Start asynchronous request and save the downloaded data to the cache
+                httpRequestProcessed = false;
                 httpRequest = new WWW(url + "?version=" + version);
                 saveAction = Singleton<Scheduler>.instance.StartCoroutine(SaveData(cachedPath, version));
             }
@@ -132,7 +134,7 @@ namespace AssetBundles {
             nextRetryDelay += 5.0f;
             yield return wait;
             retryAction = null;
-            Singleton<Scheduler>.instance.StartCoroutine(Send());
+            sendAction = Singleton<Scheduler>.instance.StartCoroutine(Send());
         }
 
         public string error {
@@ -141,7 +143,7 @@ namespace AssetBundles {
                 if (httpRequest != null && !string.IsNullOrEmpty(httpRequest.error)) {
                     return httpRequest.error;
                 }
-                if (wwwRequest != null) {
+                if (wwwRequest != null && !string.IsNullOrEmpty(wwwRequest.error)) {
                     return wwwRequest.error;
                 }
                 var actualRequest = wwwRequest != null ? wwwRequest : httpRequest;
@@ -207,10 +209,15 @@ namespace AssetBundles {
         }
 
         public void Dispose(bool deleteFiles = false) {
-            // This decrement matches the increment in Send or the constructor, so unstarted
-            // requests never touch the shared count.
+            // This decrement matches the increment in Send or the constructor, once, so unstarted
+            // or already disposed requests never touch the shared count.
             if (started) requestsNum--;
+            started = false;
             if (deleteFiles) ClearCache(url);
+            if (sendAction != null) {
+                Singleton<Scheduler>.instance.StopCoroutine(sendAction);
+                sendAction = null;
+            }
             if (saveAction != null) {
                 Singleton<Scheduler>.instance.StopCoroutine(saveAction);
                 saveAction = null;

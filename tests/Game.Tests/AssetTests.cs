@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using AssetBundles;
@@ -31,6 +32,7 @@ public class AssetTests
 		Config.ResetInstance();
 		Model.IsInit = false;
 		Model.levels.Clear();
+		CachedRequest.ResetCache();
 	}
 
 	// The CDN folder under root: the manifest and the six root bundles, the model bundle as given.
@@ -79,6 +81,15 @@ public class AssetTests
 		Assert.Null(AssetBundleManager.ErrorMessages);
 	}
 
+	static int FreePort()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+
 	static IEnumerator Run(IEnumerator routine, Action then)
 	{
 		yield return Scheduler.instance.StartCoroutine(routine);
@@ -111,10 +122,7 @@ public class AssetTests
 		string serverRoot = Directory.CreateTempSubdirectory("assets-").FullName;
 		Cdn(serverRoot, ModelBundle);
 		Directory.Move(Path.Combine(serverRoot, "cdn", "data", "bundles", "1.5.5", "ios"), Path.Combine(serverRoot, "StreamingAssets"));
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
+		int port = FreePort();
 		var server = GameServer.Server.Start(port, serverRoot, Path.Combine(serverRoot, "state"));
 		try
 		{
@@ -131,6 +139,51 @@ public class AssetTests
 		{
 			server.Stop();
 		}
+	}
+
+	// A retried download is done only when its new attempt is; a load that stalls times out.
+	[Fact]
+	public void ARetriedDownloadWaitsForItsNewAttemptAndAStalledLoadTimesOut()
+	{
+		FileWorld(ModelBundle);
+		int port = FreePort();
+		string url = "http://127.0.0.1:" + port + "/b.asset";
+		var request = new CachedRequest(url, new Hash128(1, 0, 0, 0));
+		BackendWorld.Until(() => request.error != null);
+		// From now on connections are taken and never answered.
+		var listener = new TcpListener(IPAddress.Loopback, port);
+		listener.Start();
+		try {
+			request.Retry();
+			Engine.Step(0.2f);
+			Assert.False(request.isDone);
+			var manifest = new CachedRequest(url);
+			Engine.Step(1f);
+			Assert.Null(manifest.error);
+			Engine.Step(200f);
+			Assert.Equal("Request Timed Out", manifest.error);
+		} finally {
+			listener.Stop();
+		}
+	}
+
+	// At most three requests download at once, whatever was retried or disposed before.
+	[Fact]
+	public void DisposedRequestsKeepTheLimitOfThreeDownloads()
+	{
+		FileWorld(ModelBundle);
+		string url = "http://127.0.0.1:" + FreePort() + "/";
+		var retried = new CachedRequest(url + "r", new Hash128(1, 0, 0, 0));
+		BackendWorld.Until(() => retried.error != null);
+		retried.Retry();
+		retried.Dispose();
+		var requests = Enumerable.Range(0, 4).Select(i => new CachedRequest(url + i, new Hash128(1, 0, 0, 0))).ToList();
+		Assert.NotNull(requests[2].httpRequest);
+		Assert.Null(requests[3].httpRequest);
+		requests[3].Dispose();
+		requests[0].Dispose();
+		for (int i = 0; i < 3; i++) Engine.Step(0.1f);
+		Assert.Null(requests[3].httpRequest);
 	}
 
 	[Fact]
