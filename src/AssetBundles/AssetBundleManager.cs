@@ -141,7 +141,7 @@ namespace AssetBundles
 			// Make sure all dependencies are loaded
 			foreach (var dependency in dependencies)
 			{
-				if (downloadingErrors.TryGetValue(assetBundleName, out error))
+				if (downloadingErrors.TryGetValue(dependency, out error))
 					return bundle;
 				
 				// Wait all the dependent assetBundles being loaded.
@@ -451,8 +451,13 @@ namespace AssetBundles
 				return true; 						// already loaded & downloaded - no actions needed
 			}
 			
-			if (downloadingWWWs.ContainsKey (assetBundleName))
-				return true; // already downloading - no actions needed
+			if (downloadingWWWs.ContainsKey (assetBundleName)) {
+				if (loadInBg || !downloadingWWWs[assetBundleName].loadInBackground)
+					return true; // already downloading - no actions needed
+				// a background download is dropped when done, so it starts again in the foreground, with its dependencies
+				downloadingWWWs[assetBundleName].Dispose(false);
+				downloadingWWWs.Remove(assetBundleName);
+			}
 			
 			// Download
 			CachedRequest request = null;
@@ -607,7 +612,7 @@ namespace AssetBundles
 				}
 				else if (www.isDone) 
 				{
-					if (www.url.Contains(".scenes.asset"))
+					if (www.url.Contains(".scenes.asset") && www.assetBundle != null)
 						Debug.LogWarning("Scenes for " + www.url + "\n" + string.Join("\n", www.assetBundle.GetAllScenePaths()));
 					var wwwBundle = www.assetBundle;
 					if(wwwBundle == null)
@@ -689,7 +694,7 @@ namespace AssetBundles
 		{
 			string error;
 			LoadedAssetBundle bundle = GetLoadedAssetBundle(bundleName, out error);
-			if (error != null) {
+			if (error != null || bundle == null) {
 				Logging.Error("Error loading asset from model bundle: " + error);
 				return null;
 			}
@@ -700,7 +705,7 @@ namespace AssetBundles
 		{
 			string error;
 			LoadedAssetBundle bundle = GetLoadedAssetBundle("auto/model.asset", out error);
-			if (!string.IsNullOrEmpty(error)) {
+			if (!string.IsNullOrEmpty(error) || bundle == null) {
 				Logging.Warn("No model bundle loaded: " + error);
 				return false;
 			}

@@ -42,13 +42,16 @@ public class AssetTests
 		Directory.CreateDirectory(Path.Combine(ios, "auto"));
 		File.WriteAllText(Path.Combine(ios, "bundles.asset"), """
 			{"AssetBundleManifest":{"$type":"AssetBundleManifest","bundles":{"auto/model.asset":{"hash":"1","dependencies":["auto/icons.asset"]},"auto/icons.asset":{"hash":"2"},
-			 "auto/animations.asset":{"hash":"3"},"auto/globalparameters.asset":{"hash":"4"},"auto/model-bundles.asset":{"hash":"5"},"auto/gameprefs.asset":{"hash":"6"}}}}
+			 "auto/animations.asset":{"hash":"3"},"auto/globalparameters.asset":{"hash":"4"},"auto/model-bundles.asset":{"hash":"5"},"auto/gameprefs.asset":{"hash":"6"},
+			 "auto/extra.asset":{"hash":"7","dependencies":["auto/missing.asset"]},"auto/missing.asset":{"hash":"8"},"auto/next.asset":{"hash":"9"}}}}
 			""");
 		File.WriteAllText(Path.Combine(ios, "auto", "model.asset"), model);
 		File.WriteAllText(Path.Combine(ios, "auto", "icons.asset"), """{"forest":{"$type":"Sprite"}}""");
 		File.WriteAllText(Path.Combine(ios, "auto", "animations.asset"), "{}");
 		File.WriteAllText(Path.Combine(ios, "auto", "globalparameters.asset"), """{"GlobalParameterCollection":{"$type":"StateMachine.GlobalParameterCollection"}}""");
 		File.WriteAllText(Path.Combine(ios, "auto", "model-bundles.asset"), """{"Assets/Hidden/CustomAssetsBundles.json":[],"Assets/Hidden/CustomBundlesInLocations.json":{}}""");
+		File.WriteAllText(Path.Combine(ios, "auto", "extra.asset"), """{"x":{"$type":"Sprite"}}""");
+		File.WriteAllText(Path.Combine(ios, "auto", "next.asset"), """{"x":{"$type":"Sprite"}}""");
 		File.WriteAllText(Path.Combine(ios, "auto", "gameprefs.asset"), """{"GamePreferences":{"$type":"GameObject","components":[{"$type":"GamePreferences"}]}}""");
 		return new Uri(Path.Combine(root, "cdn")).AbsoluteUri;
 	}
@@ -139,6 +142,24 @@ public class AssetTests
 		{
 			server.Stop();
 		}
+	}
+
+	// A bundle whose dependency cannot be fetched ends its load with the error; a bundle fetched in
+	// the background and then wanted in the foreground is loaded, not dropped.
+	[Fact]
+	public void ADependencyErrorEndsTheLoadAndAForegroundLoadTakesOverABackgroundOne()
+	{
+		FileWorld(ModelBundle);
+		InitializeForGame();
+		var extra = AssetBundleManager.LoadAssetAsync("auto/extra.asset", "x", typeof(Sprite));
+		for (int i = 0; i < 30 && !extra.IsDone(); i++) Engine.Step(1f);
+		Assert.True(extra.IsDone());
+		Assert.Contains("auto/missing.asset", AssetBundleManager.ErrorMessages);
+
+		typeof(AssetBundleManager).GetMethod("LoadAssetBundle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { "auto/next.asset", true });
+		var next = AssetBundleManager.LoadAssetAsync("auto/next.asset", "x", typeof(Sprite));
+		for (int i = 0; i < 5; i++) Engine.Step(0.1f);
+		Assert.NotNull(next.GetAsset<Sprite>());
 	}
 
 	// A retried download is done only when its new attempt is; a load that stalls times out.
