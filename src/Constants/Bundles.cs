@@ -138,12 +138,12 @@ namespace Constants
 		}
 
 		/// <summary>
-		/// ToLower uses the current culture, so the same name can map differently under different
-		/// device locales; e.g. "Forest" gives "forest.scenes". A null name throws.
+		/// Lowercased without regard to the device's culture, as bundle names are built; e.g.
+		/// "Forest" gives "forest.scenes". A null name throws.
 		/// </summary>
 		public static string ScenesBundleNameForLocation(string location)
 		{
-			return location.ToLower() + ScenesExtension;
+			return location.ToLowerInvariant() + ScenesExtension;
 		}
 
 		public static string LocaleAssetPath(GameLocale locale)
@@ -153,12 +153,12 @@ namespace Constants
 
 		public static string TexturesBundleName(string locationName)
 		{
-			return locationName.ToLower() + TexturesExtension;
+			return locationName.ToLowerInvariant() + TexturesExtension;
 		}
 
 		public static string MeshesBundleName(string locationName)
 		{
-			return locationName.ToLower() + MeshesExtension;
+			return locationName.ToLowerInvariant() + MeshesExtension;
 		}
 
 		public static string AssetDatabasePathForHiddenAsset(string uid)
@@ -203,7 +203,7 @@ namespace Constants
 
 		public static string CustomAssetsBundleName(string locationName)
 		{
-			return locationName.ToLower() + CustomAssetsExtension;
+			return locationName.ToLowerInvariant() + CustomAssetsExtension;
 		}
 
 		public const string ResourcesDatabasePath = "Database";

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -205,6 +206,18 @@ public class AssetTests
 		requests[0].Dispose();
 		for (int i = 0; i < 3; i++) Engine.Step(0.1f);
 		Assert.Null(requests[3].httpRequest);
+	}
+
+	[Fact]
+	public void BundleNamesDoNotFollowTheDeviceCulture()
+	{
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+		try {
+			Assert.Equal("auto/island.scenes.asset", Constants.Bundles.ScenesBundlePath("Island"));
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
