@@ -128,7 +128,7 @@ public class Preloader: Singleton<Preloader>
 			startNewGame = false;
 			useCustomStartScene = true;
 			
-			while (!Storage.Ready) 
+			while (!Storage.Ready && !Storage.isDisconnected)
 			{
 				yield return new WaitForEndOfFrame();
 			}

@@ -51,6 +51,22 @@ public class BootTests
 		}
 	}
 
+	/// <summary>
+	/// J10 while the server refuses logins (its bundles still come): the new game's loading ends at
+	/// the disconnect message.
+	/// </summary>
+	[Fact]
+	public void NewGameWhileLoginsFailShowsTheDisconnectMessage()
+	{
+		using (var boot = Boot.Booted(() => Storage.isIdle)) {
+			Binary.FileWrite(Model.SETTINGS_FILENAME, Binary.FileRead(Model.SETTINGS_FILENAME).Replace("\"server_ip\":\"http://127.0.0.1:" + boot.Server.Port, "\"server_ip\":\"http://127.0.0.1:1"));
+			Config.ResetInstance();
+			Preloader.instance.NewGame();
+			Assert.True(boot.Run(() => MessageWindow.HasInstance && MessageWindow.instance.isOpened), "no message");
+			Assert.Equal("No connection to the server. Check your network and try again.", MessageWindow.instance.message.text);
+		}
+	}
+
 	static string Stored(string uid)
 	{
 		var item = Storage.GetItems().Find(i => i.gameItemUID == uid);
