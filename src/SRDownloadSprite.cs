@@ -3,8 +3,8 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Downloads an image from specialURL and cuts a sprite from it. The default rect and pivot are
-/// zero.
+/// Downloads an image from specialURL and cuts a sprite from it. The default rect is empty, which
+/// takes the whole image, and the default pivot is zero.
 /// </summary>
 public class SRDownloadSprite : StorageRequest {
     public string spriteURL;
@@ -26,9 +26,11 @@ public class SRDownloadSprite : StorageRequest {
     }
 
     public override void ParseData() {
-        // The rect must fit inside the downloaded texture or Sprite.Create fails.
-        sprite = Sprite.Create(command.www.texture,
-                               spriteRect,
+        // The rect must fit inside the downloaded texture or Sprite.Create fails; an empty rect
+        // (the default) takes the whole texture.
+        var texture = command.www.texture;
+        sprite = Sprite.Create(texture,
+                               spriteRect.width > 0 && spriteRect.height > 0 ? spriteRect : new Rect(0, 0, texture.width, texture.height),
                                spritePivot);
         Finish();
     }

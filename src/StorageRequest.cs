@@ -35,6 +35,7 @@ public class StorageRequest {
         } catch (System.Exception e) {
           UnityEngine.Debug.LogException(e);
           Logging.Error("command parse fail: "+e.Message);
+          if (!success) Fail();
         }
       }
     } else {

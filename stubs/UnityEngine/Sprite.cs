@@ -13,6 +13,7 @@ namespace UnityEngine
 		public Rect rect { get; private set; }
 		public Texture2D texture { get; private set; }
 		public Rect textureRect { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, textureRect = rect }; }
+		// As the engine, no sprite comes from an empty rect.
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return rect.width > 0 && rect.height > 0 ? new Sprite { texture = texture, rect = rect, textureRect = rect } : null; }
 	}
 }

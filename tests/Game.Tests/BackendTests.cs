@@ -109,6 +109,23 @@ public class BackendTests : System.IDisposable
 	}
 
 	[Fact]
+	public void AnAnswerCutShortFailsTheRequestAndAPictureWithNoRectBecomesAWholeSprite()
+	{
+		var cut = new SROGetSaveList();
+		cut.command.answer = new byte[1];
+		bool? success = null;
+		cut.onDone = r => success = r.success;
+		cut.Run();
+		Assert.False(success);
+
+		Start();
+		NewBackend();
+		Ready();
+		var picture = (SRDownloadSprite)Do(new SRDownloadSprite(new System.Uri(Path.Combine(ServerData, "Resources", "config.json")).AbsoluteUri));
+		Assert.Equal(new Rect(0, 0, 1, 1), picture.sprite.rect);
+	}
+
+	[Fact]
 	public void CraftGivesTheRecipeResultAfterItsTimeAndSpeedUpCostsCrystals()
 	{
 		Start();
