@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using AssetBundles;
@@ -31,6 +33,7 @@ public class AssetTests
 		Config.ResetInstance();
 		Model.IsInit = false;
 		Model.levels.Clear();
+		CachedRequest.ResetCache();
 	}
 
 	// The CDN folder under root: the manifest and the six root bundles, the model bundle as given.
@@ -40,13 +43,16 @@ public class AssetTests
 		Directory.CreateDirectory(Path.Combine(ios, "auto"));
 		File.WriteAllText(Path.Combine(ios, "bundles.asset"), """
 			{"AssetBundleManifest":{"$type":"AssetBundleManifest","bundles":{"auto/model.asset":{"hash":"1","dependencies":["auto/icons.asset"]},"auto/icons.asset":{"hash":"2"},
-			 "auto/animations.asset":{"hash":"3"},"auto/globalparameters.asset":{"hash":"4"},"auto/model-bundles.asset":{"hash":"5"},"auto/gameprefs.asset":{"hash":"6"}}}}
+			 "auto/animations.asset":{"hash":"3"},"auto/globalparameters.asset":{"hash":"4"},"auto/model-bundles.asset":{"hash":"5"},"auto/gameprefs.asset":{"hash":"6"},
+			 "auto/extra.asset":{"hash":"7","dependencies":["auto/missing.asset"]},"auto/missing.asset":{"hash":"8"},"auto/next.asset":{"hash":"9"}}}}
 			""");
 		File.WriteAllText(Path.Combine(ios, "auto", "model.asset"), model);
 		File.WriteAllText(Path.Combine(ios, "auto", "icons.asset"), """{"forest":{"$type":"Sprite"}}""");
 		File.WriteAllText(Path.Combine(ios, "auto", "animations.asset"), "{}");
 		File.WriteAllText(Path.Combine(ios, "auto", "globalparameters.asset"), """{"GlobalParameterCollection":{"$type":"StateMachine.GlobalParameterCollection"}}""");
 		File.WriteAllText(Path.Combine(ios, "auto", "model-bundles.asset"), """{"Assets/Hidden/CustomAssetsBundles.json":[],"Assets/Hidden/CustomBundlesInLocations.json":{}}""");
+		File.WriteAllText(Path.Combine(ios, "auto", "extra.asset"), """{"x":{"$type":"Sprite"}}""");
+		File.WriteAllText(Path.Combine(ios, "auto", "next.asset"), """{"x":{"$type":"Sprite"}}""");
 		File.WriteAllText(Path.Combine(ios, "auto", "gameprefs.asset"), """{"GamePreferences":{"$type":"GameObject","components":[{"$type":"GamePreferences"}]}}""");
 		return new Uri(Path.Combine(root, "cdn")).AbsoluteUri;
 	}
@@ -77,6 +83,15 @@ public class AssetTests
 			Engine.Step((float)(now - last));
 		Assert.True(done);
 		Assert.Null(AssetBundleManager.ErrorMessages);
+	}
+
+	static int FreePort()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
 	}
 
 	static IEnumerator Run(IEnumerator routine, Action then)
@@ -111,10 +126,7 @@ public class AssetTests
 		string serverRoot = Directory.CreateTempSubdirectory("assets-").FullName;
 		Cdn(serverRoot, ModelBundle);
 		Directory.Move(Path.Combine(serverRoot, "cdn", "data", "bundles", "1.5.5", "ios"), Path.Combine(serverRoot, "StreamingAssets"));
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
+		int port = FreePort();
 		var server = GameServer.Server.Start(port, serverRoot, Path.Combine(serverRoot, "state"));
 		try
 		{
@@ -130,6 +142,81 @@ public class AssetTests
 		finally
 		{
 			server.Stop();
+		}
+	}
+
+	// A bundle whose dependency cannot be fetched ends its load with the error; a bundle fetched in
+	// the background and then wanted in the foreground is loaded, not dropped.
+	[Fact]
+	public void ADependencyErrorEndsTheLoadAndAForegroundLoadTakesOverABackgroundOne()
+	{
+		FileWorld(ModelBundle);
+		InitializeForGame();
+		var extra = AssetBundleManager.LoadAssetAsync("auto/extra.asset", "x", typeof(Sprite));
+		for (int i = 0; i < 30 && !extra.IsDone(); i++) Engine.Step(1f);
+		Assert.True(extra.IsDone());
+		Assert.Contains("auto/missing.asset", AssetBundleManager.ErrorMessages);
+
+		typeof(AssetBundleManager).GetMethod("LoadAssetBundle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { "auto/next.asset", true });
+		var next = AssetBundleManager.LoadAssetAsync("auto/next.asset", "x", typeof(Sprite));
+		for (int i = 0; i < 5; i++) Engine.Step(0.1f);
+		Assert.NotNull(next.GetAsset<Sprite>());
+	}
+
+	// A retried download is done only when its new attempt is; a load that stalls times out.
+	[Fact]
+	public void ARetriedDownloadWaitsForItsNewAttemptAndAStalledLoadTimesOut()
+	{
+		FileWorld(ModelBundle);
+		int port = FreePort();
+		string url = "http://127.0.0.1:" + port + "/b.asset";
+		var request = new CachedRequest(url, new Hash128(1, 0, 0, 0));
+		BackendWorld.Until(() => request.error != null);
+		// From now on connections are taken and never answered.
+		var listener = new TcpListener(IPAddress.Loopback, port);
+		listener.Start();
+		try {
+			request.Retry();
+			Engine.Step(0.2f);
+			Assert.False(request.isDone);
+			var manifest = new CachedRequest(url);
+			Engine.Step(1f);
+			Assert.Null(manifest.error);
+			Engine.Step(200f);
+			Assert.Equal("Request Timed Out", manifest.error);
+		} finally {
+			listener.Stop();
+		}
+	}
+
+	// At most three requests download at once, whatever was retried or disposed before.
+	[Fact]
+	public void DisposedRequestsKeepTheLimitOfThreeDownloads()
+	{
+		FileWorld(ModelBundle);
+		string url = "http://127.0.0.1:" + FreePort() + "/";
+		var retried = new CachedRequest(url + "r", new Hash128(1, 0, 0, 0));
+		BackendWorld.Until(() => retried.error != null);
+		retried.Retry();
+		retried.Dispose();
+		var requests = Enumerable.Range(0, 4).Select(i => new CachedRequest(url + i, new Hash128(1, 0, 0, 0))).ToList();
+		Assert.NotNull(requests[2].httpRequest);
+		Assert.Null(requests[3].httpRequest);
+		requests[3].Dispose();
+		requests[0].Dispose();
+		for (int i = 0; i < 3; i++) Engine.Step(0.1f);
+		Assert.Null(requests[3].httpRequest);
+	}
+
+	[Fact]
+	public void BundleNamesDoNotFollowTheDeviceCulture()
+	{
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+		try {
+			Assert.Equal("auto/island.scenes.asset", Constants.Bundles.ScenesBundlePath("Island"));
+		} finally {
+			CultureInfo.CurrentCulture = culture;
 		}
 	}
 
