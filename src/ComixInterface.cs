@@ -152,7 +152,7 @@ public class ComixInterface : Singleton<ComixInterface>
 			yield break;
 		isActive = false;
 		yield return new WaitForSeconds(0.1f);
-		if (comix.Count > 0)
+		if (comix.Count > 0 || isActive)
 		{
 			isActive = true;
 			yield break;

@@ -197,6 +197,15 @@ public class StoryTests
 			Assert.False(comix.gameObject.activeSelf);
 			Assert.True(GameInterface.instance.visible);
 			Assert.Equal("done", strip.currentState.id);
+
+			// A frame added in the short wait after the last tap is drawn and stays.
+			comix.Add(new ComixInfo { spriteUid = Portrait });
+			Engine.Step(0.05f);
+			UnityEngine.EventSystems.PointerInput.Click(comix.gameObject);
+			comix.Add(new ComixInfo { spriteUid = Comix });
+			Frames();
+			Assert.True(comix.gameObject.activeSelf && comix.isActive);
+			Assert.Equal("ComixArrival", comix.pict.sprite.name);
 		}
 	}
 
