@@ -34,13 +34,15 @@ public class PromptInputWindow : GameWindow<PromptInputWindow>
 
     public void OnAccept()
     {
-        // The callback is cleared after running so it fires once for each prompt.
-        if (this.currentAcceptDelegate != null)
-        {
-            this.currentAcceptDelegate(this.message);
-            this.currentAcceptDelegate = null;
-        }
+        // The callback is cleared and the window closed before it runs, so it fires once for each
+        // prompt and a prompt it opens stays open with its own callback.
+        var accept = this.currentAcceptDelegate;
+        this.currentAcceptDelegate = null;
         base.Close();
+        if (accept != null)
+        {
+            accept(this.message);
+        }
     }
 
     public static void Prompt(String message, PromptInputWindow.AcceptInputDelegate accept = null, String caption = null)

@@ -33,13 +33,15 @@ public class PromptWindow : GameWindow<PromptWindow>
 
     public void OnAccept()
     {
-        // Runs once, then cleared; closing always happens, even with no callback.
-        if (this.currentAcceptDelegate != null)
-        {
-            this.currentAcceptDelegate();
-            this.currentAcceptDelegate = null;
-        }
+        // Cleared and closed before it runs, so a prompt the callback opens stays open with its own
+        // callback; closing always happens, even with no callback.
+        var accept = this.currentAcceptDelegate;
+        this.currentAcceptDelegate = null;
         base.Close();
+        if (accept != null)
+        {
+            accept();
+        }
     }
 
     public static void Prompt(String message, PromptWindow.AcceptDelegate accept = null, String caption = null)

@@ -450,6 +450,18 @@ public class StoryTests
 			Click(input, "Ok");
 			Assert.Equal("before the gate", typed);
 			Assert.False(input.isOpened);
+
+			// A prompt opened from the accept callback stays open and answers on its own Ok.
+			PromptInputWindow.Prompt("Name", text => PromptInputWindow.Prompt("Again", again => typed = again));
+			Click(input, "Ok");
+			Assert.True(input.isOpened);
+			Click(input, "Ok");
+			Assert.Equal("Again", typed);
+			PromptWindow.Prompt("Sure?", () => PromptWindow.Prompt("Really?", () => typed = "yes"));
+			Click(prompt, "Ok");
+			Assert.True(prompt.isOpened);
+			Click(prompt, "Ok");
+			Assert.Equal("yes", typed);
 		}
 	}
 
