@@ -101,6 +101,10 @@ public class SocialRequestInterface : MonoBehaviour
     {
       Storage.DoRequest(new SRSDeleteRequest((request as SRSRequestItem).parentRequest.id), OnDeleteRequest);
     }
+    else
+    {
+      OnDeleteRequest(request);
+    }
   }
 
   public void OnDeleteRequest(StorageRequest request)

@@ -105,8 +105,8 @@ public class SocialRequestsInterface : GameWindow<SocialRequestsInterface>
         }
         else
         {
-          // askPrefab is used for both types; the row text comes from its own first request.
-          go = Instantiate(askPrefab);
+          // Each type has its own row prefab; the row text comes from its own first request.
+          go = Instantiate(filterType == RequestType.Gift ? giftPrefab : askPrefab);
           go.GetComponent<SocialRequestInterface>().Init(info);
           // Добавляем гифт в контейнер
           go.GetComponent<RectTransform>().SetParent(container, false);

@@ -201,6 +201,36 @@ public class SocialTests : IDisposable
 	static JArray Inbox(string id) { return Friend(id, null); }
 
 	/// <summary>
+	/// J55: gift rows come from the gift prefab; an ask row whose first answer fails (the Facebook
+	/// login declined) still answers the next ask and finishes.
+	/// </summary>
+	[Fact]
+	public void InboxGiftRowsTakeTheGiftPrefabAndAnAskRowGoesOnPastAFailedAnswer()
+	{
+		using (var boot = SignedIn()) {
+			Friend("f1", "me", Item("ask", Stone, 1), Item("gift", Wood, 1));
+			Friend("f2", "me", Item("ask", Stone, 1));
+			var window = SocialRequestsInterface.instance;
+			window.giftPrefab = UnityEngine.Object.Instantiate(window.giftPrefab);
+			window.giftPrefab.SetActive(false);
+			window.giftPrefab.name = "Gift";
+			window.Open();
+			Engine.Step(1 / 30f);
+			Assert.Equal("Gift(Clone)", window.container.GetChild(0).name);
+			Click(Windows + "SocialRequests(Clone)/Tabs/Ask");
+			Engine.Step(1 / 30f);
+			FB.LogOut();
+			FB.localUserId = null;
+			Application.LogCallback signIn = (text, trace, type) => { if (text.Contains("FB:Error")) FB.localUserId = "me"; };
+			Application.logMessageReceived += signIn;
+			Click(Windows + "SocialRequests(Clone)/List/SocialRequest(Clone)");
+			Application.logMessageReceived -= signIn;
+			Assert.Equal(Color.white, window.container.GetComponentInChildren<SocialRequestInterface>().check.GetComponent<UnityEngine.UI.Image>().color);
+			Assert.Equal("me", (string)Assert.Single(Inbox("f2"))["from"]["id"]);
+		}
+	}
+
+	/// <summary>
 	/// J55 rules: answers to one ask past LIMIT_ITEMS_PER_ASK, or past LIMIT_UNIQUE_FRIEND_ANSWER from
 	/// one friend, and requests older than LIMIT_ASK_TTL are deleted unseen.
 	/// </summary>
