@@ -46,13 +46,15 @@ public class LilobusDecorTimer : AttachedUIElement  {
 	}
 	
 	/// <summary>
-	/// The attachment and decor component come from the box object passed here; if it lacks a
-	/// UIAttachment, Update looks the box up again each frame.
+	/// The attachment and decor component come from the box object passed here; if it is not
+	/// spawned yet or lacks a UIAttachment, Update looks the box up again each frame.
 	/// </summary>
 	public void UpdateItem(LilobusBox box, GameObject boxGameObject) {
 		this.box = box;
-		attachment = boxGameObject.GetComponent<UIAttachment> ();
-		decorComponent = boxGameObject.GetComponent<LilobusDecorComponent> ();
+		if (boxGameObject != null) {
+			attachment = boxGameObject.GetComponent<UIAttachment> ();
+			decorComponent = boxGameObject.GetComponent<LilobusDecorComponent> ();
+		}
 	}
 	
 	// Update is called once per frame

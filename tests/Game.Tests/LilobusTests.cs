@@ -229,7 +229,8 @@ public class LilobusTests
 	}
 
 	/// <summary>
-	/// J38: a level 2 player's one box lists the decor that came with it, and nothing throws.
+	/// J38: a level 2 player's one box lists the decor that came with it, and nothing throws; timers
+	/// rebuilt before the next level's box is spawned take it too.
 	/// </summary>
 	[Fact]
 	public void LevelTwoBoxListsItsDecor()
@@ -248,6 +249,11 @@ public class LilobusTests
 			Application.logMessageReceived -= onLog;
 			Assert.Equal("Lamp", window.recipesContainer.GetComponentInChildren<UnityEngine.UI.Text>().text);
 			Assert.Empty(thrown);
+
+			Storage.LevelUp(Model.levels[2].bonusUID);
+			LilobusInterface.instance.UpdateTimers();
+			Engine.Step(1 / 30f);
+			Assert.Equal(2, GameInterface.instance.lilobus.GetComponentsInChildren<LilobusDecorTimer>().Length);
 		}
 	}
 
