@@ -13,7 +13,9 @@ public class BuyEnergyInterface : GameWindow<BuyEnergyInterface> {
 
 	public override void Open() {
 		base.Open();
-		disableCover.gameObject.SetActive(Storage.state == StorageState.OFFLINE);
+		// The cover's OfflineBankController shows it and locks Buy only while offline, also when the
+		// connection changes with the window open.
+		disableCover.gameObject.SetActive(true);
 	}
 
 	public void ClickCover() {

@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows this object only while offline and turns off the target button's interaction meanwhile.
+/// Shows this object's graphic only while offline and turns off the target button's interaction
+/// meanwhile; the object itself stays active, so it goes on following the connection.
 /// </summary>
 public class OfflineBankController : MonoBehaviour
 {
@@ -21,7 +22,7 @@ public class OfflineBankController : MonoBehaviour
         if (component != null)
         {
             component.interactable = (Storage.state != StorageState.OFFLINE);
-            base.gameObject.SetActive(Storage.state == StorageState.OFFLINE);
+            base.GetComponent<Graphic>().enabled = (Storage.state == StorageState.OFFLINE);
         }
     }
 

@@ -313,7 +313,7 @@ public class TravelTests
 
 			BuyEnergyInterface.instance.Open();
 			Engine.Step(0.1f);
-			Assert.True(BuyEnergyInterface.instance.disableCover.gameObject.activeSelf);
+			Assert.True(BuyEnergyInterface.instance.disableCover.GetComponent<UnityEngine.UI.Image>().enabled);
 			Assert.False(BuyEnergyInterface.instance.buttonBuyForCrystals.interactable);
 			BuyEnergyInterface.instance.Close();
 
@@ -341,6 +341,38 @@ public class TravelTests
 			} finally {
 				server.Stop();
 			}
+		}
+	}
+
+	/// <summary>
+	/// J8: the energy window's cover and Buy follow the connection: Buy works again in a window
+	/// opened after the server is back, and the cover comes back when it goes while the window is open.
+	/// </summary>
+	[Fact]
+	public void EnergyWindowFollowsTheConnectionWhileOpenAndBetweenOpenings()
+	{
+		using (var boot = Boot.Booted()) {
+			var window = BuyEnergyInterface.instance;
+			var cover = window.disableCover.GetComponent<UnityEngine.UI.Image>();
+			boot.Server.Stop();
+			Storage.ForceSync();
+			Assert.True(boot.Run(() => Storage.state == StorageState.OFFLINE));
+			window.Open();
+			Engine.Step(0.1f);
+			window.Close();
+			var server = GameServer.Server.Start(boot.Server.Port, Boot.Data, boot.State);
+			try {
+				Assert.True(boot.Run(() => Storage.state == StorageState.OK), "not back online");
+				window.Open();
+				Engine.Step(0.1f);
+				Assert.True(window.buttonBuyForCrystals.interactable && !cover.enabled);
+			} finally {
+				server.Stop();
+			}
+			Storage.ForceSync();
+			Assert.True(boot.Run(() => Storage.state == StorageState.OFFLINE));
+			Engine.Step(0.1f);
+			Assert.True(cover.enabled && !window.buttonBuyForCrystals.interactable);
 		}
 	}
 
