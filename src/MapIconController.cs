@@ -93,12 +93,13 @@ class MapIconController : UIAttachment, IPointerDownHandler, IPointerUpHandler {
 
     /// <summary>
     /// A replacement icon takes the index of the icon it replaces and hides itself once that
-    /// location is done; otherwise it registers itself by name.
+    /// location is done (when the current location's icon has not registered yet, StateUpdate
+    /// decides that a frame later); otherwise it registers itself by name.
     /// </summary>
     public void Awake() {
         if (replaceIcon != null) {
         locationIndex = replaceIcon.transform.GetSiblingIndex ();
-        if (isCompleted) {
+        if (locationTable.ContainsKey(Model.Get<LocationInfo>(Storage.locationUID).OriginalName) && isCompleted) {
           gameObject.SetActive(false);
         } else {
                 replaceIcon.GetComponent<MapIconController>().replacedBy = this;

@@ -377,6 +377,37 @@ public class TravelTests
 	}
 
 	/// <summary>
+	/// J13: a replacement icon that wakes before the icon of the current location has registered
+	/// (the first map of a session) still takes over the icon it replaces: it is selected for travel
+	/// there, the old one locked.
+	/// </summary>
+	[Fact]
+	public void ReplacementIconWakingFirstTakesOverTheIconItReplaces()
+	{
+		using (var boot = Boot.Booted()) {
+			var type = typeof(MapWindow).Assembly.GetType("MapIconController");
+			var source = Find(MapWindow.instance, "Bg/Content/Map/Icons/Forest");
+			source.SetActive(false);
+			GameObject next = UnityEngine.Object.Instantiate(source), forest = UnityEngine.Object.Instantiate(source);
+			source.SetActive(true);
+			var map = new GameObject("Map");
+			map.SetActive(false);
+			next.transform.SetParent(new GameObject("Tiles").transform, false);
+			next.transform.parent.SetParent(map.transform, false);
+			forest.transform.SetParent(new GameObject("Icons").transform, false);
+			forest.transform.parent.SetParent(map.transform, false);
+			type.GetField("replaceIcon").SetValue(next.GetComponent(type), forest);
+			next.SetActive(true);
+			forest.SetActive(true);
+			((System.Collections.IDictionary)type.GetField("locationTable", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+			MapWindow.mode = MapWindowMode.TRAVEL;
+			map.SetActive(true);
+			Assert.True(boot.Run(() => State(next) == Selected), "replacement not selected");
+			Assert.Equal(0, State(forest));
+		}
+	}
+
+	/// <summary>
 	/// J8: a server of another version makes the next start say so; a tap opens the store page and
 	/// quits.
 	/// </summary>
