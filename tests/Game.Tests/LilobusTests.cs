@@ -244,7 +244,8 @@ public class LilobusTests
 
 	/// <summary>
 	/// J38: a level 2 player's one box lists the decor that came with it, and nothing throws; a
-	/// craft time of a day and an hour reads so.
+	/// craft time of a day and an hour reads so; timers rebuilt before the next level's box is
+	/// spawned take it too.
 	/// </summary>
 	[Fact]
 	public void LevelTwoBoxListsItsDecor()
@@ -265,6 +266,11 @@ public class LilobusTests
 			Assert.Equal("Lamp", window.recipesContainer.GetComponentInChildren<UnityEngine.UI.Text>().text);
 			Assert.Equal("Time: 1d1h0m", window.periodTitle.text);
 			Assert.Empty(thrown);
+
+			Storage.LevelUp(Model.levels[2].bonusUID);
+			LilobusInterface.instance.UpdateTimers();
+			Engine.Step(1 / 30f);
+			Assert.Equal(2, GameInterface.instance.lilobus.GetComponentsInChildren<LilobusDecorTimer>().Length);
 		}
 	}
 

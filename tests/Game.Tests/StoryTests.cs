@@ -197,6 +197,15 @@ public class StoryTests
 			Assert.False(comix.gameObject.activeSelf);
 			Assert.True(GameInterface.instance.visible);
 			Assert.Equal("done", strip.currentState.id);
+
+			// A frame added in the short wait after the last tap is drawn and stays.
+			comix.Add(new ComixInfo { spriteUid = Portrait });
+			Engine.Step(0.05f);
+			UnityEngine.EventSystems.PointerInput.Click(comix.gameObject);
+			comix.Add(new ComixInfo { spriteUid = Comix });
+			Frames();
+			Assert.True(comix.gameObject.activeSelf && comix.isActive);
+			Assert.Equal("ComixArrival", comix.pict.sprite.name);
 		}
 	}
 
@@ -441,6 +450,18 @@ public class StoryTests
 			Click(input, "Ok");
 			Assert.Equal("before the gate", typed);
 			Assert.False(input.isOpened);
+
+			// A prompt opened from the accept callback stays open and answers on its own Ok.
+			PromptInputWindow.Prompt("Name", text => PromptInputWindow.Prompt("Again", again => typed = again));
+			Click(input, "Ok");
+			Assert.True(input.isOpened);
+			Click(input, "Ok");
+			Assert.Equal("Again", typed);
+			PromptWindow.Prompt("Sure?", () => PromptWindow.Prompt("Really?", () => typed = "yes"));
+			Click(prompt, "Ok");
+			Assert.True(prompt.isOpened);
+			Click(prompt, "Ok");
+			Assert.Equal("yes", typed);
 		}
 	}
 

@@ -313,7 +313,7 @@ public class TravelTests
 
 			BuyEnergyInterface.instance.Open();
 			Engine.Step(0.1f);
-			Assert.True(BuyEnergyInterface.instance.disableCover.gameObject.activeSelf);
+			Assert.True(BuyEnergyInterface.instance.disableCover.GetComponent<UnityEngine.UI.Image>().enabled);
 			Assert.False(BuyEnergyInterface.instance.buttonBuyForCrystals.interactable);
 			BuyEnergyInterface.instance.Close();
 
@@ -341,6 +341,69 @@ public class TravelTests
 			} finally {
 				server.Stop();
 			}
+		}
+	}
+
+	/// <summary>
+	/// J8: the energy window's cover and Buy follow the connection: Buy works again in a window
+	/// opened after the server is back, and the cover comes back when it goes while the window is open.
+	/// </summary>
+	[Fact]
+	public void EnergyWindowFollowsTheConnectionWhileOpenAndBetweenOpenings()
+	{
+		using (var boot = Boot.Booted()) {
+			var window = BuyEnergyInterface.instance;
+			var cover = window.disableCover.GetComponent<UnityEngine.UI.Image>();
+			boot.Server.Stop();
+			Storage.ForceSync();
+			Assert.True(boot.Run(() => Storage.state == StorageState.OFFLINE));
+			window.Open();
+			Engine.Step(0.1f);
+			window.Close();
+			var server = GameServer.Server.Start(boot.Server.Port, Boot.Data, boot.State);
+			try {
+				Assert.True(boot.Run(() => Storage.state == StorageState.OK), "not back online");
+				window.Open();
+				Engine.Step(0.1f);
+				Assert.True(window.buttonBuyForCrystals.interactable && !cover.enabled);
+			} finally {
+				server.Stop();
+			}
+			Storage.ForceSync();
+			Assert.True(boot.Run(() => Storage.state == StorageState.OFFLINE));
+			Engine.Step(0.1f);
+			Assert.True(cover.enabled && !window.buttonBuyForCrystals.interactable);
+		}
+	}
+
+	/// <summary>
+	/// J13: a replacement icon that wakes before the icon of the current location has registered
+	/// (the first map of a session) still takes over the icon it replaces: it is selected for travel
+	/// there, the old one locked.
+	/// </summary>
+	[Fact]
+	public void ReplacementIconWakingFirstTakesOverTheIconItReplaces()
+	{
+		using (var boot = Boot.Booted()) {
+			var type = typeof(MapWindow).Assembly.GetType("MapIconController");
+			var source = Find(MapWindow.instance, "Bg/Content/Map/Icons/Forest");
+			source.SetActive(false);
+			GameObject next = UnityEngine.Object.Instantiate(source), forest = UnityEngine.Object.Instantiate(source);
+			source.SetActive(true);
+			var map = new GameObject("Map");
+			map.SetActive(false);
+			next.transform.SetParent(new GameObject("Tiles").transform, false);
+			next.transform.parent.SetParent(map.transform, false);
+			forest.transform.SetParent(new GameObject("Icons").transform, false);
+			forest.transform.parent.SetParent(map.transform, false);
+			type.GetField("replaceIcon").SetValue(next.GetComponent(type), forest);
+			next.SetActive(true);
+			forest.SetActive(true);
+			((System.Collections.IDictionary)type.GetField("locationTable", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+			MapWindow.mode = MapWindowMode.TRAVEL;
+			map.SetActive(true);
+			Assert.True(boot.Run(() => State(next) == Selected), "replacement not selected");
+			Assert.Equal(0, State(forest));
 		}
 	}
 
