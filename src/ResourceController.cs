@@ -7,10 +7,10 @@ using System.Linq;
 public class ResourceController : MonoBehaviour
 {
     /// <summary>
-    /// Zero means exp has not been read yet, so the first read only records the value and
-    /// subscribes to inventory changes.
+    /// -1 means exp has not been read yet, so the first read only records the value and
+    /// subscribes to inventory changes. Exp is read once the inventory is loaded (not empty).
     /// </summary>
-    private int last_known_exp;
+    private int last_known_exp = -1;
 
     public void Update()
     {
@@ -20,9 +20,9 @@ public class ResourceController : MonoBehaviour
         }
 
         int exp = Singleton<Inventory>.instance.GetItem(Model.EXP_UID).count;
-        if (last_known_exp != exp)
+        if (last_known_exp != exp && Inventory.Items.Any())
         {
-            if (last_known_exp > 0)
+            if (last_known_exp >= 0)
             {
                 // Picks the first level whose threshold lies in (old, new]; a jump past several
                 // thresholds grants only the first one.

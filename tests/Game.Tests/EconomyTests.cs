@@ -219,6 +219,19 @@ public class EconomyTests
 	}
 
 	/// <summary>
+	/// J27: a new player's first exp levels up at once when it reaches the next threshold.
+	/// </summary>
+	[Fact]
+	public void FirstExpPastAThresholdGivesTheLevelBonus()
+	{
+		using (var boot = Booted()) {
+			Inventory.instance.AddItem<GrindTraffic>(Model.EXP_UID, Model.levels[1].exp);
+			Engine.Step(0);
+			Assert.True(LevelUpInterface.HasInstance && LevelUpInterface.instance.isOpened);
+		}
+	}
+
+	/// <summary>
 	/// J30: a tap on a crafting machine opens the speed-up; Boost pays Model.SpeedUpPrice of the
 	/// time left and ends the timer; with fewer crystals the bank opens and the timer runs on.
 	/// </summary>

@@ -74,6 +74,7 @@ public class SocialTests : IDisposable
 			Click(Connect);
 			Inventory.instance.AddItem<InviteTraffic>(Model.MONEY_UID, 7);
 			Inventory.instance.AddItem<InviteTraffic>(Model.EXP_UID, 100);
+			Engine.Step(0);
 			int money = Money;
 			Assert.True(boot.Run(() => Storage.isIdle));
 			FB.LogOut();
