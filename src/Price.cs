@@ -33,14 +33,19 @@ public class Price : ScriptableObject {
         return res;
     }
 
+    /// <summary>
+    /// The count is taken once: entries of the same UID give it up in turn until it is used.
+    /// </summary>
     public static Price operator -(Price p1, CountedItem p2)
     {
         var res = CreateInstance<Price>();
+        float left = p2.count;
         foreach (PriceItem item in p1.priceItems)
         {
             if (item.gameItemUID == p2.gameItemUID)
             {
-                res.AddItem(item.gameItemUID, Mathf.Max(0, item.count - p2.count));
+                res.AddItem(item.gameItemUID, Mathf.Max(0, item.count - left));
+                left = Mathf.Max(0, left - item.count);
             }
             else
             {
@@ -51,17 +56,19 @@ public class Price : ScriptableObject {
     }
 
     /// <summary>
-    /// Per-UID subtraction clamped at 0. ToDictionary throws if p2 holds the same UID twice.
+    /// Per-UID subtraction clamped at 0. Entries of one UID in p2 are summed, and the sum is
+    /// taken once from p1's entries of that UID, in turn.
     /// </summary>
     public static Price operator -(Price p1, Price p2)
     {
         var res = CreateInstance<Price>();
-        Dictionary<string, float> dict = p2.priceItems.ToDictionary(i => i.gameItemUID, i => i.count);
+        Dictionary<string, float> dict = p2.priceItems.GroupBy(i => i.gameItemUID).ToDictionary(g => g.Key, g => g.Sum(i => i.count));
         foreach (PriceItem item in p1.priceItems)
         {
             if (dict.ContainsKey(item.gameItemUID))
             {
                 res.AddItem(item.gameItemUID, Mathf.Max(0, item.count - dict[item.gameItemUID]));
+                dict[item.gameItemUID] = Mathf.Max(0, dict[item.gameItemUID] - item.count);
             }
             else
             {

@@ -7,7 +7,7 @@ using Xunit;
 public class EconomyTests
 {
 	const uint Wood = 10, Stone = 11, Plank = 12, Key = 14;
-	const string WorkbenchInfo = "B66E69D0-5D5D-59AD-AC9C-60742360E85E";
+	const string WorkbenchInfo = "B66E69D0-5D5D-59AD-AC9C-60742360E85E", Lantern = "740DC4BF-7D54-5EB8-AD52-C0908928AEEF";
 
 	static Boot Booted()
 	{
@@ -303,6 +303,24 @@ public class EconomyTests
 			Assert.False(window.isOpened);
 			Assert.Equal(1, Held(Model.Get<GameItem>(Stone).InstanceUID));
 			Assert.Equal(2, Held(Model.MONEY_UID));
+		}
+	}
+
+	/// <summary>
+	/// J31: a price holding separate entries of a non-stackable item gives up a count or another
+	/// price's entries once, not from each entry.
+	/// </summary>
+	[Fact]
+	public void PriceEntriesOfOneItemGiveUpACountOnce()
+	{
+		using (var boot = Booted()) {
+			Price twice = ScriptableObject.CreateInstance<Price>(), pair = ScriptableObject.CreateInstance<Price>();
+			twice.AddNewItem(Lantern, 2);
+			twice.AddNewItem(Lantern, 2);
+			pair.AddNewItem(Lantern, 1);
+			pair.AddNewItem(Lantern, 1);
+			Assert.Equal("3", (twice - CountedItem.CreateInstance(Lantern, 1)).ToString());
+			Assert.Equal("2", (twice - pair).ToString());
 		}
 	}
 
