@@ -285,7 +285,7 @@ public class Model
     /// </summary>
     public static float SC_CRAFT_DISCOUNT_VALUE
     {
-        get { return float.Parse(server_consts["CRAFT_DISCOUNT_VALUE"]); }
+        get { return float.Parse(server_consts["CRAFT_DISCOUNT_VALUE"], System.Globalization.CultureInfo.InvariantCulture); }
     }
 
     /// <summary>

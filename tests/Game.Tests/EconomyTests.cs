@@ -325,6 +325,27 @@ public class EconomyTests
 	}
 
 	/// <summary>
+	/// J31: a dotted discount from the server prices the same on a machine whose decimal mark is
+	/// a comma.
+	/// </summary>
+	[Fact]
+	public void DottedDiscountPricesTheSameWithACommaDecimalMark()
+	{
+		using (var boot = Booted()) {
+			var culture = System.Globalization.CultureInfo.CurrentCulture;
+			Model.server_consts["CRAFT_DISCOUNT_VALUE"] = "30.0";
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+			try {
+				CraftInterface.ShowInterface(Workbench());
+				Engine.Step(0);
+				Assert.Equal("5", CraftInterface.instance.discountCostText.text);
+			} finally {
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
+		}
+	}
+
+	/// <summary>
 	/// J33: the money bar's plus opens the bank with the products of the payment constants; a lot
 	/// answered unpaid grants nothing; once the store pays, SROBuy goes to the server and the
 	/// product's crystals arrive.
