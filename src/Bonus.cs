@@ -17,6 +17,9 @@ public class Bonus
 
     public Bonus() {
         items = new List<CountedItem>();
+        scenes = new List<uint>();
+        boxes = new List<uint>();
+        decors = new List<uint>();
     }
 
     public Bonus(byte[] dat, ref int i) {

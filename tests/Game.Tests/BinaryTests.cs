@@ -18,5 +18,11 @@ public class BinaryTests
 		Assert.True(Binary.ReadBool(dat, ref i));
 		Assert.Equal(2.5f, Binary.ReadFloat(dat, ref i));
 		Assert.Equal(dat.Length, i);
+
+		ms = new MemoryStream();
+		new Bonus().Write(ms);
+		i = 0;
+		new Bonus(ms.ToArray(), ref i);
+		Assert.Equal(ms.Length, i);
 	}
 }
