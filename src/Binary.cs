@@ -188,8 +188,8 @@ public class Binary {
 	
 	public static string FileRead (string fileName) {
 		var dat = FileRead (fileName, null);
-		// A missing or unreadable file yields an empty string rather than an exception.
-		if (dat == null)
+		// A missing, unreadable or empty file yields an empty string rather than an exception.
+		if (dat == null || dat.Length == 0)
 			return string.Empty;
 		int i = 0;
 		return ReadString (dat, ref i);
