@@ -794,8 +794,8 @@ public class Model
     public static void AddLocale (string key, string value)
     {
         locale[key] = value.Replace("…", "...");
-        // A "#" at index 0 does not mark the key as a template; only a later "#" does.
-        if (value.IndexOf("#") > 0)
+        // Any "#", also one at index 0, marks the key as a template.
+        if (value.IndexOf("#") >= 0)
         {
             locale_template.Add (key);
         }
