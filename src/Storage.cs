@@ -223,11 +223,13 @@ public class Storage {
   {
     string key = "CRAFT."+craft_engine_uid;
 
-    if (cache.ContainsKey(key) && cache[key].IsAlive) {
-      return cache[key].Target as CraftProgress;
+    // The target is read once: a live check before a second read could see it collected between.
+    CraftProgress craft = cache.ContainsKey(key) ? cache[key].Target as CraftProgress : null;
+    if (craft != null) {
+      return craft;
     }
     else {
-      CraftProgress craft = backend.GetCraftProgress(craft_engine_uid);
+      craft = backend.GetCraftProgress(craft_engine_uid);
       cache[key] = new System.WeakReference(craft);
       return craft;
     }
@@ -236,15 +238,14 @@ public class Storage {
   public static LilobusCraftProgress GetLilobusCraftProgress(string boxArtikulUID)
   {
     string key = "LCRAFT."+boxArtikulUID;
-    if (cache.ContainsKey(key) && cache[key].IsAlive) {
-      LilobusCraftProgress craft = cache[key].Target as LilobusCraftProgress;
-
+    LilobusCraftProgress craft = cache.ContainsKey(key) ? cache[key].Target as LilobusCraftProgress : null;
+    if (craft != null) {
       // Update cached data
       craft.Update();
       return craft;
     }
     else {
-      LilobusCraftProgress craft = new LilobusCraftProgress(boxArtikulUID);
+      craft = new LilobusCraftProgress(boxArtikulUID);
       cache[key] = new System.WeakReference(craft);
       return craft;
     }
