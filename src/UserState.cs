@@ -299,16 +299,16 @@ public class UserStatePropertyList<T> : List<T> {
 		/// match in both copies.
 		/// </summary>
 		new public void Remove(T item) {
-			state.ChangeList<T>(ChangeListType.REMOVE, this, item, 0);
+			state.ChangeList<T>(ChangeListType.REMOVE, this, item, IndexOf(item));
 			base.Remove(item);
 		}
 		
 		/// <summary>
-		/// The element value is queued with index 0, so on apply the first equal item is removed
-		/// from storedValue, which may not be the one at this index.
+		/// The element value is queued with its index; on apply a non-null value removes the first
+		/// equal item from storedValue, which may not be the one at this index.
 		/// </summary>
 		new public void RemoveAt(int index) {
-			state.ChangeList<T>(ChangeListType.REMOVE, this, base[index], 0);
+			state.ChangeList<T>(ChangeListType.REMOVE, this, base[index], index);
 			base.RemoveAt(index);
 		}
 		
@@ -367,10 +367,10 @@ public class QueuedUserStateListChange<T> : QueuedUserStateProperty {
 				list.storedValue.Add(changedProperty);
 				break;
 			case ChangeListType.REMOVE:
-				// A null value falls back to RemoveAt(index). Both removal paths above queue index
-				// 0, so a null item removes the first stored entry.
+				// A null value falls back to RemoveAt(index), the index it had in the live list; -1
+				// (not there) removes nothing.
 				if ( changedProperty != null ) list.storedValue.Remove(changedProperty);
-				else list.storedValue.RemoveAt(index);
+				else if ( index >= 0 ) list.storedValue.RemoveAt(index);
 				break;
 			case ChangeListType.REPLACE:
 				list.storedValue[index] = changedProperty;
