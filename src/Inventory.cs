@@ -137,6 +137,9 @@ public class Inventory : Singleton<Inventory>
 		if (item.gameItemUID == Model.MANA_UID && items.ContainsKey(Model.MANA_CAP_UID) && items[item.gameItemUID].count > items[Model.MANA_CAP_UID].count)
 		{
 			item.count -= items[item.gameItemUID].count - items[Model.MANA_CAP_UID].count;
+			// The traffic is set up again with the capped change, on the count held before it.
+			items[item.gameItemUID].count = items[Model.MANA_CAP_UID].count - item.count;
+			itemTraffic.Setup(item.gameItem, item.count);
 			items[item.gameItemUID].count = items[Model.MANA_CAP_UID].count;
 		}
 
