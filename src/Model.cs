@@ -285,7 +285,7 @@ public class Model
     /// </summary>
     public static float SC_CRAFT_DISCOUNT_VALUE
     {
-        get { return float.Parse(server_consts["CRAFT_DISCOUNT_VALUE"]); }
+        get { return float.Parse(server_consts["CRAFT_DISCOUNT_VALUE"], System.Globalization.CultureInfo.InvariantCulture); }
     }
 
     /// <summary>
@@ -794,8 +794,8 @@ public class Model
     public static void AddLocale (string key, string value)
     {
         locale[key] = value.Replace("…", "...");
-        // A "#" at index 0 does not mark the key as a template; only a later "#" does.
-        if (value.IndexOf("#") > 0)
+        // Any "#", also one at index 0, marks the key as a template.
+        if (value.IndexOf("#") >= 0)
         {
             locale_template.Add (key);
         }

@@ -7,7 +7,7 @@ using Xunit;
 public class EconomyTests
 {
 	const uint Wood = 10, Stone = 11, Plank = 12, Key = 14;
-	const string WorkbenchInfo = "B66E69D0-5D5D-59AD-AC9C-60742360E85E";
+	const string WorkbenchInfo = "B66E69D0-5D5D-59AD-AC9C-60742360E85E", Lantern = "740DC4BF-7D54-5EB8-AD52-C0908928AEEF";
 
 	static Boot Booted()
 	{
@@ -229,6 +229,19 @@ public class EconomyTests
 	}
 
 	/// <summary>
+	/// J27: a new player's first exp levels up at once when it reaches the next threshold.
+	/// </summary>
+	[Fact]
+	public void FirstExpPastAThresholdGivesTheLevelBonus()
+	{
+		using (var boot = Booted()) {
+			Inventory.instance.AddItem<GrindTraffic>(Model.EXP_UID, Model.levels[1].exp);
+			Engine.Step(0);
+			Assert.True(LevelUpInterface.HasInstance && LevelUpInterface.instance.isOpened);
+		}
+	}
+
+	/// <summary>
 	/// J30: a tap on a crafting machine opens the speed-up; Boost pays Model.SpeedUpPrice of the
 	/// time left and ends the timer; with fewer crystals the bank opens and the timer runs on.
 	/// </summary>
@@ -300,6 +313,45 @@ public class EconomyTests
 			Assert.False(window.isOpened);
 			Assert.Equal(1, Held(Model.Get<GameItem>(Stone).InstanceUID));
 			Assert.Equal(2, Held(Model.MONEY_UID));
+		}
+	}
+
+	/// <summary>
+	/// J31: a price holding separate entries of a non-stackable item gives up a count or another
+	/// price's entries once, not from each entry.
+	/// </summary>
+	[Fact]
+	public void PriceEntriesOfOneItemGiveUpACountOnce()
+	{
+		using (var boot = Booted()) {
+			Price twice = ScriptableObject.CreateInstance<Price>(), pair = ScriptableObject.CreateInstance<Price>();
+			twice.AddNewItem(Lantern, 2);
+			twice.AddNewItem(Lantern, 2);
+			pair.AddNewItem(Lantern, 1);
+			pair.AddNewItem(Lantern, 1);
+			Assert.Equal("3", (twice - CountedItem.CreateInstance(Lantern, 1)).ToString());
+			Assert.Equal("2", (twice - pair).ToString());
+		}
+	}
+
+	/// <summary>
+	/// J31: a dotted discount from the server prices the same on a machine whose decimal mark is
+	/// a comma.
+	/// </summary>
+	[Fact]
+	public void DottedDiscountPricesTheSameWithACommaDecimalMark()
+	{
+		using (var boot = Booted()) {
+			var culture = System.Globalization.CultureInfo.CurrentCulture;
+			Model.server_consts["CRAFT_DISCOUNT_VALUE"] = "30.0";
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");
+			try {
+				CraftInterface.ShowInterface(Workbench());
+				Engine.Step(0);
+				Assert.Equal("5", CraftInterface.instance.discountCostText.text);
+			} finally {
+				System.Globalization.CultureInfo.CurrentCulture = culture;
+			}
 		}
 	}
 
