@@ -138,10 +138,9 @@ public class Binary {
 
 	public static bool FileWrite (string fileName, string str) {
 
-		// An empty string writes nothing and leaves any existing file untouched, yet still reports
-		// success.
+		// An empty string leaves an empty file, which reads back as an empty string.
 		if (str.Length == 0)
-			return true;
+			return FileWrite (fileName, new byte[0]);
 
 
 		var ms = new MemoryStream ();

@@ -64,6 +64,12 @@ public class BackendTests : System.IDisposable
 		Config.ResetInstance();
 		Assert.True(Config.DevGuiEnabled);
 		Assert.InRange(Storage.timeNow - (System.DateTime.UtcNow - new System.DateTime(1970, 1, 1)).TotalSeconds, -5, 5);
+
+		File.Delete(Path.Combine(StateDir, "settings.json"));
+		NewBackend();
+		Ready();
+		Config.ResetInstance();
+		Assert.False(Config.DevGuiEnabled);
 	}
 
 	[Fact]

@@ -10,7 +10,8 @@ using Xunit;
 /// <summary>
 /// Boots the game as the host does on an English machine (scene 0 with the Preloader, the data
 /// folder, a writable folder), with the server stand-in in-process on a free loopback port that
-/// settings.json names, its state in State (apart: both keep a settings.json).
+/// settings.json names, its state in State; the server's settings.json names it too, as the game
+/// saves the server's settings over its own at each connection.
 /// </summary>
 public sealed class Boot : IDisposable
 {
@@ -29,8 +30,9 @@ public sealed class Boot : IDisposable
 		Application.SetPaths(Data, Home);
 		Facebook.Unity.FB.storePath = Path.Combine(Home, "facebook.json");
 		Application.systemLanguage = SystemLanguage.English;
-		string url = "http://127.0.0.1:" + port;
-		Binary.FileWrite(Model.SETTINGS_FILENAME, "{\"config\":{\"server_ip\":\"" + url + "\",\"address_cdn\":\"" + url + "\"}}");
+		string url = "http://127.0.0.1:" + port, settings = "{\"config\":{\"server_ip\":\"" + url + "\",\"address_cdn\":\"" + url + "\"}}";
+		Binary.FileWrite(Model.SETTINGS_FILENAME, settings);
+		File.WriteAllText(Path.Combine(State, "settings.json"), settings);
 	}
 
 	/// <summary>
