@@ -213,7 +213,7 @@ public class LilobusCraftInterface : GameWindow<LilobusCraftInterface>
 
             var periodString = string.Empty;
             if (period.TotalDays >= 1)
-                periodString += Mathf.FloorToInt((float)period.TotalDays).ToString("F0") + Model.GetText("gui.day");
+                periodString += period.Days.ToString() + Model.GetText("gui.day");
 
             if (period.Hours > 0)
                 periodString += period.Hours.ToString() + Model.GetText("gui.hour");
