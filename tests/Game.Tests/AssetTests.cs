@@ -85,15 +85,6 @@ public class AssetTests
 		Assert.Null(AssetBundleManager.ErrorMessages);
 	}
 
-	static int FreePort()
-	{
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
-		return port;
-	}
-
 	static IEnumerator Run(IEnumerator routine, Action then)
 	{
 		yield return Scheduler.instance.StartCoroutine(routine);
@@ -126,7 +117,7 @@ public class AssetTests
 		string serverRoot = Directory.CreateTempSubdirectory("assets-").FullName;
 		Cdn(serverRoot, ModelBundle);
 		Directory.Move(Path.Combine(serverRoot, "cdn", "data", "bundles", "1.5.5", "ios"), Path.Combine(serverRoot, "StreamingAssets"));
-		int port = FreePort();
+		int port = Boot.FreePort();
 		var server = GameServer.Server.Start(port, serverRoot, Path.Combine(serverRoot, "state"));
 		try
 		{
@@ -168,7 +159,7 @@ public class AssetTests
 	public void ARetriedDownloadWaitsForItsNewAttemptAndAStalledLoadTimesOut()
 	{
 		FileWorld(ModelBundle);
-		int port = FreePort();
+		int port = Boot.FreePort();
 		string url = "http://127.0.0.1:" + port + "/b.asset";
 		var request = new CachedRequest(url, new Hash128(1, 0, 0, 0));
 		BackendWorld.Until(() => request.error != null);
@@ -194,7 +185,7 @@ public class AssetTests
 	public void DisposedRequestsKeepTheLimitOfThreeDownloads()
 	{
 		FileWorld(ModelBundle);
-		string url = "http://127.0.0.1:" + FreePort() + "/";
+		string url = "http://127.0.0.1:" + Boot.FreePort() + "/";
 		var retried = new CachedRequest(url + "r", new Hash128(1, 0, 0, 0));
 		BackendWorld.Until(() => retried.error != null);
 		retried.Retry();

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text.Json;
 using AssetBundles;
@@ -74,10 +72,7 @@ public static class BackendWorld
 	{
 		Engine.Reset();
 		string root = Path.Combine(Path.GetTempPath(), "backend-" + Guid.NewGuid().ToString("N"));
-		var listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		int port = Port = ((IPEndPoint)listener.LocalEndpoint).Port;
-		listener.Stop();
+		int port = Port = Boot.FreePort();
 		string data = WriteData(Path.Combine(root, "data"), Version, port);
 		Application.SetPaths(data, root);
 		Facebook.Unity.FB.storePath = Path.Combine(root, "facebook.json");

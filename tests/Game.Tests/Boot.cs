@@ -22,10 +22,7 @@ public sealed class Boot : IDisposable
 
 	public Boot()
 	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-		probe.Stop();
+		int port = FreePort();
 		Server = GameServer.Server.Start(port, Data, State);
 		Application.SetPaths(Data, Home);
 		Facebook.Unity.FB.storePath = Path.Combine(Home, "facebook.json");
@@ -33,6 +30,18 @@ public sealed class Boot : IDisposable
 		string url = "http://127.0.0.1:" + port, settings = "{\"config\":{\"server_ip\":\"" + url + "\",\"address_cdn\":\"" + url + "\"}}";
 		Binary.FileWrite(Model.SETTINGS_FILENAME, settings);
 		File.WriteAllText(Path.Combine(State, "settings.json"), settings);
+	}
+
+	/// <summary>
+	/// A loopback port that nothing listens on now.
+	/// </summary>
+	public static int FreePort()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
 	}
 
 	/// <summary>
