@@ -10,9 +10,9 @@ namespace StateMachine.Action
 		public StringParameter text;
 		[Tooltip("How long text should be shown")]
 		public FloatParameter animationTime;
-		[CompoundAttribute(0)]
-		[CompoundAttribute(1)]
-		[CompoundAttribute(2, "customCharacter")]
+		[CompoundAttribute(CharacterType.MainCharacter)]
+		[CompoundAttribute(CharacterType.Owner)]
+		[CompoundAttribute(CharacterType.Custom, "customCharacter")]
 		public CharacterType character;
 		[GameObjectFilter(ReferenceFilterScope.CurrentScene, ReferenceLabel.UIAttachment)]
 		[HideInInspector]
