@@ -51,7 +51,7 @@ namespace StateMachine.Action
             }
 			
 			// One new bubble instance is created per entry and handed to the interface.
-			GameObject bubble = Object.Instantiate(GamePreferences.instance.bubble) as GameObject;
+			GameObject bubble = Object.Instantiate(GamePreferences.instance.bubble);
 			Bubble bubbleController = bubble.GetComponent<Bubble>();
 			bubbleController.attachment = attachment;
 			// The parameter holds a text key that is resolved through Model.GetText before
