@@ -13,11 +13,10 @@ namespace StateMachine.Action.Character {
 
 		public override void OnEnter ()
 		{
-			LocationInfo locationInfo = Reference.GetAsset <LocationInfo>((string)location);
-			bool skip = skipMap;
+			LocationInfo locationInfo = Reference.GetAsset <LocationInfo>(location);
 			// Always enters the location's start scene, not a chosen anchor; skipMap is passed on
 			// unchanged.
-			Preloader.ChangeLevel(locationInfo.startScene, skipMap : skip);
+			Preloader.ChangeLevel(locationInfo.startScene, skipMap : skipMap);
 		}
 	}
 }
