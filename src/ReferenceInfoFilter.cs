@@ -82,12 +82,12 @@ public abstract class ReferenceInfoFilter : PropertyAttribute
 	{
 		if (!ReferenceInfoType.IsInstanceOfType(info))
 			return false;
-		var info2 = info as RefLocationInfo;
-		if (info2 != null && Scope == ReferenceFilterScope.CurrentLocation)
+		var locationInfo = info as RefLocationInfo;
+		if (locationInfo != null && Scope == ReferenceFilterScope.CurrentLocation)
 		{
-			if (String.IsNullOrEmpty(info2.locationUID))
+			if (String.IsNullOrEmpty(locationInfo.locationUID))
 				return true;
-			return info2.locationUID == ScenePreferences.CurrentLocationUID;
+			return locationInfo.locationUID == ScenePreferences.CurrentLocationUID;
 		}
 		return true;
 	}
