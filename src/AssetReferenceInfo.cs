@@ -11,9 +11,7 @@ public class AssetReferenceInfo : ScriptableObject
 	/// </summary>
 	public static AssetReferenceInfo GetInfo(string uid)
 	{
-        AssetReferenceInfo resultObject = null;
-
-        resultObject = AssetBundles.AssetBundleManager.LoadAssetReferenceObject(uid);
+        AssetReferenceInfo resultObject = AssetBundles.AssetBundleManager.LoadAssetReferenceObject(uid);
 
 		if (resultObject == null)
 			Debug.LogError("No custom asset found: " + uid);
