@@ -28,8 +28,8 @@ public class AssetReferenceInfo : ScriptableObject
 
 	public static void Dispose(string uid)
 	{
-		AssetReferenceInfo t = GetInfo(uid);
-		AssetBundles.AssetBundleManager.UnloadAssetReferenceObject(t);
+		AssetReferenceInfo info = GetInfo(uid);
+		AssetBundles.AssetBundleManager.UnloadAssetReferenceObject(info);
 	}
 
 	public void Unload()
