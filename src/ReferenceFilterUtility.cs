@@ -63,7 +63,6 @@ public class ReferenceFilterUtility
 	public static ReferenceInfoFilter CreateFilterByName(string name)
 	{
 		var targetType = typeof(ReferenceInfoFilter);
-		var res = new List<string>();
 
 		foreach (var cl in AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()))
 		{
