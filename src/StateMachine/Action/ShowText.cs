@@ -10,9 +10,9 @@ namespace StateMachine.Action
 		public StringParameter text;
 		[Tooltip("How long text should be shown")]
 		public FloatParameter animationTime;
-		[CompoundAttribute(0)]
-		[CompoundAttribute(1)]
-		[CompoundAttribute(2, "customCharacter")]
+		[CompoundAttribute(CharacterType.MainCharacter)]
+		[CompoundAttribute(CharacterType.Owner)]
+		[CompoundAttribute(CharacterType.Custom, "customCharacter")]
 		public CharacterType character;
 		[GameObjectFilter(ReferenceFilterScope.CurrentScene, ReferenceLabel.UIAttachment)]
 		[HideInInspector]
@@ -51,7 +51,7 @@ namespace StateMachine.Action
             }
 			
 			// One new bubble instance is created per entry and handed to the interface.
-			GameObject bubble = Object.Instantiate(GamePreferences.instance.bubble) as GameObject;
+			GameObject bubble = Object.Instantiate(GamePreferences.instance.bubble);
 			Bubble bubbleController = bubble.GetComponent<Bubble>();
 			bubbleController.attachment = attachment;
 			// The parameter holds a text key that is resolved through Model.GetText before
