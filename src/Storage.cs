@@ -6,15 +6,15 @@ public class Storage {
   private static Dictionary<string, System.WeakReference> cache = new Dictionary<string, System.WeakReference>();
 
   static IStorageBackend backend;
-  static event EventStorageReady lv;
+  static event EventStorageReady readyHandlers;
 
   public static event EventStorageReady OnReady
   {
     add {
-      lv += value;
+      readyHandlers += value;
     }
     remove {
-      lv -= value;
+      readyHandlers -= value;
     }
   }
   public static bool Ready
@@ -64,7 +64,7 @@ public class Storage {
   public static void SetReady()
   {
     Debug.Log("Storage Initialized");
-    if (lv != null) lv();
+    if (readyHandlers != null) readyHandlers();
   }
 
   /// <summary>
