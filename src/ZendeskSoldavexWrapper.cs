@@ -207,15 +207,15 @@ public class ZendeskSoldavexWrapper : MonoBehaviour {
 		}
 	}
 
-	static Action<ArrayList, ZDKError> rg;
+	static Action<ArrayList, ZDKError> requestListHandler;
 
 	public static void ShowRequestListOrNewTicket()
 	{
 		if (!Application.isEditor) {
 			// The handler is built once and reused by every later call.
-			if (rg == null)
+			if (requestListHandler == null)
 			{
-				rg = (results, error) => {
+				requestListHandler = (results, error) => {
 					int numRequests = 0;
 					if (error != null)
 					{
@@ -251,7 +251,7 @@ public class ZendeskSoldavexWrapper : MonoBehaviour {
 
 			}
 
-			ZDKRequestProvider.GetAllRequests(rg);
+			ZDKRequestProvider.GetAllRequests(requestListHandler);
 		}
 	}
 
