@@ -385,9 +385,9 @@ public class Logging : Singleton<Logging>
 		group.alpha = 0;
 
 		// The reload requested by ClearCache waits until the console closes.
-		if (remloadgameOnClose)
+		if (reloadGameOnClose)
 		{
-			remloadgameOnClose = false;
+			reloadGameOnClose = false;
 			Game.Reload(false);
 		}
 	}
@@ -549,11 +549,11 @@ public class Logging : Singleton<Logging>
 		Debug("Singletons destroyed");
 	}
 
-	bool remloadgameOnClose = false;
+	bool reloadGameOnClose = false;
 	public void ClearCache()
 	{
 		Storage.ClearAppFiles();
-		remloadgameOnClose = true;
+		reloadGameOnClose = true;
 	}
 
 	public void X5()
