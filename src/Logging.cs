@@ -48,7 +48,6 @@ public class Logging : Singleton<Logging>
 
 	public void Log(LogLevel messageLevel, string genericMessage)
 	{
-		string log_string = genericMessage;
 
 		// Messages below the current level are dropped before reaching Unity's log.
 		if (level > messageLevel)
@@ -65,13 +64,13 @@ public class Logging : Singleton<Logging>
 			case LogLevel.Trace:
 			case LogLevel.Debug:
 			case LogLevel.Info:
-				UnityEngine.Debug.Log(log_string);
+				UnityEngine.Debug.Log(genericMessage);
 				break;
 			case LogLevel.Warn:
-				UnityEngine.Debug.LogWarning(log_string);
+				UnityEngine.Debug.LogWarning(genericMessage);
 				break;
 			case LogLevel.Error:
-				UnityEngine.Debug.LogError(log_string);
+				UnityEngine.Debug.LogError(genericMessage);
 				break;
 		}
 
@@ -82,13 +81,13 @@ public class Logging : Singleton<Logging>
 				case LogLevel.Trace:
 				case LogLevel.Debug:
 				case LogLevel.Info:
-					OnLog(log_string, string.Empty, LogType.Log);		       
+					OnLog(genericMessage, string.Empty, LogType.Log);		       
 					break;
 				case LogLevel.Warn:
-					OnLog(log_string, string.Empty, LogType.Warning);
+					OnLog(genericMessage, string.Empty, LogType.Warning);
 					break;
 				case LogLevel.Error:
-					OnLog(log_string, string.Empty, LogType.Error);
+					OnLog(genericMessage, string.Empty, LogType.Error);
 					break;
 			}
 
