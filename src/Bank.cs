@@ -31,17 +31,17 @@ public class BankManager : IStoreListener
 
         if(String.IsNullOrEmpty(paymentParams))
         {
-            Debug.LogError("" + "[bank] Empty bank params. Won't initialize bank system");
+            Debug.LogError("[bank] Empty bank params. Won't initialize bank system");
             return;
         }
         var pairs = paymentParams.Split(';');
         if(pairs.Length == 0)
         {
-            Debug.LogError("" + "[bank] Empty bank params. Won't initialize bank system");
+            Debug.LogError("[bank] Empty bank params. Won't initialize bank system");
             return;
         }
 
-        Debug.Log("" + "[bank] Positions: [" + string.Join(",", pairs));
+        Debug.Log("[bank] Positions: [" + string.Join(",", pairs));
         var firstElem = pairs[0].Split('=');
         // Only the first pair is checked here. Every later pair also needs an '=' and a uint bonus
         // id, or the parsing below throws.
@@ -57,8 +57,8 @@ public class BankManager : IStoreListener
         products = posToProductAndBonus.Select(p => p[0]).ToArray();
         bonuses = posToProductAndBonus.Select(p => uint.Parse(p[1])).Select(pid => Model.Get<BonusArtikulInfo>(pid)).ToArray();
 
-        Debug.Log("" + "[bank] All products: [" + string.Join(", ", products.ToArray()) + "]"); 
-        Debug.Log("" + "[bank] All bonuses: [" + string.Join(", ", bonuses.Select(b => b.OriginalName).ToArray()) + "]"); 
+        Debug.Log("[bank] All products: [" + string.Join(", ", products.ToArray()) + "]"); 
+        Debug.Log("[bank] All bonuses: [" + string.Join(", ", bonuses.Select(b => b.OriginalName).ToArray()) + "]"); 
         
         var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
         builder.Configure<IGooglePlayConfiguration>().SetPublicKey("YOUR_GOOGLE_PLAY_PUBLIC_KEY");
@@ -153,12 +153,12 @@ public class BankManager : IStoreListener
     
     public void OnInitializeFailed(InitializationFailureReason error)
     {
-        Debug.LogError("" + "Initialize failed: " + error);
+        Debug.LogError("Initialize failed: " + error);
     }
 
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e)
     {
-        Debug.LogWarning("" + "Processing purchases... " + e);
+        Debug.LogWarning("Processing purchases... " + e);
 
         SendBuyRequest(e.purchasedProduct);
 
@@ -173,7 +173,7 @@ public class BankManager : IStoreListener
 
         if (act_answer.success)
         {
-            Debug.LogWarning("" + "Complete purchase server request, giving money(" + act_answer.bonus.items.Count() + ")");
+            Debug.LogWarning("Complete purchase server request, giving money(" + act_answer.bonus.items.Count() + ")");
             // Confirmed with the store before the statistic and the grant, and only on server
             // success.
             controller.ConfirmPendingPurchase(act_answer.info.product);
@@ -182,7 +182,7 @@ public class BankManager : IStoreListener
         }
         else
         {
-            Debug.LogError("" + "Server decline In-App purchase, retrying...");
+            Debug.LogError("Server decline In-App purchase, retrying...");
             // The request is sent again at once. This method puts no delay or limit on retries.
             SendBuyRequest(act_answer.info.product);
         }
@@ -190,14 +190,14 @@ public class BankManager : IStoreListener
         
     public void OnPurchaseFailed(Product i, PurchaseFailureReason p)
     {
-        Debug.LogError("" + "Purchase failed: " + p);
+        Debug.LogError("Purchase failed: " + p);
     }
 
 
     #region Public API
     public void Purchase(string product)
     {
-        Debug.LogWarning("" + "Purchasing " + product);
+        Debug.LogWarning("Purchasing " + product);
 
         controller.InitiatePurchase(product);
 	}
@@ -251,9 +251,9 @@ public class BankManager : IStoreListener
                 countryFilter = defaultCountryFilter;
 
             if(countryFilter != null)
-                Debug.Log("" + "[bank] countryFilter: [" + string.Join(", ", countryFilter) + "]"); 
+                Debug.Log("[bank] countryFilter: [" + string.Join(", ", countryFilter) + "]"); 
             else
-                Debug.Log("" + "[bank] countryFilter: null"); 
+                Debug.Log("[bank] countryFilter: null"); 
         }
         return controller.products.all.Where(p=>countryFilter == null || countryFilter.Contains(p.definition.id)).ToArray();
     }
