@@ -37,14 +37,13 @@ public class SRPreReg : StorageRequest {
         int ab_test_count = Binary.ReadUInt16(command.answer, ref i);
 
         for (int ti = 0; ti < ab_test_count; ti++) {
-            ABTestInfo ab_test;
-            ab_test = new ABTestInfo();
+            ABTestInfo ab_test = new ABTestInfo();
             ab_test.Read(command.answer, ref i);
             active_ab_test.Add(ab_test);
         }
 
         // Any nonzero byte means this is the first registration.
-        firstRegistration = (Binary.ReadUInt8(command.answer, ref i) == 0) ? false : true;
+        firstRegistration = Binary.ReadUInt8(command.answer, ref i) != 0;
         Finish();
     }
 
