@@ -40,9 +40,9 @@ public class SRGetRequestedItem : StorageRequest {
         // Energy is sent as flag 1 with no id; any other item is sent as flag 0 followed by its
         // server id.
         if(info.itemID == Model.ENERGY_UID) {
-            dat.WriteByte((byte)1);
+            dat.WriteByte(1);
         } else {
-            dat.WriteByte((byte)0);
+            dat.WriteByte(0);
             Binary.MSWriteUInt32(dat, Model.ServerID(info.itemID));
         }
         command.data = new byte[dat.Length];
