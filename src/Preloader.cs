@@ -403,7 +403,7 @@ public class Preloader: Singleton<Preloader>
 		{
 			if (scene.location.inDevelopment && !Application.isEditor)
 			{	
-				if ((respawn == null))
+				if (respawn == null)
 				{
 					Storage.SetString("Teleport", String.Empty);
 				}
