@@ -256,7 +256,7 @@ public static class RemoteStatistic {
                                   .Add("is_first", isFirstRun ? "1" : "0")
                                   .Add("user_id", RemoteBackend.externId)
                                   .Add("time", Mathf.FloorToInt(time).ToString())
-                                  .Add("device", SystemInfo.deviceModel.ToString())
+                                  .Add("device", SystemInfo.deviceModel)
                                   .Add("ios_version", Environment.OSVersion.ToString())
                                   .Add("app_version", Model.appVersion));
 
@@ -303,8 +303,8 @@ public static class RemoteStatistic {
     }
 
     //AB TESTING///AB TESTING///AB TESTING///AB TESTING///AB TESTING///AB TESTING///AB TESTING///AB TESTING///AB TESTING///AB TESTING///AB TESTING///AB TESTING///AB TESTING///
-    public static void NewABTest(global::ABTestInfo test) {
-        var stat = new global::StatisticsInfo("ab_testing", test.ab_test_id.ToString(), test.groupAsString, "ab_testing");
+    public static void NewABTest(ABTestInfo test) {
+        var stat = new StatisticsInfo("ab_testing", test.ab_test_id.ToString(), test.groupAsString, "ab_testing");
         SendCustomEvent(stat);
     }
 
