@@ -135,7 +135,7 @@ public class StatisticsInfo {
 			}
 			// With no index given, the lowest-numbered file, the oldest, is loaded first, so the
 			// queue is FIFO.
-			index = (dirs).Select(f => int.Parse(f.Split(".".ToCharArray())[0])).Min();
+			index = dirs.Select(f => int.Parse(f.Split(".".ToCharArray())[0])).Min();
 		}
 
 		string path = dirpath + index + ".dat";
