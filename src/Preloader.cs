@@ -303,13 +303,13 @@ public class Preloader: Singleton<Preloader>
 			{
 				var pos = iPhoneImage.transform.position;
 				pos.x -= ((RectTransform)iPhoneImage.transform).rect.width * Screen.height / refRes.y; 
-				var leftGo = (GameObject)Instantiate(iPhoneImage);
+				var leftGo = Instantiate(iPhoneImage);
 				leftGo.transform.SetParent(iPhoneImage.transform.parent, false);
 				leftGo.transform.position = pos;
 				leftGo.GetComponent<UnityEngine.UI.Image>().color = Color.black;
 				pos = iPhoneImage.transform.position;
 				pos.x += ((RectTransform)iPhoneImage.transform).rect.width * Screen.height / refRes.y; 
-				var rightGo = (GameObject)Instantiate(iPhoneImage);
+				var rightGo = Instantiate(iPhoneImage);
 				rightGo.transform.SetParent(iPhoneImage.transform.parent, false);
 				rightGo.transform.position = pos;
 				rightGo.GetComponent<UnityEngine.UI.Image>().color = Color.black;
