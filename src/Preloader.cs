@@ -245,7 +245,7 @@ public class Preloader: Singleton<Preloader>
 	public static void ChangeLocation(LocationInfo location) 
 	{
 		Preloader.Show();
-		Storage.DoRequest(new SROGetLocationInfo(location), new StorageRequestAnswer(Preloader.OnLocationInfo));
+		Storage.DoRequest(new SROGetLocationInfo(location), Preloader.OnLocationInfo);
 	}
 	
 	private static void OnLocationInfo(StorageRequest request)
@@ -482,7 +482,7 @@ public class Preloader: Singleton<Preloader>
 				OnNewLocationInfo(request);
 			} else {
 				Storage.DoRequest(new SROGetLocationInfo(scene.location, scene), 
-				new StorageRequestAnswer(OnNewLocationInfo));
+				OnNewLocationInfo);
 			}
 		}
 		else
