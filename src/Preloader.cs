@@ -626,19 +626,19 @@ public class Preloader: Singleton<Preloader>
         }
         Debug.Log("Num objects by type:\n" + string.Join("\n", typeMap.OrderByDescending(kp => kp.Value).Select(kp => kp.Key + ": " + kp.Value).ToArray()));
 
-        Dictionary<string, int> typeMap2 = new Dictionary<string, int>();
+        Dictionary<string, int> textureMap = new Dictionary<string, int>();
         foreach (Texture o in Resources.FindObjectsOfTypeAll<Texture>())
         {
             string name = o.name + " " + o.width + "x" + o.height;
-            if (typeMap2.ContainsKey(name))
+            if (textureMap.ContainsKey(name))
             {
-                typeMap2[name]++;
+                textureMap[name]++;
             }
             else
             {
-                typeMap2[name] = 1;
+                textureMap[name] = 1;
             }
         }
-        Debug.Log("Num textures by name:\n" + string.Join("\n", typeMap2.OrderByDescending(kp => kp.Value).Select(kp => kp.Key + ": " + kp.Value).ToArray()));
+        Debug.Log("Num textures by name:\n" + string.Join("\n", textureMap.OrderByDescending(kp => kp.Value).Select(kp => kp.Key + ": " + kp.Value).ToArray()));
 	}
 }
