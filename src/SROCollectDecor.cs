@@ -8,7 +8,7 @@ public class SROCollectDecor : StorageRequestOne {
     public Bonus bonus;
     
     public SROCollectDecor(uint boxArtikulId, GameObject trg) {
-        cmdID = ((uint)RemoteBackend.Cline.CCODE._LILOBUS_BOX);
+        cmdID = (uint)RemoteBackend.Cline.CCODE._LILOBUS_BOX;
         this.boxArtikulId = boxArtikulId;
         this.trg = trg;
     }

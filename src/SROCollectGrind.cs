@@ -10,7 +10,7 @@ public class SROCollectGrind : StorageRequestOne
     public Bonus bonus;
 
     public SROCollectGrind(uint grindItemId) {
-        cmdID = ((uint)RemoteBackend.Cline.CCODE._GRIND_ITEM);
+        cmdID = (uint)RemoteBackend.Cline.CCODE._GRIND_ITEM;
         this.grindItemId = grindItemId;
     }
 

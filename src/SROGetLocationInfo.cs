@@ -7,7 +7,7 @@ public class SROGetLocationInfo : StorageRequestOne {
     public SceneInfo startScene;
 
     public SROGetLocationInfo(LocationInfo location, SceneInfo startScene = null) : base() {
-        cmdID = ((uint)RemoteBackend.Cline.CCODE._LOCATIONINFO);
+        cmdID = (uint)RemoteBackend.Cline.CCODE._LOCATIONINFO;
 
         this.location = location;
         // Unity's bool operator on the object: a null or destroyed startScene falls back to the
