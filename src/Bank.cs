@@ -188,9 +188,9 @@ public class BankManager : IStoreListener
         }
     }
         
-    public void OnPurchaseFailed(Product i, PurchaseFailureReason p)
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
     {
-        Debug.LogError("Purchase failed: " + p);
+        Debug.LogError("Purchase failed: " + reason);
     }
 
 
