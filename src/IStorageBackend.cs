@@ -163,7 +163,7 @@ public partial interface IStorageBackend
     /// <summary>
     /// Takes a raw byte array whose layout is defined by the implementer.
     /// </summary>
-    void AddVars(byte[] p);
+    void AddVars(byte[] userStateBlock);
 
 }
 #endregion

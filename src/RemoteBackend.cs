@@ -346,10 +346,10 @@ public partial class RemoteBackend : MonoBehaviour, IStorageBackend
 	/// <summary>
 	/// [UInt32 length][values as in the state blob].
 	/// </summary>
-	public void AddVars(byte[] p)
+	public void AddVars(byte[] userStateBlock)
 	{
 		int i = 0;
-		if (Binary.ReadUInt32(p, ref i) > 0) ReadVars(p, ref i);
+		if (Binary.ReadUInt32(userStateBlock, ref i) > 0) ReadVars(userStateBlock, ref i);
 	}
 
 	#endregion

@@ -461,10 +461,10 @@ public class Storage {
     backend.TransactionClear(info);
   }
 
-  public static void AddVars(byte[] p)
+  public static void AddVars(byte[] userStateBlock)
   {
-    if (p != null) {
-      backend.AddVars(p);
+    if (userStateBlock != null) {
+      backend.AddVars(userStateBlock);
     }
   }
 
