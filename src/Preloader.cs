@@ -245,7 +245,7 @@ public class Preloader: Singleton<Preloader>
 	public static void ChangeLocation(LocationInfo location) 
 	{
 		Preloader.Show();
-		Storage.DoRequest(new SROGetLocationInfo(location), new StorageRequestAnswer(Preloader.OnLocationInfo));
+		Storage.DoRequest(new SROGetLocationInfo(location), Preloader.OnLocationInfo);
 	}
 	
 	private static void OnLocationInfo(StorageRequest request)
@@ -303,13 +303,13 @@ public class Preloader: Singleton<Preloader>
 			{
 				var pos = iPhoneImage.transform.position;
 				pos.x -= ((RectTransform)iPhoneImage.transform).rect.width * Screen.height / refRes.y; 
-				var leftGo = (GameObject)Instantiate(iPhoneImage);
+				var leftGo = Instantiate(iPhoneImage);
 				leftGo.transform.SetParent(iPhoneImage.transform.parent, false);
 				leftGo.transform.position = pos;
 				leftGo.GetComponent<UnityEngine.UI.Image>().color = Color.black;
 				pos = iPhoneImage.transform.position;
 				pos.x += ((RectTransform)iPhoneImage.transform).rect.width * Screen.height / refRes.y; 
-				var rightGo = (GameObject)Instantiate(iPhoneImage);
+				var rightGo = Instantiate(iPhoneImage);
 				rightGo.transform.SetParent(iPhoneImage.transform.parent, false);
 				rightGo.transform.position = pos;
 				rightGo.GetComponent<UnityEngine.UI.Image>().color = Color.black;
@@ -403,7 +403,7 @@ public class Preloader: Singleton<Preloader>
 		{
 			if (scene.location.inDevelopment && !Application.isEditor)
 			{	
-				if ((respawn == null))
+				if (respawn == null)
 				{
 					Storage.SetString("Teleport", String.Empty);
 				}
@@ -482,7 +482,7 @@ public class Preloader: Singleton<Preloader>
 				OnNewLocationInfo(request);
 			} else {
 				Storage.DoRequest(new SROGetLocationInfo(scene.location, scene), 
-				new StorageRequestAnswer(OnNewLocationInfo));
+				OnNewLocationInfo);
 			}
 		}
 		else
@@ -626,19 +626,19 @@ public class Preloader: Singleton<Preloader>
         }
         Debug.Log("Num objects by type:\n" + string.Join("\n", typeMap.OrderByDescending(kp => kp.Value).Select(kp => kp.Key + ": " + kp.Value).ToArray()));
 
-        Dictionary<string, int> typeMap2 = new Dictionary<string, int>();
+        Dictionary<string, int> textureMap = new Dictionary<string, int>();
         foreach (Texture o in Resources.FindObjectsOfTypeAll<Texture>())
         {
             string name = o.name + " " + o.width + "x" + o.height;
-            if (typeMap2.ContainsKey(name))
+            if (textureMap.ContainsKey(name))
             {
-                typeMap2[name]++;
+                textureMap[name]++;
             }
             else
             {
-                typeMap2[name] = 1;
+                textureMap[name] = 1;
             }
         }
-        Debug.Log("Num textures by name:\n" + string.Join("\n", typeMap2.OrderByDescending(kp => kp.Value).Select(kp => kp.Key + ": " + kp.Value).ToArray()));
+        Debug.Log("Num textures by name:\n" + string.Join("\n", textureMap.OrderByDescending(kp => kp.Value).Select(kp => kp.Key + ": " + kp.Value).ToArray()));
 	}
 }
