@@ -48,7 +48,6 @@ public class Logging : Singleton<Logging>
 
 	public void Log(LogLevel messageLevel, string genericMessage)
 	{
-
 		// Messages below the current level are dropped before reaching Unity's log.
 		if (level > messageLevel)
 		{
