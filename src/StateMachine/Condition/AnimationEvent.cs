@@ -23,8 +23,8 @@ namespace StateMachine.Condition
         [GameObjectFilter(ReferenceFilterScope.CurrentScene, ReferenceLabel.Reference)]
         public ReferenceParameter wwObject;
 
-        [CompoundAttribute(0, "unityObject")]
-        [CompoundAttribute(1, "wwObject")]
+        [CompoundAttribute(TargetType.UnityObject, "unityObject")]
+        [CompoundAttribute(TargetType.BrateVanObject, "wwObject")]
         public TargetType targetType = new TargetType();
 
         public StringParameter eventName;

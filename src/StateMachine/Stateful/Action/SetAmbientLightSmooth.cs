@@ -28,8 +28,8 @@ namespace StateMachine.Stateful.Action
 		/// <summary>
 		/// The color field is shown only when Custom is selected.
 		/// </summary>
-		[CompoundAttribute(0)]
-		[CompoundAttribute(1, "color")]
+		[CompoundAttribute(EAmbientColorType.RestoreDefault)]
+		[CompoundAttribute(EAmbientColorType.Custom, "color")]
 		[PropertyValue()]
 		public EAmbientColorType	colorType	= EAmbientColorType.Custom;
 		#endregion
