@@ -25,7 +25,7 @@ namespace StateMachine.Condition
 
         [CompoundAttribute(TargetType.UnityObject, "unityObject")]
         [CompoundAttribute(TargetType.BrateVanObject, "wwObject")]
-        public TargetType targetType = new TargetType();
+        public TargetType targetType = TargetType.UnityObject;
 
         public StringParameter eventName;
 
