@@ -11,10 +11,9 @@ namespace StateMachine.Condition {
         public BoolParameter equals;
         public CompareBool() { }
         public override bool Validate() {
-            bool operand = true;
-            // Reads as (parameter == true) == equals: equals true passes the value through, false
+            // Compares the value with equals: equals true passes the value through, false
             // inverts it, e.g. false with equals false gives true.
-            return parameter.Value == operand == equals.Value;
+            return parameter.Value == equals.Value;
         }
     }
 }

@@ -15,14 +15,13 @@ namespace StateMachine.Condition
 		public override void OnEnter() {}
 
 		public override bool Validate () {
-			bool res = true;
 			if( this.target.Value == null ) {
-				return (bool)this.target.Value == res;
+				return (bool)this.target.Value;
 			}
 			GameObject go			= this.target.Value as GameObject;
 			InteractiveObject iObj	= go.GetComponent<InteractiveObject>();
 			if( iObj == null ) {
-				return this.Value.Value == res;
+				return this.Value.Value;
 			}
 			// A target with no InteractiveObject counts as instant; otherwise its
 			// instantInteraction flag is compared.

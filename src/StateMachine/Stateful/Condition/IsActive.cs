@@ -10,8 +10,6 @@ namespace StateMachine.Stateful.Condition
 
         public override bool Validate()
         {
-            bool activeSelf = true;
-
             if( gameObject != null )
             {
                 return gameObject.activeSelf == value;
@@ -25,7 +23,7 @@ namespace StateMachine.Stateful.Condition
                 {
                     Debug.LogWarning( "Nor gameobject found or action didnt set for object " + info.InstanceUID );
                     // With nothing saved, the object counts as active.
-                    return value == activeSelf;
+                    return value.Value;
                 }
                 else
                 {
