@@ -380,7 +380,7 @@ namespace StateMachine.Stateful.Action
             {
                 return null;
             }
-            string[] values = Storage.GetString( key_signature, string.Empty ).Split( "|".ToCharArray() ).ToArray();
+            string[] values = Storage.GetString( key_signature, string.Empty ).Split( "|".ToCharArray() );
             if( meta.Values.Length < values.Length )
             {
                 Debug.LogError( "To many arguments for state value" );
@@ -463,7 +463,7 @@ namespace StateMachine.Stateful.Action
             }
             else if( param is BoolParameter )
             {
-                ( param as BoolParameter ).Value = val == "true" ? true : false;
+                ( param as BoolParameter ).Value = val == "true";
             }
             else
             {
@@ -496,8 +496,7 @@ namespace StateMachine.Stateful.Action
             }
             else if( param is IntParameter )
             {
-                int a = ( param as IntParameter ).Value;
-                return a.ToString();
+                return ( param as IntParameter ).Value.ToString();
             }
             else if( param is FloatParameter )
             {
