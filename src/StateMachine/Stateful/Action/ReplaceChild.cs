@@ -17,7 +17,7 @@ namespace StateMachine.Stateful.Action
             var gameobject = AssetReferenceInfo.GetAsset<GameObject>(replacementUid);
             // The replacement is created at the parent's pose before the old children go, so it is
             // not in the loop.
-            var instantiatedGameobject = Object.Instantiate(gameobject, parent.transform.position, parent.transform.rotation) as UnityEngine.GameObject;
+            var instantiatedGameobject = Object.Instantiate(gameobject, parent.transform.position, parent.transform.rotation);
             foreach (Transform child in parent)
             {
                 // Destroy is deferred to the end of the frame, so looping over the children while
