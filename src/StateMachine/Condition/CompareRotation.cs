@@ -18,15 +18,15 @@ namespace StateMachine.Condition {
         public override bool Validate() {
             // Both vectors are Euler angles in degrees. Going through quaternions gives the
             // shortest angle, 0 to 180, so (0,90,0) and (0,-270,0) are 0 apart.
-            float q = Quaternion.Angle(Quaternion.Euler(first.Value), Quaternion.Euler(second.Value));
+            float angleBetween = Quaternion.Angle(Quaternion.Euler(first.Value), Quaternion.Euler(second.Value));
             switch (comparer) {
-                case FloatComparer.Less: return q < angle.Value;
-                case FloatComparer.LessOrEqual: return q <= angle.Value;
-                case FloatComparer.Greater: return q > angle.Value;
-                case FloatComparer.GreaterOrEqual: return q >= angle.Value;
+                case FloatComparer.Less: return angleBetween < angle.Value;
+                case FloatComparer.LessOrEqual: return angleBetween <= angle.Value;
+                case FloatComparer.Greater: return angleBetween > angle.Value;
+                case FloatComparer.GreaterOrEqual: return angleBetween >= angle.Value;
                 // Exact float match; any rounding in the computed angle makes it unequal.
-                case FloatComparer.Equal: return q == angle.Value;
-                case FloatComparer.NotEqual: return q != angle.Value;
+                case FloatComparer.Equal: return angleBetween == angle.Value;
+                case FloatComparer.NotEqual: return angleBetween != angle.Value;
             }
             // Reached only by a comparer value outside the listed cases.
             return false;
