@@ -20,15 +20,15 @@ namespace StateMachine.Condition.Lilobus
         public override bool Validate()
         {
             // Returns false with a warning when the box reference does not resolve to a box asset.
-            var b = Reference.GetAsset<BoxArtikulInfo>(boxArtikul.Value);
-            if (b == null)
+            var boxInfo = Reference.GetAsset<BoxArtikulInfo>(boxArtikul.Value);
+            if (boxInfo == null)
             {
                 Debug.LogWarning("You check box existance, but no box provided as argument on " + stateMachine.behaviour.name + " (" + stateMachine.behaviour.currentState.name + ")");
                 return false;
             }
             // A missing box game object counts as "not existing", so the result is just the
             // negation of the exists flag.
-            var box_go = LilobusController.GetLilobusBoxGameObject(b.InstanceUID);
+            var box_go = LilobusController.GetLilobusBoxGameObject(boxInfo.InstanceUID);
             if (box_go == null)
             {
                 // box not exists

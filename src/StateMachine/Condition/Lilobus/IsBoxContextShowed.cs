@@ -18,8 +18,8 @@ namespace StateMachine.Condition.Lilobus
         public override bool Validate()
         {
             // Returns false with a warning when the box reference does not resolve to a box asset.
-            var b = Reference.GetAsset<BoxArtikulInfo>(boxArtikul.Value);
-            if (b == null)
+            var boxInfo = Reference.GetAsset<BoxArtikulInfo>(boxArtikul.Value);
+            if (boxInfo == null)
             {
                 Debug.LogWarning("You check box context, but no box provided as argument on " + stateMachine.behaviour.name + " (" + stateMachine.behaviour.currentState.name + ")");
                 return false;
@@ -32,7 +32,7 @@ namespace StateMachine.Condition.Lilobus
             }
 
             // If the open context belongs to another box, this box counts as hidden.
-            return LilobusDecorContext.instance.liloBox.boxArtikul.InstanceUID == b.InstanceUID ? is_showed.Value : !is_showed;
+            return LilobusDecorContext.instance.liloBox.boxArtikul.InstanceUID == boxInfo.InstanceUID ? is_showed.Value : !is_showed;
         }
         #endregion
     }

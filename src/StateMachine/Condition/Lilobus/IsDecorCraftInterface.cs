@@ -18,8 +18,8 @@ namespace StateMachine.Condition.Lilobus
         public override bool Validate()
         {
             // Returns false with a warning when the box reference does not resolve to a box asset.
-            var b = Reference.GetAsset<BoxArtikulInfo>(boxArtikul.Value);
-            if (b == null)
+            var boxInfo = Reference.GetAsset<BoxArtikulInfo>(boxArtikul.Value);
+            if (boxInfo == null)
             {
                 Debug.LogWarning("You check box context, but no box provided as argument on " + stateMachine.behaviour.name + " (" + stateMachine.behaviour.currentState.name + ")");
                 return false;
@@ -31,7 +31,7 @@ namespace StateMachine.Condition.Lilobus
                 return !is_showed;
             }
             // An opened interface for a different box counts as not shown for this one.
-            return LilobusCraftInterface.instance.UserBox.boxArtikul.InstanceUID == b.InstanceUID ? is_showed.Value : !is_showed;
+            return LilobusCraftInterface.instance.UserBox.boxArtikul.InstanceUID == boxInfo.InstanceUID ? is_showed.Value : !is_showed;
         }
         #endregion
     }
