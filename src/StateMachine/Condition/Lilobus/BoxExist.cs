@@ -43,7 +43,7 @@ namespace StateMachine.Condition.Lilobus
             var box = Storage.lilobusBoxes.Where(box_ => box_.boxArtikul.InstanceUID == boxArtikul.Value).First();
             var decorArt = box.decorArtikul;
             // box with deleted decor
-            if (decorArt && Storage.lilobusDecors.Where(box_ => box_.decorArtikul.InstanceUID == decorArt.InstanceUID).First().state != LilobusDecorState.CRAFTED)
+            if (decorArt && Storage.lilobusDecors.Where(decor_ => decor_.decorArtikul.InstanceUID == decorArt.InstanceUID).First().state != LilobusDecorState.CRAFTED)
             {
                 decorArt = null;
             }
