@@ -18,9 +18,9 @@ namespace StateMachine.Stateful.Action.Components
 		{
 			// Toggles every NavMeshAgent in the object and its children, not only the root.
 			var agents = go.GetComponentsInChildren<UnityEngine.NavMeshAgent>();
-			foreach (var i in agents)
+			foreach (var agent in agents)
 			{
-				i.enabled = active.Value;
+				agent.enabled = active.Value;
 			}
 		}
     }

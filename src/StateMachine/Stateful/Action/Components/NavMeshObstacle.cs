@@ -17,10 +17,10 @@ namespace StateMachine.Stateful.Action.Components
 		public override void Execute(GameObject go)
 		{
 			// Toggles every NavMeshObstacle in the object and its children, not only the root.
-			var obstacle = go.GetComponentsInChildren<UnityEngine.NavMeshObstacle>();
-			foreach (var i in obstacle)
+			var obstacles = go.GetComponentsInChildren<UnityEngine.NavMeshObstacle>();
+			foreach (var obstacle in obstacles)
 			{
-				i.enabled = active.Value;
+				obstacle.enabled = active.Value;
 			}
 		}
 	}
