@@ -14,10 +14,10 @@ namespace StateMachine.Stateful.Action
         public override void Execute(GameObject go)
         {
             Transform parent = go.transform;
-            var gameobject = AssetReferenceInfo.GetAsset<GameObject>(replacementUid);
+            var prefab = AssetReferenceInfo.GetAsset<GameObject>(replacementUid);
             // The replacement is created at the parent's pose before the old children go, so it is
             // not in the loop.
-            var instantiatedGameobject = Object.Instantiate(gameobject, parent.transform.position, parent.transform.rotation);
+            var instantiatedGameobject = Object.Instantiate(prefab, parent.transform.position, parent.transform.rotation);
             foreach (Transform child in parent)
             {
                 // Destroy is deferred to the end of the frame, so looping over the children while
@@ -26,7 +26,7 @@ namespace StateMachine.Stateful.Action
             }
             instantiatedGameobject.transform.SetParent(parent, true);
             // Keeps the prefab's own scale instead of the scale left by world-position parenting.
-            instantiatedGameobject.transform.localScale = gameobject.transform.localScale;
+            instantiatedGameobject.transform.localScale = prefab.transform.localScale;
         }
     }
 }
