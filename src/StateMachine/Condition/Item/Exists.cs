@@ -22,8 +22,8 @@ namespace StateMachine.Condition.Item
 		/// Returns false with a warning when no item is set, whatever the expected existence is.
 		/// </summary>
 		public override bool Validate(){
-			GameItem mItem			= Reference.GetAsset<GameItem>( this.item.Value );
-			if( mItem == null ) {
+			GameItem gameItem		= Reference.GetAsset<GameItem>( this.item.Value );
+			if( gameItem == null ) {
 				Debug.LogWarning("You check item existance, but no item provided as argument on " + this.stateMachine.behaviour.name + " (" + this.stateMachine.behaviour.currentState.name + ")");
 				return false;
 			}
