@@ -23,9 +23,9 @@ namespace StateMachine.Condition
         [GameObjectFilter(ReferenceFilterScope.CurrentScene, ReferenceLabel.Reference)]
         public ReferenceParameter wwObject;
 
-        [CompoundAttribute(0, "unityObject")]
-        [CompoundAttribute(1, "wwObject")]
-        public TargetType targetType = new TargetType();
+        [CompoundAttribute(TargetType.UnityObject, "unityObject")]
+        [CompoundAttribute(TargetType.BrateVanObject, "wwObject")]
+        public TargetType targetType = TargetType.UnityObject;
 
         public StringParameter eventName;
 
