@@ -74,14 +74,14 @@ public class Bonus
         for (int j=0; j<count; j++){
             switch (Binary.ReadUInt32(dat, ref i))
             {
-                case 2: {
+                case Model.SKILL_MAX_ENERGY: {
                             item = ScriptableObject.CreateInstance<CountedItem>();
                             item.gameItemUID = Model.ENERGYMAX_UID;
                             item.count = (int)Binary.ReadUInt32(dat, ref i);
                             items.Add(item);
                         } break;
 
-                case 5: {
+                case Model.SKILL_ENERGY: {
                             item = ScriptableObject.CreateInstance<CountedItem>();
                             item.gameItemUID = Model.ENERGY_UID;
                             item.count = (int)Binary.ReadUInt32(dat, ref i);
@@ -156,13 +156,13 @@ public class Bonus
         CountedItem emax = items.Find (s => s.gameItemUID == Model.ENERGYMAX_UID);
         if (emax != null) {
             // Tag values 2 and 5 have to match the cases in Read.
-            Binary.MSWriteUInt32 (ms, 2);
+            Binary.MSWriteUInt32 (ms, Model.SKILL_MAX_ENERGY);
             Binary.MSWriteUInt32 (ms, (uint)emax.count);
         }
         
         CountedItem energy = items.Find (s => s.gameItemUID == Model.ENERGY_UID);
         if (energy != null) {
-            Binary.MSWriteUInt32 (ms, 5);
+            Binary.MSWriteUInt32 (ms, Model.SKILL_ENERGY);
             Binary.MSWriteUInt32 (ms, (uint)energy.count);
         }
 
