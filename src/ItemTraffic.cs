@@ -79,7 +79,7 @@ public class ItemTraffic : StatisticsInfo {
 
 		List<string> previous = new List<string>();
 		previous.Add(key);
-		uint old_modetrack = 0;
+		uint old_bonus = 0;
 		uint old_drop = 0;
 		uint old_buy = 0;
 		var uids = Storage.GetString(key, ",").Split(new[]{','}, StringSplitOptions.RemoveEmptyEntries);
@@ -95,7 +95,7 @@ public class ItemTraffic : StatisticsInfo {
 			} else if(id == UInt32.MaxValue - 2) {
 				old_drop += v;
 			} else {
-				old_modetrack += v;
+				old_bonus += v;
 			}
 		}
 
@@ -104,7 +104,7 @@ public class ItemTraffic : StatisticsInfo {
 			Storage.DeleteKey(pkey);
 		}
 
-		moneyTracking[0] = old_modetrack;
+		moneyTracking[0] = old_bonus;
 		moneyTracking[1] = old_drop;
 		moneyTracking[2] = old_buy;
 
