@@ -29,14 +29,14 @@ public class BonusInstance
 
 		// чтение сырых данных в кэш
 		{
-			int lengthBefore = i;
+			int start = i;
 			this.bonus = new Bonus(bytes, ref i);
 
 			// Bytes consumed by the Bonus; e.g. i moving from 10 to 34 caches 24 bytes.
-			int length = i - lengthBefore;
+			int length = i - start;
 
 			this.cachedData = new byte[length];
-			Buffer.BlockCopy(bytes, lengthBefore, this.cachedData, 0, this.cachedData.Length);
+			Buffer.BlockCopy(bytes, start, this.cachedData, 0, this.cachedData.Length);
 		}
 	}
 
