@@ -52,15 +52,15 @@ public class BonusArtikulInfo : RefLocationInfo
     /// </summary>
     public int GetCrystals()
     {
-        int b = 0;
+        int crystals = 0;
         foreach (BonusArtikulItem bonusItem in this.Items)
         {
             if (bonusItem.type == BonusArtikulItemType.CRYSTALS && bonusItem.probability >= 100000)
             { 
-                b += bonusItem.quantity;
+                crystals += bonusItem.quantity;
             }
         }
-        return b;
+        return crystals;
     }
 }
 
