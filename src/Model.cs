@@ -67,11 +67,11 @@ public class Model
 
 
     /// <summary>
-    /// PL holds the time thresholds in seconds and PLM holds the price at each threshold, at
+    /// speedUpLimits holds the time thresholds in seconds and speedUpPrices holds the price at each threshold, at
     /// matching indexes; both are filled by InitSpeedUpCoef.
     /// </summary>
-    private static int[] PL;
-    private static int[] PLM;
+    private static int[] speedUpLimits;
+    private static int[] speedUpPrices;
 
     static Dictionary<string, ReferenceInfo> artikuls   = new Dictionary<string, ReferenceInfo>();
     static Dictionary<string, uint> map_uid_serverid    = new Dictionary<string, uint>();
@@ -339,7 +339,7 @@ public class Model
     public static void ChangeServerConst(string name, string value)
     {
         server_consts[name] = value;
-        // Any change to a speed-up formula constant rebuilds PL and PLM, so SpeedUpPrice sees the
+        // Any change to a speed-up formula constant rebuilds speedUpLimits and speedUpPrices, so SpeedUpPrice sees the
         // new values. The int overload below does not trigger this rebuild.
         if (name.IndexOf("_SPEEDUP_FORMULA") != -1)
         {
@@ -425,20 +425,20 @@ public class Model
 
     /// <summary>
     /// The two lists are paired by index and trimmed to the shorter length. For example, limits
-    /// "60,3600" and prices "1,10" give PL {60,3600} and PLM {1,10}.
+    /// "60,3600" and prices "1,10" give speedUpLimits {60,3600} and speedUpPrices {1,10}.
     /// </summary>
     static void InitSpeedUpCoef()
     {
-        string[] parts_floats = SC_PL_SPEEDUP_FORMULA_LIMIT.Split(new string[] {","  }, StringSplitOptions.RemoveEmptyEntries);
-        string[] parts_ints   = SC_PL_SPEEDUP_FORMULA.Split(new string[] {","  }, StringSplitOptions.RemoveEmptyEntries);
+        string[] limitParts = SC_PL_SPEEDUP_FORMULA_LIMIT.Split(new string[] {","  }, StringSplitOptions.RemoveEmptyEntries);
+        string[] priceParts = SC_PL_SPEEDUP_FORMULA.Split(new string[] {","  }, StringSplitOptions.RemoveEmptyEntries);
         
-        PL = new int[Math.Min(parts_floats.Length, parts_ints.Length)];
-        PLM = new int[Math.Min(parts_floats.Length, parts_ints.Length)];
+        speedUpLimits = new int[Math.Min(limitParts.Length, priceParts.Length)];
+        speedUpPrices = new int[Math.Min(limitParts.Length, priceParts.Length)];
         
-        for (int i = 0; i < PL.Length; i++)
+        for (int i = 0; i < speedUpLimits.Length; i++)
         {
-            PL [i] = int.Parse(parts_floats[i]);
-            PLM [i] = int.Parse(parts_ints[i]);
+            speedUpLimits [i] = int.Parse(limitParts[i]);
+            speedUpPrices [i] = int.Parse(priceParts[i]);
         }
     }
 
@@ -529,9 +529,9 @@ public class Model
     }
 
     /// <summary>
-    /// Any positive time up to the free time costs 0. Above the largest threshold the price is PLM
+    /// Any positive time up to the free time costs 0. Above the largest threshold the price is speedUpPrices
     /// of that last entry. Between two thresholds the price is interpolated linearly. For example,
-    /// with PL {60,3600} and PLM {1,10}, 1830 seconds gives 1 + 1770*9/3540 = 5.5, which rounds to
+    /// with speedUpLimits {60,3600} and speedUpPrices {1,10}, 1830 seconds gives 1 + 1770*9/3540 = 5.5, which rounds to
     /// 6. Below the first threshold the price is 1.
     /// </summary>
     public static int SpeedUpPrice(int seconds)
@@ -551,14 +551,14 @@ public class Model
         if (seconds > 0)
         {
             result = 1;
-            for (int i = PL.Length - 1; i >= 0; --i)
+            for (int i = speedUpLimits.Length - 1; i >= 0; --i)
             {
-                if (seconds > PL [i])
+                if (seconds > speedUpLimits [i])
                 {
-                    result = PLM [i];
-                    if (i < PL.Length - 1)
+                    result = speedUpPrices [i];
+                    if (i < speedUpLimits.Length - 1)
                     {
-                        result += (float)((seconds - PL [i]) * (PLM [i + 1] - PLM [i])) / (float)(PL [i + 1] - PL [i]);
+                        result += (float)((seconds - speedUpLimits [i]) * (speedUpPrices [i + 1] - speedUpPrices [i])) / (float)(speedUpLimits [i + 1] - speedUpLimits [i]);
                     }
                     break;
                 }
