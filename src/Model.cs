@@ -651,7 +651,7 @@ public class Model
     /// This switch covers fewer types than Get&lt;T&gt;(uint); box, decor and plato types fall
     /// through to an empty prefix here.
     /// </summary>
-    public static string GetServerID<T>(uint id) where T : ReferenceInfo
+    public static string GetUID<T>(uint id) where T : ReferenceInfo
     {
         // used to refer model templates (usually have guid), not to be serialized to data server-side
         string key = string.Empty;

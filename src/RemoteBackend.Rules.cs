@@ -257,7 +257,7 @@ public partial class RemoteBackend
 	public CraftProgress GetCraftProgress(string craft_engine_uid)
 	{
 		if (!_user.craftsEndTime.ContainsKey(craft_engine_uid)) return null;
-		return new CraftProgress(craft_engine_uid, Model.GetServerID<RecipeInfo>(_user.craftsLastRecipe[craft_engine_uid]),
+		return new CraftProgress(craft_engine_uid, Model.GetUID<RecipeInfo>(_user.craftsLastRecipe[craft_engine_uid]),
 			TrueTime.realtimeSinceStartup + (float)(_user.craftsEndTime[craft_engine_uid] - timeNow));
 	}
 
