@@ -92,7 +92,7 @@ public class ItemTraffic : StatisticsInfo {
 			// as drop, and the rest count as bonus.
 			if(id < UInt32.MaxValue - 255) {
 				old_buy += v;
-			} else if(id == UInt32.MaxValue - 2) {
+			} else if(id == InventoryItem.TYPE_DROP) {
 				old_drop += v;
 			} else {
 				old_bonus += v;
