@@ -110,7 +110,7 @@ public class CraftEngine : ManagedObject, IInteractionHandler
             // recipe sprite.
             if (this.progressIcon == null || this.progressIcon.removed)
             {
-                GameObject obj = GameObject.Instantiate(GamePreferences.instance.craftProgressIcon) as GameObject;
+                GameObject obj = GameObject.Instantiate(GamePreferences.instance.craftProgressIcon);
                 this.progressIcon = obj.GetComponent<ProgressIcon>();
                 this.progressIcon.iconIgnoreDistance = this.iconIgnoreDistance;
                 this.progressIcon.progress = this.progress;
