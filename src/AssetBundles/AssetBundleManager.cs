@@ -164,7 +164,7 @@ namespace AssetBundles
             platform = "android";
             #endif
 
-			SetServerUrl(PathExtension.CombineURL(Config.instance.CDNPath, "/data/bundles/", "1.5.5") + "/" + platform + "/");
+			SetServerUrl(PathExtension.CombineURL(Config.instance.CDNPath, "/data/bundles/", Constants.Bundles.BundlesFormatVersion) + "/" + platform + "/");
 			
 			InstantiateSingleton (); // force creation. We need render coroutine
 			UnloadAllBundles (); // we need this to reload manifest if it was already loaded in previous location
