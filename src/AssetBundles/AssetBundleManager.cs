@@ -177,8 +177,7 @@ namespace AssetBundles
 
 			// int this case there are embedded bundles. Lets load the embedded bundles.manifest if it exists
 			var embeddedPath = GetStreamingAssetsPath("bundles");
-			var e = File.Exists(embeddedPath.Replace("file://",string.Empty));
-			if(e) {
+			if(File.Exists(embeddedPath.Replace("file://",string.Empty))) {
 				yield return Scheduler.instance.StartCoroutine (
 					LoadAssetBundleManifest ("bundles"
 					                         , embeddedPath	, x => 	{
