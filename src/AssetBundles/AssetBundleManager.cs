@@ -713,8 +713,7 @@ namespace AssetBundles
 
 		internal static T LoadFromModelDatabase<T>(string name) where T : UnityEngine.Object
 		{
-			T obj = null;
-			obj = LoadFromModel<T>(name);
+			T obj = LoadFromModel<T>(name);
 			if (obj == null) {
 				// if asset is not found, but contains with Database/UID, resource is found with Database/UID
 				obj = LoadFromModel<T>(Constants.Bundles.DatabasePathFor(name));
