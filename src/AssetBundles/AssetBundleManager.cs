@@ -164,7 +164,7 @@ namespace AssetBundles
             platform = "android";
             #endif
 
-			SetServerUrl(PathExtension.CombineURL(Config.instance.CDNPath, "/data/bundles/", "1.5.5") + "/" + platform + "/");
+			SetServerUrl(PathExtension.CombineURL(Config.instance.CDNPath, "/data/bundles/", Constants.Bundles.BundlesFormatVersion) + "/" + platform + "/");
 			
 			InstantiateSingleton (); // force creation. We need render coroutine
 			UnloadAllBundles (); // we need this to reload manifest if it was already loaded in previous location
@@ -177,8 +177,7 @@ namespace AssetBundles
 
 			// int this case there are embedded bundles. Lets load the embedded bundles.manifest if it exists
 			var embeddedPath = GetStreamingAssetsPath("bundles");
-			var e = File.Exists(embeddedPath.Replace("file://",string.Empty));
-			if(e) {
+			if(File.Exists(embeddedPath.Replace("file://",string.Empty))) {
 				yield return Scheduler.instance.StartCoroutine (
 					LoadAssetBundleManifest ("bundles"
 					                         , embeddedPath	, x => 	{
@@ -714,8 +713,7 @@ namespace AssetBundles
 
 		internal static T LoadFromModelDatabase<T>(string name) where T : UnityEngine.Object
 		{
-			T obj = null;
-			obj = LoadFromModel<T>(name);
+			T obj = LoadFromModel<T>(name);
 			if (obj == null) {
 				// if asset is not found, but contains with Database/UID, resource is found with Database/UID
 				obj = LoadFromModel<T>(Constants.Bundles.DatabasePathFor(name));
