@@ -66,7 +66,7 @@ public class MapLoadingController : MonoBehaviour {
         if (t > FIRST_FAST_PART) {
           speed = 1;
         } else {
-          speed = 5;
+          speed = X_SPEED_AT_FIRST_PART;
         }
       }
       // Progress stops at max(0.99, bundle progress), so the trip never finishes before loading
