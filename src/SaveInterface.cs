@@ -33,10 +33,8 @@ public class SaveInterface : GameWindow<SaveInterface>
     {
         this.buttonClose.gameObject.SetActive(true);
         this.list = (request as SROGetSaveList).saves;
-        List<String> list = this.list;
-        String item = "NEW SAVE SLOT";
         // The new slot is appended last; items named this way create a new save.
-        list.Add(item);
+        this.list.Add(SaveInterface.NEW_SAVE_SLOT);
         for (Int32 i = 0; i < this.list.Count; i++)
         {
             GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
@@ -61,9 +59,7 @@ public class SaveInterface : GameWindow<SaveInterface>
     {
         this.buttonClose.gameObject.SetActive(true);
         this.list = (request as SROGetSaveListAll).saves;
-        List<String> list = this.list;
-        String item = "NEW SAVE SLOT";
-        list.Add(item);
+        this.list.Add(SaveInterface.NEW_SAVE_SLOT);
         for (Int32 i = 0; i < this.list.Count; i++)
         {
             GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);

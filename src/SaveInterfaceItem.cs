@@ -27,7 +27,7 @@ public class SaveInterfaceItem : MonoBehaviour
     private void onAcceptName(String name)
     {
         // The new-slot placeholder sends an empty slot name so the server makes a new save.
-        String saveName = (!(this.itemName == "NEW SAVE SLOT")) ? this.itemName : String.Empty;
+        String saveName = (this.itemName != SaveInterface.NEW_SAVE_SLOT) ? this.itemName : String.Empty;
         Storage.DoRequest(new SRODebugSave(saveName, name), new StorageRequestAnswer(this.OnDebugSave));
     }
 
