@@ -16,11 +16,9 @@ public class SaveInterfaceItem : MonoBehaviour
     public void ClickSave()
     {
         String summary = Reference.GetAsset<SceneInfo>(ScenePreferences.CurrentSceneUID).SceneName;
-        String previous = summary;
-        summary = previous + "\nExp: " + Singleton<Inventory>.instance.GetItem(Model.EXP_UID).count + ", $" + Singleton<Inventory>.instance.GetItem(Model.MONEY_UID).count;
-        previous = summary;
+        summary += "\nExp: " + Singleton<Inventory>.instance.GetItem(Model.EXP_UID).count + ", $" + Singleton<Inventory>.instance.GetItem(Model.MONEY_UID).count;
         // Minutes are written as two digits by tens and units, so 7 prints as 07.
-        summary = previous + "\n" + DateTime.Now.Year + "/" + DateTime.Now.Month + "/" + DateTime.Now.Day + " " + DateTime.Now.Hour + ":" + DateTime.Now.Minute / 10 + DateTime.Now.Minute % 10;
+        summary += "\n" + DateTime.Now.Year + "/" + DateTime.Now.Month + "/" + DateTime.Now.Day + " " + DateTime.Now.Hour + ":" + DateTime.Now.Minute / 10 + DateTime.Now.Minute % 10;
         PromptInputWindow.Prompt(summary, new PromptInputWindow.AcceptInputDelegate(this.onAcceptName), null);
     }
 
