@@ -113,7 +113,7 @@ public class ComixInterface : Singleton<ComixInterface>
 
 	void	AddNewText(int i)
 	{
-		GameObject	txtNode = Instantiate(text1) as GameObject;
+		GameObject	txtNode = Instantiate(text1);
 		txtNode.SetActive(true);
 		txtNode.transform.SetParent(texts.transform, false);
 		var txt = txtNode.GetComponent<TextMeshProUGUI>();

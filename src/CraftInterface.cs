@@ -50,7 +50,7 @@ public class CraftInterface : GameWindow<CraftInterface>
 				continue;
 			var r = engine.recipes [i];
 			// Instantiate Button
-			var btn = Instantiate(recipeButtonPrefab) as GameObject;
+			var btn = Instantiate(recipeButtonPrefab);
 			btn.GetComponent<RectTransform>().SetParent(recipesContainer, false);
             btn.GetComponentInChildren<Image>(true).sprite = r.sprite;
 			btn.GetComponentInChildren<Text>(true).text = r.OriginalName;
@@ -209,7 +209,7 @@ public class CraftInterface : GameWindow<CraftInterface>
 		for (int i = 0; i < ingridients.Count; i++)
 		{
 			var ing = ingridients [i];
-			var obj = Instantiate(ingridientPrefab) as GameObject;
+			var obj = Instantiate(ingridientPrefab);
 			obj.transform.SetParent(ingridientsContainer, false);
 			obj.GetComponent<IngridientInterface>().ingridient = ing; 
 		}

@@ -269,7 +269,7 @@ class MapIconController : UIAttachment, IPointerDownHandler, IPointerUpHandler {
             Singleton<MapWindow>.instance.ClickClose();
             return;
         }
-        GameObject bubbleInstant = (GameObject)Instantiate (GamePreferences.instance.bubble);
+        GameObject bubbleInstant = Instantiate (GamePreferences.instance.bubble);
         Bubble bubble = bubbleInstant.GetComponent<Bubble>();
         bubble.attachment = this;
         bubble.text.text = Model.GetText("gui.coming_soon");

@@ -197,7 +197,7 @@ public class UIAnimation : MonoBehaviour, IInventoryChangeProcess
   static UIAnimation Load(string animationName)
   {
     GameObject prefab = AssetBundleManager.LoadFromAnimations<GameObject>(animationName);
-    GameObject go = GameObject.Instantiate(prefab) as GameObject;;
+    GameObject go = GameObject.Instantiate(prefab);
     UIAnimation animation = go.GetComponent<UIAnimation>();
     
     RectTransform rectTransform = animation.GetComponent<RectTransform>();
