@@ -49,7 +49,7 @@ public class MapLoadingController : MonoBehaviour {
     if (animator.GetBool("loading")) {
       // animTime starts at -30, so t is clamped to 0 until it turns positive; past 1 the trip
       // ends.
-      float t = (float)(animTime + 1) / (float)TIME_ANIM;
+      float t = (float)(animTime + 1) / TIME_ANIM;
       if (t < 0.0f) {
         t = 0.0f;
       }

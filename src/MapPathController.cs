@@ -42,7 +42,7 @@ internal class MapPathController : MonoBehaviour
             {
                 // Segment i appears once travel progress covers i + 2 segments, so with 5 children
                 // at lilobusPos 0.6 (3.0) segments 0 and 1 are shown.
-                base.transform.GetChild(i).gameObject.SetActive(MapLoadingController.lilobusPos * (Single)base.transform.childCount >= (Single)(i + 2));
+                base.transform.GetChild(i).gameObject.SetActive(MapLoadingController.lilobusPos * base.transform.childCount >= i + 2);
                 i++;
             }
             // The i + 2 threshold never reaches the last child before progress exceeds 1, so it is

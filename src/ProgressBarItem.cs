@@ -70,7 +70,7 @@ public class ProgressBarItem : MonoBehaviour
         {
             // Fill runs 0.1 to 1, so an empty bar still shows a sliver: value 50 on 0..100 gives
             // 0.55. A MaxValue equal to MinValue divides by zero.
-            this.bar.fillAmount = Mathf.Min(1f, 0.1f + 0.9f * (Single)(value - this.MinValue) / (Single)(this.MaxValue - this.MinValue));
+            this.bar.fillAmount = Mathf.Min(1f, 0.1f + 0.9f * (value - this.MinValue) / (this.MaxValue - this.MinValue));
         }
         this.text.text = this.TextValue(value);
     }

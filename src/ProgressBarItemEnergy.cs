@@ -31,7 +31,7 @@ public class ProgressBarItemEnergy : ProgressBarItem
         // seconds as 1:15.
         if (item.count == 0)
         {
-            TimeSpan timeSpan = TimeSpan.FromSeconds((Double)Storage.secondsToNextEnergy);
+            TimeSpan timeSpan = TimeSpan.FromSeconds(Storage.secondsToNextEnergy);
             this.text.text = timeSpan.Minutes.ToString() + ":" + timeSpan.Seconds.ToString("D2");
         }
         else
