@@ -62,7 +62,7 @@ public class MapWindow : GameWindow<MapWindow>
         // The caption is cleared and the request held back for two seconds before asking the
         // server for the next location.
         yield return new WaitForSeconds(2f);
-        Storage.DoRequest(new SROGetLocationInfo(this.nextLocation), new StorageRequestAnswer(this.OnNewLocationInfo));
+        Storage.DoRequest(new SROGetLocationInfo(this.nextLocation), this.OnNewLocationInfo);
         yield return null;
         yield break;
     }

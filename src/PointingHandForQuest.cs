@@ -10,7 +10,7 @@ public class PointingHandForQuest : MonoBehaviour
     private void Start()
     {
         this.questButton = Singleton<GameInterface>.instance.questButtonAnimation.GetComponent<Button>();
-        this.questButton.onClick.AddListener(new UnityAction(this.HideHand));
+        this.questButton.onClick.AddListener(this.HideHand);
     }
 
     private void HideHand()
@@ -21,7 +21,7 @@ public class PointingHandForQuest : MonoBehaviour
         {
             base.GetComponent<Animator>().SetBool("visible", false);
             // The listener is removed so the hint reacts only once.
-            this.questButton.onClick.RemoveListener(new UnityAction(this.HideHand));
+            this.questButton.onClick.RemoveListener(this.HideHand);
         }
     }
 

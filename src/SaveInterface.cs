@@ -26,7 +26,7 @@ public class SaveInterface : GameWindow<SaveInterface>
         }
         // The close button is hidden until the list arrives, and Close refuses while it is hidden.
         this.buttonClose.gameObject.SetActive(false);
-        Storage.DoRequest(new SROGetSaveList(), new StorageRequestAnswer(this.OnSaveList));
+        Storage.DoRequest(new SROGetSaveList(), this.OnSaveList);
     }
 
     private void OnSaveList(StorageRequest request)
@@ -52,7 +52,7 @@ public class SaveInterface : GameWindow<SaveInterface>
         }
         this.buttonClose.gameObject.SetActive(false);
         // Same as Open but asks for every save.
-        Storage.DoRequest(new SROGetSaveListAll(), new StorageRequestAnswer(this.OnSaveListAll));
+        Storage.DoRequest(new SROGetSaveListAll(), this.OnSaveListAll);
     }
 
     private void OnSaveListAll(StorageRequest request)

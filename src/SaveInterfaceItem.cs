@@ -19,14 +19,14 @@ public class SaveInterfaceItem : MonoBehaviour
         summary += "\nExp: " + Singleton<Inventory>.instance.GetItem(Model.EXP_UID).count + ", $" + Singleton<Inventory>.instance.GetItem(Model.MONEY_UID).count;
         // Minutes are written as two digits by tens and units, so 7 prints as 07.
         summary += "\n" + DateTime.Now.Year + "/" + DateTime.Now.Month + "/" + DateTime.Now.Day + " " + DateTime.Now.Hour + ":" + DateTime.Now.Minute / 10 + DateTime.Now.Minute % 10;
-        PromptInputWindow.Prompt(summary, new PromptInputWindow.AcceptInputDelegate(this.onAcceptName), null);
+        PromptInputWindow.Prompt(summary, this.onAcceptName, null);
     }
 
     private void onAcceptName(String name)
     {
         // The new-slot placeholder sends an empty slot name so the server makes a new save.
         String saveName = (this.itemName != SaveInterface.NEW_SAVE_SLOT) ? this.itemName : String.Empty;
-        Storage.DoRequest(new SRODebugSave(saveName, name), new StorageRequestAnswer(this.OnDebugSave));
+        Storage.DoRequest(new SRODebugSave(saveName, name), this.OnDebugSave);
     }
 
     private void OnDebugSave(StorageRequest request)
@@ -45,7 +45,7 @@ public class SaveInterfaceItem : MonoBehaviour
     {
         // The flag is cleared before loading so the list can open after the reload.
         SaveInterface.isOpen = false;
-        Storage.DoRequest(new SRODebugLoad(this.itemName), new StorageRequestAnswer(this.OnDebugLoad));
+        Storage.DoRequest(new SRODebugLoad(this.itemName), this.OnDebugLoad);
     }
 
     private void OnDebugLoad(StorageRequest request)
