@@ -303,10 +303,10 @@ class MapIconController : UIAttachment, IPointerDownHandler, IPointerUpHandler {
             RemoteStatistic.GrindIconClick(locationInfo.grindMapItemInfo.StatisticName);
             next_collection_time = ((SROCollectGrind)request).nextCollectionTime;
             animator.SetInteger("state", STATE_COMPLETED);
-            List<CountedItem> rightiItems = ((SROCollectGrind)request).bonus.items;
-            for(int i = 0; i < rightiItems.Count; i++) {
-                IInventoryChangeProcess process = UIAnimation.AnimateItemAppearance(rightiItems[i], this.gameObject);
-                Singleton<Inventory>.instance.AddItem<GrindTraffic>(rightiItems[i], false, process).WithSpecificSource(locationInfo.grindMapItemInfo.StatisticName);
+            List<CountedItem> bonusItems = ((SROCollectGrind)request).bonus.items;
+            for(int i = 0; i < bonusItems.Count; i++) {
+                IInventoryChangeProcess process = UIAnimation.AnimateItemAppearance(bonusItems[i], this.gameObject);
+                Singleton<Inventory>.instance.AddItem<GrindTraffic>(bonusItems[i], false, process).WithSpecificSource(locationInfo.grindMapItemInfo.StatisticName);
             }
         }
     }
