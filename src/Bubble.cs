@@ -20,8 +20,8 @@ public class Bubble : AttachedUIElement {
 
 	public void Awake() {
 		Singleton<CutSceneSkip>.instance.bSkip = false;
-		// Counts instances until OnDestroy. The name says visible, but the count begins in Awake.
-		visibleBublesCount++;
+		// Counts instances from Awake until OnDestroy, whether visible or not.
+		bubblesCount++;
 	}
 
 	public override void Start() {
@@ -95,9 +95,9 @@ public class Bubble : AttachedUIElement {
 		this.timeToShow = 0;
 	}
 
-	public static int visibleBublesCount = 0;
+	public static int bubblesCount = 0;
 	public void OnDestroy() {
-		visibleBublesCount--;
+		bubblesCount--;
 		if (Singleton<GameInterface>.HasInstance)
 			Singleton<GameInterface>.instance.DummySpaceClicked.RemoveListener(onDummySpaceClicked);
 	}

@@ -8,7 +8,7 @@ namespace StateMachine.Condition
     public class IsBubbleComplete : StateCondition {
         public override bool Validate() {
             // Passes only when no bubble at all is visible, not just one from this machine.
-            return Bubble.visibleBublesCount == 0;
+            return Bubble.bubblesCount == 0;
         }
     }
 }
