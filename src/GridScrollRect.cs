@@ -44,12 +44,12 @@ public class GridScrollRect : MonoBehaviour
 			float position = this.isVertical 
 				?  (crt.localPosition + this.content.localPosition).y 
 				: (crt.localPosition + this.content.localPosition).x;
-			float yard = this.isVertical
+			float halfViewport = this.isVertical
 				? this.transform.GetComponent<RectTransform>().rect.size.y * 0.5f
 				: this.transform.GetComponent<RectTransform>().rect.size.x * 0.5f;
 			// Scale falls linearly from 1 at the centre to a floor of 0.5 at the viewport edge,
 			// and alpha is its square. For example, halfway out gives scale 0.75 and alpha 0.5625.
-			float sizeDeviation = this.scaleElements ? Mathf.Max( 0.5f, ( 1 - 0.5f * Mathf.Abs( position ) / yard ) ) : 1;
+			float sizeDeviation = this.scaleElements ? Mathf.Max( 0.5f, ( 1 - 0.5f * Mathf.Abs( position ) / halfViewport ) ) : 1;
 
 			crt.localScale = Vector3.one * sizeDeviation;
 			foreach (var g in crt.GetComponentsInChildren<Graphic>()) {
