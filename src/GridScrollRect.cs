@@ -61,8 +61,8 @@ public class GridScrollRect : MonoBehaviour
 			return;
 		}
 
-		float position2 = this.isVertical ? this.content.localPosition.y : this.content.anchoredPosition.x;
-		float move = this.targetPosition - position2;
+		float contentPosition = this.isVertical ? this.content.localPosition.y : this.content.anchoredPosition.x;
+		float move = this.targetPosition - contentPosition;
 		// Velocity is 10 times the remaining distance. It is blended in over 0.4 s, since progress
 		// rises 2.5 per second.
 		Vector2 velocity = this.isVertical ? new Vector2( 0, 10 * move ) : new Vector2( 10 * move, 0 );
