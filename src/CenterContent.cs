@@ -28,10 +28,10 @@ public class CenterContent	: UIBehaviour, ILayoutSelfController
 		var deepBounds = GetDeepBounds();
 		// Bounds centre in this rect's local space; half of it is applied as the shift, for
 		// example a centre at x=40 moves each child by -20.
-		var temp = rectTransform.worldToLocalMatrix.MultiplyPoint(deepBounds.center);
+		var boundsCenter = rectTransform.worldToLocalMatrix.MultiplyPoint(deepBounds.center);
 		foreach(Transform tr in transform)
 		{
-			tr.Translate(Vector3.Scale(- temp * 0.5f, filter));
+			tr.Translate(Vector3.Scale(- boundsCenter * 0.5f, filter));
 		}
 	}
 
