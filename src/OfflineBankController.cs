@@ -17,11 +17,11 @@ public class OfflineBankController : MonoBehaviour
         {
             return;
         }
-        Button component = this.target.GetComponent<Button>();
+        Button button = this.target.GetComponent<Button>();
         // Nothing changes when the target has no Button.
-        if (component != null)
+        if (button != null)
         {
-            component.interactable = (Storage.state != StorageState.OFFLINE);
+            button.interactable = (Storage.state != StorageState.OFFLINE);
             base.GetComponent<Graphic>().enabled = (Storage.state == StorageState.OFFLINE);
         }
     }
