@@ -37,9 +37,9 @@ public class SaveInterface : GameWindow<SaveInterface>
         this.list.Add(SaveInterface.NEW_SAVE_SLOT);
         for (Int32 i = 0; i < this.list.Count; i++)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
-            gameObject.transform.SetParent(this.items, false);
-            SaveInterfaceItem component = gameObject.GetComponent<SaveInterfaceItem>();
+            GameObject row = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
+            row.transform.SetParent(this.items, false);
+            SaveInterfaceItem component = row.GetComponent<SaveInterfaceItem>();
             component.itemName = this.list[i];
         }
     }
@@ -62,9 +62,9 @@ public class SaveInterface : GameWindow<SaveInterface>
         this.list.Add(SaveInterface.NEW_SAVE_SLOT);
         for (Int32 i = 0; i < this.list.Count; i++)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
-            gameObject.transform.SetParent(this.items, false);
-            SaveInterfaceItem component = gameObject.GetComponent<SaveInterfaceItem>();
+            GameObject row = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
+            row.transform.SetParent(this.items, false);
+            SaveInterfaceItem component = row.GetComponent<SaveInterfaceItem>();
             component.itemName = this.list[i];
         }
     }
