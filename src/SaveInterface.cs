@@ -39,8 +39,7 @@ public class SaveInterface : GameWindow<SaveInterface>
         {
             GameObject row = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
             row.transform.SetParent(this.items, false);
-            SaveInterfaceItem component = row.GetComponent<SaveInterfaceItem>();
-            component.itemName = this.list[i];
+            row.GetComponent<SaveInterfaceItem>().itemName = this.list[i];
         }
     }
 
@@ -64,8 +63,7 @@ public class SaveInterface : GameWindow<SaveInterface>
         {
             GameObject row = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
             row.transform.SetParent(this.items, false);
-            SaveInterfaceItem component = row.GetComponent<SaveInterfaceItem>();
-            component.itemName = this.list[i];
+            row.GetComponent<SaveInterfaceItem>().itemName = this.list[i];
         }
     }
 
