@@ -148,8 +148,8 @@ public class IngridientInterface : MonoBehaviour
         var count = ingridient.count - item.count;
         // Outside an open craft window the purchase is logged with the "decor" source, otherwise
         // with the recipe's statistic name.
-        var fromWorkbench = !(CraftInterface.HasInstance && CraftInterface.instance.isActiveAndEnabled);
-        var source = !fromWorkbench ? CraftInterface.instance.recipe.StatisticName : "decor";
+        var outsideCraftWindow = !(CraftInterface.HasInstance && CraftInterface.instance.isActiveAndEnabled);
+        var source = !outsideCraftWindow ? CraftInterface.instance.recipe.StatisticName : "decor";
 
         // The shortfall is added and its cost removed locally after the storage request, so the
         // slot updates at once.
@@ -161,7 +161,7 @@ public class IngridientInterface : MonoBehaviour
 
         UpdateText();
 
-        if (!fromWorkbench)
+        if (!outsideCraftWindow)
         {
             GetComponentInParent<CraftInterface>().UpdateCraftButton();
         }
