@@ -161,8 +161,7 @@ public class SocialRequestInterface : MonoBehaviour
   private Image GetAvatar()
   {
     Image avatar = null;
-    var color = avatar1.color;
-    if (color.a < 1)
+    if (avatar1.color.a < 1)
     {
       avatar = avatar1;
     }
