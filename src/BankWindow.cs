@@ -122,10 +122,8 @@ public class BankWindow : GameWindow<BankWindow> {
 
 			Button button = lot.gameObject.GetComponent<Button>();
 			if ( button != null ) {
-				var i_copy = productIndex;
-				// The index is copied so the closure keeps this lot's value. Listeners are added
-				// each time this runs and never removed.
-				button.onClick.AddListener(() => this.Buy(i_copy));
+				// Listeners are added each time this runs and never removed.
+				button.onClick.AddListener(() => this.Buy(productIndex));
 			}
 		} else {
 			Logging.Error("bankwin: Field not found " + path);
