@@ -49,7 +49,7 @@ public class MapLoadingController : MonoBehaviour {
     if (animator.GetBool("loading")) {
       // animTime starts at -30, so t is clamped to 0 until it turns positive; past 1 the trip
       // ends.
-      float t = (float)(animTime + 1) / (float)TIME_ANIM;
+      float t = (float)(animTime + 1) / TIME_ANIM;
       if (t < 0.0f) {
         t = 0.0f;
       }
@@ -66,7 +66,7 @@ public class MapLoadingController : MonoBehaviour {
         if (t > FIRST_FAST_PART) {
           speed = 1;
         } else {
-          speed = 5;
+          speed = X_SPEED_AT_FIRST_PART;
         }
       }
       // Progress stops at max(0.99, bundle progress), so the trip never finishes before loading

@@ -26,23 +26,20 @@ public class SaveInterface : GameWindow<SaveInterface>
         }
         // The close button is hidden until the list arrives, and Close refuses while it is hidden.
         this.buttonClose.gameObject.SetActive(false);
-        Storage.DoRequest(new SROGetSaveList(), new StorageRequestAnswer(this.OnSaveList));
+        Storage.DoRequest(new SROGetSaveList(), this.OnSaveList);
     }
 
     private void OnSaveList(StorageRequest request)
     {
         this.buttonClose.gameObject.SetActive(true);
         this.list = (request as SROGetSaveList).saves;
-        List<String> list = this.list;
-        String item = "NEW SAVE SLOT";
         // The new slot is appended last; items named this way create a new save.
-        list.Add(item);
+        this.list.Add(SaveInterface.NEW_SAVE_SLOT);
         for (Int32 i = 0; i < this.list.Count; i++)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
-            gameObject.transform.SetParent(this.items, false);
-            SaveInterfaceItem component = gameObject.GetComponent<SaveInterfaceItem>();
-            component.itemName = this.list[i];
+            GameObject row = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
+            row.transform.SetParent(this.items, false);
+            row.GetComponent<SaveInterfaceItem>().itemName = this.list[i];
         }
     }
 
@@ -54,22 +51,19 @@ public class SaveInterface : GameWindow<SaveInterface>
         }
         this.buttonClose.gameObject.SetActive(false);
         // Same as Open but asks for every save.
-        Storage.DoRequest(new SROGetSaveListAll(), new StorageRequestAnswer(this.OnSaveListAll));
+        Storage.DoRequest(new SROGetSaveListAll(), this.OnSaveListAll);
     }
 
     private void OnSaveListAll(StorageRequest request)
     {
         this.buttonClose.gameObject.SetActive(true);
         this.list = (request as SROGetSaveListAll).saves;
-        List<String> list = this.list;
-        String item = "NEW SAVE SLOT";
-        list.Add(item);
+        this.list.Add(SaveInterface.NEW_SAVE_SLOT);
         for (Int32 i = 0; i < this.list.Count; i++)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
-            gameObject.transform.SetParent(this.items, false);
-            SaveInterfaceItem component = gameObject.GetComponent<SaveInterfaceItem>();
-            component.itemName = this.list[i];
+            GameObject row = UnityEngine.Object.Instantiate<GameObject>(this.itemPrefab);
+            row.transform.SetParent(this.items, false);
+            row.GetComponent<SaveInterfaceItem>().itemName = this.list[i];
         }
     }
 
