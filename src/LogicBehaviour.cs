@@ -49,7 +49,7 @@ public class LogicBehaviour : StateMachine.StateMachineBehaviour {
             parameterComponents[validArgument.referenceUid] = validArgument;
         }
 
-        var lostUids = new System.Collections.Generic.List<StateMachine.NamedParameter>();
+        var clonedParameters = new System.Collections.Generic.List<StateMachine.NamedParameter>();
 
         // Every parameter is cloned, matched or not, so the running machine never writes into the
         // shared asset instances.
@@ -70,15 +70,13 @@ public class LogicBehaviour : StateMachine.StateMachineBehaviour {
                 }
             }
 
-            // Despite the list name, every clone is collected here, not just the ones without a
-            // component.
-            lostUids.Add(clone);
+            clonedParameters.Add(clone);
         }
 
         // The parameters are swapped in before base setup, so the base machine starts with the
         // clones.
         executingStateMachine.parameters.Clear();
-        executingStateMachine.parameters.AddRange(lostUids);
+        executingStateMachine.parameters.AddRange(clonedParameters);
 
         base.SetupMachine();
     }
