@@ -35,11 +35,10 @@ public class Quest : ReferenceInfo
             Debug.Log("Setting task = " + value);
             currentTask = value;
 
-            var arg = QuestChanged;
-            if (arg != null)
+            var handler = QuestChanged;
+            if (handler != null)
             {
-                var realArg = new QuestChangedEventArgs(this);
-                arg(this, realArg);
+                handler(this, new QuestChangedEventArgs(this));
             }
         }
     }
