@@ -10,7 +10,7 @@ public class EchoCombine : EchoGameObject {
 	// Use this for initialization
 	void Start () {
 		
-		Debug.Log("Materials: "+echo_Mat1);
+		Debug.Log("Materials: "+outlineMaterial);
 	}
 
 }

@@ -7,7 +7,7 @@ using UnityEngine;
 public class EchoGameObject : MonoBehaviour
 {
 	public bool activeAtStart = true;
-	public Material echo_Mat1;
+	public Material outlineMaterial;
 	public Material overlayMaterial;
 	public Color outlineColor;
 	public Color overlayColor;
@@ -16,7 +16,7 @@ public class EchoGameObject : MonoBehaviour
 	public static EchoGameObject Add(GameObject go, bool a, bool b, Material outlineMaterial, Material overlayMaterial)
 	{
 		var echo = go.AddComponent<EchoGameObject>();
-		echo.echo_Mat1 = outlineMaterial;
+		echo.outlineMaterial = outlineMaterial;
 		echo.overlayMaterial = overlayMaterial;
 		return echo;
 	}
