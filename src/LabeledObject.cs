@@ -25,7 +25,7 @@ public class LabeledObject : MonoBehaviour
 		currentRef = null;
 	}
 
-	public static IEnumerable<LabeledObject> AllLabes()
+	public static IEnumerable<LabeledObject> AllLabels()
 	{
 		// Dead entries are skipped but never pruned here; only OnDestroy removes them.
 		foreach (var wr in allObjects)

@@ -31,13 +31,13 @@ public class EngineCoreTests
 		var go = new GameObject("label");
 		go.SetActive(false);
 		var label = go.AddComponent<LabeledObject>();
-		Assert.DoesNotContain(label, LabeledObject.AllLabes());
+		Assert.DoesNotContain(label, LabeledObject.AllLabels());
 		go.SetActive(true);
-		Assert.Contains(label, LabeledObject.AllLabes());
+		Assert.Contains(label, LabeledObject.AllLabels());
 		Object.Destroy(go);
-		Assert.Contains(label, LabeledObject.AllLabes());
+		Assert.Contains(label, LabeledObject.AllLabels());
 		Engine.Step(0.02f);
-		Assert.DoesNotContain(label, LabeledObject.AllLabes());
+		Assert.DoesNotContain(label, LabeledObject.AllLabels());
 	}
 
 	[Fact]
