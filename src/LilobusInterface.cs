@@ -156,9 +156,9 @@ public class LilobusInterface : Singleton<LilobusInterface> {
 	/// </summary>
 	public void UpdateTimers() {
 		ClearTimers();
-		uint location_summonning_id = Model.ServerID(Storage.GetCurrentScene().InstanceUID);
+		uint sceneServerId = Model.ServerID(Storage.GetCurrentScene().InstanceUID);
 		foreach(LilobusBox b in Storage.lilobusBoxes) {
-			if (b.boxArtikul.scene_id == location_summonning_id) {
+			if (b.boxArtikul.scene_id == sceneServerId) {
 				GameObject timer = Instantiate(decorTimerPrefab);
 				timer.transform.SetParent(Singleton<GameInterface>.instance.lilobus, false);
 				timer.GetComponent<LilobusDecorTimer>().UpdateItem(b, LilobusController.GetLilobusBoxGameObject(b.boxArtikul.InstanceUID));
