@@ -17,16 +17,16 @@ public class AudioManager : Singleton<AudioManager> {
 
 
 	void AddFreeSource() {
-		GameObject audioSource = new GameObject();
-		audioSource.transform.SetParent(transform, false);
-		audioSource.transform.localPosition = Vector3.zero;
+		GameObject sourceObject = new GameObject();
+		sourceObject.transform.SetParent(transform, false);
+		sourceObject.transform.localPosition = Vector3.zero;
 
-		AudioSource obj = audioSource.AddComponent<AudioSource>();
-		obj.playOnAwake = false;
-		obj.volume = 1f;
-        obj.rolloffMode = AudioRolloffMode.Linear;
-        obj.maxDistance = 50;
-		freeSources.Enqueue(obj);
+		AudioSource source = sourceObject.AddComponent<AudioSource>();
+		source.playOnAwake = false;
+		source.volume = 1f;
+        source.rolloffMode = AudioRolloffMode.Linear;
+        source.maxDistance = 50;
+		freeSources.Enqueue(source);
 	}
 
 	IEnumerator Start() {
