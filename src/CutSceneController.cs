@@ -25,7 +25,7 @@ internal class CutSceneController
 		behaviour.SetUid(behaviourUid);
 		// Instantiating gives this run its own state machine; a null result leaves the cutscene
 		// object in place, with the run flag unset and the interface not locked.
-		behaviour.stateMachine = (StateMachine.StateMachine)Object.Instantiate(stateMachine);
+		behaviour.stateMachine = Object.Instantiate(stateMachine);
 		if (behaviour.stateMachine == null)
 		{
 			Debug.LogError("No statmachine for starting cutscene");

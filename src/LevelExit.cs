@@ -25,7 +25,7 @@ public class LevelExit : InteractiveObject, IInteractionHandler {
         get {
             if (this._icon == null)
             {
-                this._icon = Instantiate(GamePreferences.instance.interactiveIcon) as GameObject;
+                this._icon = Instantiate(GamePreferences.instance.interactiveIcon);
             }
             return this._icon.GetComponent<InteractionIcon>();
         }

@@ -60,7 +60,7 @@ public class LilobusCraftEngine : MonoBehaviour, IInteractionHandler
             {
                 if (this.progressIcon == null || this.progressIcon.removed)
                 {
-                    GameObject obj = GameObject.Instantiate(GamePreferences.instance.craftProgressIcon) as GameObject;
+                    GameObject obj = GameObject.Instantiate(GamePreferences.instance.craftProgressIcon);
                     this.progressIcon = obj.GetComponent<ProgressIcon>();
                     this.progressIcon.iconIgnoreDistance = this.iconIgnoreDistance;
                     this.progressIcon.progress = this.progress;

@@ -70,7 +70,7 @@ public class PlayerController: Singleton<PlayerController>
 			navigationChain.Add(new NavigationTarget(target, alternativePosition));	
 		}
 		
-		var effectGO = (GameObject)Instantiate(targetEffect);
+		var effectGO = Instantiate(targetEffect);
 		effectGO.transform.position = alternativePosition;
 		Destroy(effectGO, 1.0f);
 	
@@ -136,7 +136,7 @@ public class PlayerController: Singleton<PlayerController>
 	
 	private void ShowBubble()
 	{
-		var bubbleGO = (GameObject)Instantiate(GamePreferences.instance.bubble);
+		var bubbleGO = Instantiate(GamePreferences.instance.bubble);
 		var bubble = bubbleGO.GetComponent<Bubble>();
 		bubble.attachment = GetComponent<UIAttachment>();
 		
