@@ -12,7 +12,7 @@ public class RebuildMeshOnWake : MonoBehaviour {
 	/// </summary>
 	void ReconstructMeshRecursive(Transform t)
 	{
-		if( (bool)t.GetComponent<pb_Object>() )
+		if( t.GetComponent<pb_Object>() )
 			t.GetComponent<pb_Object>().Verify();
 
 		foreach(Transform child in t)
