@@ -297,7 +297,7 @@ public class LilobusController
         foreach(LilobusBox checkBox in Storage.lilobusBoxes)
         {
             // Reference compare skips the box itself.
-            if ((object)checkBox == (object)box) continue;
+            if (checkBox == box) continue;
             if ((IsInObject(checkBox, new_x, new_y, width, height)))
             {
                 return checkBox;
@@ -337,8 +337,8 @@ public class LilobusController
     private static LilobusBox CheckBoxNewOrientation(LilobusBox box, Vector3 position, int add_rotation)
     {
         // World position back to half-cell grid: world x = 1.26 gives RoundToInt(2.52) = 3.
-        int new_x = (int) Mathf.RoundToInt(position.x * 2);
-        int new_y = (int) Mathf.RoundToInt(position.z * 2);
+        int new_x = Mathf.RoundToInt(position.x * 2);
+        int new_y = Mathf.RoundToInt(position.z * 2);
         
         LilobusBox conflictBox = findConflictBox(box, new_x, new_y, box.rotation + add_rotation);
         // Only a free cell updates allowed_x/allowed_y, so the last free cell survives moves into
@@ -558,7 +558,7 @@ public class LilobusController
         if (conflictBox != null)
         {
             // A blocking box is outlined red for three seconds; a wall hit gives no highlight.
-            if ((object)conflictBox != (object)wall)
+            if (conflictBox != wall)
             {
                 Singleton<Scheduler>.instance.StartCoroutine(FlashObject(conflictBox, new Color(1.0f, 0.0f, 0.0f)));
             }
