@@ -225,13 +225,8 @@ public class LilobusController
         }
     }
 
-    /// <summary>
-    /// This local is not read below; the bundle and model name come from userBox.decorArtikul.
-    /// </summary>
     public static IEnumerator PlaceDecorAtBox(LilobusBox userBox)
     {           
-        DecorArtikulInfo decor = Model.Get<DecorArtikulInfo>(userBox.decor_artikul_id);
-
         var assetOperation = AssetBundleManager.LoadAssetAsync(
             userBox.decorArtikul.model_bundle,
             userBox.decorArtikul.model_name,
