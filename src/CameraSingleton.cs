@@ -28,12 +28,12 @@ public class CameraSingleton : Singleton<CameraSingleton>
 	public Quaternion defaultRotation = Quaternion.Euler (BASE_TANGAGE, 0f, 0f);
 	Quaternion targetRotation = Quaternion.Euler (BASE_TANGAGE, 0f, 0f);
 	
-	Dumper alignmentDumper;
+	Damper alignmentDamper;
 	Vector3 aligmentPosition = Vector3.zero;
 	Quaternion aligmentRotation = Quaternion.identity;
 	bool alignToGameView = true;
 	
-	Dumper zoomDumper;
+	Damper zoomDamper;
 	float zoom = 1;
 	
 
@@ -87,8 +87,8 @@ public class CameraSingleton : Singleton<CameraSingleton>
 	public void ResetCamera (float time, EasingType resetEasing = EasingType.Linear)
 	{
 		zoom = 1;
-		zoomDumper = new Dumper(time, resetEasing);
-		alignmentDumper = new Dumper(time, resetEasing);
+		zoomDamper = new Damper(time, resetEasing);
+		alignmentDamper = new Damper(time, resetEasing);
 		aligmentPosition = transform.position;
 		aligmentRotation = transform.rotation;
 		alignToGameView = true;
@@ -101,14 +101,14 @@ public class CameraSingleton : Singleton<CameraSingleton>
 	{
 		aligmentPosition = position;
 		aligmentRotation = rotation;
-		alignmentDumper = new Dumper(time, easing);
+		alignmentDamper = new Damper(time, easing);
 		alignToGameView = false;	
 	}
 	
 	public void SetZoom (float zoom, float time, EasingType easing = EasingType.Linear)
 	{
 		this.zoom = zoom;
-		zoomDumper = new Dumper(time, easing);
+		zoomDamper = new Damper(time, easing);
 	}
 
 	public void Update ()
@@ -132,16 +132,16 @@ public class CameraSingleton : Singleton<CameraSingleton>
 			targetRotation = defaultRotation;
 		}
 		
-		if (!zoomDumper.Complete)
+		if (!zoomDamper.Complete)
 		{
-			var delta = zoomDumper.Dump(Time.deltaTime);
+			var delta = zoomDamper.Damp(Time.deltaTime);
 			// The FOV is divided by zoom, so a zoom of 2 halves the 30-degree base to 15.
 			cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, BASE_FOV / zoom, delta);
 		}
 
-		if (!alignmentDumper.Complete)
+		if (!alignmentDamper.Complete)
 		{
-			var delta = alignmentDumper.Dump(Time.deltaTime);
+			var delta = alignmentDamper.Damp(Time.deltaTime);
 			if (delta > 0)
 			{
 				var p = alignToGameView ? targetPosition : aligmentPosition;
@@ -177,16 +177,16 @@ public class CameraSingleton : Singleton<CameraSingleton>
 	}
 
 	/// <summary>
-	/// Eased interpolation helper: each Dump returns the fraction of the remaining gap to close
+	/// Eased interpolation helper: each Damp returns the fraction of the remaining gap to close
 	/// this frame, so repeated Lerps from the current value still follow the easing curve.
 	/// </summary>
-	struct Dumper
+	struct Damper
 	{
 		float remaning;
 		float elapsed;
 		EasingType easing;
 		
-		public Dumper(float remaning, EasingType easing = EasingType.Linear)
+		public Damper(float remaning, EasingType easing = EasingType.Linear)
 		{
 			this.remaning = remaning;
 			this.elapsed = 0;
@@ -199,19 +199,19 @@ public class CameraSingleton : Singleton<CameraSingleton>
 		/// </summary>
 		public bool Complete { get { return remaning < 0; } }
 		
-		public float Dump(float delta)
+		public float Damp(float delta)
 		{
 			var total = remaning + elapsed;
 			// A zero duration snaps straight to the target.
 			if (total <= 0)
 				return 1;
 			var time = elapsed / total;
-			// dumped = easing(time + delta / total) - easing(time)
-			var dumped_0 = Easing.EaseInOut(time, easing);
-			var dumped = Easing.EaseInOut(Mathf.Min(1, time + delta / total), easing) - dumped_0;
+			// damped = easing(time + delta / total) - easing(time)
+			var damped_0 = Easing.EaseInOut(time, easing);
+			var damped = Easing.EaseInOut(Mathf.Min(1, time + delta / total), easing) - damped_0;
 			// Rescales the step to the remaining gap; e.g. eased progress 0.5 to 0.75 gives
 			// 0.25/0.5 = 0.5.
-			float result = dumped_0 < 1 ? dumped / (1 - dumped_0) : 1;
+			float result = damped_0 < 1 ? damped / (1 - damped_0) : 1;
 			remaning -= delta;
 			elapsed += delta;
 			return result;
