@@ -226,9 +226,6 @@ public class LilobusInterface : Singleton<LilobusInterface> {
 					float maxy = hits.Max(delegate(RaycastHit h) {
 						return h.point.y;
 					});
-					float miny = hits.Min(delegate(RaycastHit h) {
-						return Mathf.Abs(h.point.y);
-					});
 					Vector3 hitpoint = hits.Where(delegate(RaycastHit h) {
 						return h.point.y == maxy;
 					}).First().point;
