@@ -37,7 +37,7 @@ public class ResourceController : MonoBehaviour
             }
             else
             {
-                Singleton<Inventory>.instance.ItemAdded += new Inventory.InventoryChangedCallback(OnItemAdded);
+                Singleton<Inventory>.instance.ItemAdded += OnItemAdded;
             }
             last_known_exp = exp;
         }
@@ -99,7 +99,7 @@ public class ResourceController : MonoBehaviour
     {
         if (Singleton<Inventory>.HasInstance)
         {
-            Singleton<Inventory>.instance.ItemAdded -= new Inventory.InventoryChangedCallback(OnItemAdded);
+            Singleton<Inventory>.instance.ItemAdded -= OnItemAdded;
         }
     }
 }
