@@ -143,14 +143,14 @@ public class PlayerController: Singleton<PlayerController>
 		// The first line of the text is the display time parsed as a float; a phrase is picked at
 		// random from the remaining lines. With fewer than two lines there is no phrase, so
 		// nothing is shown and the bubble is destroyed.
-		var l = Model.GetText("gui.stop_phrases").Split(new string[] { "\n", "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
-		if (l.Length < 2)
+		var lines = Model.GetText("gui.stop_phrases").Split(new string[] { "\n", "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
+		if (lines.Length < 2)
 		{
 			Destroy(bubbleGO);
 			return;
 		}
-		bubble.text.text = l[Random.Range(1, l.Length)];
-		bubble.timeToShow = float.Parse(l[0]);
+		bubble.text.text = lines[Random.Range(1, lines.Length)];
+		bubble.timeToShow = float.Parse(lines[0]);
 		GameInterface.instance.AddBubble(bubbleGO);
 	}
 	
