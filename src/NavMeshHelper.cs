@@ -137,19 +137,19 @@ public class NavMeshHelper : MonoBehaviour {
 
             calculatedAnchors = new List<Vector3>();
 
-            var summaryLength = 0f;
+            var totalLength = 0f;
 
             var previousPos = perimiter[perimiter.Count - 1];
 
             foreach (var pos in perimiter) {
-                summaryLength += (previousPos - pos).magnitude;
+                totalLength += (previousPos - pos).magnitude;
                 previousPos = pos;
             }
 
             // At least MinSteps anchors; for example a perimeter of 10 units with sector size 1
             // gives 10 steps of 1 unit each.
-            var steps = Mathf.Max(MinSteps, Mathf.Ceil(summaryLength / CheckpointSectorSize));
-            var sectionLength = summaryLength / steps;
+            var steps = Mathf.Max(MinSteps, Mathf.Ceil(totalLength / CheckpointSectorSize));
+            var sectionLength = totalLength / steps;
 
             var toNext = sectionLength;
 
