@@ -106,7 +106,7 @@ public class InteractiveObject : ManagedObject, IPointerDownHandler, IPointerUpH
         }
     }
 
-    public void SetupOutlane()
+    public void SetupOutline()
     {
         int noOutline = LayerMask.NameToLayer("DoNotOutline");
         int noOverlay = LayerMask.NameToLayer("DoNotOverlay");
