@@ -70,7 +70,7 @@ public class PlayerController: Singleton<PlayerController>
 			navigationChain.Add(new NavigationTarget(target, alternativePosition));	
 		}
 		
-		var effectGO = (GameObject)Instantiate(targetEffect);
+		var effectGO = Instantiate(targetEffect);
 		effectGO.transform.position = alternativePosition;
 		Destroy(effectGO, 1.0f);
 	
@@ -136,21 +136,21 @@ public class PlayerController: Singleton<PlayerController>
 	
 	private void ShowBubble()
 	{
-		var bubbleGO = (GameObject)Instantiate(GamePreferences.instance.bubble);
+		var bubbleGO = Instantiate(GamePreferences.instance.bubble);
 		var bubble = bubbleGO.GetComponent<Bubble>();
 		bubble.attachment = GetComponent<UIAttachment>();
 		
 		// The first line of the text is the display time parsed as a float; a phrase is picked at
 		// random from the remaining lines. With fewer than two lines there is no phrase, so
 		// nothing is shown and the bubble is destroyed.
-		var l = Model.GetText("gui.stop_phrases").Split(new string[] { "\n", "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
-		if (l.Length < 2)
+		var lines = Model.GetText("gui.stop_phrases").Split(new string[] { "\n", "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
+		if (lines.Length < 2)
 		{
 			Destroy(bubbleGO);
 			return;
 		}
-		bubble.text.text = l[Random.Range(1, l.Length)];
-		bubble.timeToShow = float.Parse(l[0]);
+		bubble.text.text = lines[Random.Range(1, lines.Length)];
+		bubble.timeToShow = float.Parse(lines[0]);
 		GameInterface.instance.AddBubble(bubbleGO);
 	}
 	
