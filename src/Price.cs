@@ -34,25 +34,17 @@ public class Price : ScriptableObject {
     }
 
     /// <summary>
-    /// The count is taken once: entries of the same UID give it up in turn until it is used.
+    /// The count is taken once: entries of the same UID give it up in turn until it is used, as a
+    /// price of that one entry.
     /// </summary>
     public static Price operator -(Price p1, CountedItem p2)
     {
-        var res = CreateInstance<Price>();
-        float left = p2.count;
-        foreach (PriceItem item in p1.priceItems)
-        {
-            if (item.gameItemUID == p2.gameItemUID)
-            {
-                res.AddItem(item.gameItemUID, Mathf.Max(0, item.count - left));
-                left = Mathf.Max(0, left - item.count);
-            }
-            else
-            {
-                res.AddItem(item.gameItemUID, item.count);
-            }
-        }
-        return res;
+        var one = CreateInstance<Price>();
+        var item = CreateInstance<PriceItem>();
+        item.gameItemUID = p2.gameItemUID;
+        item.count = p2.count;
+        one.priceItems.Add(item);
+        return p1 - one;
     }
 
     /// <summary>
